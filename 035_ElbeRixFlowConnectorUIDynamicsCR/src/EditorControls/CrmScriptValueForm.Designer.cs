@@ -1,0 +1,121 @@
+namespace ElbeRix.Flow.Connector.UI.Dynamics.CRM.EditorControls
+{
+    partial class CrmScriptValueForm
+    {
+        /// <summary>
+        /// Required designer variable.
+        /// </summary>
+        private System.ComponentModel.IContainer components = null;
+
+        /// <summary>
+        /// Clean up any resources being used.
+        /// </summary>
+        /// <param name="disposing">true if managed resources should be disposed; otherwise, false.</param>
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && this.components != null)
+            {
+                this.components.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+
+        #region Windows Form Designer generated code
+
+        /// <summary>
+        /// Required method for Designer support - do not modify
+        /// the contents of this method with the code editor.
+        /// </summary>
+        private void InitializeComponent()
+        {
+            this.label1 = new System.Windows.Forms.Label();
+            this.okButton = new System.Windows.Forms.Button();
+            this.cancelbutton = new System.Windows.Forms.Button();
+            this.scriptList = new ElbeRix.Controls.ListEditor.ListEditorControl();
+            this.ValidateInfo = new System.Windows.Forms.Label();
+            this.SuspendLayout();
+            // 
+            // label1
+            // 
+            this.label1.AutoSize = true;
+            this.label1.Location = new System.Drawing.Point(12, 9);
+            this.label1.Name = "label1";
+            this.label1.Size = new System.Drawing.Size(92, 13);
+            this.label1.TabIndex = 8;
+            this.label1.Text = "Fill in script values";
+            // 
+            // okButton
+            // 
+            this.okButton.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
+            this.okButton.DialogResult = System.Windows.Forms.DialogResult.OK;
+            this.okButton.Location = new System.Drawing.Point(340, 333);
+            this.okButton.Name = "okButton";
+            this.okButton.Size = new System.Drawing.Size(75, 23);
+            this.okButton.TabIndex = 7;
+            this.okButton.Text = "Ok";
+            this.okButton.UseVisualStyleBackColor = true;
+            this.okButton.Click += new System.EventHandler(this.OkButton_Click);
+            // 
+            // cancelbutton
+            // 
+            this.cancelbutton.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
+            this.cancelbutton.DialogResult = System.Windows.Forms.DialogResult.Cancel;
+            this.cancelbutton.Location = new System.Drawing.Point(421, 333);
+            this.cancelbutton.Name = "cancelbutton";
+            this.cancelbutton.Size = new System.Drawing.Size(75, 23);
+            this.cancelbutton.TabIndex = 6;
+            this.cancelbutton.Text = "Cancel";
+            this.cancelbutton.UseVisualStyleBackColor = true;
+            // 
+            // scriptList
+            // 
+            this.scriptList.Anchor = ((System.Windows.Forms.AnchorStyles)((((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom) 
+            | System.Windows.Forms.AnchorStyles.Left) 
+            | System.Windows.Forms.AnchorStyles.Right)));
+            this.scriptList.Border = false;
+            this.scriptList.BorderColor = System.Drawing.Color.Black;
+            this.scriptList.HideAddRemoveButtons = false;
+            this.scriptList.Location = new System.Drawing.Point(12, 28);
+            this.scriptList.Name = "scriptList";
+            this.scriptList.Size = new System.Drawing.Size(484, 299);
+            this.scriptList.TabIndex = 5;
+            // 
+            // ValidateInfo
+            // 
+            this.ValidateInfo.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
+            this.ValidateInfo.AutoSize = true;
+            this.ValidateInfo.BackColor = System.Drawing.SystemColors.Control;
+            this.ValidateInfo.ForeColor = System.Drawing.Color.Red;
+            this.ValidateInfo.Location = new System.Drawing.Point(15, 338);
+            this.ValidateInfo.MinimumSize = new System.Drawing.Size(320, 0);
+            this.ValidateInfo.Name = "ValidateInfo";
+            this.ValidateInfo.Size = new System.Drawing.Size(320, 13);
+            this.ValidateInfo.TabIndex = 9;
+            this.ValidateInfo.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
+            // 
+            // CrmScriptValueForm
+            // 
+            this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
+            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+            this.ClientSize = new System.Drawing.Size(508, 365);
+            this.Controls.Add(this.ValidateInfo);
+            this.Controls.Add(this.label1);
+            this.Controls.Add(this.okButton);
+            this.Controls.Add(this.cancelbutton);
+            this.Controls.Add(this.scriptList);
+            this.Name = "CrmScriptValueForm";
+            this.Text = "CrmScriptValueForm";
+            this.ResumeLayout(false);
+            this.PerformLayout();
+
+        }
+
+        #endregion
+
+        private System.Windows.Forms.Label label1;
+        private System.Windows.Forms.Button okButton;
+        private System.Windows.Forms.Button cancelbutton;
+        private ElbeRix.Controls.ListEditor.ListEditorControl scriptList;
+        private System.Windows.Forms.Label ValidateInfo;
+    }
+}

@@ -1,0 +1,9 @@
+namespace ElbeRix.Flow.Designer.Model
+{
+    /// <summary>
+    /// Holds no data.
+    /// </summary>
+    public class DesignerLicenseCustomer
+    {
+    }
+}

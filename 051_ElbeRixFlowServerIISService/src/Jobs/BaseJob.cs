@@ -1,0 +1,72 @@
+using System;
+using Microsoft.Extensions.Logging;
+using ElbeRix.Flow.Server.IISService.Interfaces;
+using Quartz;
+
+namespace ElbeRix.Flow.Server.IISService.Jobs
+{
+  /// <summary>
+  /// Base for all scheduled jobs. Subclasses must also implement IRecurringJob, because Execute
+  /// casts this to it.
+  /// </summary>
+  public abstract class BaseJob
+  {
+    protected ILogger Logger { get; set; }
+
+    protected BaseJob( ILogger logger )
+    {
+      Logger = logger;
+    }
+
+    public abstract string GetCronExpression();
+
+    public abstract string GetJobId();
+
+    public virtual ITrigger GetTriggerQuartz( string jobId )
+    {
+      return TriggerBuilder.Create()
+        .WithIdentity( jobId )
+        .StartNow()
+        .WithCronSchedule( GetCronExpression() )
+        .Build();
+    }
+
+    protected virtual void PrepareExecution( IJobExecutionContext context )
+    {
+    }
+
+    /// <summary>
+    /// Quartz calls this. PrepareExecution runs first, so any state a job restores there is ready
+    /// before GetJobId is called.
+    /// </summary>
+    public void Execute( IJobExecutionContext context )
+    {
+      PrepareExecution( context );
+      Execute( context, (IRecurringJob)this, GetJobId() );
+    }
+
+    protected virtual void Execute( IJobExecutionContext context, IRecurringJob recurringJob, string jobId )
+    {
+      try
+      {
+        Logger.LogInformation( $"{jobId} \t START" );
+        recurringJob.DoJob();
+        Logger.LogInformation( $"{jobId} \t END" );
+      }
+      catch( Exception exception )
+      {
+        Logger.LogError( exception, $"{jobId} \t {exception.Message}" );
+        // RefireImmediately makes Quartz run the job again at once, so a lasting failure keeps
+        // refiring.
+        throw new JobExecutionException( exception ) { RefireImmediately = true };
+      }
+    }
+
+    protected IJobDetail GetJobDetailQuartz(Type jobType, string jobId)
+    {
+      return JobBuilder.Create( jobType )
+        .WithIdentity( jobId )
+        .Build();
+    }
+  }
+}

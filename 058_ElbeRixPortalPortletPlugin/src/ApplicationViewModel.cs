@@ -1,0 +1,11 @@
+using System;
+
+/// <summary>
+/// Carries one application's display name and identifier.
+/// </summary>
+public class ApplicationViewModel
+{
+    public string Name { get; set; }
+    public Guid Id { get; set; }
+
+}

@@ -1,0 +1,14 @@
+using Autofac;
+
+namespace ElbeRix.Portal.PortletPlugin.FlowApplicationTasks
+{
+    public class FlowApplicationTasksPlugin
+    {
+        /// <summary>
+        /// Nothing is registered with the container here.
+        /// </summary>
+        public void Register(ContainerBuilder builder)
+        {
+        }
+    }
+}

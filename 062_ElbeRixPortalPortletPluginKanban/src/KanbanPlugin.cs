@@ -1,0 +1,15 @@
+using Autofac;
+using ElbeRix.Portal.Services.Providers;
+
+namespace ElbeRix.Portal.PortletPlugin.Kanban
+{
+    /// <summary>
+    /// Plugin entry point for the board; registers nothing extra with the container.
+    /// </summary>
+    public class KanbanPlugin : IPortletPlugin
+    {
+        public void Register(ContainerBuilder builder)
+        {
+        }
+    }
+}

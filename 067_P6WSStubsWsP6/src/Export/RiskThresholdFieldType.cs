@@ -1,0 +1,34 @@
+using System;
+using System.CodeDom.Compiler;
+using System.Web.Services;
+using System.Web.Services.Protocols;
+using System.Xml.Serialization;
+
+namespace P6WSStubs.Ws.P6.Export
+{
+    /// <summary>
+    /// Export fields for risk thresholds. Level and ThresholdType are ordinary field names here,
+    /// not values of those fields.
+    /// </summary>
+    [XmlType(Namespace = "http://xmlns.oracle.com/Primavera/P6/WS/WSExport/V2")]
+    [Serializable, GeneratedCode("System.Xml", "4.0.30319.1026")]
+    public enum RiskThresholdFieldType
+    {
+        /// <remarks/>
+        CreateDate,
+        /// <remarks/>
+        CreateUser,
+        /// <remarks/>
+        LastUpdateDate,
+        /// <remarks/>
+        LastUpdateUser,
+        /// <remarks/>
+        Level,
+        /// <remarks/>
+        Name,
+        /// <remarks/>
+        ObjectId,
+        /// <remarks/>
+        ThresholdType,
+    }
+}

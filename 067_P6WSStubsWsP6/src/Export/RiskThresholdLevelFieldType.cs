@@ -1,0 +1,50 @@
+using System;
+using System.CodeDom.Compiler;
+using System.Web.Services;
+using System.Web.Services.Protocols;
+using System.Xml.Serialization;
+
+namespace P6WSStubs.Ws.P6.Export
+{
+    /// <summary>
+    /// Export fields for risk threshold levels. The several range members are distinct schema
+    /// names, and a caller selects each one separately.
+    /// </summary>
+    [XmlType(Namespace = "http://xmlns.oracle.com/Primavera/P6/WS/WSExport/V2")]
+    [Serializable, GeneratedCode("System.Xml", "4.0.30319.1026")]
+    public enum RiskThresholdLevelFieldType
+    {
+        /// <remarks/>
+        Code,
+        /// <remarks/>
+        Color,
+        /// <remarks/>
+        CostRange,
+        /// <remarks/>
+        CreateDate,
+        /// <remarks/>
+        CreateUser,
+        /// <remarks/>
+        LastUpdateDate,
+        /// <remarks/>
+        LastUpdateUser,
+        /// <remarks/>
+        Level,
+        /// <remarks/>
+        Name,
+        /// <remarks/>
+        ObjectId,
+        /// <remarks/>
+        ProbabilityRange,
+        /// <remarks/>
+        Range,
+        /// <remarks/>
+        RiskThresholdName,
+        /// <remarks/>
+        RiskThresholdObjectId,
+        /// <remarks/>
+        ScheduleRange,
+        /// <remarks/>
+        ToleranceRange,
+    }
+}

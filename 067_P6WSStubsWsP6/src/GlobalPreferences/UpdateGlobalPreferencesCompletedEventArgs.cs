@@ -1,0 +1,32 @@
+using System;
+using System.CodeDom.Compiler;
+using System.ComponentModel;
+using System.Diagnostics;
+using System.Web.Services;
+using System.Xml.Serialization;
+
+namespace P6WSStubs.Ws.P6.GlobalPreferences
+{
+	[GeneratedCode("System.Web.Services", "4.0.30319.1")]
+	[DesignerCategory("code")]
+	[DebuggerStepThrough]
+	public class UpdateGlobalPreferencesCompletedEventArgs : AsyncCompletedEventArgs
+	{
+		private object[] results;
+
+		public UpdateGlobalPreferencesResponse Result
+		{
+			get
+			{
+				RaiseExceptionIfNecessary();
+				return (UpdateGlobalPreferencesResponse)results[0];
+			}
+		}
+
+		internal UpdateGlobalPreferencesCompletedEventArgs(object[] results, Exception exception, bool cancelled, object userState)
+			: base(exception, cancelled, userState)
+		{
+			this.results = results;
+		}
+	}
+}

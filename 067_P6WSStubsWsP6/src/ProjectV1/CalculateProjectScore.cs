@@ -1,0 +1,40 @@
+using System;
+using System.Diagnostics;
+using System.Xml.Serialization;
+using System.Xml.Schema;
+
+namespace P6WSStubs.Ws.P6.ProjectV1 {
+    /// <remarks/>
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Xml", "4.0.30319.1026")]
+    [System.SerializableAttribute()]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://xmlns.oracle.com/Primavera/P6/WS/Project/V1")]
+    public partial class CalculateProjectScore {
+        
+        private int projectObjectIdField;
+        
+        private int[] projectCodeTypeObjectIdField;
+        
+        /// <remarks/>
+        public int ProjectObjectId {
+            get {
+                return this.projectObjectIdField;
+            }
+            set {
+                this.projectObjectIdField = value;
+            }
+        }
+        
+        /// <remarks/>
+        [System.Xml.Serialization.XmlElementAttribute("ProjectCodeTypeObjectId")]
+        public int[] ProjectCodeTypeObjectId {
+            get {
+                return this.projectCodeTypeObjectIdField;
+            }
+            set {
+                this.projectCodeTypeObjectIdField = value;
+            }
+        }
+    }
+}

@@ -1,0 +1,27 @@
+using System;
+using System.Diagnostics;
+using System.Xml.Serialization;
+using System.Xml.Schema;
+
+namespace P6WSStubs.Ws.P6.ProjectV1 {
+    /// <remarks/>
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Xml", "4.0.30319.1026")]
+    [System.SerializableAttribute()]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://xmlns.oracle.com/Primavera/P6/WS/Project/V1")]
+    public partial class ConvertProjectToBaselineResponse {
+        
+        private int baselineProjectObjectIdField;
+
+        /// <remarks/>
+        public int BaselineProjectObjectId {
+            get {
+                return this.baselineProjectObjectIdField;
+            }
+            set {
+                this.baselineProjectObjectIdField = value;
+            }
+        }
+    }
+}

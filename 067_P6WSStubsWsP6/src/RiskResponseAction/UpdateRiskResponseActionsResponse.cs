@@ -1,0 +1,5 @@
+namespace P6WSStubs.Ws.P6.RiskResponseAction {
+    /// <remarks/>
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Web.Services", "4.0.30319.1")]
+    public delegate void UpdateRiskResponseActionsCompletedEventHandler(object sender, UpdateRiskResponseActionsCompletedEventArgs e);
+}

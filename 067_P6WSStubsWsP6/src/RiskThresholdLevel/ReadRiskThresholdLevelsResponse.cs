@@ -1,0 +1,5 @@
+namespace P6WSStubs.Ws.P6.RiskThresholdLevel {
+    /// <remarks/>
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Web.Services", "4.0.30319.1")]
+    public delegate void ReadRiskThresholdLevelsCompletedEventHandler(object sender, ReadRiskThresholdLevelsCompletedEventArgs e);
+}

@@ -1,0 +1,47 @@
+namespace ElbeRix.Flow.Server.API.WorkflowAdmin
+{
+    using System.Collections.Generic;
+    using System.Collections.Specialized;
+    using System.Threading.Tasks;
+
+    using Communication;
+    using Communication.DC;
+    using Communication.DC.WorkflowAdministration;
+
+    using Framework.Diagnostic;
+
+    using DC;
+
+    using Web;
+
+    /// <summary>
+    /// Lists the server folders. Needs administration access and reads no request parameters.
+    /// </summary>
+    public class WorkflowAdminGetServerFolders
+        : AsyncAuthenticatedGetHandler<IEnumerable<SharedFlowServerFolder>>
+    {
+        public WorkflowAdminGetServerFolders()
+            : base(SharedAccessLevel.ADMINISTRATION)
+        {
+        }
+
+        protected override Task<FlowServerResponse<IEnumerable<SharedFlowServerFolder>>> Respond(
+            IAppContext appContext,
+            ServerSitting sitting,
+            NameValueCollection requestParameters,
+            System.Web.HttpResponseBase response,
+            TimeMeasurement timeMeasurement)
+        {
+            // The result depends only on the sitting.
+            return appContext.MotherShip.WorkflowAdminServer.GetServerFolders(sitting);
+        }
+
+        /// <summary>
+        /// Key under which this handler's timings are recorded.
+        /// </summary>
+        protected override string GetPerformanceMeasurementKey()
+        {
+            return "WorkflowAdminGetServerFolders";
+        }
+    }
+}

@@ -1,0 +1,19 @@
+using System;
+using ElbeRix.Framework.Util;
+
+namespace ElbeRix.Flow.Server.Services;
+
+public static class IStoreExtensions
+{
+    /// <summary>
+    /// The getter runs and the value is stored even when a value already exists, because the
+    /// argument of Otherwise is evaluated first.
+    /// </summary>
+    public static T GetOrPut<T>(this IStore<T> store, Func<T> getter) => store.Get().Otherwise(store.PutAndReturn(getter()));
+    
+    public static T PutAndReturn<T>(this IStore<T> store, T value)
+    {
+        store.Put(value);
+        return value;
+    }
+}

@@ -1,0 +1,17 @@
+namespace ElbeRix.Flow.Designer.ApplicationSettings
+{	
+	using ElbeRix.Framework.DotNet.ApplicationSettings;
+	using ElbeRix.Framework.DotNet.Identity;
+	using ElbeRix.Framework.DotNet.NetworkUris;
+	
+	/// <summary>
+	/// Application settings entry whose key "Studio" identifies the studio's stored settings.
+	/// </summary>
+	public class StudioSettings : IApplicationSettings
+	{
+		/// <summary>
+		/// Setting key for Studio settings
+		/// </summary>
+		public string ApplicationKey => "Studio";
+	}
+}

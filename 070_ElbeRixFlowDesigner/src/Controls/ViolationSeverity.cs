@@ -1,0 +1,9 @@
+namespace ElbeRix.Flow.Designer.Controls
+{
+    public enum ViolationSeverity
+    {
+        Info,
+        Warning,
+        Critical
+    }
+}

@@ -1,0 +1,77 @@
+using System;
+using System.ComponentModel;
+using System.Runtime.CompilerServices;
+using System.Windows.Forms;
+using AccordionView;
+using ElbeRix.Common;
+using ElbeRix.Flow.Communication.DC.Administration;
+using ElbeRix.Flow.Communication.DC.WorkflowAdministration;
+using ElbeRix.Flow.Connector;
+using ElbeRix.Flow.Connector.Designer;
+using ElbeRix.Flow.Designer.Canvas;
+using ElbeRix.Flow.Designer.Canvas.Items;
+using ElbeRix.Flow.Designer.CanvasItems;
+using ElbeRix.Flow.Designer.Choreography;
+using ElbeRix.Flow.Designer.Controls.Localization;
+using ElbeRix.Flow.Designer.Controls.UserStepProperties;
+using ElbeRix.Flow.Designer.Data;
+using ElbeRix.Flow.Designer.Model;
+using ElbeRix.Flow.Designer.Resources;
+using ElbeRix.Flow.Designer.StepConfiguration;
+using ElbeRix.Flow.Designer.StepConfiguration.property;
+using ElbeRix.Flow.Designer.StepConfiguration.User;
+using ElbeRix.Flow.Designer.Util;
+using ElbeRix.Flow.Designer.Util.DebugHistory.Entry;
+using ElbeRix.Flow.Engine.DC;
+using ElbeRix.Flow.Engine.Model.Variables;
+using ElbeRix.Flow.Engine.Runtime;
+using ElbeRix.Flow.Engine.Runtime.Expressions;
+using ElbeRix.Flow.Icons;
+using ElbeRix.Flow.Server.DC.Connector;
+using ElbeRix.Framework.Localization;
+using ElbeRix.Framework.Shell;
+using ElbeRix.Framework.Shell.Http;
+using ElbeRix.Framework.Shell.UI;
+using ElbeRix.Framework.Shell.UI.VersionSelection;
+using ElbeRix.Framework.Shell.UI.WaitingWindow;
+using ElbeRix.Flow.Engine.Runtime.Expressions.DataFormatting;
+using ElbeRix.Flow.Designer.Controls.Extensibility;
+using ElbeRix.Flow.Connector.UI;
+using ElbeRix.Flow.Designer.Controls.Mapping;
+using ElbeRix.Flow.Client.Runtime;
+using Microsoft.AppCenter.Analytics;
+using Newtonsoft.Json;
+using Svg;
+
+namespace ElbeRix.Flow.Designer.Controls.WorkflowModel
+{
+    public partial class WorkflowModelControl : UserControl
+
+    {
+        /// <summary>
+        /// Event data that carries the canvas item a hint refers to.
+        /// </summary>
+        internal class HintItemEventArgs : EventArgs
+        {
+            public BoundedItem HintItem { get; set; }
+        }
+        /// <summary>
+        /// Holds the item text used to identify a configuration change.
+        /// </summary>
+        private class ConfigurationChangeRevisionIdentifier
+        {
+            public string ItemText { get; set; }
+        }
+        /// <summary>
+        /// Compares an end step's number with currentEndStep, so only steps numbered strictly above
+        /// it count as beyond; an end step equal to currentEndStep is not beyond.
+        /// </summary>
+        private bool IsBeyondCurrentEndStep(TerminateTaskItem x)
+        {
+            // int.Parse throws FormatException on a non-numeric Identity and ArgumentNullException
+            // on null, so every TerminateTaskItem passed here must carry a whole-number Identity
+            // within the int range.
+            return int.Parse(x.Identity) > currentEndStep;
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace ElbeRix.Flow.Designer.Data
+{
+    public enum ArrowAttachmentType
+    {
+        NamedRouteAttachment
+    }
+}

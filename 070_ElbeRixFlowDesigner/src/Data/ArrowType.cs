@@ -1,0 +1,10 @@
+namespace ElbeRix.Flow.Designer.Data
+{
+    public enum ArrowType
+    {
+        Sequence,
+        Data,
+        Association,
+        BezierSequence
+    }
+}

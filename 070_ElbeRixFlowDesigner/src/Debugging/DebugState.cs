@@ -1,0 +1,9 @@
+namespace ElbeRix.Flow.Designer.Debugging
+{
+    public enum DebugState
+    {
+        Break,
+        Next,
+        Forward,
+    }
+}

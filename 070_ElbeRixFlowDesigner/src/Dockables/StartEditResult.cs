@@ -1,0 +1,12 @@
+namespace ElbeRix.Flow.Designer.Dockables
+{
+    public enum StartEditResult
+    {
+
+        Failure,
+        Unexpected,
+        Success,
+        InProgress
+
+    }
+}

@@ -1,0 +1,8 @@
+namespace ElbeRix.Flow.Designer.Help
+{
+    public interface IHelpProviderView
+    {
+        void ShowHelpUrl(string url);
+        void ShowHelpErrorMessage(string message); 
+    }
+}

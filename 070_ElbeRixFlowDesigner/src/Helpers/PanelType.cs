@@ -1,0 +1,11 @@
+namespace ElbeRix.Flow.Designer.Helpers
+{
+    public enum PanelType
+    {
+        Menus,
+        Workflows,
+        Connectors,
+        Properties,
+        Roles
+    }
+}

@@ -1,0 +1,7 @@
+namespace ElbeRix.Flow.Designer.IconPicker
+{
+    public interface IResourceManager
+    {
+        byte[] GetData(string name);
+    }
+}

@@ -1,0 +1,9 @@
+namespace ElbeRix.Flow.Designer.IconPicker
+{
+    public enum IconResourceVariation
+    {
+        Normal,
+        Background,
+        Small
+    }
+}

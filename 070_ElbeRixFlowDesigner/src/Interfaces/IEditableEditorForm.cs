@@ -1,0 +1,7 @@
+namespace ElbeRix.Flow.Designer.Interfaces
+{
+    public interface IEditableEditorForm
+    {
+        void SetEditable(bool isEditable);
+    }
+}

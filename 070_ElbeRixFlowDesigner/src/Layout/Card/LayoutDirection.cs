@@ -1,0 +1,8 @@
+namespace ElbeRix.Flow.Designer.Layout.Card
+{
+    public enum LayoutDirection
+    {
+        Horizontal,
+        Vertical
+    }
+}

@@ -1,0 +1,10 @@
+namespace ElbeRix.Flow.Designer.Layout.Card
+{
+    enum LayoutItemKind
+    {
+        Text,
+        Image,
+        Icon,
+        Chip
+    }
+}

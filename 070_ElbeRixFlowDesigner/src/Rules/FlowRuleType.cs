@@ -1,0 +1,8 @@
+namespace ElbeRix.Flow.Designer.Rules
+{
+    public enum FlowRuleType
+    {
+        ScriptExpression,
+        Simplified
+    }
+}

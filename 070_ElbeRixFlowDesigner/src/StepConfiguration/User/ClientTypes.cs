@@ -1,0 +1,9 @@
+namespace ElbeRix.Flow.Designer.StepConfiguration.User
+{
+    public enum ClientTypes
+    {
+        PhoneTablet,
+        WindowsCE,
+        Web
+    }
+}

@@ -1,0 +1,9 @@
+namespace ElbeRix.Flow.Designer.StepConfiguration.User.DataGrid
+{
+    public enum ColumnSize
+    {
+        Small,
+        Medium,
+        Large
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace ElbeRix.Flow.Designer
+{
+    [Serializable]
+    public enum WorkflowInstanceRule
+    {
+        Multiple,
+        Single
+    }
+}
