@@ -7,7 +7,6 @@ using System.Web.Services;
 using System.Web.Services.Protocols;
 using System.Xml.Serialization;
 using Microsoft.Web.Services3;
-using Microsoft.Web.Services3.Messaging;
 using P6WSStubs.Properties;
 
 namespace P6WSStubs.Ws.P6.GlobalProfile

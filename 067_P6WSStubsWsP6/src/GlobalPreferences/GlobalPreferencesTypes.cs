@@ -1,0 +1,22 @@
+namespace P6WSStubs.Ws.P6.GlobalPreferences
+{
+    using System.Xml.Serialization;
+
+    [System.Serializable]
+    [System.Diagnostics.DebuggerStepThrough]
+    [System.ComponentModel.DesignerCategory("code")]
+    [System.CodeDom.Compiler.GeneratedCode("System.Xml", "4.0.30319.1026")]
+    [XmlType(Namespace="http://xmlns.oracle.com/Primavera/P6/WS/GlobalPreferences/V2")]
+    public class GlobalPreferences
+    {
+    }
+
+    [System.Serializable]
+    [System.Diagnostics.DebuggerStepThrough]
+    [System.ComponentModel.DesignerCategory("code")]
+    [System.CodeDom.Compiler.GeneratedCode("System.Xml", "4.0.30319.1026")]
+    [XmlType(Namespace="http://xmlns.oracle.com/Primavera/P6/WS/GlobalPreferences/V2")]
+    public class UpdateGlobalPreferencesResponse
+    {
+    }
+}
