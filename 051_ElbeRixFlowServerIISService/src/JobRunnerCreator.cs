@@ -86,7 +86,7 @@ namespace ElbeRix.Flow.Server.IISService
                 case JobFactoryEnums.JobsBootStrapperTypes.Quartz:
                     // Quartz gets its scheduler from the default StdSchedulerFactory, so its
                     // configuration comes from the standard Quartz properties.
-                    _jobRunner = new QuartzBootstrapper(this._serverMapPath, jobFactory, _ncLogger, _sqlLiteCommand, new StdSchedulerFactory().GetScheduler());
+                    _jobRunner = new QuartzBootstrapper(this._serverMapPath, jobFactory, _ncLogger, _sqlLiteCommand, new StdSchedulerFactory().GetScheduler().GetAwaiter().GetResult());
                     break;
                 case JobFactoryEnums.JobsBootStrapperTypes.Hangfire:
                     _jobRunner = new HangfireBootstrapper(this._serverMapPath, jobFactory, _ncLogger);

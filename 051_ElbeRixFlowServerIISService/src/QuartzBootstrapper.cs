@@ -73,9 +73,9 @@ namespace ElbeRix.Flow.Server.IISService
 
             else
             {
-                if (_scheduler.CheckExists(WorkflowSchedulerJob.CreateJobKey(jobId)))
+                if (_scheduler.CheckExists(WorkflowSchedulerJob.CreateJobKey(jobId)).GetAwaiter().GetResult())
                 {
-                    _scheduler.DeleteJob(WorkflowSchedulerJob.CreateJobKey(jobId));
+                    _scheduler.DeleteJob(WorkflowSchedulerJob.CreateJobKey(jobId)).GetAwaiter().GetResult();
                 }
             }
         }
@@ -84,13 +84,13 @@ namespace ElbeRix.Flow.Server.IISService
         {
             try
             {
-                this._scheduler.Start();
+                this._scheduler.Start().GetAwaiter().GetResult();
             }
             catch (SchedulerConfigException e)
             {
                 this._logger.LogError(e,$"Quartz.Net Exception {e.Message}...");
                 this.RemoveNonExistingJobs(e, this._scheduler);
-                this._scheduler.Start();
+                this._scheduler.Start().GetAwaiter().GetResult();
             }
             catch (Exception e)
             {
@@ -131,12 +131,12 @@ namespace ElbeRix.Flow.Server.IISService
 
                 // Deleting first lets ScheduleJob succeed for a key that already exists, replacing
                 // its trigger with the current one.
-                if (scheduler.CheckExists(job.Key))
+                if (scheduler.CheckExists(job.Key).GetAwaiter().GetResult())
                 {
-                    scheduler.DeleteJob(job.Key);
+                    scheduler.DeleteJob(job.Key).GetAwaiter().GetResult();
                 }
 
-                scheduler.ScheduleJob(job, trigger);
+                scheduler.ScheduleJob(job, trigger).GetAwaiter().GetResult();
                 this._logger.LogInformation("Scheduling job \t " + jobId +  " \t");
             }
 
@@ -163,9 +163,9 @@ namespace ElbeRix.Flow.Server.IISService
                 foreach (string jobName in jobNames)
                 {
                     // Deletion only runs when the check reports the key absent.
-                    if (!_scheduler.CheckExists(new JobKey(jobName)))
+                    if (!_scheduler.CheckExists(new JobKey(jobName)).GetAwaiter().GetResult())
                     {
-                        scheduler.DeleteJob(new JobKey(jobName));
+                        scheduler.DeleteJob(new JobKey(jobName)).GetAwaiter().GetResult();
                     }
                 }
             }
@@ -183,7 +183,7 @@ namespace ElbeRix.Flow.Server.IISService
         {
             lock (_lockObject)
             {
-                _scheduler.Shutdown();
+                _scheduler.Shutdown().GetAwaiter().GetResult();
             }
         }
     }

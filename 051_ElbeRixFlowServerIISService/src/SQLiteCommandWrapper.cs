@@ -1,7 +1,7 @@
 using ElbeRix.Flow.Server.IISService.Interfaces;
 using System;
 using System.Data;
-using System.Data.SQLite;
+using Mono.Data.Sqlite;
 
 namespace ElbeRix.Flow.Server.IISService
 {
@@ -16,10 +16,10 @@ namespace ElbeRix.Flow.Server.IISService
             // The path is inserted unescaped, so a semicolon in it would split the connection
             // string.
             string consString = "Data Source=" + dataSource + ";Version=3;Foreign Keys=ON;";
-            using (SQLiteConnection conn = new SQLiteConnection(consString))
+            using (SqliteConnection conn = new SqliteConnection(consString))
             {
                 conn.Open();
-                using (SQLiteCommand cmd = conn.CreateCommand())
+                using (SqliteCommand cmd = conn.CreateCommand())
                 {
                     cmd.CommandType = CommandType.Text;
                     cmd.CommandText = commandment;

@@ -39,10 +39,11 @@ namespace ElbeRix.Flow.Server.IISService.Jobs
     /// Quartz calls this. PrepareExecution runs first, so any state a job restores there is ready
     /// before GetJobId is called.
     /// </summary>
-    public void Execute( IJobExecutionContext context )
+    public System.Threading.Tasks.Task Execute( IJobExecutionContext context )
     {
       PrepareExecution( context );
       Execute( context, (IRecurringJob)this, GetJobId() );
+      return System.Threading.Tasks.Task.CompletedTask;
     }
 
     protected virtual void Execute( IJobExecutionContext context, IRecurringJob recurringJob, string jobId )

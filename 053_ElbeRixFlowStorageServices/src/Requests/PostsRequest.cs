@@ -1,4 +1,3 @@
-using NServiceKit.DataAnnotations;
 using NServiceKit.ServiceHost;
 using NServiceKit.ServiceInterface.ServiceModel;
 

@@ -84,8 +84,7 @@ namespace ElbeRix.Portal.PortletPlugin.ResourceBuckets.Services
         public TaskViewModel ExtendTaskViewModel(TaskViewModel baseTaskViewModel, string assId, decimal units)
         {
             TaskViewModel extendedTaskViewModel = new TaskViewModel();
-            AutoMapper.Mapper.CreateMap(typeof(TaskViewModel), typeof(TaskViewModel));
-            AutoMapper.Mapper.Map(baseTaskViewModel, extendedTaskViewModel);
+            new AutoMapper.MapperConfiguration(cfg => cfg.CreateMap(typeof(TaskViewModel), typeof(TaskViewModel))).CreateMapper().Map(baseTaskViewModel, extendedTaskViewModel);
             extendedTaskViewModel.AssignmentId = assId;
             extendedTaskViewModel.weight = units;
             return extendedTaskViewModel;
