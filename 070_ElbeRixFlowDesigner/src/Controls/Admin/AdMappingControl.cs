@@ -8,7 +8,6 @@ using Syncfusion.DataSource;
 using Syncfusion.WinForms.Core;
 using Syncfusion.WinForms.Core.Enums;
 using Syncfusion.WinForms.ListView;
-using Syncfusion.WinForms.ListView.Enums;
 using System;
 using System.Collections;
 using System.Collections.Generic;

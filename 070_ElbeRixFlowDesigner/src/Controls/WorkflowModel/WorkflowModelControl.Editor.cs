@@ -28,7 +28,6 @@ using ElbeRix.Flow.Lib.Methods;
 using ElbeRix.Framework;
 using ElbeRix.Framework.DependencyInjection;
 using ElbeRix.Framework.Json;
-using SourceGrid.Cells.Controllers;
 
 namespace ElbeRix.Flow.Designer.Controls.WorkflowModel
 {

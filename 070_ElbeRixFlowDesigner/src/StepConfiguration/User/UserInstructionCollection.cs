@@ -13,7 +13,6 @@ using System.Threading.Tasks;
 using ElbeRix.Flow.Engine.Text;
 using ElbeRix.Flow.Engine.Text.AST;
 using ElbeRix.Flow.Engine.Text.AST.TemplateNodes;
-using Syncfusion.WinForms.Controls;
 using ElbeRix.Flow.Designer.Canvas.Items;
 using ElbeRix.Flow.Designer.Presenter.Canvas.Items;
 using ElbeRix.Flow.Connector.Designer;
