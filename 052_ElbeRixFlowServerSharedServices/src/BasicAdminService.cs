@@ -9,6 +9,7 @@ using ElbeRix.Framework.Diagnostic.Log;
 using ElbeRix.Framework.Json;
 using ElbeRix.Flow.Communication;
 using ElbeRix.Flow.Communication.DC.Administration;
+using ElbeRix.Flow.Communication.DC.WorkflowAdministration;
 using ElbeRix.Flow.Communication.DC.ApplicationPackageConfiguration;
 using ElbeRix.Flow.Communication.DC.Extensions;
 using ElbeRix.Flow.Connector;
@@ -216,7 +217,7 @@ namespace ElbeRix.Flow.Server.SharedServices
         checkForLogout = true;
       }
 
-      if (!_userSource.SaveUserProfile(ServerUser.FromSharedUserProfile(profile), exactLogin: false))
+      if (!_userSource.SaveUserProfile(ServerUser.FromSharedUserProfile(profile), ignoreConflicts: false))
       {
         return false;
       }

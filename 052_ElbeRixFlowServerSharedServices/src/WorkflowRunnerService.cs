@@ -28,7 +28,6 @@ using ElbeRix.Framework.Diagnostic;
 using CacheManager.Core;
 using ElbeRix.Flow.Engine.Context;
 using ElbeRix.Flow.Engine.Model.Reference;
-using ElbeRix.Flow.Server.DataSource.Context;
 using ElbeRix.Framework.Serialization;
 using ElbeRix.Framework.Util;
 using System;

@@ -33,8 +33,8 @@ namespace ElbeRix.Flow.Server.SharedServices.ApplicationPackage
         public void ExportFlowServerObjects(ServerApplicationPackageFile applicationPackageFile,
             List<Guid> portalTabsVersionsIds)
         {
-            var allServerObjects = _flowServerObjectSource.GetFlowServerObjects(includeVersions: true);
-            var allServerObjectsVersions = _flowServerObjectSource.GetFlowServerObjectVersions(includeVersions: true);
+            var allServerObjects = _flowServerObjectSource.GetFlowServerObjects(withArchive: true);
+            var allServerObjectsVersions = _flowServerObjectSource.GetFlowServerObjectVersions(withArchive: true);
             // select application folders ids
             var appFoldersIds = applicationPackageFile.ServerFolders.Select(f => f.Identifier).ToList();
             // select all server objects that are either objects (direct) in application folders

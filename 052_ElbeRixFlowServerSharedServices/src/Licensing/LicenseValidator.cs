@@ -7,7 +7,6 @@ using ElbeRix.Flow.Communication.DC.Extensions;
 using ElbeRix.Flow.Communication.DC.MenuConfiguration;
 using ElbeRix.Flow.Connector;
 using ElbeRix.Flow.Server.DataSource.Sources;
-using ElbeRix.Flow.Server.DataSource.Sources.Services;
 using ElbeRix.Flow.Server.DC;
 using ElbeRix.Flow.Server.DC.ApplicationPackage;
 using ElbeRix.Flow.Server.Scripting;

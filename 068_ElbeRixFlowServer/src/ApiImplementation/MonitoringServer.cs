@@ -12,6 +12,7 @@ using ElbeRix.Flow.Communication.DC.Requests;
 using ElbeRix.Flow.Communication.Failures;
 using ElbeRix.Flow.Engine.Extensions;
 using ElbeRix.Flow.Engine.Runtime;
+using ElbeRix.Flow.Engine.Runtime.Data;
 using ElbeRix.Flow.Server.DC;
 using ElbeRix.Flow.Server.DataSource.Sources;
 using ElbeRix.Flow.Server.Services;
@@ -19,7 +20,6 @@ using ElbeRix.Flow.Server.SharedServices;
 using ElbeRix.Flow.Server.SharedServices.Monitoring;
 using ElbeRix.Flow.Communication.DC.Extensions;
 using ElbeRix.Flow.Communication.Interfaces;
-using ElbeRix.Flow.Server.DataSource.Repository;
 using ElbeRix.Framework.Serialization;
 using ElbeRix.Framework.Util;
 

@@ -6,7 +6,6 @@ using System.Web;
 using ElbeRix.Flow.Communication;
 using ElbeRix.Flow.Communication.DC;
 using ElbeRix.Flow.Communication.DC.Administration;
-using ElbeRix.Flow.Server.DataSource.API.AccessGuards;
 using ElbeRix.Flow.Server.DataSource.SQLServerBased;
 using ElbeRix.Flow.Server.DC;
 using ElbeRix.Framework.Diagnostic;
