@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 
-using ElbeRix.Controls.Shared;
 using ElbeRix.Flow.Client;
 using ElbeRix.Flow.Client.Admin;
 using ElbeRix.Flow.Communication.DC.Administration;

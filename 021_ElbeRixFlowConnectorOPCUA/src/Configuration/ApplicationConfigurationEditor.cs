@@ -7,8 +7,6 @@ using ElbeRix.Controls;
 using ElbeRix.Controls.PropertyGrid;
 using OpcTypes = Opc.Ua;
 using System.Threading.Tasks;
-using ElbeRix.Controls.PropertyGrid.Editors;
-using ElbeRix.Framework.UIHelper;
 using System.ComponentModel;
 namespace ElbeRix.Flow.Connector.OPCUA.Configuration
 {

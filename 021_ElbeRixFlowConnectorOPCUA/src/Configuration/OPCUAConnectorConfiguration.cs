@@ -1,4 +1,3 @@
-using ElbeRix.Controls.Validators;
 using System.ComponentModel;
 using System.Security.Cryptography.X509Certificates;
 

@@ -1,4 +1,3 @@
-using ElbeRix.Controls.PropertyControls;
 using ElbeRix.Controls.PropertyGrid;
 using ElbeRix.Flow.Designer.Analysis;
 using ElbeRix.Flow.Designer.CanvasItems;

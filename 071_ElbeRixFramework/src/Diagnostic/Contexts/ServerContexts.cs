@@ -1,0 +1,29 @@
+using System;
+using System.Collections.Generic;
+
+namespace ElbeRix.Framework.Diagnostic.Contexts
+{
+    /// <summary>
+    /// Server request: running one connector task (for availability monitoring).
+    /// </summary>
+    public class ServerExecuteConnectorTaskContext : DiagnosticContext
+    {
+        public Guid ConnectorTaskId { get; set; }
+        public string WorkflowVersion { get; set; }
+        public string Login { get; set; }
+
+        public override IEnumerable<KeyValuePair<string, string>> Properties => new[]
+        {
+            new KeyValuePair<string, string>(nameof(ConnectorTaskId), ConnectorTaskId.ToString()),
+            new KeyValuePair<string, string>(nameof(WorkflowVersion), WorkflowVersion),
+            new KeyValuePair<string, string>(nameof(Login), Login)
+        };
+    }
+
+    /// <summary>
+    /// Server request: reading checkpoints.
+    /// </summary>
+    public class ServerGetCheckpointsContext : DiagnosticContext
+    {
+    }
+}
