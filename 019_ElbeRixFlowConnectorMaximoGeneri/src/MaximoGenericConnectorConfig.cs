@@ -1,4 +1,5 @@
 using ElbeRix.Flow.WsRuntime;
+using ElbeRix.Framework;
 using System;
 using System.ComponentModel;
 

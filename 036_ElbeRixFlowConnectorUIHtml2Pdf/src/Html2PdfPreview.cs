@@ -1,8 +1,8 @@
 using System;
 using System.Diagnostics;
 using ElbeRix.Flow.Connector.Html2Pdf;
-using ElbeRix.Toolkit.IO;
 using ElbeRix.Flow.Engine.Runtime;
+using ElbeRix.Flow.Engine.Runtime.Data;
 using PdfSharp.Pdf;
 
 namespace ElbeRix.Flow.Connector.UI.Html2Pdf

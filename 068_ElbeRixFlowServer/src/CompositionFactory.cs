@@ -53,7 +53,6 @@ using ElbeRix.Framework.Diagnostic.Log;
 using ElbeRix.Framework.DotNet.Log;
 using ElbeRix.Framework.DotNet.Storage;
 using ElbeRix.Framework.DotNet.Storage.FactoryEnums;
-using ElbeRix.Framework.DotNet.Utilities;
 using ElbeRix.Framework.Json;
 using ElbeRix.Framework.Serialization;
 using ElbeRix.Framework.Storage;
@@ -141,7 +140,7 @@ namespace ElbeRix.Flow.Server {
             string dataPath = CombinePath(storageSettings.StorageDiskPath, "Data");
             // Any vault type other than File goes to the Azure vault factory. That factory takes
             // the vault settings themselves, not a disk path.
-            Vault.VaultContainer vaults = storageSettings.ForVault.Type == FileOrBlobEngine.File
+            Vault.VaultContainer vaults = storageSettings.ForVault.Type == FileOrBlobEngine.FileSystem
                 ? Vault.VaultContainerFactory.AllVaults(dataPath)
                 : Vault.Azure.VaultContainerFactory.AllVaults(storageSettings.ForVault);
             // Any database type other than File is treated as SQL Server and needs a connection

@@ -1,5 +1,6 @@
 using CacheManager.Core;
 using Microsoft.Extensions.Logging;
+using ElbeRix.Flow.Communication.DC;
 using ElbeRix.Flow.Communication.Interfaces;
 using ElbeRix.Flow.Connector.Info;
 using ElbeRix.Flow.Engine.Runtime.Data;
@@ -21,7 +22,6 @@ using ElbeRix.Flow.Strings;
 using ElbeRix.Framework.Json;
 using ElbeRix.Framework.Serialization;
 using ElbeRix.Framework.Storage;
-using ElbeRix.Framework.Log;
 using ElbeRix.Flow.Server.SharedServices.Suitcases;
 
 namespace ElbeRix.Flow.Server

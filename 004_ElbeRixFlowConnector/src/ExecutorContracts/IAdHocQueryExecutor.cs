@@ -2,7 +2,6 @@ using System.ServiceModel;
 using System.ServiceModel.Description;
 using System.Xml.Serialization;
 using ElbeRix.Framework;
-using ElbeRix.Framework.Contracts;
 
 namespace ElbeRix.Flow.Connector.ExecutorContracts
 {

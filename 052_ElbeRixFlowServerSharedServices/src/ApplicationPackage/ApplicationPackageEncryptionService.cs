@@ -7,7 +7,6 @@ using ElbeRix.Flow.Communication;
 using ElbeRix.Flow.Communication.Failures;
 using ElbeRix.Flow.Server.DataSource.Sources;
 using ElbeRix.Flow.Server.DC.ApplicationPackage;
-using ElbeRix.Framework.DotNet.Utilities;
 
 namespace ElbeRix.Flow.Server.SharedServices.ApplicationPackage
 {

@@ -4,7 +4,6 @@ using System.Web;
 using System.Web.Routing;
 using ElbeRix.Framework.Diagnostic;
 using ElbeRix.Framework.DependencyInjection;
-using ElbeRix.Framework.Exceptions;
 using ElbeRix.Framework.Extensions;
 using ElbeRix.Flow.Communication;
 using ElbeRix.Flow.Communication.Failures;

@@ -4,7 +4,6 @@ using ElbeRix.Flow.Communication.Failures;
 using ElbeRix.Flow.Server.Extensions;
 using ElbeRix.Flow.Server.DC;
 using ElbeRix.Framework.Diagnostic;
-using ElbeRix.Framework.Execution;
 using Newtonsoft.Json;
 
 namespace ElbeRix.Flow.Server.API

@@ -28,7 +28,6 @@ using ElbeRix.Framework;
 using ElbeRix.Framework.Configuration;
 using ElbeRix.Framework.Serialization;
 using ElbeRix.Framework.Util;
-using ElbeRix.Framework.Util.Extensions;
 
 namespace ElbeRix.Flow.Server.ApiImplementation
 {

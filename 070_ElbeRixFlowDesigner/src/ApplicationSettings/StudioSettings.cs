@@ -1,8 +1,6 @@
 namespace ElbeRix.Flow.Designer.ApplicationSettings
 {	
 	using ElbeRix.Framework.DotNet.ApplicationSettings;
-	using ElbeRix.Framework.DotNet.Identity;
-	using ElbeRix.Framework.DotNet.NetworkUris;
 	
 	/// <summary>
 	/// Application settings entry whose key "Studio" identifies the studio's stored settings.

@@ -106,7 +106,7 @@ namespace ElbeRix.Framework.Json
 
         public override object Read(string text)
         {
-            using (var reader = new JsonTextReader(new StringReader(text)) { DateParseHandling = DateParseHandling.None })
+            using (var reader = new JsonTextReader(new StringReader(text)) { DateParseHandling = DateParseHandling.None, FloatParseHandling = FloatParseHandling.Decimal })
                 return ToPlain(JToken.Load(reader));
         }
 

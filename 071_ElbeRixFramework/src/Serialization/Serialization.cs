@@ -49,13 +49,13 @@ namespace ElbeRix.Framework.Serialization
     }
 
     /// <summary>
-    /// Turns objects into plain values (dictionaries of members, lists, strings, numbers, booleans, null)
-    /// that a writer can write, and back.
+    /// Turns objects into plain values (dictionaries of strings to values, lists, strings, numbers, booleans, null)
+    /// that a writer can write, and back. The packing context gives the services objects need when unpacked.
     /// </summary>
     public abstract class Formatter
     {
-        public abstract object Format(object value);
-        public abstract object Unformat(object formatted, Type type, IUnpackingTypeResolver typeResolver);
+        public abstract object Format(object value, PackingContext context);
+        public abstract object Unformat(object formatted, Type type, PackingContext context);
     }
 
     /// <summary>

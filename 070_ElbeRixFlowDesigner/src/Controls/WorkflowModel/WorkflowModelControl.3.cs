@@ -34,7 +34,6 @@ using ElbeRix.Flow.Designer.Serialization;
 using ElbeRix.Flow.Designer.StepConfiguration;
 using ElbeRix.Flow.Designer.Util;
 using Elberix.FlowHome.Flow.Contract;
-using Elberix.Framework.Extensions;
 using WeifenLuo.WinFormsUI.Docking;
 
 using ElbeRix.Flow.Designer.Interfaces;
@@ -44,7 +43,6 @@ using ElbeRix.Flow.Designer.Presenter;
 using Elberix.Flow.Studio.Common;
 using ElbeRix.Flow.Engine.Model.Variables;
 using ElbeRix.Flow.Communication.DC.WorkflowAdministration;
-using ElbeRix.Flow.Designer.CanvasItems.EventLog;
 using ElbeRix.Flow.Designer.Model.CompiledModel.Actions.EventLog;
 using ElbeRix.Flow.Designer.Tasks;
 

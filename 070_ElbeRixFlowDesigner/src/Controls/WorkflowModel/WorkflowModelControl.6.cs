@@ -9,7 +9,7 @@ using ElbeRix.Flow.Communication.DC.WorkflowAdministration;
 using ElbeRix.Flow.Connector.Designer;
 using ElbeRix.Flow.Designer;
 using ElbeRix.Flow.Designer.Canvas;
-using ElbeRix.Flow.Designer.Canvas.States.StateInformation;
+using static ElbeRix.Flow.Designer.Canvas.States.StateInformation;
 using ElbeRix.Flow.Designer.CanvasItems;
 using ElbeRix.Flow.Designer.Debugging;
 using ElbeRix.Flow.Designer.Forms;
@@ -21,7 +21,6 @@ using ElbeRix.Flow.Studio.Common.Interfaces.WorkflowTester;
 using ElbeRix.Flow.Studio.WinForms.Controls.WorkflowModel;
 using ElbeRix.Flow.Studio.WinForms.Forms;
 using ElbeRix.Flow.Studio.WinForms.Forms.WorkflowTester;
-using ElbeRix.Framework.Logging;
 
 namespace ElbeRix.Flow.Designer.Controls.WorkflowModel
 {

@@ -37,7 +37,6 @@ namespace ElbeRix.Flow.Designer.Controls.WorkflowModel
     using ElbeRix.Framework;
     using ElbeRix.Framework.DotNet;
     using ElbeRix.Framework.WinForms;
-    using ElbeRix.Framework.WinForms.Controls;
     using ScintillaNET;
     using System;
     using System.ComponentModel;

@@ -11,7 +11,6 @@ using ElbeRix.Flow.Designer.StepConfiguration;
 using ElbeRix.Flow.Designer.Util;
 using ElbeRix.Flow.Engine.Model.Variables;
 using ElbeRix.Framework;
-using ElbeRix.Framework.Keys;
 using ElbeRix.Framework.Localization;
 using ElbeRix.Framework.Search;
 using ElbeRix.Framework.Util;

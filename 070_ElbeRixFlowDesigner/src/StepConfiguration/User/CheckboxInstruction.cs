@@ -11,7 +11,6 @@ using ElbeRix.Flow.Designer.Util;
 using ElbeRix.Flow.Engine.Model.Variables;
 using ElbeRix.Flow.Engine.Text;
 using ElbeRix.Framework;
-using ElbeRix.Framework.Keys;
 using ElbeRix.Framework.Localization;
 using ElbeRix.Framework.Search;
 using System.Xml.Serialization;

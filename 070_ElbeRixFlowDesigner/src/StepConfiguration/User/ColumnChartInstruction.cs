@@ -16,7 +16,6 @@ using ElbeRix.Flow.Engine.Model.UI;
 using ElbeRix.Flow.Engine.Model.Variables;
 using ElbeRix.Framework;
 using ElbeRix.Framework.Search;
-using ElbeRix.Framework.UI;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

@@ -7,7 +7,6 @@ using ElbeRix.Flow.Designer.Util;
 using ElbeRix.Flow.Engine.Model.Compiler;
 using ElbeRix.Flow.Engine.Model.Variables;
 using ElbeRix.Framework;
-using ElbeRix.Framework.Entities;
 using ElbeRix.Framework.Util;
 using System;
 using System.Collections.Generic;

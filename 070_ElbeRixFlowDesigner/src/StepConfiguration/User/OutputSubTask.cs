@@ -10,7 +10,7 @@ using ElbeRix.Flow.Engine.Model.UI;
 using ElbeRix.Flow.Engine.Model.Variables;
 using ElbeRix.Framework;
 using ElbeRix.Framework.Search;
-using ElbeRix.Framework.Util.Monads;
+using ElbeRix.Framework.Util;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

@@ -12,7 +12,6 @@ using ElbeRix.Flow.Designer.Util;
 using ElbeRix.Flow.Engine.Model.Variables;
 using ElbeRix.Flow.Engine.Runtime;
 using ElbeRix.Framework;
-using ElbeRix.Framework.Instrumentation.Attributes;
 using ElbeRix.Framework.Search;
 using static ElbeRix.Framework.Util.Monads;
 using System;

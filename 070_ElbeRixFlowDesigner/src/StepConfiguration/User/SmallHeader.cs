@@ -14,7 +14,6 @@ using ElbeRix.Flow.Engine;
 using ElbeRix.Flow.Engine.Model.Variables;
 using ElbeRix.Flow.Engine.Runtime;
 using ElbeRix.Framework;
-using ElbeRix.Framework.Instrumentation.Attributes;
 using ElbeRix.Framework.Search;
 using System;
 using System.Collections.Generic;

@@ -4,8 +4,6 @@ namespace ElbeRix.Flow.Designer.StepConfiguration.User.DataGrid
     using ElbeRix.Flow.Designer.Analysis;
     using ElbeRix.Flow.Engine.Model.Variables;
     using ElbeRix.Framework;
-    using ElbeRix.Framework.FileSystem;
-    using ElbeRix.Framework.WinForms;
     using System;
     using System.Collections.Generic;
 
