@@ -2,8 +2,6 @@ using System;
 using System.Web;
 using System.Web.SessionState;
 using System.Web.Routing;
-using ElbeRix.Flow.Storage.Services.Base.Misc;
-using ElbeRix.Flow.Storage.Services.Base.RestModel;
 using ElbeRix.Flow.Storage.Services.Misc;
 using NServiceKit.Common.Web;
 using NServiceKit.Configuration;

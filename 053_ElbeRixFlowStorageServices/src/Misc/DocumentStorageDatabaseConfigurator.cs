@@ -27,7 +27,7 @@ namespace ElbeRix.Flow.Storage.Services.Misc
 
                 var sessionFactory = Fluently
                     .Configure()
-                    .Database(SQLiteConfiguration.Standard.UsingFile(Paths.DocumentStorageDatabasePath))
+                    .Database(SQLiteConfiguration.Standard.UsingFile(Paths.DocumentStorageDatabasePath).Driver<MonoSqliteDriver>())
 
                     .Mappings(m => m.FluentMappings.Add<Mappings.DocumentMapping>()
                                     .Add<Mappings.DocumentPropertyMapping>()

@@ -1,4 +1,6 @@
+using System;
 using System.Configuration;
+using System.IO;
 
 namespace ElbeRix.Flow.Storage.Services.Misc
 {
@@ -8,35 +10,40 @@ namespace ElbeRix.Flow.Storage.Services.Misc
     /// </summary>
     public class Paths
     {
+        /// <summary>
+        /// The StoragePath setting; a relative one is taken from the application folder.
+        /// </summary>
+        private static string StoragePath => Path.Combine(AppDomain.CurrentDomain.BaseDirectory, ConfigurationManager.AppSettings["StoragePath"]);
+
         public static string DocumentStorageDatabasePath
         {
             // A trailing backslash in StoragePath gives a doubled separator.
-            get { return ConfigurationManager.AppSettings["StoragePath"] + @"\DocumentStorage\Database\documentStorage.db"; }
+            get { return StoragePath + @"\DocumentStorage\Database\documentStorage.db"; }
         }
 
         public static string DocumentStorageFilesPath
         {
-            get { return ConfigurationManager.AppSettings["StoragePath"] + @"\DocumentStorage\Files"; }
+            get { return StoragePath + @"\DocumentStorage\Files"; }
         }
 
         public static string DocumentStorageDatabaseFolderPath
         {
-            get { return ConfigurationManager.AppSettings["StoragePath"] + @"\DocumentStorage\Database"; }
+            get { return StoragePath + @"\DocumentStorage\Database"; }
         }
 
         public static string PostStorageDatabasePath
         {
-            get { return ConfigurationManager.AppSettings["StoragePath"] + @"\PostStorage\Database\postStorage.db"; }
+            get { return StoragePath + @"\PostStorage\Database\postStorage.db"; }
         }
 
         public static string PostStorageFilesPath
         {
-            get { return ConfigurationManager.AppSettings["StoragePath"] + @"\PostStorage\Files"; }
+            get { return StoragePath + @"\PostStorage\Files"; }
         }
 
         public static string PostStorageDatabaseFolderPath
         {
-            get { return ConfigurationManager.AppSettings["StoragePath"] + @"\PostStorage\Database"; }
+            get { return StoragePath + @"\PostStorage\Database"; }
         }
     }
 }

@@ -24,7 +24,7 @@ namespace ElbeRix.Flow.Storage.Services.Misc
             // database.
             var sessionFactory = Fluently
                 .Configure()
-                .Database(SQLiteConfiguration.Standard.UsingFile(Paths.PostStorageDatabasePath))
+                .Database(SQLiteConfiguration.Standard.UsingFile(Paths.PostStorageDatabasePath).Driver<MonoSqliteDriver>())
                 
                 .Mappings(m => m.FluentMappings.Add<Mappings.DocumentMapping>()
                               .Add<Mappings.DocumentPropertyMapping>()

@@ -337,7 +337,7 @@ namespace NServiceKit.WebHost.Endpoints
                     context.Response.ContentType = response.ContentType;
                 }
 
-                body.WriteTo(context.Response.OutputStream);
+                if (body.Length > 0) body.WriteTo(context.Response.OutputStream);
             }
         }
     }

@@ -1,7 +1,8 @@
 // Stand-in for Mono's ASP.NET host xsp4. Debian's mono-xsp4 does not start under Mono 6.8 (it loads the TLS types that
 // Mono.Security no longer has), so this small host serves a web application folder the same way: an HttpListener on
 // 127.0.0.1 hands each request to System.Web's HttpRuntime in the application's own domain (Global.asax, Web.config,
-// handlers, pages). Usage: mono Xsp.exe --port 8080 --root <web application folder>
+// handlers, pages). Usage: mono Xsp.exe --port 8080 --root <web application folder> [--logon-user DOMAIN\user]
+// --logon-user stands in for IIS's Windows authentication: it is handed to the application as LOGON_USER.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -18,10 +19,12 @@ namespace Xsp
         {
             var port = 8080;
             var root = ".";
+            string logonUser = null;
             for (var i = 0; i < args.Length - 1; i++)
             {
                 if (args[i] == "--port") port = int.Parse(args[i + 1]);
                 if (args[i] == "--root") root = args[i + 1];
+                if (args[i] == "--logon-user") logonUser = args[i + 1];
             }
             root = Path.GetFullPath(root);
             // The application's domain loads the worker from its own bin folder.
@@ -37,11 +40,11 @@ namespace Xsp
             while (true)
             {
                 var context = listener.GetContext();
-                ThreadPool.QueueUserWorkItem(_ => Serve(worker, context, port));
+                ThreadPool.QueueUserWorkItem(_ => Serve(worker, context, port, logonUser));
             }
         }
 
-        private static void Serve(Worker worker, HttpListenerContext context, int port)
+        private static void Serve(Worker worker, HttpListenerContext context, int port, string logonUser)
         {
             try
             {
@@ -59,7 +62,7 @@ namespace Xsp
                     body = buffer.ToArray();
                 }
                 var output = worker.Process(request.HttpMethod, request.Url.AbsolutePath, request.Url.Query.TrimStart('?'),
-                    headers.ToArray(), body, port, out var status, out var responseHeaders);
+                    headers.ToArray(), body, port, logonUser, out var status, out var responseHeaders);
                 context.Response.StatusCode = status;
                 for (var i = 0; i < responseHeaders.Length; i += 2)
                 {
@@ -92,10 +95,10 @@ namespace Xsp
             return null;
         }
 
-        public byte[] Process(string verb, string path, string query, string[] headers, byte[] body, int port,
+        public byte[] Process(string verb, string path, string query, string[] headers, byte[] body, int port, string logonUser,
             out int status, out string[] responseHeaders)
         {
-            var request = new Request(path.TrimStart('/'), query, verb, headers, body, port);
+            var request = new Request(path.TrimStart('/'), query, verb, headers, body, port, logonUser);
             HttpRuntime.ProcessRequest(request);
             request.Done.WaitOne();
             status = request.Status;
@@ -110,24 +113,28 @@ namespace Xsp
         private readonly Dictionary<string, string> _headers = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
         private readonly byte[] _body;
         private readonly int _port;
+        private readonly string _logonUser;
         public readonly ManualResetEvent Done = new ManualResetEvent(false);
         public readonly MemoryStream Output = new MemoryStream();
         public readonly List<string> ResponseHeaders = new List<string>();
         public int Status = 200;
 
-        public Request(string page, string query, string verb, string[] headers, byte[] body, int port)
+        public Request(string page, string query, string verb, string[] headers, byte[] body, int port, string logonUser)
             : base(page, query, TextWriter.Null)
         {
             _verb = verb;
             for (var i = 0; i < headers.Length; i += 2) _headers[headers[i]] = headers[i + 1];
             _body = body;
             _port = port;
+            _logonUser = logonUser;
         }
 
         public override string GetHttpVerbName() => _verb;
         public override string GetRemoteAddress() => "127.0.0.1";
         public override int GetLocalPort() => _port;
         public override string GetServerName() => "localhost";
+        public override string GetServerVariable(string name) =>
+            name == "LOGON_USER" && _logonUser != null ? _logonUser : base.GetServerVariable(name);
         public override string GetKnownRequestHeader(int index) =>
             _headers.TryGetValue(GetKnownRequestHeaderName(index), out var value) ? value : null;
         public override string GetUnknownRequestHeader(string name) => _headers.TryGetValue(name, out var value) ? value : null;

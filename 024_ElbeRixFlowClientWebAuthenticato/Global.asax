@@ -1,0 +1,1 @@
+<%@ Application Inherits="ElbeRix.Flow.Client.Web.Authenticator.Global" Language="C#" %>

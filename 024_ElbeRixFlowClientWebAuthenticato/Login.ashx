@@ -1,0 +1,1 @@
+<%@ WebHandler Language="C#" Class="ElbeRix.Flow.Client.Web.Authenticator.Login" %>

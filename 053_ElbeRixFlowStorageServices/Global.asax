@@ -1,0 +1,1 @@
+<%@ Application Inherits="ElbeRix.Flow.Storage.Services.Global" Language="C#" %>

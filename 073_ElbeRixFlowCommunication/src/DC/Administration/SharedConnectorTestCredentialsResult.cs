@@ -1,0 +1,12 @@
+using System;
+using System.Collections.Generic;
+
+namespace ElbeRix.Flow.Communication.DC.Administration
+{
+    public class SharedConnectorTestCredentialsResult
+    {
+        public string Message { get; set; }
+        public string ResultType { get; set; }
+        public bool Success { get; set; }
+    }
+}

@@ -1,0 +1,17 @@
+using System;
+using System.Collections.Generic;
+using ElbeRix.Flow.Communication.DC;
+
+namespace ElbeRix.Flow.Communication.DC.Administration
+{
+    public class SharedConnectorUiCache
+    {
+        public string FileName { get; set; }
+        public string Version { get; set; }
+        public bool IsCompressed { get; set; }
+        public SharedConnectorTaskUI Editor { get; set; }
+
+        public static SharedConnectorUiCache FromSharedConnectorTaskUI(SharedConnectorTaskUI taskUi) =>
+            new SharedConnectorUiCache { FileName = taskUi.FileName, Version = taskUi.Version, IsCompressed = taskUi.IsCompressed, Editor = taskUi };
+    }
+}

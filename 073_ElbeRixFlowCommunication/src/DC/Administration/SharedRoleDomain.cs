@@ -1,0 +1,10 @@
+using System;
+using System.Collections.Generic;
+
+namespace ElbeRix.Flow.Communication.DC.Administration
+{
+    public class SharedRoleDomain
+    {
+        public List<SharedRoleTree> RoleTrees { get; set; }
+    }
+}

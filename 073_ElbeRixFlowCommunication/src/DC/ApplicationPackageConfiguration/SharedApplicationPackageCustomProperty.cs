@@ -1,0 +1,13 @@
+using System;
+using System.Collections.Generic;
+using ElbeRix.Flow.Communication.DC.Administration;
+
+namespace ElbeRix.Flow.Communication.DC.ApplicationPackageConfiguration
+{
+    public class SharedApplicationPackageCustomProperty
+    {
+        public Guid ApplicationPackageId { get; set; }
+        public string ApplicationPackageName { get; set; }
+        public List<SharedCustomProperty> CustomProperties { get; set; }
+    }
+}

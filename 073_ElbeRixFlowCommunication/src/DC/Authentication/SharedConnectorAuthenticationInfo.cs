@@ -1,0 +1,16 @@
+using System;
+using System.Collections.Generic;
+using ElbeRix.Flow.Communication.DC;
+
+namespace ElbeRix.Flow.Communication.DC.Authentication
+{
+    public class SharedConnectorAuthenticationInfo
+    {
+        public SharedClientAuthDefinitionType AuthDefinitionType { get; set; }
+        public Guid? ConnectorInstanceId { get; set; }
+        public string ConnectorInstanceName { get; set; }
+        public string Credential { get; set; }
+        public DateTimeOffset ExpireTime { get; set; }
+        public string Refresh { get; set; }
+    }
+}

@@ -1,0 +1,13 @@
+using System;
+using System.Collections.Generic;
+
+namespace ElbeRix.Flow.Communication.DC.Environment
+{
+    public class SharedFlowHomeInfo
+    {
+        public string FlowHomeAddress { get; set; }
+        public string FlowServerPath { get; set; }
+        public string FlowServerVersion { get; set; }
+        public DateTime ServerTime { get; set; }
+    }
+}

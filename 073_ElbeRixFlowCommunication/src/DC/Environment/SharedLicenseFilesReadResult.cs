@@ -1,0 +1,10 @@
+using System;
+using System.Collections.Generic;
+
+namespace ElbeRix.Flow.Communication.DC.Environment
+{
+    public class SharedLicenseFilesReadResult
+    {
+        public string SerializedLicenseFilesReadResult { get; set; }
+    }
+}

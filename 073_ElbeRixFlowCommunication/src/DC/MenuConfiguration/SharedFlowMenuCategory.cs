@@ -1,0 +1,13 @@
+using System;
+using System.Collections.Generic;
+using ElbeRix.Flow.Communication.DC;
+
+namespace ElbeRix.Flow.Communication.DC.MenuConfiguration
+{
+    public class SharedFlowMenuCategory
+    {
+        public Guid Identifier { get; set; }
+        public SharedMultilanguageString Title { get; set; }
+        public List<SharedDesignerMenuItem> Items { get; set; }
+    }
+}

@@ -1,0 +1,54 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using ElbeRix.Flow.Communication.DC;
+
+namespace ElbeRix.Flow.Communication.DC.MenuConfiguration
+{
+    public class SharedFlowMenuConfiguration
+    {
+        public Guid ApplicationPackageId { get; set; }
+        public bool DontShowInClient { get; set; }
+        public bool DontShowInPortal { get; set; }
+        public Guid FolderIdentifier { get; set; }
+        public Guid Identifier { get; set; }
+        public string Name { get; set; }
+        public int Priority { get; set; }
+        public List<string> RoleNames { get; set; }
+        public SharedMultilanguageString Title { get; set; }
+        public List<SharedFlowMenuCategory> Categories { get; set; }
+        public List<SharedDesignerMenuItem> RootItems { get; set; }
+
+        private IEnumerable<SharedDesignerMenuItem> AllItems() =>
+            (RootItems ?? Enumerable.Empty<SharedDesignerMenuItem>()).Concat((Categories ?? Enumerable.Empty<SharedFlowMenuCategory>()).SelectMany(c => c.Items ?? Enumerable.Empty<SharedDesignerMenuItem>()));
+
+        public SharedFlowMenuCategory FindCategory(Guid identifier) => Categories?.FirstOrDefault(c => c.Identifier == identifier);
+
+        public SharedDesignerMenuItem FindMenuItemOrNull(Guid itemIdentifier) => AllItems().FirstOrDefault(i => i.ItemIdentifier == itemIdentifier);
+
+        public SharedFlowMenuWorkflowItem FindWorkflowItemOrNull(Guid itemIdentifier) =>
+            AllItems().Select(i => i.WorkflowItemOrNull).FirstOrDefault(w => w != null && w.ItemIdentifier == itemIdentifier);
+
+        /// <summary>Removes the item from the root or from its category; returns it, or null when it was not there.</summary>
+        public SharedDesignerMenuItem RemoveMenuItemOrNull(SharedDesignerMenuItem item)
+        {
+            if (item == null) return null;
+            if (RootItems != null && RootItems.Remove(item)) return item;
+            return Categories?.FirstOrDefault(c => c.Items != null && c.Items.Remove(item)) != null ? item : null;
+        }
+        /// <summary>The category holding the item, or null when the item sits among the root items.</summary>
+        public SharedFlowMenuCategory FindCategory(SharedDesignerMenuItem item) => Categories?.FirstOrDefault(c => c.Items != null && c.Items.Contains(item));
+        /// <summary>Sets the workflows (sieves), texts, icon and colour of the inbox item with the given identifier.</summary>
+        public void UpdateInbox(Guid inboxIdentifier, List<SharedInboxWorkflowSieve> sieves, SharedMultilanguageString title, SharedMultilanguageString description,
+            string iconString, int colorIndex)
+        {
+            var inbox = AllItems().Select(i => i.InboxConfigurationOrNull).FirstOrDefault(c => c != null && c.Identifier == inboxIdentifier);
+            if (inbox == null) return;
+            inbox.Sieves = sieves;
+            inbox.Title = title;
+            inbox.Description = description;
+            inbox.IconString = iconString;
+            inbox.ColorIndex = colorIndex;
+        }
+    }
+}

@@ -1,0 +1,12 @@
+using System;
+using System.Collections.Generic;
+using ElbeRix.Flow.Communication.DC;
+
+namespace ElbeRix.Flow.Communication.DC.MenuConfiguration
+{
+    public class SharedInboxWorkflowSieve
+    {
+        public SharedWorkflowHeader CurrentVersionHeaderOrNull { get; set; }
+        public Guid WorkflowIdentity { get; set; }
+    }
+}

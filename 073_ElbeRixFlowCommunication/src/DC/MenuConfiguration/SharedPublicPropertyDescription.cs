@@ -1,0 +1,12 @@
+using System;
+using System.Collections.Generic;
+using ElbeRix.Flow.Communication.DC;
+
+namespace ElbeRix.Flow.Communication.DC.MenuConfiguration
+{
+    public class SharedPublicPropertyDescription
+    {
+        public SharedMultilanguageString DisplayName { get; set; }
+        public string VariableName { get; set; }
+    }
+}

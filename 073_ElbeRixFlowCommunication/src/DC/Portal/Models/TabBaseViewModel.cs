@@ -1,0 +1,10 @@
+using System;
+using System.Collections.Generic;
+
+namespace ElbeRix.Flow.Communication.DC.Portal.Models
+{
+    public class TabBaseViewModel
+    {
+        public Guid Id { get; set; }
+    }
+}

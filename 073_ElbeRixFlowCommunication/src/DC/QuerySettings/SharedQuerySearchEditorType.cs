@@ -1,0 +1,13 @@
+using System;
+using System.Collections.Generic;
+
+namespace ElbeRix.Flow.Communication.DC.QuerySettings
+{
+    public enum SharedQuerySearchEditorType
+    {
+        String,
+        NumberRange,
+        DateRange,
+        Bool
+    }
+}

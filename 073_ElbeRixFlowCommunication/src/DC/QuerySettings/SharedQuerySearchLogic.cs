@@ -1,0 +1,11 @@
+using System;
+using System.Collections.Generic;
+
+namespace ElbeRix.Flow.Communication.DC.QuerySettings
+{
+    public enum SharedQuerySearchLogic
+    {
+        And,
+        Or
+    }
+}

@@ -1,0 +1,13 @@
+using System;
+using System.Collections.Generic;
+
+namespace ElbeRix.Flow.Communication.DC
+{
+    public class SharedAssemblyVersion
+    {
+        public int Build { get; set; }
+        public int Major { get; set; }
+        public int Minor { get; set; }
+        public int Revision { get; set; }
+    }
+}

@@ -1,0 +1,10 @@
+using System;
+using System.Collections.Generic;
+
+namespace ElbeRix.Flow.Communication.DC
+{
+    public class SharedFriendlyCategoryAttribute : Attribute
+    {
+        public string Name { get; set; }
+    }
+}

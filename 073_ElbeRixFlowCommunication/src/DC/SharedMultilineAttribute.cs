@@ -1,0 +1,10 @@
+using System;
+using System.Collections.Generic;
+
+namespace ElbeRix.Flow.Communication.DC
+{
+    public class SharedMultilineAttribute : Attribute
+    {
+        public string Multiline { get; set; }
+    }
+}

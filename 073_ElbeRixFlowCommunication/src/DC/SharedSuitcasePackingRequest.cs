@@ -1,0 +1,14 @@
+using System;
+using System.Collections.Generic;
+
+namespace ElbeRix.Flow.Communication.DC
+{
+    public class SharedSuitcasePackingRequest
+    {
+        public Guid SuitcaseIdentifier { get; set; }
+        public bool AllowSQLiteTables { get; set; }
+        public string AccessToken { get; set; }
+        public string AdditionalCredentials { get; set; }
+        public string ConnectorAuthenticationInfos { get; set; }
+    }
+}

@@ -1,0 +1,36 @@
+using System;
+using System.Collections.Generic;
+
+namespace ElbeRix.Flow.Communication.DC.WorkflowAdministration
+{
+    /// <summary>Kind of a server object. Names used by callers for the same kind are aliases.</summary>
+    public enum ServerObjectType
+    {
+        Root,
+        Workflow,
+        User = Workflow,
+        Flow = Workflow,
+        Machine,
+        MachineWorkflow = Machine,
+        MachineFlow = Machine,
+        Fragment,
+        FlowFragment = Fragment,
+        Subworkflow,
+        SubWorkflow = Subworkflow,
+        Library,
+        MenuFlow,
+        Form,
+        ConnectorService,
+        WorkflowPortal,
+        WorkflowIntegration,
+        State,
+        Procedure,
+        Inclusion,
+        Intern,
+        System,
+        MachineController,
+        VersionedWorkflow,
+        WorkflowMenuItem,
+        ProcessCase
+    }
+}

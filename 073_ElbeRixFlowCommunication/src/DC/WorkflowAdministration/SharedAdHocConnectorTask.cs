@@ -1,0 +1,15 @@
+using System;
+using System.Collections.Generic;
+using ElbeRix.Flow.Communication;
+
+namespace ElbeRix.Flow.Communication.DC.WorkflowAdministration
+{
+    public class SharedAdHocConnectorTask
+    {
+        public string DesignerLabel { get; set; }
+        public PackedContent PackedArguments { get; set; }
+        public PackedContent PackedConnectorTask { get; set; }
+        public Guid WorkflowId { get; set; }
+        public string WorkflowVersion { get; set; }
+    }
+}

@@ -1,0 +1,14 @@
+using System;
+using System.Collections.Generic;
+using ElbeRix.Flow.Communication.DC;
+
+namespace ElbeRix.Flow.Communication.DC.WorkflowAdministration
+{
+    public class SharedFlowServerObjectPublication
+    {
+        public string PublishMessage { get; set; }
+        public string SerializedConnectorTaskCollection { get; set; }
+        public string SerializedWorkflow { get; set; }
+        public SharedDesignerWorkflowHeader WorkflowHeader { get; set; }
+    }
+}

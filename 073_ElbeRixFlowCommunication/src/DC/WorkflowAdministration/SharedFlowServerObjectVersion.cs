@@ -1,0 +1,28 @@
+using System;
+using System.Collections.Generic;
+
+namespace ElbeRix.Flow.Communication.DC.WorkflowAdministration
+{
+    public class SharedFlowServerObjectVersion
+    {
+        public DateTime CheckInTime { get; set; }
+        public string CheckInUser { get; set; }
+        public string CommittMessageOrNull { get; set; }
+        public List<Guid> DirectDependenciesOrNull { get; set; }
+        public ServerObjectVersionError Errors { get; set; }
+        public bool IsActiveVersion { get; set; }
+        public string PublishMessageOrNull { get; set; }
+        public Guid ServerObjectIdentifier { get; set; }
+        public Guid SourceVersionIdentityOrEmpty { get; set; }
+        public ServerObjectVersionState State { get; set; }
+        public Guid VersionIdentifier { get; set; }
+        public Dictionary<string, string> VersionMetaData { get; set; }
+        public int VersionNumber { get; set; }
+        public DateTime CheckInTimeAsLocal() => CheckInTime.Kind == DateTimeKind.Local ? CheckInTime : DateTime.SpecifyKind(CheckInTime, DateTimeKind.Utc).ToLocalTime();
+
+        public bool IsCommitted() => State == ServerObjectVersionState.Committed || State == ServerObjectVersionState.Published;
+
+        public int NextVersionNumber() => VersionNumber + 1;
+        public List<Guid> VersionDependencies { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+using System.Collections.Generic;
+
+namespace ElbeRix.Flow.Communication.Interfaces
+{
+    public interface ISuitcaseRuntimeServer
+    {
+    }
+}

@@ -1,0 +1,22 @@
+using System;
+using System.Collections.Generic;
+using ElbeRix.Flow.Communication.DC.ApplicationPackageConfiguration;
+using ElbeRix.Flow.Communication.DC.WorkflowAdministration;
+using ElbeRix.Flow.Server.DC;
+
+namespace ElbeRix.Flow.Server.DC.ApplicationPackage
+{
+    public class ServerApplicationPackageFile
+    {
+        public SharedApplicationPackageBasic ApplicationPackageFolder { get; set; }
+        public List<ServerFlowObject> FlowServerObjects { get; set; }
+        public List<SharedFlowServerObjectVersion> FlowServerObjectsVersions { get; set; }
+        public string ImportConnectorsMapping { get; set; }
+        public List<object> Menus { get; set; }
+        public List<ServerPortalTabConnectorInfo> PortalTabsConnectorInfos { get; set; }
+        public string PortalTabsJson { get; set; }
+        public ServerApplicationPackage ServerApplicationPackage { get; set; }
+        public List<SharedFlowServerFolder> ServerFolders { get; set; }
+        public List<Guid> VersionsOutOfApplicationPackage { get; set; }
+    }
+}

@@ -1,0 +1,13 @@
+using System;
+using System.Collections.Generic;
+using Elberix.Connector.Shared;
+
+namespace Elberix.Connector.Shared.Configuration
+{
+    public class ConfigurationSynchronizationRequestMessage : MessageBase
+    {
+        public ConfigurationChange Change { get; set; }
+        public string ChangedBy { get; set; }
+        public RawConfiguration RawConfiguration { get; set; }
+    }
+}

@@ -1,0 +1,13 @@
+using System;
+using System.Collections.Generic;
+using Elberix.Connector.Shared;
+
+namespace Elberix.Connector.Shared.Configuration
+{
+    public class ConfigurationSynchronizationResponseMessage : MessageBase
+    {
+        public bool RequiresAuthentication { get; set; }
+        public string[] ValidationErrors { get; set; }
+        public string[] ValidationWarnings { get; set; }
+    }
+}

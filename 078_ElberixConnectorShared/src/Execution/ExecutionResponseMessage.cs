@@ -1,0 +1,15 @@
+using System;
+using System.Collections.Generic;
+using Elberix.Connector.Shared;
+
+namespace Elberix.Connector.Shared.Execution
+{
+    public class ExecutionResponseMessage : MessageBase
+    {
+        public string BinaryData { get; set; }
+        public bool ClientAuthenticationFailed { get; set; }
+        public string ErrorMessage { get; set; }
+        public bool HasFailed { get; set; }
+        public string Response { get; set; }
+    }
+}

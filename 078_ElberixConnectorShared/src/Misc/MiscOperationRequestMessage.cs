@@ -1,0 +1,13 @@
+using System;
+using System.Collections.Generic;
+using Elberix.Connector.Shared.Misc.Requests;
+using Elberix.Connector.Shared;
+
+namespace Elberix.Connector.Shared.Misc
+{
+    public class MiscOperationRequestMessage : MessageBase
+    {
+        public MiscOperation Operation { get; set; }
+        public MiscOperationRequest Request { get; set; }
+    }
+}

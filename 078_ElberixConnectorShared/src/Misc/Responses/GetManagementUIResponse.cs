@@ -1,0 +1,16 @@
+using System;
+using System.Collections.Generic;
+using Elberix.Connector.Shared.Misc.Model;
+
+namespace Elberix.Connector.Shared.Misc.Responses
+{
+    public class GetManagementUIResponse : MiscOperationResponse
+    {
+        public List<object> AdditionalFiles { get; set; }
+        public EditorInfo Editor { get; set; }
+        public string FileName { get; set; }
+        public bool IsCompressed { get; set; }
+        public string UIData { get; set; }
+        public string Version { get; set; }
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+using System.Collections.Generic;
+
+namespace Elberix.FlowHome.Flow.Contract.Communication.Dto.License.Content
+{
+    public class ConnectorLicenseInfo
+    {
+        public string Allowed { get; set; }
+        public string Name { get; set; }
+    }
+}

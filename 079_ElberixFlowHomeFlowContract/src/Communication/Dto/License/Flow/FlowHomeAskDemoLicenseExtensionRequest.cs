@@ -1,0 +1,10 @@
+using System;
+using System.Collections.Generic;
+
+namespace Elberix.FlowHome.Flow.Contract.Communication.Dto.License.Flow
+{
+    public class FlowHomeAskDemoLicenseExtensionRequest
+    {
+        public string DemoLicenseKey { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+using System.Collections.Generic;
+
+namespace Elberix.FlowHome.Flow.Contract.Communication.Dto.License.Flow
+{
+    public class FlowHomeAskDemoLicenseKeyResponse
+    {
+    }
+}
