@@ -1,6 +1,5 @@
 using ElbeRix.Flow.Designer.Analysis;
 using ElbeRix.Flow.Designer.Canvas.Items;
-using ElbeRix.Flow.Designer.Canvas.Items.ConnectableItem;
 using ElbeRix.Flow.Designer.Compilation;
 using ElbeRix.Flow.Designer.CanvasItems;
 using ElbeRix.Flow.Designer.Presenter.Presenters;

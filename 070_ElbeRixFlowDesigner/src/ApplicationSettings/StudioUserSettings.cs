@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using ElbeRix.Flow.Designer.Canvas.Enums;
-using ElbeRix.Flow.Designer.Canvas.Serialization;
 using ElbeRix.Flow.Designer.Serialization;
 using ElbeRix.Flow.Designer.Tabs.Canvas;
 using ElbeRix.Flow.Home.Client.SessionManagement;

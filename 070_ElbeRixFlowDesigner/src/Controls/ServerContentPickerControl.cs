@@ -8,7 +8,6 @@ using ElbeRix.Flow.Communication.DC.ApplicationPackageConfiguration;
 using ElbeRix.Flow.Communication.DC.SchedulingAdministration;
 using ElbeRix.Flow.Communication.DC.WorkflowAdministration;
 using ElbeRix.Flow.Designer.Canvas.Items;
-using ElbeRix.Flow.Designer.Canvas.Setup.Workflows;
 using ElbeRix.Flow.Designer.Canvas.Swimlanes;
 using ElbeRix.Flow.Designer.CanvasItems;
 using ElbeRix.Flow.Designer.Data;

@@ -1,5 +1,4 @@
 using ElbeRix.Flow.Designer;
-using ElbeRix.Flow.Designer.Canvas.Data;
 using ElbeRix.Flow.Designer.Canvas.Items;
 using ElbeRix.Flow.Designer.Canvas.Swimlanes.Phases;
 using ElbeRix.Flow.Designer.Canvas.Swimlanes;

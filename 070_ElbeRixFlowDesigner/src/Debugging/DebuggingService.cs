@@ -1,6 +1,5 @@
 namespace ElbeRix.Flow.Designer.Debugging {
 	using ElbeRix.Flow.Client.Admin;
-	using ElbeRix.Flow.Designer.CanvasComponents;
 	using ElbeRix.Flow.Designer.Dockables;
 	using ElbeRix.Flow.Designer.Presenter;
 	using ElbeRix.Framework;

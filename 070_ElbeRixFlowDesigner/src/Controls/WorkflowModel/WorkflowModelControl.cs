@@ -1,6 +1,7 @@
 namespace ElbeRix.Flow.Designer.Controls.WorkflowModel
 {
     using ElbeRix.Flow.Communication;
+    using ElbeRix.Flow.Connector.Designer;
     using ElbeRix.Flow.Designer.Analysis;
     using ElbeRix.Flow.Designer.Analysis.Contracts;
     using ElbeRix.Flow.Designer.Assertions;
