@@ -42,7 +42,7 @@ namespace ElbeRix.Flow.Connector.GenerateText
         {
             var variableUsages = flowVariableRegex.Matches(template.ToString()).Cast<Match>()
                 .Select(match => new {m = match, variableName = match.Groups["variableName"].Value})
-                .Select(m => new TaskParameterTemplate(m.m, TemplateString.Parse("{"+m.m+"}")));
+                .Select(m => new TaskParameterTemplate(m.variableName, TemplateString.Parse("{"+m.variableName+"}")));
             
             return (await base.GetParameterTemplates(new List<TemplateString>() { dataTargetTemplate }, variableSpace, true)).Union(variableUsages);
         }

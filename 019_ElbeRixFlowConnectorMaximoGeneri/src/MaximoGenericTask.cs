@@ -2,6 +2,7 @@ using ElbeRix.Flow.Connector.TaskAuthorization;
 using ElbeRix.Flow.Engine;
 using ElbeRix.Flow.Engine.Model.Machine;
 using ElbeRix.Flow.Engine.Model.Variables;
+using ElbeRix.Flow.Engine.Runtime;
 using ElbeRix.Flow.Engine.Runtime.Data;
 using ElbeRix.Flow.Engine.Text;
 using ElbeRix.Flow.WsRuntime;

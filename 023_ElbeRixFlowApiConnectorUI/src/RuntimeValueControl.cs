@@ -8,7 +8,6 @@ using System.Windows.Forms;
 using ElbeRix.Flow.ApiConnector.Contracts;
 using ElbeRix.Flow.Designer.CodeEditor;
 using ElbeRix.Flow.Engine.Model.Variables;
-using ElbeRix.Flow.Engine.Model.Variables.Signal;
 using ElbeRix.Framework.Util;
 using ElbeRix.Resource.Properties;
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using ElbeRix.Flow.ApiConnector.Contracts;
 using ElbeRix.Flow.Engine.Model.Variables;
-using ElbeRix.Flow.Engine.Model.Variables.Signal;
 using ElbeRix.Controls.PropertyGrid;
 
 namespace ElbeRix.Flow.ApiConnector.UI {

@@ -78,11 +78,6 @@ namespace ElbeRix.Flow.Engine.Scripting
     {
         private readonly Dictionary<string, NativeFunction> functions = new Dictionary<string, NativeFunction>(StringComparer.OrdinalIgnoreCase);
 
-        public FlowScriptScope()
-        {
-            StandardFunctions.Instance.AddToScope(this);
-        }
-
         /// <summary>Adds (or replaces) a function.</summary>
         public void Add(NativeFunction function) => functions[function.Name] = function;
 
@@ -113,49 +108,5 @@ namespace ElbeRix.Flow.Engine.Scripting
                 scope.Add(function);
             }
         }
-    }
-
-    /// <summary>The functions every script can call.</summary>
-    internal sealed class StandardFunctions : NativeFunctionCollection
-    {
-        public static readonly StandardFunctions Instance = new StandardFunctions();
-
-        private StandardFunctions()
-        {
-            Register("count", "(table) => $simple", a =>
-                NumericTrinket.Create(a["table"] is TableTrinket t ? System.Threading.Tasks.Task.Run(async () => await t.GetCardinality()).GetAwaiter().GetResult()
-                    : a["table"] is RecordTrinket r ? r.Count : Operations.Text(a["table"], -1).Length),
-                s => s[0] is RecordVariable ? null : new SimpleVariable("_"));
-            Register("first", "(table) => $record", a =>
-                a["table"] is TableTrinket t && System.Threading.Tasks.Task.Run(async () => await t.GetCardinality()).GetAwaiter().GetResult() > 0
-                    ? (Trinket)System.Threading.Tasks.Task.Run(async () => await t.GetRecord(0)).GetAwaiter().GetResult()
-                    : throw new InvalidOperationException("The table is empty"),
-                s => s[0] is TableVariable t ? new RecordVariable("_", t.Members.Values) : null);
-            Register("len", "(text) => $simple", a => NumericTrinket.Create(Text(a, "text").Length));
-            Register("upper", "(text) => $simple", a => StringTrinket.Create(Text(a, "text").ToUpperInvariant()));
-            Register("lower", "(text) => $simple", a => StringTrinket.Create(Text(a, "text").ToLowerInvariant()));
-            Register("trim", "(text) => $simple", a => StringTrinket.Create(Text(a, "text").Trim()));
-            Register("substring", "(text, start, length) => $simple", a =>
-            {
-                var text = Text(a, "text");
-                var start = Math.Max(0, Math.Min(text.Length, (int)Operations.Number(a["start"], -1)));
-                var length = Math.Max(0, Math.Min(text.Length - start, (int)Operations.Number(a["length"], -1)));
-                return StringTrinket.Create(text.Substring(start, length));
-            });
-            Register("replace", "(text, search, replacement) => $simple", a =>
-                StringTrinket.Create(Text(a, "search").Length == 0 ? Text(a, "text") : Text(a, "text").Replace(Text(a, "search"), Text(a, "replacement"))));
-            Register("contains", "(text, search) => $simple", a => BooleanTrinket.Get(Text(a, "text").IndexOf(Text(a, "search"), StringComparison.Ordinal) >= 0));
-            Register("tostring", "(value) => $simple", a => StringTrinket.Create(Operations.Text(a["value"], -1)));
-            Register("tonumber", "(value) => $simple", a => NumericTrinket.Create(Operations.Number(a["value"], -1)));
-            Register("round", "(value, decimals) => $simple", a =>
-                NumericTrinket.Create(Math.Round(Operations.Number(a["value"], -1), (int)Operations.Number(a["decimals"], -1), MidpointRounding.AwayFromZero)));
-            Register("now", "() => $simple", a => new DateTimeTrinket(DateTime.Now));
-            Register("today", "() => $simple", a => new DateTimeTrinket(DateTime.Today));
-            Register("formatdate", "(date, format) => $simple", a =>
-                StringTrinket.Create(a["date"].ConvertToDateTimeTrinket().Value.ToString(Text(a, "format"), CultureInfo.InvariantCulture)));
-            Register("isempty", "(value) => $simple", a => BooleanTrinket.Get(a["value"] is NilRecordTrinket || (a["value"] is StringTrinket s && s.Value.Length == 0)));
-        }
-
-        private static string Text(IReadOnlyDictionary<string, Trinket> arguments, string name) => Operations.Text(arguments[name], -1);
     }
 }

@@ -5,6 +5,7 @@ using System.Web;
 using ElbeRix.Flow.Communication;
 using ElbeRix.Flow.Communication.DC;
 using ElbeRix.Flow.Engine.Runtime;
+using ElbeRix.Flow.Engine.Runtime.Data;
 using ElbeRix.Flow.Server.DC;
 using ElbeRix.Flow.Server.SharedServices.Monitoring;
 using ElbeRix.Framework.Diagnostic;

@@ -79,6 +79,10 @@ namespace ElbeRix.Flow.Engine.Model.Variables
                     ? "Cannot resolve variable '" + this + "'"
                     : "Cannot resolve " + WorkflowVariable.KindName(ExpectedType) + " variable '" + this + "'");
 
+        /// <summary>The referenced variable as a <typeparamref name="T"/>; throws when it is missing or of another kind.</summary>
+        public T ResolveVariable<T>(IVariableSpace variableSpace) where T : WorkflowVariable =>
+            ResolveVariable(variableSpace) as T ?? throw new InvalidCastException("Variable '" + this + "' is not a " + typeof(T).Name);
+
         /// <summary>The referenced variable when it resolves and is a <typeparamref name="T"/>, otherwise null.</summary>
         public T TryResolveVariableOrNull<T>(IVariableSpace variableSpace) where T : WorkflowVariable => ResolveVariableOrNull(variableSpace) as T;
 

@@ -235,7 +235,31 @@ namespace ElbeRix.Flow.Engine.Model.Variables
     /// <summary>Members of a record or columns of a table.</summary>
     public interface IComplexContents
     {
-        IReadOnlyDictionary<string, WorkflowVariable> Members { get; }
+        IMemberMap Members { get; }
+    }
+
+    /// <summary>Variables by member name.</summary>
+    public interface IMemberMap : IReadOnlyDictionary<string, WorkflowVariable>
+    {
+    }
+
+    internal sealed class MemberMap : IMemberMap
+    {
+        private readonly Dictionary<string, WorkflowVariable> members;
+
+        public MemberMap(Dictionary<string, WorkflowVariable> members)
+        {
+            this.members = members;
+        }
+
+        public WorkflowVariable this[string key] => members[key];
+        public IEnumerable<string> Keys => members.Keys;
+        public IEnumerable<WorkflowVariable> Values => members.Values;
+        public int Count => members.Count;
+        public bool ContainsKey(string key) => members.ContainsKey(key);
+        public bool TryGetValue(string key, out WorkflowVariable value) => members.TryGetValue(key, out value);
+        public IEnumerator<KeyValuePair<string, WorkflowVariable>> GetEnumerator() => members.GetEnumerator();
+        System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() => GetEnumerator();
     }
 
     /// <summary>Members given directly (e.g. the columns a query returns).</summary>
@@ -243,10 +267,10 @@ namespace ElbeRix.Flow.Engine.Model.Variables
     {
         public DirectComplexContents(IEnumerable<WorkflowVariable> members)
         {
-            Members = ComplexVariable.ToMembers(members);
+            Members = new MemberMap(ComplexVariable.ToMembers(members));
         }
 
-        public IReadOnlyDictionary<string, WorkflowVariable> Members { get; }
+        public IMemberMap Members { get; }
     }
 
     /// <summary>A record or a table variable: a variable with named members.</summary>
@@ -268,7 +292,7 @@ namespace ElbeRix.Flow.Engine.Model.Variables
         }
 
         /// <summary>The members by their (current) names, in the order they were given.</summary>
-        public IReadOnlyDictionary<string, WorkflowVariable> Members => ToMembers(members);
+        public IMemberMap Members => new MemberMap(ToMembers(members));
 
         /// <summary>The member names in the order they were given.</summary>
         public IEnumerable<string> FieldNames() => members.Select(m => m.Name);
@@ -415,5 +439,7 @@ namespace ElbeRix.Flow.Engine.Model.Variables
 
         public static TableVariable AsTable(this WorkflowVariable variable) =>
             variable as TableVariable ?? throw new InvalidCastException("Variable " + variable?.Name + " is not a table");
+
+        public static WorkflowVariableCollection ToWorkflowVariableCollection(this IEnumerable<WorkflowVariable> variables) => new WorkflowVariableCollection(variables);
     }
 }

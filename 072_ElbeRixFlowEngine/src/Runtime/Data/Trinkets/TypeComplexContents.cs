@@ -8,7 +8,7 @@ namespace ElbeRix.Flow.Engine.Runtime.Data.Trinkets
     {
         private readonly Dictionary<string, WorkflowVariable> members = new Dictionary<string, WorkflowVariable>();
 
-        public IReadOnlyDictionary<string, WorkflowVariable> Members => members;
+        public IMemberMap Members => new MemberMap(members);
 
         /// <summary>Expects <paramref name="variable"/>'s shape under <paramref name="nameOrNull"/>, or under the variable's own name.</summary>
         public void Add(WorkflowVariable variable, string nameOrNull)
