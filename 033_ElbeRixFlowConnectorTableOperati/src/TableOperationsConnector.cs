@@ -1,6 +1,4 @@
 using ElbeRix.Flow.ApiConnector;
-using ElbeRix.Flow.ApiConnector.Extentions;
-using ElbeRix.Flow.Connector.Tasks;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
 using System.Xml.Linq;

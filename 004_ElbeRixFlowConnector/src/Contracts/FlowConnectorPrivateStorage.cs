@@ -1,0 +1,69 @@
+using System;
+using System.IO;
+
+namespace ElbeRix.Flow.Connector
+{
+    /// <summary>
+    /// A folder of files that belongs to one connector (type), e.g. previews or downloaded metadata.
+    /// </summary>
+    public interface IFlowConnectorPrivateStorage
+    {
+        /// <summary>Narrows the storage to a sub folder, e.g. one per system or instance.</summary>
+        void SetSubPath(string subPath);
+
+        string GetAbsolutPath(string relativePath);
+
+        bool Exists(string path);
+
+        void Delete(string path);
+    }
+
+    /// <summary>
+    /// Keeps the files under the local application data folder, in a folder named after the connector type.
+    /// </summary>
+    public class FlowConnectorPrivateStorage : IFlowConnectorPrivateStorage
+    {
+        private readonly string rootPath;
+        private string subPath = string.Empty;
+
+        public FlowConnectorPrivateStorage(IFlowConnector connector)
+        {
+            var baseFolder = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
+            if (string.IsNullOrEmpty(baseFolder))
+            {
+                baseFolder = Path.GetTempPath();
+            }
+
+            rootPath = Path.Combine(baseFolder, "ElbeRix", "ConnectorStorage", connector?.GetType().FullName ?? "Unknown");
+        }
+
+        public void SetSubPath(string subPath)
+        {
+            this.subPath = subPath ?? string.Empty;
+        }
+
+        public string GetAbsolutPath(string relativePath)
+        {
+            var folder = Path.Combine(rootPath, subPath);
+            Directory.CreateDirectory(folder);
+            return Path.Combine(folder, relativePath ?? string.Empty);
+        }
+
+        public bool Exists(string path)
+        {
+            return File.Exists(path) || Directory.Exists(path);
+        }
+
+        public void Delete(string path)
+        {
+            if (Directory.Exists(path))
+            {
+                Directory.Delete(path, true);
+            }
+            else if (File.Exists(path))
+            {
+                File.Delete(path);
+            }
+        }
+    }
+}
