@@ -1,8 +1,5 @@
-using ElbeRix.Flow.Client.Web.DataAccessLayer.Repositories;
 using ElbeRix.Portal.DAL.Repositories;
-using ElbeRix.Portal.DTO.ImportExport;
 using ElbeRix.Portal.Interfaces;
-using ElbeRix.Portal.PortletPlugin.Mappers;
 using ElbeRix.Portal.PortletPlugin.Models.Mappers;
 using NServiceKit.Text;
 using System;

@@ -123,7 +123,7 @@ namespace ElbeRix.Flow.Client
         public ServerFailureTranslations Translations { get; }
 
         public string InstallationName => ServerInfo.InstallationName;
-        public NcAssemblyVersion NcAssemblyVersion => ServerInfo.NcAssemblyVersion ?? new NcAssemblyVersion();
+        public SharedAssemblyVersion NcAssemblyVersion => ServerInfo.NcAssemblyVersion ?? new SharedAssemblyVersion();
         public IEnumerable<SharedLanguage> Languages => languages;
         public IEnumerable<string> LanguageCodes => languages.Select(l => l.Code);
         public string AzureClientId => ServerInfo.AzureClientId;
@@ -189,8 +189,8 @@ namespace ElbeRix.Flow.Client
 
     public static class NcAssemblyVersionExtensions
     {
-        /// <summary>A copy of the version as the framework's version type (for the compatibility check).</summary>
-        public static NcAssemblyVersion ToNc(this NcAssemblyVersion version) => new NcAssemblyVersion
+        /// <summary>The server's version as the framework's version type (for the compatibility check).</summary>
+        public static NcAssemblyVersion ToNc(this SharedAssemblyVersion version) => new NcAssemblyVersion
         {
             Major = version.Major,
             Minor = version.Minor,

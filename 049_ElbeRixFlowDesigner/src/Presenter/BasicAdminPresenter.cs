@@ -441,5 +441,14 @@ namespace ElbeRix.Flow.Designer.Presenter
         {
             return Task.Run(() => AdminSession.BasicAdminSession.GetUsersByRole(role));
         }
+
+        /// <summary>
+        /// The environment administration has no object versions to open; reaching this always throws.
+        /// </summary>
+        protected override void PerformOpenObjectVersion(Guid objectIdentifier, Guid versionIdentifier, string name,
+            int versionNumber, Task<string> dataLoadTask)
+        {
+            throw new ProgrammerSanityException("The admin presenter does not open object versions.");
+        }
     }
 }

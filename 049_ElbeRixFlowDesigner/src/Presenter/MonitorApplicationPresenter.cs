@@ -1,6 +1,5 @@
 using Aga.Controls.Tree;
 using ElbeRix.Flow.Designer.Model;
-using ElbeRix.Flow.Designer.Model.MonitorApplication;
 using ElbeRix.Flow.Communication.DC.ExtendedQuery;
 using ElbeRix.Flow.Communication.DC.Monitoring;
 using System.Collections.Generic;

@@ -1,6 +1,5 @@
 using ElbeRix.Flow.ApiConnector;
 using ElbeRix.Flow.ApiConnector.Contracts;
-using ElbeRix.Flow.Client.Runtime.Connectors;
 using ElbeRix.Flow.Communication.DC;
 using ElbeRix.Flow.Designer.StepConfiguration;
 using ElbeRix.Flow.Engine.Model.Variables;

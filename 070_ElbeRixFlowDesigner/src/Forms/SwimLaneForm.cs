@@ -14,14 +14,12 @@ using ElbeRix.Flow.Communication.DC.Administration;
 using ElbeRix.Flow.Communication.DC.Extensions;
 using ElbeRix.Flow.Designer.Canvas.Swimlanes;
 using ElbeRix.Flow.Designer.Controls;
-using ElbeRix.Flow.Designer.LoadingHelpers.UserRoles;
 using ElbeRix.Flow.Designer.Model;
 using ElbeRix.Flow.Designer.Presenter;
 using ElbeRix.Flow.Designer.Presenter.ApplicationPackage;
 using ElbeRix.Flow.Designer.Presenter.Interfaces;
 using ElbeRix.Flow.Designer.Services;
 using Elberix.Flow.Studio.Common;
-using Elberix.Flow.Studio.Common.EventArgs;
 #endregion
 #region
 using Elberix.Flow.Studio.Common.Forms;

@@ -8,7 +8,6 @@ using ElbeRix.Flow.Designer.Forms;
 using ElbeRix.Flow.Designer.Presenter;
 using ElbeRix.Flow.Designer.Properties;
 using Elberix.Flow.Studio.Common;
-using Elberix.Flow.Studio.Common.Extensions;
 
 namespace ElbeRix.Flow.Designer.StepConfiguration
 {

@@ -12,10 +12,16 @@ using static ElbeRix.Flow.Client.Admin.AdminCaller;
 
 namespace ElbeRix.Flow.Client.Admin
 {
+    /// <summary>The licensed customer of the environment.</summary>
+    public interface ICustomerExtendedInfoProvider
+    {
+        Task<SharedCustomerExtendedInfo> GetCustomerExtendedInfo();
+    }
+
     /// <summary>
     /// Languages and the licence of the environment (Environment and language handlers).
     /// </summary>
-    public class EnvironmentConfigurationSession
+    public class EnvironmentConfigurationSession : ICustomerExtendedInfoProvider
     {
         private readonly AdminCaller caller;
 
@@ -31,6 +37,7 @@ namespace ElbeRix.Flow.Client.Admin
         public Task<SharedFlowHomeInfo> GetFlowHomeInfo() => caller.Get<SharedFlowHomeInfo>("api/Environment/EnvironmentGetFlowHomeInfo");
         public Task<SharedLicenseFilesReadResult> GetLicenceFiles() => caller.Get<SharedLicenseFilesReadResult>("api/Environment/EnvironmentGetLicenceFiles");
         public Task<SharedLicenseInfo> GetLicenceInfo() => caller.Get<SharedLicenseInfo>("api/Environment/EnvironmentGetLicenceInfo");
+        public Task<SharedCustomerExtendedInfo> GetCustomerExtendedInfo() => caller.Get<SharedCustomerExtendedInfo>("api/Environment/EnvInfoGetServerLicenseInfo");
         public Task<bool?> UpdateLicenceFile(string signedLicenceData) => caller.Post<bool?>("api/Environment/EnvironmentUpdateLicenceFile", signedLicenceData);
     }
 

@@ -182,6 +182,8 @@ namespace ElbeRix.Flow.Client.Admin
             this.caller = caller;
         }
 
+        internal AdminCaller Caller => caller;
+
         public IEnumerable<SharedApplicationPackageBasic> ApplicationPackageBasicConfigurations => basics;
         public IEnumerable<SharedApplicationPackageFolder> ApplicationPackageFolders => folders;
 

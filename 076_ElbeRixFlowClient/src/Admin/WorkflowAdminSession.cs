@@ -3,14 +3,20 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
+using ElbeRix.Flow.Communication;
 using ElbeRix.Flow.Communication.DC;
 using ElbeRix.Flow.Communication.DC.Administration;
 using ElbeRix.Flow.Communication.DC.WorkflowAdministration;
+using ElbeRix.Flow.Engine.Model.Machine;
+using ElbeRix.Flow.Engine.Runtime;
+using ElbeRix.Flow.Engine.Runtime.Data;
+using ElbeRix.Framework.Serialization;
+using ElbeRix.Framework.Util;
 using static ElbeRix.Flow.Client.Admin.AdminCaller;
 
 namespace ElbeRix.Flow.Client.Admin
 {
-    public interface IWorkflowAdminSession
+    public partial interface IWorkflowAdminSession
     {
         IEnumerable<SharedFlowServerObject> ServerObjects { get; }
         IEnumerable<SharedFlowServerFolder> ServerFolders { get; }
@@ -60,13 +66,14 @@ namespace ElbeRix.Flow.Client.Admin
         Task<List<SharedRoleTree>> GetRoleTrees();
         Task<IEnumerable<SharedUserProfile>> GetPublicUsers();
         Task<SharedConnectorTaskMigrationResults> MigrateConnectorTaskAsync(Guid connectorId, string packedTaskXml, string fromVersion);
+        Task<ITrinketSpace> ExecuteConnectorTaskAsync(Guid workflowIdentity, Guid workflowVersion, string designerLabel, ConnectorTask task, TrinketDictionary arguments, ITreasurer treasurer);
     }
 
     /// <summary>
     /// The server's folders, objects and versions (WorkflowAdmin handlers). Folders and objects are kept as last loaded;
     /// the calls that change them on the server reload them.
     /// </summary>
-    public class WorkflowAdminSession : IWorkflowAdminSession
+    public partial class WorkflowAdminSession : IWorkflowAdminSession
     {
         private const string Api = "api/WorkflowAdmin/WorkflowAdmin";
         private readonly AdminCaller caller;
@@ -328,6 +335,30 @@ namespace ElbeRix.Flow.Client.Admin
         public Task<SharedConnectorTaskMigrationResults> MigrateConnectorTaskAsync(Guid connectorId, string packedTaskXml, string fromVersion)
             => caller.PostText<SharedConnectorTaskMigrationResults>("api/WorkflowAdmin/WorkflowMigrateConnectorServiceTask", packedTaskXml,
                 Param("CONNECTOR_ID", connectorId), Param("CONNECTOR_TASK_MIGRATE_FROM_VERSION", fromVersion));
+
+        /// <summary>
+        /// Runs one connector task of the workflow version on the server (ExecuteConnectorTask): the arguments are packed
+        /// with the client's formatter; treasures of the result are opened through <paramref name="treasurer"/>.
+        /// </summary>
+        public async Task<ITrinketSpace> ExecuteConnectorTaskAsync(Guid workflowIdentity, Guid workflowVersion, string designerLabel, ConnectorTask task,
+            TrinketDictionary arguments, ITreasurer treasurer)
+        {
+            var context = caller.FlowSession.FlowClient.ClientContext;
+            var packing = new PackingContext(context.Formatter, context.Writer, context.TypeResolver, context.TypeConverterResolver).Push(treasurer);
+            var taskId = Guid.TryParse(task.Identity, out var id) || task.Identity.TryParseShortGuid(out id) ? id : Guid.Empty;
+            var request = new SharedConnectorTaskExecutionRequest
+            {
+                WorkflowIdentity = workflowIdentity,
+                WorkflowVersion = workflowVersion,
+                ConnectorTaskId = taskId,
+                DesignerLabel = designerLabel,
+                Arguments = new PackedContent(await packing.PackAndWrite(arguments).ConfigureAwait(false)),
+                ExecutionId = Guid.NewGuid(),
+                UseTreasuresForTables = true
+            };
+            var result = await caller.Post<PackedContent>("api/Runtime/ExecuteConnectorTask", request).ConfigureAwait(false);
+            return result?.Data == null ? new TrinketDictionary() : await packing.ReadAndUnpack<TrinketDictionary>(result.Data).ConfigureAwait(false);
+        }
 
         private async Task<bool?> Reloading(Task<bool?> change, bool withFolders)
         {

@@ -97,7 +97,7 @@ namespace ElbeRix.Flow.Client.Remote
             IEnumerable<KeyValuePair<string, string>> parameters, Func<Stream, Task> reader, T result, CancellationToken cancellationToken)
         {
             var response = await Channel.SendAsync(method, path, parameters, sittingKey.HasValue ? Sitting(sittingKey.Value) : null, body, cancellationToken).ConfigureAwait(false);
-            if (response.IsFailure)
+            if (response.IsFailure || IsFailureDocument(response.Body))
             {
                 return Read<T>(response.Body);
             }
@@ -108,6 +108,24 @@ namespace ElbeRix.Flow.Client.Remote
             }
 
             return new FlowServerResponse<T>(result);
+        }
+
+        /// <summary>
+        /// Hosts may drop the (empty) failure header, so a body that is a failure document counts as failure too:
+        /// the server writes FlowServerResponse with Result first, then Failure.
+        /// </summary>
+        private static bool IsFailureDocument(Stream body)
+        {
+            if (!body.CanSeek)
+            {
+                return false;
+            }
+
+            var start = new byte[64];
+            var read = body.Read(start, 0, start.Length);
+            body.Position = 0;
+            var text = System.Text.Encoding.UTF8.GetString(start, 0, read);
+            return text.StartsWith("{\"Result\":null,\"Failure\":{", StringComparison.Ordinal);
         }
 
         private FlowServerResponse<T> Read<T>(Stream stream)

@@ -114,6 +114,7 @@ namespace Xsp
         private readonly byte[] _body;
         private readonly int _port;
         private readonly string _logonUser;
+        private readonly string _page;
         public readonly ManualResetEvent Done = new ManualResetEvent(false);
         public readonly MemoryStream Output = new MemoryStream();
         public readonly List<string> ResponseHeaders = new List<string>();
@@ -127,8 +128,13 @@ namespace Xsp
             _body = body;
             _port = port;
             _logonUser = logonUser;
+            _page = page;
         }
 
+        // The whole path is the file path, so handlers mapped to paths such as api/BasicAdmin/X are found.
+        public override string GetFilePath() => "/" + _page;
+        public override string GetUriPath() => "/" + _page;
+        public override string GetPathInfo() => "";
         public override string GetHttpVerbName() => _verb;
         public override string GetRemoteAddress() => "127.0.0.1";
         public override int GetLocalPort() => _port;

@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using ElbeRix.Flow.Client.Admin;
-using ElbeRix.Flow.Client.Admin.Interfaces;
 using ElbeRix.Flow.Communication.DC.Administration;
 using ElbeRix.Flow.Communication.DC.ApplicationPackageConfiguration;
 using ElbeRix.Flow.Communication.DC.Portal.Models;

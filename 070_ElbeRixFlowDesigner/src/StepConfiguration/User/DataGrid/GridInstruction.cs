@@ -2,11 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using Elberix.Flow.Studio.Common.Persistence;
 using ElbeRix.Flow.Designer.Analysis;
 using ElbeRix.Flow.Designer.CanvasItems;
 using ElbeRix.Flow.Designer.Communication;
-using ElbeRix.Flow.Designer.Model.Workflows;
 using ElbeRix.Flow.Designer.Search;
 using ElbeRix.Flow.Designer.Util;
 using ElbeRix.Flow.Engine.Communication;
@@ -16,12 +14,9 @@ using ElbeRix.Framework;
 using ElbeRix.Framework.Util;
 using ElbeRix.Controls.PropertyGrid;
 using ElbeRix.Framework.Search;
-using ElbeRix.Flow.Designer.Model.Workflows.Instructions.Variables;
 using System.Xml.Serialization;
 using System.ComponentModel.Design;
-using ElbeRix.Flow.Designer.Model.Workflows.Instructions.DataKeeper;
 using Newtonsoft.Json.Linq;
-using ElbeRix.Flow.Designer.StudioCommon;
 
 namespace ElbeRix.Flow.Designer.StepConfiguration.User.DataGrid
 {
