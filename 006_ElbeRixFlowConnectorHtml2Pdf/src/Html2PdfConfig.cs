@@ -1,5 +1,4 @@
 using System.ComponentModel;
-using ElbeRix.Flow.Engine.Contracts;
 
 namespace ElbeRix.Flow.Connector.Html2Pdf
 {

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using ElbeRix.Flow.Engine.Runtime;
 using ElbeRix.Flow.Engine.Runtime.Data;
-using ElbeRix.Flow.Engine.Runtime.Tasks;
-using ElbeRix.Flow.Engine.Contracts;
 using System.Xml.Linq;
 
 namespace ElbeRix.Flow.Connector.Html2Pdf

@@ -1,6 +1,5 @@
 using ElbeRix.Flow.Connector.TaskAuthorization;
 using ElbeRix.Flow.Engine;
-using ElbeRix.Flow.Engine.IO.TaskConfig;
 using ElbeRix.Flow.Engine.Model.Variables;
 using ElbeRix.Flow.Engine.Runtime.Data;
 using ElbeRix.Flow.WsRuntime;

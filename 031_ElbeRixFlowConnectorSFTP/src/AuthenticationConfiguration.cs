@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.ComponentModel;
-using ElbeRix.Flow.Engine.AssemblyConnector.UserDesigner;
 
 namespace ElbeRix.Flow.Connector.SFTP;
 

@@ -1,5 +1,4 @@
 using System.ComponentModel;
-using ElbeRix.Flow.Engine.AssemblyConnector.UserDesigner;
 
 namespace ElbeRix.Flow.Connector.SFTP;
 

@@ -1,6 +1,6 @@
-using SBTypes = Eldos.SBSFTPCommon.Types;
-
 namespace ElbeRix.Flow.Connector.SFTP;
+
+using SBTypes = Eldos.SBSFTPCommon.Types;
 
 /// <summary>
 /// Provides extension methods for converting SFTP connector enumerations to SecureBlackbox types.

@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel;
 using System.Diagnostics;
-using ElbeRix.Flow.Engine.AssemblyConnector.UserDesigner;
 
 namespace ElbeRix.Flow.Connector.SFTP;
 

@@ -17,7 +17,7 @@ public class SFTPConnector : AssemblyApiConnector<SFTPConnectorConfiguration>
 
 	public override bool TestCredentials(string user, string password)
 	{
-		SFTPOperations operations = new(ConnectorConfiguration);
+		SFTPOperations operations = new(ConnectorConfiguration, null);
 		return operations.TestCredentials(user, password);
 	}
 

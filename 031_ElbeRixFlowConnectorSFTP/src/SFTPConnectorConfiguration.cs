@@ -1,5 +1,4 @@
 using ElbeRix.Flow.ApiConnector;
-using ElbeRix.Flow.Engine.AssemblyConnector.UserDesigner;
 
 namespace ElbeRix.Flow.Connector.SFTP;
 

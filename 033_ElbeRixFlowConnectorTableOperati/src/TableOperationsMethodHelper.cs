@@ -1,7 +1,6 @@
 using ElbeRix.Flow.ApiConnector.AssemblyApi;
 using ElbeRix.Flow.ApiConnector.Contracts;
 using ElbeRix.Flow.Communication.DC.QuerySettings;
-using ElbeRix.Flow.Engine.Exceptions;
 using ElbeRix.Flow.Engine.Extensions;
 using ElbeRix.Flow.Engine.Model.Variables;
 using ElbeRix.Flow.Engine.Runtime;

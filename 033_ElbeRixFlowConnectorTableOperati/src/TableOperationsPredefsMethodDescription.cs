@@ -1,6 +1,5 @@
 using ElbeRix.Flow.ApiConnector.Contracts;
 using ElbeRix.Flow.Communication.DC.QuerySettings;
-using ElbeRix.Flow.Engine.Exceptions;
 using ElbeRix.Flow.Engine.Runtime;
 using ElbeRix.Flow.Engine.Runtime.Data;
 using System;

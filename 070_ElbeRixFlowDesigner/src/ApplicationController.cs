@@ -68,6 +68,7 @@ namespace ElbeRix.Flow.Designer
             IsSingleInstance = false;
             loginService = new LoginService(new DesignerClientProvider(LoginCommon.GetDeviceId(), LoginCommon.GetDeviceName(), SERVER_CLIENT_INTERVAL));
             latestServerInfoOrNull = adminSession.FlowSession.FlowServerContact.ServerInfo;
+            flowMainForm = new MainForm();
             // The pipe address ends with the sitting key, so each sitting gets its own endpoint.
             // This matters because IsSingleInstance is false.
             host = new StudioServiceHost(adminSession, flowMainForm, OnKeepAlive, new Uri[]
@@ -75,8 +76,6 @@ namespace ElbeRix.Flow.Designer
                 new Uri($"net.pipe://localhost/ElberixFlowStudio/{sittingKey}")
             });
             host.Open();
-
-            flowMainForm = new MainForm();
         }
 
         private void LauncherConnectionTimerOnTick(object objectState)

@@ -5,7 +5,6 @@ using System.Text.RegularExpressions;
 using System.Threading;
 using System.Threading.Tasks;
 using ElbeRix.Flow.Engine.Runtime.Data;
-using DataType = ElbeRix.Flow.Engine.Runtime.Data.DataType;
 
 namespace ElbeRix.Flow.Designer.DebugClient.TrinketHandler;
 

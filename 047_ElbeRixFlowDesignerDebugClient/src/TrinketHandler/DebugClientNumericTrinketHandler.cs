@@ -4,7 +4,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using ElbeRix.Flow.Engine.Runtime.Data;
 using System.Globalization;
-using DataType = ElbeRix.Flow.Engine.Runtime.Data.DataType;
 
 namespace ElbeRix.Flow.Designer.DebugClient.TrinketHandler;
 

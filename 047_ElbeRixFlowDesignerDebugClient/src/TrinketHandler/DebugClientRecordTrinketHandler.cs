@@ -7,7 +7,6 @@ using System.Threading.Tasks;
 using ElbeRix.Flow.Engine.Runtime.Data;
 using ElbeRix.Flow.Engine.Model.Variables;
 using ElbeRix.Framework.Serialization.Reflection;
-using DataType = ElbeRix.Flow.Engine.Runtime.Data.DataType;
 
 namespace ElbeRix.Flow.Designer.DebugClient.TrinketHandler;
 

@@ -3,7 +3,6 @@ using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 using ElbeRix.Flow.Engine.Runtime.Data;
-using DataType = ElbeRix.Flow.Engine.Runtime.Data.DataType;
 
 namespace ElbeRix.Flow.Designer.DebugClient.TrinketHandler;
 

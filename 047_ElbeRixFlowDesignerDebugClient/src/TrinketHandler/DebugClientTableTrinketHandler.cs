@@ -8,7 +8,6 @@ using System.Xml.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using ElbeRix.Flow.Engine.Runtime.Data;
-using ElbeRix.Flow.Engine.Utils;
 
 namespace ElbeRix.Flow.Designer.DebugClient.TrinketHandler
 {

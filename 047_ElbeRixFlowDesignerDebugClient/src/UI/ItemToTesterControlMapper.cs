@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using ElbeRix.Flow.Designer.DebugClient.Exceptions;
 using ElbeRix.Flow.Designer.DebugClient.UI.Controls;
 using ElbeRix.Flow.Engine.Runtime.UI;
+using GridItem = ElbeRix.Flow.Engine.Runtime.UI.GridItem;
 
 namespace ElbeRix.Flow.Designer.DebugClient.UI
 {

@@ -1,15 +1,12 @@
 using ElbeRix.Flow.Client.Admin;
 using ElbeRix.Flow.Connector.Designer;
 using ElbeRix.Flow.Designer.CanvasItems;
-using ElbeRix.Flow.Designer.CrossUI;
 using ElbeRix.Flow.Designer.Properties;
 using ElbeRix.Flow.Designer.Compilation;
 using ElbeRix.Flow.Designer.Model;
-using ElbeRix.Flow.Designer.Presenter.Interface;
 using ElbeRix.Flow.Designer.Rules;
 using ElbeRix.Flow.Designer.StepConfiguration.User;
 using ElbeRix.Flow.Designer.Util;
-using ElbeRix.Flow.Engine.Library;
 using ElbeRix.Flow.Engine.Model;
 using ElbeRix.Flow.Engine.Model.Analysis;
 using ElbeRix.Flow.Engine.Model.Variables;

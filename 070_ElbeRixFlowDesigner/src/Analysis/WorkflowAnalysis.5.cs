@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using ElbeRix.Flow.Communication.DC.WorkflowAdministration;
 using ElbeRix.Flow.Designer.Compilation;
 using ElbeRix.Flow.Engine.Model.Analysis;
-using ElbeRix.Flow.Home.Client.Expert.Analysis;
-using ElbeRix.Flow.Workflowmodeling;
 
 namespace ElbeRix.Flow.Designer.Analysis
 {

@@ -7,10 +7,8 @@ using ElbeRix.Flow.Designer.Compilation;
 using ElbeRix.Flow.Designer.Data;
 using ElbeRix.Flow.Designer.StepConfiguration;
 using ElbeRix.Flow.Engine.Extensions;
-using ElbeRix.Flow.Engine.Logic;
 using ElbeRix.Flow.Engine.Model;
 using ElbeRix.Flow.Engine.Model.Analysis;
-using ElbeRix.Flow.Engine.Model.Definition;
 using ElbeRix.Flow.Engine.Model.Variables;
 
 namespace ElbeRix.Flow.Designer.Analysis

@@ -8,8 +8,6 @@ using ElbeRix.Flow.Designer.CanvasItems;
 using ElbeRix.Flow.Designer.Compilation;
 using ElbeRix.Flow.Designer.Controls.WorkflowModel;
 using ElbeRix.Flow.Designer.StepConfiguration;
-using ElbeRix.Flow.Designer.StepConfiguration.Hapteq;
-using ElbeRix.Flow.Designer.UsersGroups;
 using ElbeRix.Flow.Designer.WorkflowConfiguration;
 using ElbeRix.Flow.Engine.Model;
 using ElbeRix.Flow.Engine.Model.Analysis;
@@ -21,7 +19,6 @@ using ElbeRix.Flow.Designer.Canvas.Items;
 using ElbeRix.Flow.Designer.Canvas.Swimlanes;
 using ElbeRix.Flow.Designer.Data;
 using ElbeRix.Flow.Engine;
-using ElbeRix.Flow.Designer.StepConfiguration.Output;
 
 namespace ElbeRix.Flow.Designer.Analysis
 {

@@ -1,7 +1,5 @@
 using Elberix.FlowHome.Flow.Contract;
 using ElbeRix.Flow.Communication.DC;
-using ElbeRix.Flow.Engine.Util;
-using ElbeRix.Flow.Home.Client.SessionManagement;
 using ElbeRix.Framework.DependencyInjection;
 using ElbeRix.Framework.DotNet.UserSettings;
 

@@ -1,8 +1,5 @@
 using System;
 using System.Collections.Generic;
-using ElbeRix.Flow.Designer.Serialization;
-using ElbeRix.Flow.Designer.Tabs.Canvas;
-using ElbeRix.Flow.Home.Client.SessionManagement;
 using ElbeRix.Framework.Json.BackwordCompatibility;
 using ElbeRix.Framework.Json.Serialization;
 using ElbeRix.Framework.Json.Utility;

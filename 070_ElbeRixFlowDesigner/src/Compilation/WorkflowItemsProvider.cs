@@ -13,7 +13,6 @@ using ElbeRix.Flow.Designer.CanvasItems;
 using ElbeRix.Flow.Designer.Data;
 using ElbeRix.Flow.Designer.Dependency;
 using ElbeRix.Flow.Designer.Presenter;
-using ElbeRix.Flow.Designer.Serialization;
 using ElbeRix.Framework.Util;
 
 namespace ElbeRix.Flow.Designer.Compilation {

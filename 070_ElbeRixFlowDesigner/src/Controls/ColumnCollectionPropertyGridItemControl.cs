@@ -1,4 +1,3 @@
-using ElbeRix.Flow.Engine.Model.ExternalData;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

@@ -5,7 +5,6 @@ using ElbeRix.Controls.ClickThrough;
 using ElbeRix.Flow.Client.Admin;
 using ElbeRix.Flow.Communication.DC.Administration;
 using ElbeRix.Flow.Communication.DC.ApplicationPackageConfiguration;
-using ElbeRix.Flow.Communication.DC.SchedulingAdministration;
 using ElbeRix.Flow.Communication.DC.WorkflowAdministration;
 using ElbeRix.Flow.Designer.Canvas.Items;
 using ElbeRix.Flow.Designer.Canvas.Swimlanes;

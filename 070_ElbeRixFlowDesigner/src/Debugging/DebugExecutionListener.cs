@@ -9,12 +9,9 @@ using ElbeRix.Flow.Designer.DebugClient.Exceptions;
 using ElbeRix.Flow.Designer.DebugClient.UI;
 using ElbeRix.Flow.Designer.DebugClient.UI.Controls;
 using ElbeRix.Flow.Designer.Dockables;
-using ElbeRix.Flow.Designer.Main;
 using ElbeRix.Flow.Designer.Services.Breakpoints;
 using ElbeRix.Flow.Designer.Util.PublishSubscribeData;
 using ElbeRix.Flow.Designer.Util.PublishSubscribeData.TestBenchBreakpoint;
-using ElbeRix.Flow.Designer.Windows;
-using ElbeRix.Flow.Designer.Windows.Views;
 using ElbeRix.Flow.Engine;
 using ElbeRix.Flow.Engine.Context;
 using ElbeRix.Flow.Engine.Model;
@@ -31,7 +28,6 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
-using WorkflowsService.Contract;
 
 namespace ElbeRix.Flow.Designer.Debugging
 {

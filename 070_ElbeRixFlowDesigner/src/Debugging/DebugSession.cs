@@ -15,11 +15,9 @@ using ElbeRix.Flow.Connector.Designer;
 using ElbeRix.Flow.Designer.Analysis;
 using ElbeRix.Flow.Designer.CanvasItems;
 using ElbeRix.Flow.Designer.Compilation;
-using ElbeRix.Flow.Designer.Compilation.ServerCallback;
 using ElbeRix.Flow.Designer.DebugClient;
 using ElbeRix.Flow.Designer.DebugClient.UI.Controls;
 using ElbeRix.Flow.Designer.Dockables;
-using ElbeRix.Flow.Designer.Localization;
 using ElbeRix.Flow.Designer.Util;
 using ElbeRix.Flow.Designer.Dependency;
 using ElbeRix.Flow.Designer.Presenter;
@@ -31,7 +29,6 @@ using ElbeRix.Flow.Engine.Context;
 using ElbeRix.Flow.Engine.Runtime;
 using ElbeRix.Flow.Engine.Runtime.State;
 using ElbeRix.Flow.Engine.Runtime.State.Extensions;
-using ElbeRix.Flow.Engine.Workflow;
 using ElbeRix.Flow.Home.Client.Data;
 using ElbeRix.Flow.Client.Admin;
 using ElbeRix.Framework.Storage;
@@ -44,9 +41,7 @@ using ElbeRix.Flow.Engine.Model;
 using ElbeRix.Framework;
 using ElbeRix.Framework.Util;
 using WeifenLuo.WinFormsUI.Docking;
-using WorkflowPresenterProvider = ElbeRix.Flow.Designer.Presenter.WorkflowPresenterProvider;
 using System.Collections.Concurrent;
-using ElbeRix.Flow.Engine.Runtime.WalkModel;
 
 namespace ElbeRix.Flow.Designer.Debugging
 {

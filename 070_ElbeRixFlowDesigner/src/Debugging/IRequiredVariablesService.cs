@@ -1,7 +1,6 @@
 using ElbeRix.Flow.Designer.Canvas;
 using ElbeRix.Flow.Designer.Canvas.Items;
 using ElbeRix.Flow.Designer.Layout.Card;
-using ElbeRix.Flow.Designer.StepConfiguration.User.Card;
 using ElbeRix.Flow.Designer.Model;
 
 namespace ElbeRix.Flow.Designer.Debugging

@@ -153,7 +153,7 @@ namespace ElbeRix.Flow.Designer.Dependency
             // the new versions.
             var versionDependencies = await dependencyCalculator.GetDependencies(canvasItemsArray, true);
             var directDependencies = await dependencyCalculator.GetDependencies(canvasItemsArray, false);
-            var data = new Communication.DC.WorkflowAdministration.SharedFlowServerVersionData()
+            var data = new ElbeRix.Flow.Communication.DC.WorkflowAdministration.SharedFlowServerVersionData()
             {
                 Data = workflowSerializer.SerializeContent(canvasItemsArray, container.Container.Header, container.Swimlanes, container.SwimlanePhases),
                 VersionDependencies = versionDependencies.ToList(),
@@ -273,8 +273,8 @@ namespace ElbeRix.Flow.Designer.Dependency
         /// </summary>
         public StepConfiguration.SerializableWorkflowVariableCollection StartParameters { get { return OriginalContainer.Header.StartParameters; } }
         public StepConfiguration.SerializableWorkflowVariableCollection OutputVariableCollection { get { return OriginalContainer.Header.OutputVariableCollection; } }
-        public Communication.DC.WorkflowAdministration.ServerObjectType Type { get { return OriginalContainer.Header.Properties.Type; } }
-        public bool IsMachineWorkflow { get { return Type == Communication.DC.WorkflowAdministration.ServerObjectType.MachineWorkflow; } }
+        public ElbeRix.Flow.Communication.DC.WorkflowAdministration.ServerObjectType Type { get { return OriginalContainer.Header.Properties.Type; } }
+        public bool IsMachineWorkflow { get { return Type == ElbeRix.Flow.Communication.DC.WorkflowAdministration.ServerObjectType.MachineWorkflow; } }
     }
 
 

@@ -6,7 +6,6 @@ using System.Runtime.InteropServices;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using ElbeRix.Controls.Forms;
-using ElbeRix.Flow.Communication.DC.AccessRights.Object;
 using ElbeRix.Flow.Communication.DC.WorkflowAdministration;
 using ElbeRix.Flow.Designer.Analysis;
 using ElbeRix.Flow.Designer.CanvasItems;
@@ -34,7 +33,6 @@ using ElbeRix.Flow.Designer.Model;
 using ElbeRix.Framework;
 using ElbeRix.Framework.Diagnostic;
 using ElbeRix.Framework.Svg.Extensions;
-using ElbeRix.Resource.Properties;
 using PublishSubscribe.Extension;
 
 namespace ElbeRix.Flow.Designer.Dockables

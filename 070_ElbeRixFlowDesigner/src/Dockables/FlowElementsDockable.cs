@@ -7,7 +7,6 @@ namespace ElbeRix.Flow.Designer.Dockables
 	using CanvasItems;
 	using Canvas.Items;
 	using Controls;
-	using Controls.DragFount;
 	using Forms;
 	using Util;
 	using WeifenLuo.WinFormsUI.Docking;

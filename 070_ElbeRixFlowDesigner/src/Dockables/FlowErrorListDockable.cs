@@ -96,7 +96,7 @@ namespace ElbeRix.Flow.Designer.Dockables
         /// <summary>
         /// The current editor.
         /// </summary>
-        public WorkflowModel.WorkflowModelControl Editor { get; set; }
+        public Controls.WorkflowModel.WorkflowModelControl Editor { get; set; }
 
         /// <summary>
         /// Gets fired when the user double clicks on an issue.

@@ -33,7 +33,7 @@ namespace ElbeRix.Flow.Designer.Dockables
         private CueTextBox _searchTextBox;
         private Button _searchButton;
         private ListView _listView;
-        private WorkflowModel.WorkflowModelControl _editor;
+        private Controls.WorkflowModel.WorkflowModelControl _editor;
         private TableLayoutPanel _tableLayoutPanel1;
         private CheckBox _otherCheckBox;
         private CheckBox _assignmentsCheckBox;
@@ -117,7 +117,7 @@ namespace ElbeRix.Flow.Designer.Dockables
         /// <summary>
         /// The current editor.
         /// </summary>
-        public WorkflowModel.WorkflowModelControl Editor
+        public Controls.WorkflowModel.WorkflowModelControl Editor
         {
             get { return _editor; }
             set

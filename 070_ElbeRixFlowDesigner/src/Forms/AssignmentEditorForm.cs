@@ -10,7 +10,6 @@ using ElbeRix.Flow.Designer.Interfaces;
 using ElbeRix.Flow.Designer.MessagePassing;
 using ElbeRix.Flow.Designer.Properties;
 using ElbeRix.Flow.Designer.StepConfiguration;
-using ElbeRix.Flow.Engine.Model.Functions;
 using ElbeRix.Flow.Engine.Model.Variables;
 using ElbeRix.Flow.Engine.Scripting;
 using ElbeRix.Flow.Engine.Text;

@@ -9,7 +9,6 @@ using ElbeRix.Controls.PropertyGrid;
 using ElbeRix.Controls.ViewListBox;
 using ElbeRix.Flow.Designer.CodeEditor;
 using ElbeRix.Flow.Designer.Controls;
-using ElbeRix.Flow.Designer.Controls.GridEditor;
 using ElbeRix.Flow.Designer.StepConfiguration.User.DataGrid;
 using ElbeRix.Flow.Designer.Util;
 using ElbeRix.Flow.Engine.Model.Variables;

@@ -15,7 +15,6 @@ using ElbeRix.Flow.Communication.DC.WorkflowAdministration;
 using ElbeRix.Flow.Communication.DC.Environment;
 using ElbeRix.Flow.Designer.Services;
 using ElbeRix.Flow.Designer.WorkflowConfiguration;
-using ElbeRix.Flow.Engine.Model.VariableTypes;
 using ElbeRix.Flow.Communication.DC.Administration;
 using Elberix.Flow.Studio.Common;
 using Elberix.Flow.Studio.Common.Logger;
@@ -34,10 +33,7 @@ using ElbeRix.Flow.Designer.Presenter.Helpers;
 using ElbeRix.Flow.Designer.Util;
 using ElbeRix.Flow.Designer.Util.PublishSubscribeData;
 using ElbeRix.Flow.Engine.Model.Variables;
-using ElbeRix.Flow.Engine.Interfaces;
-using ElbeRix.Flow.Designer.Designer;
 using ElbeRix.Flow.Communication.DC;
-using ElbeRix.Flow.Designer.Events;
 using PublishSubscribe.Extension;
 
 namespace ElbeRix.Flow.Designer.Forms

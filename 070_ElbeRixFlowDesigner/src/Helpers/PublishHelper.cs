@@ -13,7 +13,6 @@ using Elberix.Flow.Studio.Common;
 using ElbeRix.Framework;
 using ElbeRix.Framework.Serialization;
 using ElbeRix.Flow.Engine.Scripting;
-using ElbeRix.Flow.Designer.Util.Extensions;
 using ElbeRix.Flow.Designer.Presenter.Interfaces;
 using ElbeRix.Flow.Client;
 using ElbeRix.Flow.Designer.Canvas.CanvasProviders;

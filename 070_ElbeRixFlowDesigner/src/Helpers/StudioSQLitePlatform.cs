@@ -1,7 +1,6 @@
 using ElbeRix.Flow.Client.NetSQLite.Standard;
 using ElbeRix.Flow.Engine.Runtime.Data.SQLite.Platform;
 using ElbeRix.Framework.Storage;
-using System.Data.SQLite;
 using System.Threading.Tasks;
 
 namespace ElbeRix.Flow.Designer.Helpers;

@@ -1,4 +1,3 @@
-using Elberix.FlowHome.Flow.Contract.Definitions;
 using ElbeRix.Flow.Client;
 using ElbeRix.Flow.Client.Remote;
 using ElbeRix.Flow.Client.Runtime;

@@ -10,7 +10,6 @@ using ElbeRix.Flow.Designer.Model.Nodes;
 using System.Drawing;
 using ElbeRix.Flow.Communication.DC;
 using ElbeRix.Flow.Designer.Util;
-using ElbeRix.Flow.Communication.DC.WFService;
 
 namespace ElbeRix.Flow.Designer.ServerContent
 {
@@ -461,7 +460,7 @@ namespace ElbeRix.Flow.Designer.ServerContent
             {
                 return empty;
             }
-            else if (!(node.Tag is FlowVersionNode fvn))
+            if (!(node.Tag is FlowVersionNode fvn))
             {
                 return empty;
             }

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Windows.Forms;
 using ElbeRix.Flow.Client.Admin;
 using ElbeRix.Flow.Connector.Designer;
-using ElbeRix.Flow.Designer.Database;
 using ElbeRix.Flow.Designer.Dockables;
 using ElbeRix.Flow.Designer.Model.Nodes;
 using ElbeRix.Flow.Designer.Presenter.ApplicationPackage;

@@ -1,7 +1,6 @@
 using ElbeRix.Flow.Communication.DC;
 using ElbeRix.Flow.Communication.DC.Administration;
 using ElbeRix.Flow.Communication.DC.MenuConfiguration;
-using ElbeRix.Flow.Communication.DC.UATData;
 using ElbeRix.Flow.Communication.DC.WorkflowAdministration;
 using ElbeRix.Flow.Connector.Designer;
 using ElbeRix.Flow.Designer.Canvas.CanvasProviders;
@@ -10,7 +9,6 @@ using ElbeRix.Flow.Designer.Canvas.Swimlanes;
 using ElbeRix.Flow.Designer.CanvasItems;
 using ElbeRix.Flow.Designer.Data;
 using ElbeRix.Flow.Designer.DataContainers;
-using ElbeRix.Flow.Designer.Exceptions;
 using ElbeRix.Flow.Designer.Forms;
 using ElbeRix.Flow.Designer.Forms.ConnectorsMapping;
 using ElbeRix.Flow.Designer.Model.Nodes;

@@ -1,4 +1,3 @@
-using ElbeRix.Flow.Communication.Contract;
 using ElbeRix.Flow.Connector.Designer;
 using ElbeRix.Flow.Designer.Analysis;
 using ElbeRix.Flow.Designer.CanvasItems;
@@ -6,7 +5,6 @@ using ElbeRix.Flow.Designer.Languages;
 using ElbeRix.Flow.Designer.Rules;
 using ElbeRix.Flow.Designer.Search;
 using ElbeRix.Flow.Designer.Util;
-using ElbeRix.Flow.Engine.ExecutionContexts;
 using ElbeRix.Flow.Engine.Model.Variables;
 using ElbeRix.Framework;
 using ElbeRix.Framework.Search;

@@ -1,9 +1,7 @@
-using ElbeRix.Flow.Communication.Contract;
 using ElbeRix.Flow.Connector.Designer;
 using ElbeRix.Flow.Designer.Analysis;
 using ElbeRix.Flow.Designer.CanvasItems;
 using ElbeRix.Flow.Designer.Search;
-using ElbeRix.Flow.Engine.Analysis;
 using ElbeRix.Flow.Engine.Model.Variables;
 using ElbeRix.Flow.Engine.Scripting;
 using ElbeRix.Flow.Engine.Text;

@@ -1,6 +1,5 @@
 using ElbeRix.Flow.Communication.DC.WorkflowAdministration;
 using ElbeRix.Flow.Connector.Designer;
-using ElbeRix.Flow.Data.DC;
 using ElbeRix.Flow.Designer.Analysis;
 using ElbeRix.Flow.Designer.Canvas.CanvasProviders;
 using ElbeRix.Flow.Designer.Canvas.Items;

@@ -3,8 +3,6 @@ using ElbeRix.Flow.Connector.Designer;
 using ElbeRix.Flow.Designer.Analysis;
 using ElbeRix.Flow.Designer.Canvas.Swimlanes;
 using ElbeRix.Flow.Designer.CanvasItems;
-using ElbeRix.Flow.Designer.Primitives;
-using ElbeRix.Flow.Designer.Resources;
 using ElbeRix.Flow.Engine;
 using ElbeRix.Flow.Engine.Model.Variables;
 using ElbeRix.Framework;

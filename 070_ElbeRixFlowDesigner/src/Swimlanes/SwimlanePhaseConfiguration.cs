@@ -1,5 +1,4 @@
 using System.Linq;
-using ElbeRix.Flow.Designer.LookAndFeel;
 using ElbeRix.Flow.Designer.Canvas.Swimlanes.Phases;
 using ElbeRix.Flow.Designer.Canvas;
 using System.Windows.Forms;

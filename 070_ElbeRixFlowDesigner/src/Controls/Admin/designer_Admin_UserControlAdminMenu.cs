@@ -255,7 +255,7 @@ namespace ElbeRix.Flow.Designer.Controls.Admin
             }
         }
 
-        private void OnLicenseViolationsChecked(System.Collections.Generic.IEnumerable<Communication.DC.Environment.SharedLicenseViolation> list)
+        private void OnLicenseViolationsChecked(System.Collections.Generic.IEnumerable<ElbeRix.Flow.Communication.DC.Environment.SharedLicenseViolation> list)
         {
             // Shows a warning marker on the License button whenever at least one violation is
             // reported; an empty list clears it.

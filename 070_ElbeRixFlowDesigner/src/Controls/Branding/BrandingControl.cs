@@ -10,7 +10,7 @@ namespace ElbeRix.Flow.Designer.Controls.Branding
         /// <summary>
         /// Raised with the theme picked in the themes list; this control only passes it on.
         /// </summary>
-        public event Action<Communication.DC.Administration.Branding.SharedTheme> OnThemeEdit;
+        public event Action<ElbeRix.Flow.Communication.DC.Administration.Branding.SharedTheme> OnThemeEdit;
 
         public BrandingControl()
         {
@@ -27,7 +27,7 @@ namespace ElbeRix.Flow.Designer.Controls.Branding
             brandingThemes.OnThemeEdit += OnBrandingThemesOnOnThemeEdit;
         }
 
-        private void OnBrandingThemesOnOnThemeEdit(Communication.DC.Administration.Branding.SharedTheme theme)
+        private void OnBrandingThemesOnOnThemeEdit(ElbeRix.Flow.Communication.DC.Administration.Branding.SharedTheme theme)
         {
             OnThemeEdit?.Invoke(theme);
         }

@@ -2,7 +2,6 @@ using ElbeRix.Controls;
 using ElbeRix.Controls.Localization;
 using ElbeRix.Controls.PropertyGrid;
 using ElbeRix.Controls.Variable;
-using ElbeRix.Flow.Designer.BaseEditors;
 using ElbeRix.Flow.Designer.Extensions;
 using ElbeRix.Flow.Designer.Forms;
 using ElbeRix.Flow.Designer.IconPicker;

@@ -11,7 +11,6 @@ using ElbeRix.Flow.Designer.Presenter;
 using ElbeRix.Flow.Designer.StepConfiguration.User.CalendarView;
 using ElbeRix.Flow.Designer.StepConfiguration.User.DataGrid;
 using ElbeRix.Flow.Designer.Util;
-using ElbeRix.Flow.Engine.Model.Runtime;
 using ElbeRix.Flow.Engine.Model.Variables;
 using ElbeRix.Flow.Designer.Model;
 using ElbeRix.Flow.Designer.Forms;

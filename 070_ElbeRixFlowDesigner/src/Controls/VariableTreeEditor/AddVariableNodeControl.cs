@@ -21,7 +21,7 @@ namespace ElbeRix.Flow.Designer.Controls.VariableTreeEditor
         /// </summary>
         private readonly KeyValuePair<string, object>[] _items;
 
-        public AddVariableNodeControl(KeyValuePair<string, object>[] items)
+        public AddVariableNodeControl(params KeyValuePair<string, object>[] items)
         {
             _items = items;
         }

@@ -9,7 +9,6 @@ using System.Windows.Forms;
 using Microsoft.AppCenter.Analytics;
 using Microsoft.Extensions.Logging;
 using ElbeRix.Flow.Client;
-using ElbeRix.Flow.Communication.Client;
 using ElbeRix.Flow.Communication.DC;
 using ElbeRix.Flow.Designer.Analysis;
 using ElbeRix.Flow.Designer.Canvas;
@@ -19,32 +18,22 @@ using ElbeRix.Flow.Designer.Canvas.Swimlanes;
 using ElbeRix.Flow.Designer.Canvas.Swimlanes.Phases;
 using ElbeRix.Flow.Designer.CanvasItems;
 using ElbeRix.Flow.Designer.Compilation;
-using ElbeRix.Flow.Designer.Connector;
-using ElbeRix.Flow.Designer.Controls.WorkflowModel.Decoration;
 using ElbeRix.Flow.Designer.Data;
-using ElbeRix.Flow.Designer.Debugging.Panels;
 using ElbeRix.Flow.Designer.Dependency;
 using ElbeRix.Flow.Designer.Extensions;
 using ElbeRix.Flow.Designer.Forms;
-using ElbeRix.Flow.Designer.Licensing;
 using ElbeRix.Flow.Designer.MessagePassing;
-using ElbeRix.Flow.Designer.MessagePassing.Information;
 using ElbeRix.Flow.Designer.Presenter.Helpers;
-using ElbeRix.Flow.Designer.Serialization;
 using ElbeRix.Flow.Designer.StepConfiguration;
 using ElbeRix.Flow.Designer.Util;
 using Elberix.FlowHome.Flow.Contract;
 using WeifenLuo.WinFormsUI.Docking;
 
 using ElbeRix.Flow.Designer.Interfaces;
-using ElbeRix.Flow.Designer.MessagePassing.Information.WorkflowModelControl;
-using ElbeRix.Flow.Designer.Model.CompiledModel;
 using ElbeRix.Flow.Designer.Presenter;
 using Elberix.Flow.Studio.Common;
 using ElbeRix.Flow.Engine.Model.Variables;
 using ElbeRix.Flow.Communication.DC.WorkflowAdministration;
-using ElbeRix.Flow.Designer.Model.CompiledModel.Actions.EventLog;
-using ElbeRix.Flow.Designer.Tasks;
 
 namespace ElbeRix.Flow.Designer.Controls.WorkflowModel
 {

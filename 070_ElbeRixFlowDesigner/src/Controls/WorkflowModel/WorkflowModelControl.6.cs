@@ -13,14 +13,9 @@ using static ElbeRix.Flow.Designer.Canvas.States.StateInformation;
 using ElbeRix.Flow.Designer.CanvasItems;
 using ElbeRix.Flow.Designer.Debugging;
 using ElbeRix.Flow.Designer.Forms;
-using ElbeRix.Flow.Designer.Presenters;
 using ElbeRix.Flow.Designer.Services.Breakpoints;
 using ElbeRix.Flow.Designer.Util;
 using ElbeRix.Flow.Icons;
-using ElbeRix.Flow.Studio.Common.Interfaces.WorkflowTester;
-using ElbeRix.Flow.Studio.WinForms.Controls.WorkflowModel;
-using ElbeRix.Flow.Studio.WinForms.Forms;
-using ElbeRix.Flow.Studio.WinForms.Forms.WorkflowTester;
 
 namespace ElbeRix.Flow.Designer.Controls.WorkflowModel
 {

@@ -6,10 +6,8 @@ using System.Drawing;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Forms;
-using ElbeRix.Common;
 using ElbeRix.Controls;
 using ElbeRix.Flow.Communication.DC.Administration;
-using ElbeRix.Flow.Communication.DC.Select;
 using ElbeRix.Flow.Communication.DC.WorkflowAdministration;
 using ElbeRix.Flow.Connector;
 using ElbeRix.Flow.Client.Admin;
@@ -22,22 +20,15 @@ using Container = ElbeRix.Flow.Designer.Data.Container;
 using ElbeRix.Flow.Designer.Dockables;
 using ElbeRix.Flow.Designer.Forms;
 using ElbeRix.Flow.Designer.Forms.ConnectorsMapping;
-using ElbeRix.Flow.Designer.Forms.InspectionReport;
-using ElbeRix.Flow.Designer.Forms.TestDialog;
 using ElbeRix.Flow.Designer.Presenter;
-using ElbeRix.Flow.Designer.Presenter.Forms;
 using ElbeRix.Flow.Designer.StepConfiguration;
-using ElbeRix.Flow.Designer.WorkflowErrorChecker.Client;
 using ElbeRix.Flow.Designer.CanvasItems;
-using ElbeRix.Flow.Communication.DC.Collaboration;
-using ElbeRix.Flow.Communication.DC.Designer;
 using ElbeRix.Flow.Designer.Presenter.Helpers;
 using nf = ElbeRix.Flow;
 using ElbeRix.Flow.Engine.Model.Variables;
 using ElbeRix.Framework.Localization;
 using Newtonsoft.Json.Linq;
 using dm = ElbeRix.Flow.Communication.DC.Administration;
-using static ElbeRix.Flow.Designer.Util.VariableUtils;
 
 namespace ElbeRix.Flow.Designer.Controls.WorkflowModel
 {

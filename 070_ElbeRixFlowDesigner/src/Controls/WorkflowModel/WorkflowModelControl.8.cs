@@ -8,10 +8,6 @@ using ElbeRix.Flow.Designer.CanvasItems;
 using ElbeRix.Flow.Designer.Rules;
 using ElbeRix.Flow.Designer.Search;
 using ElbeRix.Flow.Designer.StepConfiguration.User;
-using ElbeRix.Flow.Designer.UI;
-using ElbeRix.Flow.Designer.UI.Canvas;
-using ElbeRix.Flow.Designer.UI.Controllers;
-using ElbeRix.Flow.Designer.Util.Selection;
 using ElbeRix.Framework.Search;
 
 namespace ElbeRix.Flow.Designer.Controls.WorkflowModel;

@@ -3,38 +3,24 @@ namespace ElbeRix.Flow.Designer.Controls.WorkflowModel
     using ElbeRix.Flow.Communication;
     using ElbeRix.Flow.Connector.Designer;
     using ElbeRix.Flow.Designer.Analysis;
-    using ElbeRix.Flow.Designer.Analysis.Contracts;
-    using ElbeRix.Flow.Designer.Assertions;
     using ElbeRix.Flow.Designer.Attributes;
     using ElbeRix.Flow.Designer.Canvas;
     using ElbeRix.Flow.Designer.Canvas.Extensions;
     using ElbeRix.Flow.Designer.Canvas.Items;
     using ElbeRix.Flow.Designer.Canvas.Swimlanes;
     using ElbeRix.Flow.Designer.CanvasItems;
-    using ElbeRix.Flow.Designer.Categories;
     using ElbeRix.Flow.Designer.Controls;
     using ElbeRix.Flow.Designer.Data;
     using ElbeRix.Flow.Designer.Debugging;
     using ElbeRix.Flow.Designer.Dependency;
-    using ElbeRix.Flow.Designer.Dock;
-    using ElbeRix.Flow.Designer.Exceptions;
     using ElbeRix.Flow.Designer.Forms;
     using ElbeRix.Flow.Designer.Interfaces;
-    using ElbeRix.Flow.Designer.MainForm.Providers;
     using ElbeRix.Flow.Designer.MessagePassing;
     using ElbeRix.Flow.Designer.Presenter;
     using ElbeRix.Flow.Designer.Presenter.ApplicationPackage;
-    using ElbeRix.Flow.Designer.Presenter.Model;
-    using ElbeRix.Flow.Designer.Providers;
-    using ElbeRix.Flow.Designer.QuickCreate;
     using ElbeRix.Flow.Designer.Services.Breakpoints;
-    using ElbeRix.Flow.Designer.SharedKernel;
     using ElbeRix.Flow.Designer.Swimlanes;
-    using ElbeRix.Flow.Engine.Model.Tables;
     using ElbeRix.Flow.Engine.Model.Variables;
-    using ElbeRix.Flow.Engine.Model.Variables.Contracts;
-    using ElbeRix.FlowHome.Flow.Contract;
-    using ElbeRix.FlowHome.Flow.Contract.Events;
     using ElbeRix.Framework;
     using ElbeRix.Framework.DotNet;
     using ElbeRix.Framework.WinForms;
@@ -47,7 +33,6 @@ namespace ElbeRix.Flow.Designer.Controls.WorkflowModel
     using System.Threading.Tasks;
     using System.Windows.Forms;
     using WeifenLuo.WinFormsUI.Docking;
-    using Model = ElbeRix.Flow.Designer.Presenter.Model;
 
 
     public partial class WorkflowModelControl : UserControl
@@ -216,15 +201,6 @@ namespace ElbeRix.Flow.Designer.Controls.WorkflowModel
         internal WorkflowEditorTag MyTagOrNull => this.Tag as WorkflowEditorTag;
 
         #region Properties
-
-        /// <summary>
-        /// Get/set if allowing editing or if in read-only mode.
-        /// </summary>
-        public bool IsEditable
-        {
-            get { return this.ObjectCanvas.IsEditable; }
-            set { this.ObjectCanvas.IsEditable = value; }
-        }
 
         public bool InRepairMode { get; set; }
 

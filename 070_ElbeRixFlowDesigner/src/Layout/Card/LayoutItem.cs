@@ -1,4 +1,3 @@
-using ElbeRix.Flow.Designer.StepConfiguration.Admin;
 
 namespace ElbeRix.Flow.Designer.Layout.Card
 {

@@ -1,5 +1,4 @@
 using System.Drawing;
-using ElbeRix.Flow.Designer.StepConfiguration.Admin;
 
 namespace ElbeRix.Flow.Designer.Layout.Card
 {

@@ -1,7 +1,6 @@
 using ElbeRix.Flow.Designer.StepConfiguration.User;
 using ElbeRix.Flow.Designer.StepConfiguration.User.CalendarView;
 using ElbeRix.Flow.Designer.StepConfiguration.User.DataGrid;
-using ElbeRix.Flow.Designer.StepConfiguration.User.Signature;
 using ElbeRix.Framework.Util;
 
 namespace ElbeRix.Flow.Designer.Layout.Renderers

@@ -1,7 +1,6 @@
 using Elberix.Flow.Studio.Common;
 using ElbeRix.Flow.Communication.DC.ApplicationPackageConfiguration;
 using ElbeRix.Flow.Designer.Canvas.Items;
-using ElbeRix.Flow.Designer.Forms.ApplicationPackage;
 using ElbeRix.Flow.Designer.Forms.ConnectorsMapping;
 using ElbeRix.Flow.Designer.Presenter.ApplicationPackage;
 using ElbeRix.Flow.Designer.StepConfiguration;

@@ -4,7 +4,6 @@ using ElbeRix.Controls.PropertyGrid;
 using ElbeRix.Flow.Designer.Analysis;
 using ElbeRix.Flow.Designer.CanvasItems;
 using ElbeRix.Flow.Designer.Util;
-using ElbeRix.Flow.Engine.Model.Compiler;
 using ElbeRix.Flow.Engine.Model.Variables;
 using ElbeRix.Framework;
 using ElbeRix.Framework.Util;

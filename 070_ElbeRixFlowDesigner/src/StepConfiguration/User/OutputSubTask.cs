@@ -3,7 +3,6 @@ using ElbeRix.Flow.Designer.Analysis;
 using ElbeRix.Flow.Designer.CanvasItems;
 using ElbeRix.Flow.Designer.Extensions;
 using ElbeRix.Flow.Designer.Search;
-using ElbeRix.Flow.Designer.StepConfiguration.ScriptBind;
 using ElbeRix.Flow.Designer.Util;
 using ElbeRix.Flow.Engine.Model;
 using ElbeRix.Flow.Engine.Model.UI;

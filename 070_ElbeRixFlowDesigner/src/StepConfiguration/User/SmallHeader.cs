@@ -1,15 +1,9 @@
 using ElbeRix.Controls;
 using ElbeRix.Controls.PropertyGrid;
 using ElbeRix.Flow.Designer.Analysis;
-using ElbeRix.Flow.Designer.App.CanvasFactories.Instructions;
 using ElbeRix.Flow.Designer.CanvasItems;
-using ElbeRix.Flow.Designer.PropertyGridEditors;
 using ElbeRix.Flow.Designer.Search;
-using ElbeRix.Flow.Designer.Serialization;
-using ElbeRix.Flow.Designer.StepConfiguration.UserSteps;
-using ElbeRix.Flow.Designer.UI.ConditionEditor;
 using ElbeRix.Flow.Designer.Util;
-using ElbeRix.Flow.Designer.WorkflowDependencies;
 using ElbeRix.Flow.Engine;
 using ElbeRix.Flow.Engine.Model.Variables;
 using ElbeRix.Flow.Engine.Runtime;

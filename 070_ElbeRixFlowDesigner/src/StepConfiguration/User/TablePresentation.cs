@@ -3,15 +3,10 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Newtonsoft.Json;
-using ElbeRix.Flow.Communication.Contract;
-using ElbeRix.Flow.Communication.Contract.Exceptions;
 using ElbeRix.Flow.Designer.Analysis;
 using ElbeRix.Flow.Designer.CanvasItems;
-using ElbeRix.Flow.Designer.Common.Interfaces;
 using ElbeRix.Flow.Designer.Util;
 using ElbeRix.Flow.Engine.Model.Variables;
-using ElbeRix.Flow.Instructions;
-using ElbeRix.Flow.Utility;
 using ElbeRix.Framework;
 using ElbeRix.Framework.Search;
 

@@ -7,15 +7,10 @@ using System.CodeDom;
 
 using ElbeRix.Framework;
 using ElbeRix.Framework.Storage;
-using ElbeRix.Flow.Engine.Model.Workflow;
 using ElbeRix.Flow.Engine.Model.Variables;
-using ElbeRix.Flow.Engine.Model.Expressions;
 using ElbeRix.Flow.Designer.CanvasItems;
 using ElbeRix.Flow.Designer.Util;
-using ElbeRix.Flow.Engine.Util;
 using ElbeRix.Flow.Designer.Presenter;
-using ElbeRix.Flow.Engine.Model.Debugger;
-using ElbeRix.Flow.Engine.Model.Variables.Types;
 using ElbeRix.Controls.PropertyGrid;
 using ElbeRix.Flow.Engine.Model.UI;
 using ElbeRix.Framework.DotNet;

@@ -1,6 +1,5 @@
 using ElbeRix.Flow.Communication.DC.Administration.Branding;
 using ElbeRix.Flow.Communication.DC.Extensions;
-using ElbeRix.Flow.Engine.Circulation;
 using ElbeRix.Flow.Designer.Analysis;
 using ElbeRix.Flow.Designer.CanvasItems;
 using ElbeRix.Flow.Engine.Model;
@@ -11,10 +10,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using ElbeRix.Flow.Engine.Text;
-using ElbeRix.Flow.Engine.Text.AST;
-using ElbeRix.Flow.Engine.Text.AST.TemplateNodes;
 using ElbeRix.Flow.Designer.Canvas.Items;
-using ElbeRix.Flow.Designer.Presenter.Canvas.Items;
 using ElbeRix.Flow.Connector.Designer;
 
 namespace ElbeRix.Flow.Designer.StepConfiguration.User {

@@ -3,7 +3,6 @@ using ElbeRix.Flow.Designer.Analysis;
 using ElbeRix.Flow.Designer.CanvasItems;
 using ElbeRix.Flow.Designer.Search;
 using ElbeRix.Flow.Designer.Util;
-using ElbeRix.Flow.Designer.Util.Logging;
 using ElbeRix.Flow.Engine.Model.Variables;
 using ElbeRix.Flow.Engine.Scripting;
 using ElbeRix.Flow.Engine.Text;
@@ -12,9 +11,7 @@ using System.ComponentModel;
 using System.Drawing.Design;
 using System.Xml.Serialization;
 using ElbeRix.Controls.PropertyGrid;
-using ElbeRix.Flow.Designer.StepConfiguration.Common.UITypeEditors;
 using ElbeRix.Framework;
-using ElbeRix.Flow.Util;
 
 namespace ElbeRix.Flow.Designer.StepConfiguration.User
 {

@@ -110,6 +110,8 @@ namespace ElbeRix.Flow.Engine.Model.Variables
 
         public bool ContainsVariable(string variableName) => variables.Any(v => v.Name == variableName);
 
+        public bool Contains(string variableName) => ContainsVariable(variableName);
+
         public IEnumerator<WorkflowVariable> GetEnumerator() => variables.GetEnumerator();
 
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();

@@ -18,7 +18,6 @@ using ElbeRix.Cryptography;
 using ElbeRix.Flow.ApiConnector;
 using ElbeRix.Flow.Communication.DC;
 using ElbeRix.Flow.Communication.DC.Administration;
-using ElbeRix.Flow.Communication.Shared;
 using ElbeRix.Flow.Connector;
 using ElbeRix.Flow.Connector.SFTP.Config;
 using ElbeRix.Flow.Connector.UI;

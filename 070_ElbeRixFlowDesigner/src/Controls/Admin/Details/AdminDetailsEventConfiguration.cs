@@ -5,7 +5,6 @@ using System.Threading.Tasks;
 using System.Windows.Forms;
 using ElbeRix.Controls.PropertyGrid;
 using ElbeRix.Flow.Communication.DC.Administration;
-using ElbeRix.Flow.Designer.Controls.Wizards;
 using ElbeRix.Flow.Designer.Properties;
 using ElbeRix.Flow.Designer.Util;
 using ElbeRix.Flow.Engine;

@@ -1,7 +1,6 @@
 using ElbeRix.Controls.PropertyGrid;
 using ElbeRix.Controls.PropertyGrid.Model;
 using ElbeRix.Flow.Communication.DC.Administration;
-using ElbeRix.Flow.Designer.Controls.Wizards;
 using ElbeRix.Flow.Designer.Extensions;
 using ElbeRix.Flow.Designer.Forms;
 using ElbeRix.Flow.Designer.Util;

@@ -1,7 +1,6 @@
 using ElbeRix.Flow.Designer.Analysis;
 using ElbeRix.Flow.Engine.Model;
 using ElbeRix.Flow.Engine.Model.Variables;
-using ElbeRix.Flow.Engine.Model.Workflows;
 using ElbeRix.Flow.Designer.CanvasItems;
 using ElbeRix.Flow.Designer.Search;
 using ElbeRix.Flow.Designer.Util;

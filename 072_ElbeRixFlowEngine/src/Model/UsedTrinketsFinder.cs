@@ -1,0 +1,60 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using ElbeRix.Flow.Engine.Runtime;
+using ElbeRix.Flow.Engine.Runtime.Data;
+
+namespace ElbeRix.Flow.Engine.Model
+{
+    /// <summary>Finds what the rest of a workflow still uses: the variables its steps read and the treasures in values.</summary>
+    [Serializable]
+    public class UsedTrinketsFinder
+    {
+        /// <summary>The names of the variables the steps reachable from <paramref name="step"/> (itself included) use.</summary>
+        public IEnumerable<string> FindUsedVariableNames(WorkflowStep step)
+        {
+            var seen = new HashSet<WorkflowStep>();
+            var names = new HashSet<string>();
+            var pending = new Stack<WorkflowStep>();
+            if (step != null)
+            {
+                pending.Push(step);
+            }
+            while (pending.Count > 0)
+            {
+                var current = pending.Pop();
+                if (!seen.Add(current))
+                {
+                    continue;
+                }
+                names.UnionWith(current.GetNamesOfUsedVariables());
+                foreach (var node in current.DataNodes)
+                {
+                    pending.Push(node.Step);
+                }
+                foreach (var next in current.ConnectedSteps)
+                {
+                    pending.Push(next);
+                }
+            }
+            return names;
+        }
+
+        /// <summary>The treasures of the values of <paramref name="trinkets"/>.</summary>
+        public static async Task<List<Treasure>> FindTreasures(ITrinketSpace trinkets)
+        {
+            var result = new List<Treasure>();
+            foreach (var name in trinkets.Names.ToList())
+            {
+                await foreach (var treasure in (await trinkets.Read(name).ConfigureAwait(false)).FindTreasures().ConfigureAwait(false))
+                {
+                    result.Add(treasure);
+                }
+            }
+            return result;
+        }
+
+        public static Task<List<Treasure>> FindTreasures(RecordTrinket record) => FindTreasures(new RecordTrinketSpace(record));
+    }
+}
