@@ -10,7 +10,6 @@ using ElbeRix.Flow.Communication.DC.ApplicationPackageConfiguration;
 using ElbeRix.Flow.Communication.DC.MenuConfiguration;
 using ElbeRix.Flow.Communication.DC.WorkflowAdministration;
 using ElbeRix.Flow.Designer.Model.Nodes;
-using ElbeRix.Flow.Designer.Util;
 using ElbeRix.Framework.Util;
 
 namespace ElbeRix.Flow.Designer.Model;
@@ -53,7 +52,7 @@ public class FlowEnvironmentViewModel : ITreeModel
 		return true;
 	}
 
-	public async Task ReloadServerContent(Func<SharedFlowServerObject, bool> showServerObjects, bool showMenuConfigs, bool showApplicationPackageConfigs, bool silent)
+	public async Task ReloadServerContent(Func<SharedFlowServerObject, bool> showServerObjects, bool showMenuConfigs, bool showApplicationPackageConfigs, bool silent = false)
 	{
 		// A Mutex belongs to the thread that acquired it, so it is taken and later released on the
 		// same single-thread scheduler. Releasing it from whichever thread resumes after the

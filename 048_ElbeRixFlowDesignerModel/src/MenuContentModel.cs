@@ -5,7 +5,6 @@ using ElbeRix.Flow.Communication.DC.Administration;
 using ElbeRix.Flow.Communication.DC.Extensions;
 using ElbeRix.Flow.Communication.DC.MenuConfiguration;
 using ElbeRix.Flow.Designer.Model.Nodes;
-using ElbeRix.Flow.Designer.Util;
 using System;
 using System.Collections.Generic;
 using System.Linq;

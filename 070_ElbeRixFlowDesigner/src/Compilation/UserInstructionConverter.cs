@@ -100,7 +100,7 @@ namespace ElbeRix.Flow.Designer.Compilation
                     return ConvertSubTaskItem(instruction);
                 case FileGalleryInstruction instr:
                     return ConvertFileBox(instr);
-                case CalendarView.Calendar instr:
+                case StepConfiguration.User.CalendarView.Calendar instr:
                     return ConvertCalendar(instr);
                 case GridInstruction instr:
                     return ConvertGrid(instr);
@@ -613,7 +613,7 @@ namespace ElbeRix.Flow.Designer.Compilation
         /// and read-back rules, plus date and marking expressions. Calendars have no row height and
         /// no complete-on-selection option.
         /// </summary>
-        private static CalendarItemTemplate ConvertCalendar(CalendarView.Calendar calendar)
+        private static CalendarItemTemplate ConvertCalendar(StepConfiguration.User.CalendarView.Calendar calendar)
         {
             // ConvertColumn takes a GridInstruction, and the calendar is passed in that role.
             var columns = calendar.Columns.Where(c => c.ConfigurationOrNull is not null).Select(c => ConvertColumn(calendar, c)).ToArray();

@@ -16,3 +16,27 @@ namespace ElbeRix.Flow.Designer.Presenter.Helpers
         }
     }
 }
+
+namespace ElbeRix.Flow.Designer.Presenter.Helpers
+{
+    using System;
+    using Aga.Controls.Tree;
+    using ElbeRix.Flow.Designer.Model.Nodes;
+
+    public static class TreeNodeHelpers
+    {
+        /// <summary>True for the tree row of an application package's settings node.</summary>
+        public static bool IsApplicationPackagePackageSetting(this TreeNodeAdv node) => node?.Tag is ServerApplicationPackageTreeNode;
+
+        /// <summary>The package the node lies in; empty outside application packages.</summary>
+        public static Guid ApplicationPackageIdOrEmpty(this Node node)
+        {
+            for (var current = node; current != null; current = current.Parent)
+            {
+                if (current is ServerApplicationPackageFolderTreeNode packageFolder)
+                    return packageFolder.ApplicationPackageIdentifier;
+            }
+            return Guid.Empty;
+        }
+    }
+}

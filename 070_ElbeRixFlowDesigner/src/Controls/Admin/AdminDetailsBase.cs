@@ -1,0 +1,87 @@
+using System;
+using System.Drawing;
+using System.Threading.Tasks;
+using System.Windows.Forms;
+using ElbeRix.Flow.Client.Admin;
+using ElbeRix.Flow.Designer.Presenter;
+using Elberix.Flow.Studio.Common;
+
+namespace ElbeRix.Flow.Designer.Controls.Admin
+{
+    /// <summary>
+    /// The detail view of one admin entity (a user, a role group, a connector ...): it edits a copy
+    /// of the entity and saves it through the admin presenter of the current session, with Save and
+    /// Revert buttons.
+    /// </summary>
+    public abstract class AdminDetailsBase : UserControl
+    {
+        private readonly Button saveButton = new Button { Text = "Save", Size = new Size(75, 26) };
+        private readonly Button revertButton = new Button { Text = "Revert", Size = new Size(75, 26) };
+        private bool isChanged;
+
+        protected AdminDetailsBase()
+        {
+            Presenter = new BasicAdminPresenter(SessionHandler.Current.AdminSession);
+            ProgressService = new ProgressService(this, 6);
+            ButtonPanel = new FlowLayoutPanel { Dock = DockStyle.Bottom, FlowDirection = FlowDirection.RightToLeft, Height = 36, Padding = new Padding(4) };
+            ButtonPanel.Controls.Add(revertButton);
+            ButtonPanel.Controls.Add(saveButton);
+            Controls.Add(ButtonPanel);
+            saveButton.Click += async (s, e) => await SaveChanges();
+            revertButton.Click += (s, e) => RevertChanges();
+            UpdateButtons();
+        }
+
+        /// <summary>Raised after the changes were saved.</summary>
+        public event Action ChangesSaved;
+
+        /// <summary>Raised after the changes were dropped.</summary>
+        public event Action ChangesReverted;
+
+        protected IBasicAdminPresenter Presenter { get; }
+
+        protected IProgressService ProgressService { get; }
+
+        protected FlowLayoutPanel ButtonPanel { get; }
+
+        /// <summary>The entity was edited since it was loaded or saved.</summary>
+        public bool IsChanged
+        {
+            get => isChanged;
+            protected set
+            {
+                isChanged = value;
+                UpdateButtons();
+            }
+        }
+
+        /// <summary>Leaving the view does not ask to save (e.g. for views that save at once).</summary>
+        public bool IgnoreChanges { get; set; }
+
+        public async Task SaveChanges()
+        {
+            if (!await Save())
+                return;
+            IsChanged = false;
+            ChangesSaved?.Invoke();
+        }
+
+        public void RevertChanges()
+        {
+            IsChanged = false;
+            ChangesReverted?.Invoke();
+        }
+
+        /// <summary>
+        /// Writes the entity to the server; false keeps the view open with its changes. A
+        /// read-only view has nothing to write.
+        /// </summary>
+        protected virtual Task<bool> Save() => Task.FromResult(true);
+
+        private void UpdateButtons()
+        {
+            saveButton.Enabled = isChanged;
+            revertButton.Enabled = isChanged;
+        }
+    }
+}

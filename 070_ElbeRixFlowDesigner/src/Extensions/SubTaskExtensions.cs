@@ -1,0 +1,23 @@
+using System.Collections.Generic;
+using System.Linq;
+using ElbeRix.Flow.Designer.StepConfiguration.User;
+using ElbeRix.Flow.Designer.Util;
+using ElbeRix.Flow.Engine.Model.UI;
+using ElbeRix.Flow.Engine.Model.Variables;
+
+namespace ElbeRix.Flow.Designer.Extensions
+{
+    public static class SubTaskExtensions
+    {
+        /// <summary>The blurbs as engine templates; blurbs without any text are left out.</summary>
+        public static List<BlurbTemplate> ToBlurbTemplateList(this IEnumerable<SubTaskItemBlurb> blurbs) =>
+            (blurbs ?? Enumerable.Empty<SubTaskItemBlurb>())
+                .Where(b => !b.Title.IsAllEmptyText() || !b.Value.IsAllEmptyText())
+                .Select(b => new BlurbTemplate(b.Title.ToLocalizedTemplateString(), b.Value.ToLocalizedTemplateString()))
+                .ToList();
+
+        /// <summary>The variables a sub-task's pills can show: the sub-task's output variables, then those around it.</summary>
+        public static IVariableSpace PillsVariableSpace(this ISubTaskItem subTaskItem, IVariableSpace outerSpace) =>
+            (outerSpace ?? WorkflowVariableCollection.Empty()).Chain(subTaskItem.OutputVariableCollection?.WorkflowVariableCollection ?? WorkflowVariableCollection.Empty());
+    }
+}
