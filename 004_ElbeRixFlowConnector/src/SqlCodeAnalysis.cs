@@ -31,7 +31,7 @@ namespace ElbeRix.Flow.Connector
                 return value;
             }
 
-            IDatabaseCommandSqlValidator validator = new DatabaseCommandSqlValidatorFactory().CreateUtils(meta.Type);
+            IDatabaseCommandSqlUtils validator = new DatabaseCommandSqlValidatorFactory().CreateUtils(meta.Type);
 
             IEnumerable<DataBaseCommandSqlValidationError> foundErrors = validator.ValidateSql(meta.Text, meta.RequireAliases, true);
 

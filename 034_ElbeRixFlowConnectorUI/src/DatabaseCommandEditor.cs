@@ -173,9 +173,9 @@ namespace ElbeRix.Flow.Connector.UI
             commandTypeComboBox.Items.Clear();
             switch (connector.DatabaseType)
             {
-                case DatabaseType.Snowflake:
-                case DatabaseType.Db2:
-                    // Snowflake and Db2 are never offered the script type.
+                case DatabaseType.IBMDB2iSeries:
+                case DatabaseType.IBMDB2:
+                    // DB2 (iSeries and LUW) is never offered the script type.
                     foreach (var t in commandTypeLocalNames.Where(t => t.LocalName != "script"))
                     {
                         commandTypeComboBox.Items.Add(t);
@@ -189,7 +189,7 @@ namespace ElbeRix.Flow.Connector.UI
                     break;
             }
 
-            if (connector.DatabaseType == DatabaseType.Ebo || connector.DatabaseType == DatabaseType.Eboqa)
+            if (connector.DatabaseType == DatabaseType.IFS || connector.DatabaseType == DatabaseType.IFS10)
             {
                 runAsLabel.Visible = true;
                 runAsField.Visible = true;
@@ -389,18 +389,18 @@ namespace ElbeRix.Flow.Connector.UI
         {
             switch (databaseType)
             {
-                case DatabaseType.OracleOdpNet:
-                case DatabaseType.OracleMsNet:
-                case DatabaseType.Ebo:
-                case DatabaseType.Eboqa:
+                case DatabaseType.OracleDatabaseManaged:
+                case DatabaseType.OracleDatabase:
+                case DatabaseType.IFS:
+                case DatabaseType.IFS10:
                     return "plsql";
 
-                case DatabaseType.SqlServerMsNetSiebel:
-                case DatabaseType.AzureSql:
+                case DatabaseType.MicrosoftSqlServer:
                     return "mssql";
 
-                case DatabaseType.Snowflake:
-                case DatabaseType.Db2:
+                case DatabaseType.MySql:
+                case DatabaseType.IBMDB2iSeries:
+                case DatabaseType.IBMDB2:
                     return "sql";
 
                 default:
@@ -702,7 +702,7 @@ namespace ElbeRix.Flow.Connector.UI
                 // a match at position 27 on a line that starts at position 20 gives column 8. The
                 // offset of 0 and the empty column name mean MarkErrors skips these, so they are
                 // listed but not underlined.
-                sqlValidationErrors.AddRange(scintilla.FindReplace.FindAll(new Range(0, scintilla.TextLength, scintilla), connector.ParameterPrefix + unknownVar.VariableName).Select(m => new DataBaseCommandSqlValidationError(m.StartingLine.Number + 1, (m.Start - m.StartingLine.StartPosition + 1), 0, "Unknown variable " + unknownVar.VariableName, "", SqlValidationErrorType.UnknownDataParameterDecleration)));
+                sqlValidationErrors.AddRange(scintilla.FindReplace.FindAll(new Range(0, scintilla.TextLength, scintilla), connector.ParameterPrefix + unknownVar.VariableName).Select(m => new DataBaseCommandSqlValidationError(m.StartingLine.Number + 1, (m.Start - m.StartingLine.StartPosition + 1), 0, "Unknown variable " + unknownVar.VariableName, "", SqlValidationErrorType.Unspecified)));
             }
 
             // Sorting by line, then column, gives the error handler the reading order it uses for
@@ -742,14 +742,14 @@ namespace ElbeRix.Flow.Connector.UI
         {
             var sqlErrors = new List<DataBaseCommandSqlValidationError>();
 
-            if (connector.DatabaseType == DatabaseType.Ebo || connector.DatabaseType == DatabaseType.Eboqa)
+            if (connector.DatabaseType == DatabaseType.IFS || connector.DatabaseType == DatabaseType.IFS10)
             {
                 var additionalEboMethods = new List<string>() { "set_fnd_user_", "reset_fnd_user_", "impersonate_fnd_user_" };
                 foreach (var methodName in additionalEboMethods)
                 {
                     // An offset of -1 tells MarkErrors to work out the start from the line and
                     // column instead of using an absolute position.
-                    sqlErrors.AddRange(scintilla.FindReplace.FindAll(new Range(0, scintilla.TextLength, scintilla), methodName).Select(m => new DataBaseCommandSqlValidationError(m.StartingLine.Number + 1, (m.Start - m.StartingLine.StartPosition + 1), -1, "Prohibited Method Usage: " + methodName, methodName, SqlValidationErrorType.MethodProhibited)));
+                    sqlErrors.AddRange(scintilla.FindReplace.FindAll(new Range(0, scintilla.TextLength, scintilla), methodName).Select(m => new DataBaseCommandSqlValidationError(m.StartingLine.Number + 1, (m.Start - m.StartingLine.StartPosition + 1), -1, "Prohibited Method Usage: " + methodName, methodName, SqlValidationErrorType.ProhibitedSqlCodeUsed)));
                 }
             }
 
@@ -760,12 +760,12 @@ namespace ElbeRix.Flow.Connector.UI
         {
             var sqlErrors = new List<DataBaseCommandSqlValidationError>();
 
-            if (connector.DatabaseType == DatabaseType.Ebo || connector.DatabaseType == DatabaseType.Eboqa)
+            if (connector.DatabaseType == DatabaseType.IFS || connector.DatabaseType == DatabaseType.IFS10)
             {
                 var inadvisableApis = new List<string>() { "fnd_session_util_api", "fnd_session_api" };
                 foreach (var apiName in inadvisableApis)
                 {
-                    sqlErrors.AddRange(scintilla.FindReplace.FindAll(new Range(0, scintilla.TextLength, scintilla), apiName).Select(m => new DataBaseCommandSqlValidationError(m.StartingLine.Number + 1, (m.Start - m.StartingLine.StartPosition + 1), -1, "Inadvisable API Usage: " + apiName, apiName, SqlValidationErrorType.ApiInadvisible)));
+                    sqlErrors.AddRange(scintilla.FindReplace.FindAll(new Range(0, scintilla.TextLength, scintilla), apiName).Select(m => new DataBaseCommandSqlValidationError(m.StartingLine.Number + 1, (m.Start - m.StartingLine.StartPosition + 1), -1, "Inadvisable API Usage: " + apiName, apiName, SqlValidationErrorType.InadvisableSqlCodeUsed)));
                 }
             }
 

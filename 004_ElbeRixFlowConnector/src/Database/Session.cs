@@ -90,7 +90,7 @@ namespace ElbeRix.Flow.Connector.Database
         public IDbTransaction Transaction { get; private set; }
         public IDbConnection Connection { get; private set; }
 
-        void IDisposable.Dispose()
+        public void Dispose()
         {
             if (Transaction != null)
             {
