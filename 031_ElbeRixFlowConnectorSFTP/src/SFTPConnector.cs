@@ -24,7 +24,7 @@ public class SFTPConnector : AssemblyApiConnector<SFTPConnectorConfiguration>
 	public override Dictionary<string, string> ConfigurationForJsonExport(Dictionary<string, string> configuration)
 	{
 		// Overridden to ensure that password is never stored in cleartext format
-		SFTPConnectorConfiguration restored = ConnectorConfiguration.FromDictionary<SFTPConnectorConfiguration>(configuration);
+		SFTPConnectorConfiguration restored = Connector.ConnectorConfiguration.FromDictionary<SFTPConnectorConfiguration>(configuration);
 		// Only the copy rebuilt from the given dictionary is changed, so the exported settings
 		// carry an empty password.
 		restored.Password = string.Empty;
