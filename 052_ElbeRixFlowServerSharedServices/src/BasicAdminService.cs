@@ -15,7 +15,6 @@ using ElbeRix.Flow.Communication.DC.Extensions;
 using ElbeRix.Flow.Connector;
 using ElbeRix.Flow.Connector.Info;
 using ElbeRix.Flow.Client;
-using ElbeRix.Flow.Scripting;
 using ElbeRix.Flow.Server.DataSource.Sources;
 using ElbeRix.Flow.Server.DC;
 using ElbeRix.Flow.Server.DC.ApplicationPackage;

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using ElbeRix.Flow.Communication.DC.Administration.SharedEvent;
+using ElbeRix.Flow.Communication.DC.Administration;
 using ElbeRix.Flow.Server.DataSource.Sources;
 using ElbeRix.Flow.Server.DC;
 using ElbeRix.Framework.Configuration;
@@ -80,7 +80,7 @@ namespace ElbeRix.Flow.Server.SharedServices
             // Falls back to 30 days when the setting is absent; only events in the executed status
             // are passed for deletion.
             var daysToKeep = _configurationManager.GetIntSetting("CleanUp_SystemEventObsoleteDays", 30);
-            _eventSource.DeleteEvents(EventStatus.Executed, daysToKeep);
+            _eventSource.DeleteEvents(SharedEvent.EventStatus.done, daysToKeep);
         }
     }
 }

@@ -6,7 +6,7 @@ namespace ElbeRix.Flow.Server.DC
 {
     public class ServerConnector
     {
-        public string ClientAuthDefinition { get; set; }
+        public IDictionary<string, string> ClientAuthDefinition { get; set; }
         public SharedClientAuthDefinitionType ClientAuthDefinitionType { get; set; }
         public IDictionary<string, string> Configuration { get; set; }
         public Guid? ConnectorService { get; set; }

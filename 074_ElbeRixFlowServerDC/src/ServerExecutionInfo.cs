@@ -18,12 +18,12 @@ namespace ElbeRix.Flow.Server.DC
         public string PackedPublicProperties { get; set; }
         public string PeggedUser { get; set; }
         public DateTime? PickUpDate { get; set; }
-        public Guid? ProcessIdentity { get; set; }
         public string ReservedBy { get; set; }
         public SharedExecutionStatus Status { get; set; }
-        public string TaskName { get; set; }
-        public string Title { get; set; }
-        public Guid WorkflowIdentity { get; set; }
         public Guid WorkflowVersion { get; set; }
+        public Guid WorkflowIdentity { get; set; }
+        public SharedMultilanguageString Title { get; set; }
+        public SharedMultilanguageString TaskName { get; set; }
+        public Guid? ProcessIdentity { get; set; }
     }
 }

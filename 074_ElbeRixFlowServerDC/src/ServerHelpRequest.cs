@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
-using ElbeRix.Flow.Communication.DC.Administration;
 using ElbeRix.Flow.Communication;
+using ElbeRix.Flow.Communication.DC.Administration;
 
 namespace ElbeRix.Flow.Server.DC
 {

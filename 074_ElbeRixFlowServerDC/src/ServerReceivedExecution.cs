@@ -5,8 +5,8 @@ namespace ElbeRix.Flow.Server.DC
 {
     public class ServerReceivedExecution
     {
-        public string ExecutionIdentity { get; set; }
-        public string HandoverIdentity { get; set; }
+        public Guid ExecutionIdentity { get; set; }
+        public Guid HandoverIdentity { get; set; }
         public bool HasCompletedMachineSequence { get; set; }
     }
 }

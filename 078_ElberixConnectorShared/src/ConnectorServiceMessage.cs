@@ -4,6 +4,7 @@ using System.IO;
 using System.Security.Cryptography;
 using System.Text;
 using Newtonsoft.Json;
+using Newtonsoft.Json.Serialization;
 
 namespace Elberix.Connector.Shared
 {
@@ -14,7 +15,22 @@ namespace Elberix.Connector.Shared
     /// </summary>
     public static class ConnectorServiceMessage
     {
-        private static readonly JsonSerializerSettings Settings = new JsonSerializerSettings { TypeNameHandling = TypeNameHandling.Auto };
+        private static readonly JsonSerializerSettings Settings = new JsonSerializerSettings
+        {
+            TypeNameHandling = TypeNameHandling.Auto,
+            SerializationBinder = new OwnTypesBinder()
+        };
+
+        /// <summary>Type names in messages come from outside: only message types of this assembly are created.</summary>
+        private class OwnTypesBinder : DefaultSerializationBinder
+        {
+            public override Type BindToType(string assemblyName, string typeName)
+            {
+                if (assemblyName != typeof(MessageBase).Assembly.GetName().Name)
+                    throw new JsonSerializationException("Type " + typeName + " is not a connector service message type.");
+                return base.BindToType(assemblyName, typeName);
+            }
+        }
 
         private class Envelope
         {

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
-using System.Net.Http.Headers;
 using System.Net.Http;
+using System.Net.Http.Headers;
 
 namespace Elberix.Connector.Shared
 {

@@ -3,6 +3,7 @@ using System.Collections.Specialized;
 using System.IO;
 using System.Threading.Tasks;
 using System.Web;
+using ElbeRix.Flow.Communication;
 using ElbeRix.Flow.Communication.DC;
 using ElbeRix.Flow.Communication.Failures;
 using ElbeRix.Flow.Server.DC;

@@ -9,5 +9,6 @@ namespace ElbeRix.Flow.Communication.DC
         public int Major { get; set; }
         public int Minor { get; set; }
         public int Revision { get; set; }
+        public string VersionInfo => $"{Major}.{Minor}.{Build}.{Revision}";
     }
 }

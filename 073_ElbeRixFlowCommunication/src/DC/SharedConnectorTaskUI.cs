@@ -5,7 +5,7 @@ namespace ElbeRix.Flow.Communication.DC
 {
     public class SharedConnectorTaskUI
     {
-        public List<object> AdditionalFiles { get; set; }
+        public SharedConnectorTaskUI[] AdditionalFiles { get; set; }
         public string Assembly { get; set; }
         public string EditorAssemblyName { get; set; }
         public string EditorAssemblyVersion { get; set; }

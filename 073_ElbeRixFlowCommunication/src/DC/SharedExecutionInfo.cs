@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using ElbeRix.Flow.Communication;
 
 namespace ElbeRix.Flow.Communication.DC
 {
@@ -12,7 +11,7 @@ namespace ElbeRix.Flow.Communication.DC
         }
 
         public SharedExecutionInfo(Guid handoverIdentity, Guid executionIdentity, Guid? executionGroupKey, Guid? processIdentity, SharedExecutionStatus status,
-            SharedWorkflowHeader workflowHeader, string title, string taskName, string lastUser, string lastUserFullName, DateTime creationDate, DateTime? pickUpDate,
+            SharedWorkflowHeader workflowHeader, SharedMultilanguageString title, SharedMultilanguageString taskName, string lastUser, string lastUserFullName, DateTime creationDate, DateTime? pickUpDate,
             string peggedUser, bool shouldSendGroupPushNotification, SharedMultilanguageString groupPushNotification, IEnumerable<string> rolesOrNull,
             PackedContent publicProperties, string calculatedProcessIdentity)
         {
@@ -42,8 +41,8 @@ namespace ElbeRix.Flow.Communication.DC
         public Guid? ProcessIdentity { get; set; }
         public SharedExecutionStatus Status { get; set; }
         public SharedWorkflowHeader WorkflowHeader { get; set; }
-        public string Title { get; set; }
-        public string TaskName { get; set; }
+        public SharedMultilanguageString Title { get; set; }
+        public SharedMultilanguageString TaskName { get; set; }
         public string LastUser { get; set; }
         public string LastUserFullName { get; set; }
         public DateTime CreationDate { get; set; }

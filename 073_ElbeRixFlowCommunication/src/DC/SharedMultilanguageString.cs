@@ -23,6 +23,13 @@ namespace ElbeRix.Flow.Communication.DC
 
         public string LanguageOrFirstOrEmptyValue(string languageCode) =>
             GetTranslationOrNull(languageCode) ?? Translations?.FirstOrDefault()?.Value ?? string.Empty;
+
+        /// <summary>Texts by language code, as the engine produces them (for example a step's push notification text).</summary>
+        public static implicit operator SharedMultilanguageString(Dictionary<string, string> textsByLanguage) =>
+            textsByLanguage == null ? null : new SharedMultilanguageString
+            {
+                Translations = textsByLanguage.Select(t => new SharedTranslation { LanguageCode = t.Key, Value = t.Value }).ToList()
+            };
         /// <summary>The translations as "code:value" pairs separated by semicolons, as metadata values store them.</summary>
         public string ToSimpleString() => string.Join(";", (Translations ?? new List<SharedTranslation>()).Select(t => t.LanguageCode + ":" + t.Value));
 

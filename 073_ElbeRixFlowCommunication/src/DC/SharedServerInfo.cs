@@ -15,7 +15,7 @@ namespace ElbeRix.Flow.Communication.DC
         public string HelpEmailAddress { get; set; }
         public string InstallationName { get; set; }
         public List<SharedLanguage> Languages { get; set; }
-        public ElbeRix.Framework.NcAssemblyVersion NcAssemblyVersion { get; set; }
+        public SharedAssemblyVersion NcAssemblyVersion { get; set; }
         public SharedUltimateOpenIdConfiguration OpenIdConfiguration { get; set; }
         public string ServerAddress { get; set; }
         public string WebAuthenticatorAddress { get; set; }

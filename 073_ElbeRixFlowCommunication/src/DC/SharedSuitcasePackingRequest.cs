@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using ElbeRix.Flow.Communication.DC.Authentication;
 
 namespace ElbeRix.Flow.Communication.DC
 {
@@ -9,6 +10,6 @@ namespace ElbeRix.Flow.Communication.DC
         public bool AllowSQLiteTables { get; set; }
         public string AccessToken { get; set; }
         public string AdditionalCredentials { get; set; }
-        public string ConnectorAuthenticationInfos { get; set; }
+        public IEnumerable<SharedConnectorAuthenticationInfo> ConnectorAuthenticationInfos { get; set; }
     }
 }

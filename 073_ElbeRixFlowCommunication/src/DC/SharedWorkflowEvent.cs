@@ -11,7 +11,7 @@ namespace ElbeRix.Flow.Communication.DC
         public Guid? ProcessIdentity { get; set; }
         public DateTime StartTime { get; set; }
         public bool SuppressSystemEvent { get; set; }
-        public string Variables { get; set; }
+        public List<KeyValuePair<string, string>> Variables { get; set; }
         public string WorkflowName { get; set; }
     }
 }

@@ -5,7 +5,7 @@ namespace ElbeRix.Flow.Communication.DC
 {
     public class SharedWorkflowHeader
     {
-        public Guid IconIdentifier { get; set; }
+        public string IconIdentifier { get; set; }
         public SharedWorkflowHeader()
         {
         }

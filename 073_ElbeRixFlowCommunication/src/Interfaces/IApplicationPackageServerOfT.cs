@@ -6,11 +6,10 @@ using ElbeRix.Flow.Communication.DC.Administration;
 using ElbeRix.Flow.Communication.DC.ApplicationPackageConfiguration;
 using ElbeRix.Flow.Communication.DC.Portal.Models;
 using ElbeRix.Flow.Communication.DC.WorkflowAdministration;
-using ElbeRix.Flow.Communication;
 
 namespace ElbeRix.Flow.Communication.Interfaces
 {
-    /// <summary>Server API of the ApplicationPackage calls, implemented by the server and called by its clients.</summary>
+    /// <summary>Server API of the application package calls: implemented by the server, called through its HTTP handlers.</summary>
     public interface IApplicationPackageServer <TSitting>
     {
         Task<FlowServerResponse<List<SharedApplicationPackageBasic>>> GetApplicationPackageBasicCollection(TSitting sitting);

@@ -1,14 +1,13 @@
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
+using ElbeRix.Flow.Communication.DC;
 using ElbeRix.Flow.Communication.DC.Administration;
 using ElbeRix.Flow.Communication.DC.Authentication;
-using ElbeRix.Flow.Communication.DC;
-using ElbeRix.Flow.Communication;
 
 namespace ElbeRix.Flow.Communication.Interfaces
 {
-    /// <summary>Server API of the Authentication calls, implemented by the server and called by its clients.</summary>
+    /// <summary>Server API of the log-in, session and sitting calls: implemented by the server, called through its HTTP handlers.</summary>
     public interface IAuthenticationServer
     {
         Task<FlowServerResponse<SharedRequiredCredentialCollection>> GetExternalCredentialsInfo(string userName, SharedClientType clientType);

@@ -1,14 +1,13 @@
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
+using ElbeRix.Flow.Communication.DC;
 using ElbeRix.Flow.Communication.DC.Administration;
 using ElbeRix.Flow.Communication.DC.WorkflowAdministration;
-using ElbeRix.Flow.Communication.DC;
-using ElbeRix.Flow.Communication;
 
 namespace ElbeRix.Flow.Communication.Interfaces
 {
-    /// <summary>Server API of the BasicAdmin calls, implemented by the server and called by its clients.</summary>
+    /// <summary>Server API of the basic administration (users, roles, devices, connectors, directory sync) calls: implemented by the server, called through its HTTP handlers.</summary>
     public interface IBasicAdminServer <TSitting>
     {
         Task<FlowServerResponse<IEnumerable<SharedUserProfile>>> GetUserProfileOrNullWithId(TSitting session, string id);

@@ -3,11 +3,10 @@ using System.Collections.Generic;
 using System.IO;
 using System.Threading.Tasks;
 using ElbeRix.Flow.Communication.DC.Administration.Branding;
-using ElbeRix.Flow.Communication;
 
 namespace ElbeRix.Flow.Communication.Interfaces
 {
-    /// <summary>Server API of the Branding calls, implemented by the server and called by its clients.</summary>
+    /// <summary>Server API of the branding (themes and logos) calls: implemented by the server, called through its HTTP handlers.</summary>
     public interface IBrandingServer <TSitting>
     {
         Task<FlowServerResponse<List<SharedTheme>>> GetThemes(TSitting sitting);

@@ -2,11 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using ElbeRix.Flow.Communication.DC.ComponentInstallation;
-using ElbeRix.Flow.Communication;
 
 namespace ElbeRix.Flow.Communication.Interfaces
 {
-    /// <summary>Server API of the ComponentInstallationInfo calls, implemented by the server and called by its clients.</summary>
+    /// <summary>Server API of the component installation info calls: implemented by the server, called through its HTTP handlers.</summary>
     public interface IComponentInstallationInfoServer
     {
         Task<FlowServerResponse<bool>> UpdatePortalInstallationInfo(SharedComponentInstallationUpdatePortalInfo updatePortalInfo);

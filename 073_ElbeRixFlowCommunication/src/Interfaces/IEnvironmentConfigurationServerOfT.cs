@@ -1,14 +1,13 @@
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
+using ElbeRix.Flow.Communication.DC;
 using ElbeRix.Flow.Communication.DC.Administration;
 using ElbeRix.Flow.Communication.DC.Environment;
-using ElbeRix.Flow.Communication.DC;
-using ElbeRix.Flow.Communication;
 
 namespace ElbeRix.Flow.Communication.Interfaces
 {
-    /// <summary>Server API of the EnvironmentConfiguration calls, implemented by the server and called by its clients.</summary>
+    /// <summary>Server API of the environment configuration (languages, licence, FlowHome) calls: implemented by the server, called through its HTTP handlers.</summary>
     public interface IEnvironmentConfigurationServer <TSitting>
     {
         Task<FlowServerResponse<System.Collections.Generic.List<SharedLanguage>>> GetLanguages(TSitting session);

@@ -2,11 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using ElbeRix.Flow.Communication.DC.MenuConfiguration;
-using ElbeRix.Flow.Communication;
 
 namespace ElbeRix.Flow.Communication.Interfaces
 {
-    /// <summary>Server API of the MenuConfigurationAdmin calls, implemented by the server and called by its clients.</summary>
+    /// <summary>Server API of the menu configuration administration calls: implemented by the server, called through its HTTP handlers.</summary>
     public interface IMenuConfigurationAdminServer <TSitting>
     {
         Task<FlowServerResponse<SharedFlowMenuConfiguration>> GetMenuConfiguration(TSitting sitting, Guid menuConfigurationIdentifier);

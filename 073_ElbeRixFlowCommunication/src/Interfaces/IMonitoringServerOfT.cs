@@ -5,11 +5,10 @@ using ElbeRix.Flow.Communication.DC.Administration;
 using ElbeRix.Flow.Communication.DC.ExtendedQuery;
 using ElbeRix.Flow.Communication.DC.Monitoring;
 using ElbeRix.Flow.Communication.DC.Portal.Models;
-using ElbeRix.Flow.Communication;
 
 namespace ElbeRix.Flow.Communication.Interfaces
 {
-    /// <summary>Server API of the Monitoring calls, implemented by the server and called by its clients.</summary>
+    /// <summary>Server API of the monitoring (tasks, applications, sessions) calls: implemented by the server, called through its HTTP handlers.</summary>
     public interface IMonitoringServer <TSitting>
     {
         Task<FlowServerResponse<List<SharedConcurrentSession>>> GetConcurrentSessions(TSitting session);

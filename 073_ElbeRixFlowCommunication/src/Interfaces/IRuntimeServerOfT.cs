@@ -1,16 +1,15 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Threading.Tasks;
 using System.Threading;
+using System.Threading.Tasks;
+using ElbeRix.Flow.Communication.DC;
 using ElbeRix.Flow.Communication.DC.Administration;
 using ElbeRix.Flow.Communication.DC.Authentication;
-using ElbeRix.Flow.Communication.DC;
-using ElbeRix.Flow.Communication;
 
 namespace ElbeRix.Flow.Communication.Interfaces
 {
-    /// <summary>Server API of the Runtime calls, implemented by the server and called by its clients.</summary>
+    /// <summary>Server API of the runtime (menus, workflows, executions, treasures) calls: implemented by the server, called through its HTTP handlers.</summary>
     public interface IRuntimeServer <TSitting>
     {
         Task<FlowServerResponse<PackedContent>> ExecuteConnectorTaskAsync(TSitting sitting, Guid workflowIdentity, Guid workflowVersion, Guid connectorTaskId, string connectorName, string designerLabel, PackedContent arguments, string password, bool isPasswordEncrypted, string token, Guid executionId, Guid processId, bool useTreasuresForTables, bool allowSQLiteTables, bool hasUserAgent, CancellationToken cancellationToken);

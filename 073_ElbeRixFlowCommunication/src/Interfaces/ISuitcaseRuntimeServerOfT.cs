@@ -2,13 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Threading.Tasks;
-using ElbeRix.Flow.Communication.DC.Authentication;
 using ElbeRix.Flow.Communication.DC;
-using ElbeRix.Flow.Communication;
+using ElbeRix.Flow.Communication.DC.Authentication;
 
 namespace ElbeRix.Flow.Communication.Interfaces
 {
-    /// <summary>Suitcase calls of the runtime API.</summary>
+    /// <summary>Server API of the suitcase calls of the runtime: implemented by the server, called through its HTTP handlers.</summary>
     public interface ISuitcaseRuntimeServer <TSitting>
     {
         Task<FlowServerResponse<IEnumerable<SharedSuitcase>>> GetSuitcases(TSitting sitting);

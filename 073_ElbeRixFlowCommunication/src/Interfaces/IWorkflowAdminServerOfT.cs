@@ -1,16 +1,15 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Threading.Tasks;
 using System.Threading;
+using System.Threading.Tasks;
+using ElbeRix.Flow.Communication.DC;
 using ElbeRix.Flow.Communication.DC.Administration;
 using ElbeRix.Flow.Communication.DC.WorkflowAdministration;
-using ElbeRix.Flow.Communication.DC;
-using ElbeRix.Flow.Communication;
 
 namespace ElbeRix.Flow.Communication.Interfaces
 {
-    /// <summary>Server API of the WorkflowAdmin calls, implemented by the server and called by its clients.</summary>
+    /// <summary>Server API of the workflow administration (server objects, versions, folders, schedules) calls: implemented by the server, called through its HTTP handlers.</summary>
     public interface IWorkflowAdminServer <TSitting>
     {
         Task<FlowServerResponse<IEnumerable<SharedFlowServerObject>>> GetServerObjects(TSitting sitting);

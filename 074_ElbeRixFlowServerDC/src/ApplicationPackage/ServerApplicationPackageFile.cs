@@ -1,8 +1,8 @@
 using System;
 using System.Collections.Generic;
 using ElbeRix.Flow.Communication.DC.ApplicationPackageConfiguration;
+using ElbeRix.Flow.Communication.DC.MenuConfiguration;
 using ElbeRix.Flow.Communication.DC.WorkflowAdministration;
-using ElbeRix.Flow.Server.DC;
 
 namespace ElbeRix.Flow.Server.DC.ApplicationPackage
 {
@@ -12,7 +12,7 @@ namespace ElbeRix.Flow.Server.DC.ApplicationPackage
         public List<ServerFlowObject> FlowServerObjects { get; set; }
         public List<SharedFlowServerObjectVersion> FlowServerObjectsVersions { get; set; }
         public string ImportConnectorsMapping { get; set; }
-        public List<object> Menus { get; set; }
+        public List<SharedFlowMenuConfiguration> Menus { get; set; }
         public List<ServerPortalTabConnectorInfo> PortalTabsConnectorInfos { get; set; }
         public string PortalTabsJson { get; set; }
         public ServerApplicationPackage ServerApplicationPackage { get; set; }

@@ -6,9 +6,9 @@ namespace Elberix.Connector.Shared.Configuration
     public class RawConfiguration
     {
         public string Description { get; set; }
-        public string RequiresAuthentication { get; set; }
+        public bool RequiresAuthentication { get; set; }
         public string RuntimeAuthenticationType { get; set; }
-        public string RuntimeClientAuthentication { get; set; }
+        public IDictionary<string, string> RuntimeClientAuthentication { get; set; }
         public Dictionary<Guid, string> Configuration { get; set; }
         public Guid ConnectorServiceId { get; set; }
         public Guid Id { get; set; }

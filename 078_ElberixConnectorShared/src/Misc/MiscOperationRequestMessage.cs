@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Elberix.Connector.Shared.Misc.Requests;
-using Elberix.Connector.Shared;
 
 namespace Elberix.Connector.Shared.Misc
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Elberix.Connector.Shared.Misc.Responses;
-using Elberix.Connector.Shared;
 
 namespace Elberix.Connector.Shared.Misc
 {

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Elberix.Connector.Shared;
 
 namespace Elberix.Connector.Shared.ServiceRegistration
 {
@@ -25,6 +24,6 @@ namespace Elberix.Connector.Shared.ServiceRegistration
         public bool SupportsDesignChannel { get; set; }
         public bool SupportsOutOfProcessManagement { get; set; }
         public string Version { get; set; }
-        public List<object> ConfigurationKeys { get; set; }
+        public List<ConfigurationKey> ConfigurationKeys { get; set; }
     }
 }

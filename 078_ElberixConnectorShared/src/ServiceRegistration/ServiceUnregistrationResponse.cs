@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Elberix.Connector.Shared;
 
 namespace Elberix.Connector.Shared.ServiceRegistration
 {

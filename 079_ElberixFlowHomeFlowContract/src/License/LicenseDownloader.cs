@@ -2,8 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using ElbeRix.Framework;
-using Elberix.FlowHome.Flow.Contract.Communication.Dto.License.Flow;
 using Elberix.FlowHome.Flow.Contract.Communication;
+using Elberix.FlowHome.Flow.Contract.Communication.Dto.License.Flow;
 using Microsoft.Extensions.Logging;
 
 namespace Elberix.FlowHome.Flow.Contract.License

@@ -13,11 +13,12 @@ using System.Security.Cryptography;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Web;
-using Configuration = Elberix.Connector.Shared.Configuration;
-using Misc = Elberix.Connector.Shared.Misc;
 
 namespace ElbeRix.Flow.Server.API.Connector
 {
+    using Configuration = Elberix.Connector.Shared.Configuration;
+    using Misc = Elberix.Connector.Shared.Misc;
+
     public abstract class ConnectorBaseHandlerAsync : HttpTaskAsyncHandler
     {
         private static readonly MemoryCache _privateKeyCache = MemoryCache.Default;

@@ -5,6 +5,7 @@ using System.Linq;
 using System.Text;
 using System.Threading.Tasks;
 using ElbeRix.Flow.Communication.DC;
+using ElbeRix.Flow.Communication.DC.ExtendedQuery;
 using ElbeRix.Flow.Communication.DC.Monitoring;
 using ElbeRix.Flow.Server.DC;
 using ElbeRix.Flow.Server.Vault;
@@ -103,17 +104,21 @@ namespace ElbeRix.Flow.Server.DataSource.Sources.Crud
         private static SharedMonitoringTask ToTask(ServerExecutionInfo e) => new SharedMonitoringTask
         {
             Created = e.CreationDate,
-            Application = e.Title,
+            Application = ByLanguage(e.Title),
             Assignee = e.ReservedBy ?? e.PeggedUser,
             CalculatedProcessIdentity = e.CalculatedProcessIdentity,
             HandoverIdentity = e.HandoverIdentity.ToString(),
             ProcessIdentity = e.ProcessIdentity?.ToString()!,
             Status = e.Status.ToString(),
-            TaskName = e.TaskName,
+            TaskName = ByLanguage(e.TaskName),
             WorkStarted = e.PickUpDate?.ToString("s")!,
             WorkFinished = e.FinishDate == default ? null! : e.FinishDate.ToString("s"),
             WorkflowIdentity = e.WorkflowIdentity.ToString()
         };
+
+        /// <summary>The texts of a multilanguage string by language code (the first text of a code wins).</summary>
+        private static Dictionary<string, string> ByLanguage(SharedMultilanguageString? text)
+            => (text?.Translations ?? new List<SharedTranslation>()).GroupBy(t => t.LanguageCode ?? "").ToDictionary(g => g.Key, g => g.First().Value);
 
         private IEnumerable<ServerExecutionInfo> Open(bool withArchive, bool withFinished)
             => GetExecutions(withArchive).Where(e => withFinished || e.Status != SharedExecutionStatus.Finished && e.Status != SharedExecutionStatus.Done);
@@ -122,9 +127,10 @@ namespace ElbeRix.Flow.Server.DataSource.Sources.Crud
         public SharedExtendedQueryResponse<SharedMonitoringTask> GetPagedExecutions(SharedMonitoringTasksRequest request, int languageCount)
         {
             bool Has(string? value, string? filter) => string.IsNullOrEmpty(filter) || (value ?? "").IndexOf(filter, StringComparison.OrdinalIgnoreCase) >= 0;
+            bool HasText(Dictionary<string, string>? texts, string? filter) => string.IsNullOrEmpty(filter) || (texts ?? new Dictionary<string, string>()).Values.Any(v => Has(v, filter));
             var tasks = Open(request.WithArchive, request.WithFinished).Select(ToTask)
                 .Where(t => Has(t.Assignee, request.AssigneeIdentityFilter) && Has(t.CalculatedProcessIdentity, request.CalculatedProcessIdentityFilter)
-                    && (Has(t.TaskName, request.StringFieldsFilter) || Has(t.Application, request.StringFieldsFilter) || Has(t.Assignee, request.StringFieldsFilter)))
+                    && (HasText(t.TaskName, request.StringFieldsFilter) || HasText(t.Application, request.StringFieldsFilter) || Has(t.Assignee, request.StringFieldsFilter)))
                 .OrderByDescending(t => t.Created).ToList();
             var page = request.PageSize <= 0 ? tasks : tasks.Skip(Math.Max(request.PageNumber - 1, 0) * request.PageSize).Take(request.PageSize).ToList();
             return new SharedExtendedQueryResponse<SharedMonitoringTask> { QueryResult = page, TotalCount = tasks.Count };

@@ -6,6 +6,7 @@ using System.Threading.Tasks;
 using ElbeRix.Flow.Communication.DC.Administration;
 using ElbeRix.Flow.Communication.DC.Administration.Branding;
 using ElbeRix.Flow.Communication.DC.MenuConfiguration;
+using ElbeRix.Flow.Communication.DC.ExtendedQuery;
 using ElbeRix.Flow.Communication.DC.Monitoring;
 using ElbeRix.Flow.Communication.DC.WorkflowAdministration;
 using ElbeRix.Flow.Server.DC;
@@ -48,8 +49,8 @@ namespace ElbeRix.Flow.Server.DataSource.Sources.Crud
 
         public IEnumerable<SharedApplicationPackageFolder> GetApplicationPackageFolders() => GetApplicationPackages().Select(ToFolder).ToList();
 
-        public SharedApplicationPackageFolder? GetApplicationPackageFolderByFolderId(Guid folderIdentifier)
-            => GetApplicationPackages().Where(p => p.FolderIdentifier == folderIdentifier).Select(ToFolder).FirstOrDefault();
+        public SharedApplicationPackageFolder? GetApplicationPackageFolderByFolderId(SharedFlowServerFolder folder)
+            => GetApplicationPackages().Where(p => p.FolderIdentifier == folder.Identifier).Select(ToFolder).FirstOrDefault();
 
         public SharedApplicationPackageFolder? GetApplicationPackageFolderByApplicationPackageId(Guid applicationPackageIdentifier)
             => GetApplicationPackageOrNull(applicationPackageIdentifier) is ServerApplicationPackage package ? ToFolder(package) : null;

@@ -6,7 +6,7 @@ namespace ElbeRix.Flow.Communication.DC.Administration
     public class SharedConnectorTestCredentialsResult
     {
         public string Message { get; set; }
-        public string ResultType { get; set; }
         public bool Success { get; set; }
+        public SharedConnectorTestResultType ResultType { get; set; }
     }
 }

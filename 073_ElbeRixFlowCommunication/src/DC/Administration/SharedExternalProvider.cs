@@ -5,7 +5,7 @@ namespace ElbeRix.Flow.Communication.DC.Administration
 {
     public class SharedExternalProvider
     {
-        public List<object> Scopes { get; set; }
+        public List<SharedScope> Scopes { get; set; }
         public string Name { get; set; }
         public string AuthorizationURL { get; set; }
     }

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using ElbeRix.Flow.Communication;
 
 namespace ElbeRix.Flow.Communication.DC.Administration
 {

@@ -5,5 +5,6 @@ namespace ElbeRix.Flow.Communication.DC.Administration
 {
     public class SharedScope
     {
+        public string Name { get; set; }
     }
 }

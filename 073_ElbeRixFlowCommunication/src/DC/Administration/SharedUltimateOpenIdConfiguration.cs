@@ -7,7 +7,7 @@ namespace ElbeRix.Flow.Communication.DC.Administration
     {
         public string AuthorityUrl { get; set; }
         public string ClientId { get; set; }
-        public string ExcludeDomain { get; set; }
+        public bool ExcludeDomain { get; set; }
         public bool IsActive { get; set; }
         public string UserNameClaimsKey { get; set; }
     }

@@ -7,7 +7,7 @@ namespace ElbeRix.Flow.Communication.DC.Environment
     {
         public string FlowHomeAddress { get; set; }
         public string FlowServerPath { get; set; }
-        public string FlowServerVersion { get; set; }
+        public SharedAssemblyVersion FlowServerVersion { get; set; }
         public DateTime ServerTime { get; set; }
     }
 }

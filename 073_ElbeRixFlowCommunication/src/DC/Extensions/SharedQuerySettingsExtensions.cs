@@ -2,8 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using ElbeRix.Flow.Communication.DC.QuerySettings;
-using ElbeRix.Flow.Engine.Runtime.Data;
 using ElbeRix.Flow.Engine;
+using ElbeRix.Flow.Engine.Runtime.Data;
 
 namespace ElbeRix.Flow.Communication.DC.Extensions
 {

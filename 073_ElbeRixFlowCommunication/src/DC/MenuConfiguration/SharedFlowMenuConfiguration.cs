@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ElbeRix.Flow.Communication.DC;
 
 namespace ElbeRix.Flow.Communication.DC.MenuConfiguration
 {
@@ -49,6 +48,30 @@ namespace ElbeRix.Flow.Communication.DC.MenuConfiguration
             inbox.Description = description;
             inbox.IconString = iconString;
             inbox.ColorIndex = colorIndex;
+        }
+        /// <summary>Moves the imported menu into its new folder and points its identifiers (menu, items, started objects) at their new ones.</summary>
+        public void UpdateMenuConfigurationsWithNewIds(Guid newFolderIdentifier, IDictionary<Guid, Guid> newIdentifiers)
+        {
+            Guid Map(Guid id) => newIdentifiers != null && newIdentifiers.TryGetValue(id, out var mapped) ? mapped : id;
+            FolderIdentifier = newFolderIdentifier;
+            Identifier = Map(Identifier);
+            foreach (var category in Categories ?? new List<SharedFlowMenuCategory>())
+            {
+                category.Identifier = Map(category.Identifier);
+            }
+            foreach (var item in AllItems())
+            {
+                item.ItemIdentifier = Map(item.ItemIdentifier);
+                if (item.WorkflowItemOrNull != null)
+                {
+                    item.WorkflowItemOrNull.ItemIdentifier = Map(item.WorkflowItemOrNull.ItemIdentifier);
+                    item.WorkflowItemOrNull.ServerObjectIdentifier = Map(item.WorkflowItemOrNull.ServerObjectIdentifier);
+                }
+                foreach (var sieve in item.InboxConfigurationOrNull?.Sieves ?? new List<SharedInboxWorkflowSieve>())
+                {
+                    sieve.WorkflowIdentity = Map(sieve.WorkflowIdentity);
+                }
+            }
         }
     }
 }

@@ -9,7 +9,7 @@ namespace ElbeRix.Flow.Communication.DC.Monitoring
         public string WorkflowIdentity { get; set; }
         public DateTime? EndTimeOrNull { get; set; }
         public string InstanceIdenfier { get; set; }
-        public Dictionary<string, object> PublicProperties { get; set; }
+        public Dictionary<string, string> PublicProperties { get; set; }
         public DateTime StartTime { get; set; }
     }
 }

@@ -1,12 +1,13 @@
 using System;
 using System.Collections.Generic;
+using ElbeRix.Flow.Communication.DC.Authentication;
 
 namespace ElbeRix.Flow.Communication.DC.Portal
 {
     public class SharedPortalWorkflowExecution
     {
         public string AccessToken { get; set; }
-        public string ExternalCredentials { get; set; }
+        public IEnumerable<SharedExternalCredential> ExternalCredentials { get; set; }
         public Dictionary<string, string> Input { get; set; }
         public string LanguageCode { get; set; }
         public string Login { get; set; }

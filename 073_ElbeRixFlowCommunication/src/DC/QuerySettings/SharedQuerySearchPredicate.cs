@@ -9,7 +9,7 @@ namespace ElbeRix.Flow.Communication.DC.QuerySettings
         public string Key { get; set; }
         public string Logic { get; set; }
         public string Operator { get; set; }
-        public List<object> Predicates { get; set; }
+        public List<SharedQuerySearchPredicate> Predicates { get; set; }
         public string Value { get; set; }
     }
 }

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using ElbeRix.Flow.Communication;
 
 namespace ElbeRix.Flow.Communication.DC.WorkflowAdministration
 {
@@ -10,6 +9,6 @@ namespace ElbeRix.Flow.Communication.DC.WorkflowAdministration
         public PackedContent PackedArguments { get; set; }
         public PackedContent PackedConnectorTask { get; set; }
         public Guid WorkflowId { get; set; }
-        public string WorkflowVersion { get; set; }
+        public Guid WorkflowVersion { get; set; }
     }
 }

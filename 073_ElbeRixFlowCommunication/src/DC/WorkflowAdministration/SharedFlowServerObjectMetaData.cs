@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using ElbeRix.Flow.Communication.DC.Administration.Branding;
 using ElbeRix.Flow.Communication.DC.MenuConfiguration;
-using ElbeRix.Flow.Communication.DC;
 
 namespace ElbeRix.Flow.Communication.DC.WorkflowAdministration
 {

@@ -6,7 +6,7 @@ namespace Elberix.Connector.Shared.Misc.Responses
 {
     public class GetManagementUIResponse : MiscOperationResponse
     {
-        public List<object> AdditionalFiles { get; set; }
+        public List<AdditionalFile> AdditionalFiles { get; set; }
         public EditorInfo Editor { get; set; }
         public string FileName { get; set; }
         public bool IsCompressed { get; set; }

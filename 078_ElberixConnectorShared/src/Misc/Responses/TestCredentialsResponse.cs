@@ -1,12 +1,13 @@
 using System;
 using System.Collections.Generic;
+using ElbeRix.Flow.Communication.DC.Administration;
 
 namespace Elberix.Connector.Shared.Misc.Responses
 {
     public class TestCredentialsResponse : MiscOperationResponse
     {
         public string Message { get; set; }
-        public string ResultType { get; set; }
+        public SharedConnectorTestResultType ResultType { get; set; }
         public bool Success { get; set; }
     }
 }

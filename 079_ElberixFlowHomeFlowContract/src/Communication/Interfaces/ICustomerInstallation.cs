@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Elberix.FlowHome.Flow.Contract.Communication.Dto.CustomerInstallation;
-using Elberix.FlowHome.Flow.Contract.Communication;
 
 namespace Elberix.FlowHome.Flow.Contract.Communication.Interfaces
 {

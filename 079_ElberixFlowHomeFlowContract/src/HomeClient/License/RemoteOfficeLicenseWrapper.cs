@@ -1,8 +1,8 @@
 using System;
 using System.Collections.Generic;
+using Elberix.FlowHome.Flow.Contract.Communication;
 using Elberix.FlowHome.Flow.Contract.Communication.Dto.License.Flow;
 using Elberix.FlowHome.Flow.Contract.Communication.Dto.License.Office;
-using Elberix.FlowHome.Flow.Contract.Communication;
 using Microsoft.Extensions.Logging;
 
 namespace ElbeRix.Flow.Home.Client.License

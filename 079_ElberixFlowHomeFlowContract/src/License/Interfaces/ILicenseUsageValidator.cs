@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Elberix.FlowHome.Flow.Contract.Communication.Dto.License.Content;
-using Elberix.FlowHome.Flow.Contract.License;
 
 namespace Elberix.FlowHome.Flow.Contract.License.Interfaces
 {

@@ -13,10 +13,10 @@ namespace Elberix.FlowHome.Flow.Contract.Communication.Dto.License.Content
         public bool AllowUniversalWindowsClient { get; set; }
         public bool AllowWebClient { get; set; }
         public bool AllowWindowsCeClient { get; set; }
-        public string HardStopUserLimit { get; set; }
+        public bool HardStopUserLimit { get; set; }
         public List<LicenseAppInfo> LicenseAppsInfos { get; set; }
-        public List<object> LicenseConnectorInfos { get; set; }
-        public string MaxNumberOfConcurrentSessions { get; set; }
+        public List<LicenseConnectorInfo> LicenseConnectorInfos { get; set; }
+        public int MaxNumberOfConcurrentSessions { get; set; }
         public int NumberOfAdministratorUsers { get; set; }
         public int NumberOfDesignerUsers { get; set; }
         public int NumberOfFullUsers { get; set; }
@@ -24,6 +24,6 @@ namespace Elberix.FlowHome.Flow.Contract.Communication.Dto.License.Content
         public int NumberOfMachineUsers { get; set; }
         public int NumberOfPortalUsers { get; set; }
         public int NumberOfTransactionUsers { get; set; }
-        public string TimePeriodMinutesConcurrentSessions { get; set; }
+        public double TimePeriodMinutesConcurrentSessions { get; set; }
     }
 }

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Elberix.FlowHome.Flow.Contract.Communication;
 using Microsoft.Extensions.Logging;
 
 namespace Elberix.FlowHome.Flow.Contract.Communication.Dto.License.Flow
