@@ -237,19 +237,21 @@ namespace ElbeRix.Flow.Connector
                 return null;
             }
 
-            using (var reader = new System.IO.StringReader(xml))
+            // The data-contract serializer, unlike XmlSerializer, stores the dictionaries some sub-sections hold.
+            using (var reader = System.Xml.XmlReader.Create(new System.IO.StringReader(xml)))
             {
-                return (ConnectorConfigurationSubSection)new System.Xml.Serialization.XmlSerializer(type).Deserialize(reader);
+                return (ConnectorConfigurationSubSection)new System.Runtime.Serialization.DataContractSerializer(type).ReadObject(reader);
             }
         }
 
         public string ToXml()
         {
-            using (var writer = new System.IO.StringWriter(CultureInfo.InvariantCulture))
+            var text = new System.IO.StringWriter(CultureInfo.InvariantCulture);
+            using (var writer = System.Xml.XmlWriter.Create(text))
             {
-                new System.Xml.Serialization.XmlSerializer(GetType()).Serialize(writer, this);
-                return writer.ToString();
+                new System.Runtime.Serialization.DataContractSerializer(GetType()).WriteObject(writer, this);
             }
+            return text.ToString();
         }
     }
 }
