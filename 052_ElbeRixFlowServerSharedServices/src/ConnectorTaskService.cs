@@ -14,7 +14,6 @@ using ElbeRix.Cryptography;
 using ElbeRix.Flow.Communication.DC;
 using ElbeRix.Flow.Communication.DC.ApplicationPackageConfiguration;
 using ElbeRix.Flow.Communication.DC.Administration;
-using ElbeRix.Flow.Communication.DC.Traps;
 using ElbeRix.Flow.Communication.Failures;
 using ElbeRix.Flow.Connector;
 using ElbeRix.Flow.Connector.Info;
@@ -96,7 +95,7 @@ namespace ElbeRix.Flow.Server.SharedServices
         /// <summary>
         /// Throws instead of returning null, so callers can use the result directly.
         /// </summary>
-        public Connector.Info.XmlConnectorInfo GetConnectorInfo(ServerConnector connector)
+        public ElbeRix.Flow.Connector.Info.XmlConnectorInfo GetConnectorInfo(ServerConnector connector)
         {
             var connectorInfo = _xmlConnectorInfoProvider.GetXmlConnectorInfoOrNull(connector.Species);
 

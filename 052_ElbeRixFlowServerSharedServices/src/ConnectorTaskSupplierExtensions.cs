@@ -1,4 +1,3 @@
-using ElbeRix.Flow.Server.SharedServices.Auth;
 using System.Threading.Tasks;
 
 namespace ElbeRix.Flow.Server.SharedServices
@@ -15,7 +14,7 @@ namespace ElbeRix.Flow.Server.SharedServices
             // a normal No result.
             if (collection == null)
             {
-                throw new Connector.ConnectorException("The connector task collection was not found.");
+                throw new ElbeRix.Flow.Connector.ConnectorException("The connector task collection was not found.");
             }
             if (!collection.ConnectorTasks.TryGetValue(taskIdentifier, out Engine.Model.Machine.ConnectorTask connectorTask))
             {

@@ -8,7 +8,6 @@ using ElbeRix.Framework.Serialization;
 using System;
 using System.Linq;
 using System.Threading.Tasks;
-using Elberix.FlowHome.Flow.Contract.Server;
 using ElbeRix.Flow.ApiConnector.AssemblyApi;
 
 namespace ElbeRix.Flow.Server.SharedServices

@@ -16,7 +16,6 @@ using ElbeRix.Flow.Engine;
 using ElbeRix.Flow.Engine.Model;
 using ElbeRix.Flow.Engine.Runtime;
 using ElbeRix.Flow.Engine.Runtime.Data;
-using ElbeRix.Flow.Engine.Runtime.Step;
 using ElbeRix.Flow.Server.DataSource.Sources;
 using ElbeRix.Flow.Server.DC;
 using ElbeRix.Flow.Server.SharedServices.ApplicationPackage;
@@ -473,7 +472,7 @@ namespace ElbeRix.Flow.Server.SharedServices
                     if (sendNotifications)
                     {
                         _pushNotificationService.SendPushNotification(recipientsWithDeviceToken,
-                            PushNotificationType.TP,
+                            PushNotificationType.Handover,
                             title,
                             string.IsNullOrEmpty(notText) ? " " : notText, workflowVersion.IconIdentifier, workflowVersion.ThemeColor,
                             serverExecutionInfo.HandoverIdentity, serverExecutionInfo.ProcessIdentity, string.Empty);

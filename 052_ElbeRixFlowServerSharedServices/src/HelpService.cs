@@ -203,7 +203,7 @@ namespace ElbeRix.Flow.Server.SharedServices
             // Any status other than Completed is reported as "taken".
             string text = helpRequest.Status == SharedHelpRequestStatus.Completed ? translation.HelpRequestSentBack : translation.HelpRequestTaken;
 
-            _pushNotificationService.SendPushNotification(sitting, PushService.Shared.Enums.v1_0.PushNotificationType.Message, translation.HelpRequestHeader, text, workflowHeader.IconIdentifier, workflowHeader.ThemeColor, processExecution.WorkflowIdentity, processExecution.ProcessIdentity, helpRequest.Id);
+            _pushNotificationService.SendPushNotification(sitting, PushService.Shared.Enums.v1_0.PushNotificationType.HelpRequest, translation.HelpRequestHeader, text, workflowHeader.IconIdentifier, workflowHeader.ThemeColor, processExecution.WorkflowIdentity, processExecution.ProcessIdentity, helpRequest.Id);
         }
 
         private IEnumerable<Tuple<string, SharedClientType>> GetRecipientsByUsername(string username)

@@ -28,7 +28,7 @@ namespace ElbeRix.Flow.Server.SharedServices
     /// <param name="serverUser">User to authenticate.</param>
     /// <param name="clientType">ClientType to check for validation..</param>
     /// <returns>Returns failure if authentication against Flow is unsuccessful.</returns>
-    Task<FlowServerFailure> ValidateFlowCredential(SharedFlowCredential flowCredential, ServerUser serverUser, SharedClientType clientType, bool validateFlowPassword);
+    Task<FlowServerFailure> ValidateFlowCredential(SharedFlowCredential flowCredential, ServerUser serverUser, SharedClientType clientType, bool validateFlowPassword = true);
 
     /// <summary>
     /// Validates sessionKey againt storage.

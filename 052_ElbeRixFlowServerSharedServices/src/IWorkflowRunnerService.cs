@@ -36,7 +36,7 @@ namespace ElbeRix.Flow.Server.SharedServices
         /// of login credentials.
         /// </summary>
         Task<WorkflowRunnerResult<RecordTrinket>> RunWorkflowAsync(ServerSitting serverSitting, Guid workflowIdentifier, string languageCode, ITrinketSpace trinkets, ITreasurer treasurer,
-            IEnumerable<SharedExternalCredential> externalCredentials, IEnumerable<SharedConnectorAuthenticationInfo> connectorAuthenticationInfos, string accessToken, int? portletId);
+            IEnumerable<SharedExternalCredential> externalCredentials, IEnumerable<SharedConnectorAuthenticationInfo> connectorAuthenticationInfos, string accessToken, int? portletId = null);
 
         /// <remarks>Returns <see cref="Guid.Empty"/> if none is active</remarks>
         Guid GetActiveVersionOrEmptyAsync(Guid workflowServerObjectOrVersionId);

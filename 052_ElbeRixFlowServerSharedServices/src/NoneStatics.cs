@@ -10,8 +10,6 @@ namespace ElbeRix.Flow.Server.SharedServices
     using ElbeRix.Flow.Engine.Runtime.Data;
     using ElbeRix.Flow.Server.DataSource.Sources;
     using ElbeRix.Flow.Server.DC;
-    using ElbeRix.Flow.Server.ResourceRepository;
-    using ElbeRix.Flow.Server.SharedServices.Auth;
     using ElbeRix.Flow.Server.SharedServices.Util;
     using ElbeRix.Framework.Json;
     using ElbeRix.Framework.Serialization;
@@ -53,7 +51,7 @@ namespace ElbeRix.Flow.Server.SharedServices
             return PackingKit.CreatePackingContext().Push((Engine.Runtime.Data.SQLite.Platform.ISQLitePlatform)new Util.ServerSQLitePlatform());
         }
 
-        public IServerTreasurer CreateTreasurer(ServerSitting sitting, Guid? processIdentity)
+        public IServerTreasurer CreateTreasurer(ServerSitting sitting, Guid? processIdentity = null)
         {
             // Without a process identity, treasures are stored per sitting.
             if (processIdentity == null)

@@ -4,6 +4,7 @@ using ElbeRix.Flow.Communication.DC;
 using ElbeRix.Flow.Server.DataSource;
 using ElbeRix.Flow.Server.DataSource.Sources;
 using ElbeRix.Flow.Server.DC;
+using ElbeRix.Flow.Server.Services;
 using ElbeRix.Flow.Strings;
 using ElbeRix.Flow.Server.SharedServices.Suitcases;
 

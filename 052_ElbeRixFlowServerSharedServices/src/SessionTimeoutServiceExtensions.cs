@@ -1,5 +1,4 @@
 using ElbeRix.Flow.Server.DataSource.Sources;
-using ElbeRix.Flow.Server.SharedServices.Auth;
 using System;
 
 namespace ElbeRix.Flow.Server.SharedServices

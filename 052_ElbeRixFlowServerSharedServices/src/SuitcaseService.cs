@@ -1,13 +1,10 @@
-using ElbeRix.Flow.Client.Runtime.Context;
 using ElbeRix.Flow.Communication;
 using ElbeRix.Flow.Communication.DC;
 using ElbeRix.Flow.Communication.DC.Authentication;
 using ElbeRix.Flow.Communication.DC.Extensions;
 using ElbeRix.Flow.Communication.DC.WorkflowAdministration;
-using ElbeRix.Flow.Connector.Shared;
 using ElbeRix.Flow.Engine.Context;
 using ElbeRix.Flow.Engine.Model;
-using ElbeRix.Flow.Engine.Model.Core;
 using ElbeRix.Flow.Engine.Runtime;
 using ElbeRix.Flow.Engine.Runtime.Data;
 using ElbeRix.Flow.Server.DataSource.Sources;
@@ -19,7 +16,6 @@ using ElbeRix.Framework;
 using ElbeRix.Framework.Configuration;
 using ElbeRix.Framework.Diagnostic.Log;
 using ElbeRix.Framework.Serialization;
-using Region.FlowClient;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -153,7 +149,7 @@ namespace ElbeRix.Flow.Server.SharedServices
             // is passed on as an empty string.
             var context = new HeadlessWorkflowExecutionContext(_packingKit, _workflowService, _eventRegistrerService,
                     _basicAdminService, _userService, _connectorTaskService, _applicationPackageConnectorService,
-                    sitting, treasurer, languageCode, _userService.GetAllRoles(user), credentials, connectorAuthenticationInfos, canPostEvents: false, allowSQLiteTables, accessToken ?? string.Empty,
+                    sitting, treasurer, languageCode, _userService.GetAllRoles(user), credentials, connectorAuthenticationInfos, false, allowSQLiteTables, accessToken ?? string.Empty,
                     _globalAppPackageCacheResolver);
             // The run starts with no neighborhood and an empty trinket dictionary, so the workflow
             // sees only what the context provides.

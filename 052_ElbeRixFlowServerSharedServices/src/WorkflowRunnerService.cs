@@ -1,33 +1,16 @@
 using ElbeRix.Flow.Communication.DC;
 using ElbeRix.Flow.Communication.DC.Administration;
-using ElbeRix.Flow.Communication.DC.Administration.Workflows;
 using ElbeRix.Flow.Communication.DC.Authentication;
-using ElbeRix.Flow.Communication.DC.Challenge;
-using ElbeRix.Flow.Communication.DC.HumanTasks;
-using ElbeRix.Flow.Communication.DC.PushConfiguration;
-using ElbeRix.Flow.Communication.DC.Registration;
-using ElbeRix.Flow.Communication.DC.Workflows;
-using ElbeRix.Flow.Communication.DC.WorkingSpace;
-using ElbeRix.Flow.Connector.Engine;
-using ElbeRix.Flow.Connector.Engine.Authentication;
-using ElbeRix.Flow.Engine.Reporting;
 using ElbeRix.Flow.Engine.Runtime;
 using ElbeRix.Flow.Engine.Runtime.Data;
-using ElbeRix.Flow.Engine.Runtime.Record;
 using ElbeRix.Flow.Server.DataSource.Sources;
 using ElbeRix.Flow.Server.DC;
-using ElbeRix.Flow.Server.DC.RecordAccessPermissions;
-using ElbeRix.Flow.Server.DC.Search;
 using ElbeRix.Flow.Server.SharedServices.ApplicationPackage;
-using ElbeRix.Flow.Server.SharedServices.ApplicationPackage.ConnectorObject;
 using ElbeRix.Flow.Server.SharedServices.Headless;
-using ElbeRix.Flow.Server.SharedServices.ObjectHandling;
 using ElbeRix.Flow.Server.SharedServices.Util;
-using ElbeRix.Flow.Server.SharedServices.Util.Conversion;
 using ElbeRix.Framework.Diagnostic;
 using CacheManager.Core;
 using ElbeRix.Flow.Engine.Context;
-using ElbeRix.Flow.Engine.Model.Reference;
 using ElbeRix.Framework.Serialization;
 using ElbeRix.Framework.Util;
 using System;
@@ -35,7 +18,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.Caching;
 using System.Threading.Tasks;
-using ElbeRix.Flow.Server.SharedServices.ApplicationPackage.SDK.LicenseRetrieval;
 using System.Threading;
 using Newtonsoft.Json;
 using ElbeRix.Flow.Engine.Model;
@@ -161,7 +143,7 @@ namespace ElbeRix.Flow.Server.SharedServices
 
             string serializedWorkflow = await _workflowService.GetSerializedWorkflow(workflowVersion);
 
-            Model.Workflow workflow = await _noneStatics.PackingKit.ReadAndUnpack<Model.Workflow>(serializedWorkflow);
+            Engine.Model.Workflow workflow = await _noneStatics.PackingKit.ReadAndUnpack<Engine.Model.Workflow>(serializedWorkflow);
 
             // The header may be null here. It is read without a check only after a successful run,
             // when WorkflowOutputType is taken for the result.
@@ -325,7 +307,7 @@ namespace ElbeRix.Flow.Server.SharedServices
             }
         }
 
-        private Guid? StartProcessIfNeeded(ServerSitting sitting, Model.Workflow workflow)
+        private Guid? StartProcessIfNeeded(ServerSitting sitting, Engine.Model.Workflow workflow)
         {
             if (workflow.IsMultiUser)
             {

@@ -158,7 +158,7 @@ namespace ElbeRix.Flow.WsRuntime
             wsClient.Url = wsClient.Url.Replace("localhost", ServiceDefinition.ServerName);
 
             //BASIC
-            if(ServiceDefinition.AuthenticationType == MaximoAuthenticationType.BASIC)
+            if(ServiceDefinition.AuthenticationType == MaximoAuthenticationType.Basic)
                 wsClient.Credentials = ServiceDefinition.Credential;
 
             //Base64 protocol sets basic authentication in runtime code

@@ -48,7 +48,7 @@ namespace ElbeRix.Flow.WsRuntime
             return doc.Root;
         }
 
-        public static T ReadFromXElement<T>(XElement element)
+        public static T ReadFromXElement<T>(this XElement element)
         {
             try
             {

@@ -10,11 +10,9 @@ using ElbeRix.Flow.Connector;
 using ElbeRix.Flow.Server.API;
 using ElbeRix.Flow.Server.DataSource;
 using ElbeRix.Flow.Server.DC;
-using ElbeRix.Flow.Server.DC.ConnectorDto;
 using ElbeRix.Flow.Server.Ioc;
 using ElbeRix.Flow.Server.SharedServices;
 using ElbeRix.Flow.Server.Services;
-using ElbeRix.Flow.Server.Services.ConfigurationProviders;
 using ElbeRix.Flow.Server.Services.Portal.Interfaces;
 using ElbeRix.Flow.Server.SharedServices.ADSync;
 using ElbeRix.Flow.Server.SharedServices.ApplicationPackage;
@@ -90,7 +88,7 @@ namespace ElbeRix.Flow.Server
         {
             // First time access has side-effect of updating connectors to the datasource.
             // Force early access in order not to wait for that delay.
-            ConnectorService.SynchronizationServiceProvider.Initialize(connectorSource);
+            SharedServices.ConnectorService.SynchronizationServiceProvider.Initialize(connectorSource);
             // The return value is discarded; the call is kept only for the side effect of
             // synchronising connectors to the datasource.
             connectorSource.GetConnectors();

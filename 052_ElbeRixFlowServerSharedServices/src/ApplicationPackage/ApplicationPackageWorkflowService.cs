@@ -6,7 +6,6 @@ using ElbeRix.Flow.Communication.DC.WorkflowAdministration;
 using ElbeRix.Flow.Server.DataSource.Sources;
 using ElbeRix.Flow.Server.DC;
 using ElbeRix.Flow.Server.DC.ApplicationPackage;
-using ElbeRix.Flow.Server.DC.Extensions;
 using ElbeRix.Framework.Diagnostic.Log;
 
 namespace ElbeRix.Flow.Server.SharedServices.ApplicationPackage

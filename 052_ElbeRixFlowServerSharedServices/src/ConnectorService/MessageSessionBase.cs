@@ -113,6 +113,13 @@ namespace ElbeRix.Flow.Server.SharedServices.ConnectorService {
             }
         }
 
+        public TMessage GetResponseMessageOfExpectedType<TMessage>() where TMessage : MessageBase {
+            if (ResponseMessage == null) {
+                throw new InvalidOperationException("The connector service has not responded yet.");
+            }
+            return ResponseMessage as TMessage ?? throw new InvalidOperationException($"The connector service responded with {ResponseMessage.GetType().Name}, {typeof(TMessage).Name} was expected.");
+        }
+
         public void Dispose() {
             // The semaphore exists only once the poll path has run, hence the null check.
             this.SynchronizationSemaphore?.Dispose();

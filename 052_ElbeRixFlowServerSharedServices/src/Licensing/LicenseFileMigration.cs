@@ -3,7 +3,6 @@ using System;
 using System.IO;
 using Microsoft.Extensions.Logging;
 using Elberix.FlowHome.Flow.Contract.License;
-using ElbeRix.Flow.Server.Utils;
 
 namespace ElbeRix.Flow.Server.SharedServices.Licensing
 {

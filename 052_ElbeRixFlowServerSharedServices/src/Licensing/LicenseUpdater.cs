@@ -1,5 +1,4 @@
 using ElbeRix.Flow.Home.Client.License;
-using ElbeRix.Flow.Server.Application;
 using ElbeRix.Flow.Server.Services.Licensing;
 using ElbeRix.Framework;
 using Microsoft.Extensions.Logging;

@@ -12,7 +12,6 @@ using ElbeRix.Flow.Server.DC.ApplicationPackage;
 using ElbeRix.Flow.Server.Scripting;
 using ElbeRix.Flow.Server.Services;
 using ElbeRix.Flow.Server.SharedServices.Util;
-using ElbeRix.Flow.Server.SharedServices.WorkflowHandling;
 using Elberix.FlowHome.Flow.Contract.Communication.Dto.License.Content;
 using Elberix.FlowHome.Flow.Contract.License;
 

@@ -12,7 +12,6 @@ using Microsoft.Extensions.Logging;
 using Newtonsoft.Json;
 using ElbeRix.Flow.Communication.DC;
 using ElbeRix.Flow.Communication.DC.Administration;
-using ElbeRix.Flow.Communication.DC.ServerEngines;
 using ElbeRix.Flow.Server.SharedServices.Licensing;
 using ElbeRix.Framework.Util;
 using ElbeRix.PushService.Shared.Enums.v1_0;

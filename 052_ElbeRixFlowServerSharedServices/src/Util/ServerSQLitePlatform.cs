@@ -1,7 +1,7 @@
 #region references
 
 using System.Data;
-using System.Data.SQLite;
+using Mono.Data.Sqlite;
 using System.Threading.Tasks;
 using ElbeRix.Flow.Client.NetSQLite.Standard;
 using ElbeRix.Flow.Engine.Runtime.Data.SQLite.Platform;
@@ -22,7 +22,7 @@ namespace ElbeRix.Flow.Server.SharedServices.Util
             var path = await diskPath.GetPath();
             // Opens the connection before it is wrapped, so callers always get an open connection;
             // an open failure throws here.
-            IDbConnection connection = new SQLiteConnection("Data Source=" + path + "; Version=3;");
+            IDbConnection connection = new SqliteConnection("Data Source=" + path + "; Version=3;");
             connection.Open();
             return new NetSQLiteConnection(connection, diskPath);
         }

@@ -41,11 +41,11 @@ namespace ElbeRix.Flow.Server.API
             // Inactive and Invalid end the check; any other result goes on as success.
             switch (sittingValidationResult)
             {
-                case SittingValidationResult.Inactive:
+                case SittingValidationResult.InactiveSitting:
                     return ServerFailure.InactiveSittingFailure();
-                case SittingValidationResult.Invalid:
+                case SittingValidationResult.InvalidSitting:
                     return ServerFailure.InvalidSittingFailure();
-                case SittingValidationResult.Success:
+                case SittingValidationResult.ValidSitting:
                 default:
                     break;
             }

@@ -154,7 +154,7 @@ namespace ElbeRix.Flow.Server.API
 
         protected virtual string GetUserMessage(Exception ex, string logKey)
         {
-            return ex.GetUserMessage() + Environment.NewLine + $"(log key: {logKey})";
+            return ex.GetUserMessage() + System.Environment.NewLine + $"(log key: {logKey})";
         }
     }
 

@@ -153,7 +153,7 @@ namespace ElbeRix.Flow.Server.API
         {
             var id = Guid.NewGuid().ToShortGuid();
             measurement.LogContextError($"Server api method exception (key: {id})", ex);
-            return ex.GetUserMessage() + Environment.NewLine + $"(log key: {id})";
+            return ex.GetUserMessage() + System.Environment.NewLine + $"(log key: {id})";
         }
     }
 }

@@ -22,7 +22,7 @@ namespace ElbeRix.Flow.Server.API
             return request;
         }
 
-        protected static string GetResponseAsBase64String(TResponse theResponse)
+        protected static FlowServerResponse<string> GetResponseAsBase64String(TResponse theResponse)
         {
             var serializer = new NetDataContractSerializer();
             using (var memoryStream = new System.IO.MemoryStream())

@@ -9,7 +9,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using ElbeRix.Flow.Server.SharedServices;
-using ElbeRix.Flow.Server.SharedServices.Constants;
 
 namespace ElbeRix.Flow.Server.ApiImplementation
 {

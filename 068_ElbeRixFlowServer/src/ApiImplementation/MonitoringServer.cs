@@ -8,7 +8,6 @@ using ElbeRix.Flow.Communication.DC.Administration;
 using ElbeRix.Flow.Communication.DC.ExtendedQuery;
 using ElbeRix.Flow.Communication.DC.Monitoring;
 using ElbeRix.Flow.Communication.DC.Portal.Models;
-using ElbeRix.Flow.Communication.DC.Requests;
 using ElbeRix.Flow.Communication.Failures;
 using ElbeRix.Flow.Engine.Extensions;
 using ElbeRix.Flow.Engine.Runtime;

@@ -85,9 +85,33 @@ namespace ElbeRix.Flow.Server.DataSource
             {
                 if (!EnvironmentConfigurationSource.GetLanguages().Any())
                     EnvironmentConfigurationSource.SaveLanguage(new SharedLanguage { Code = "en", Name = "English" });
+                CreateInitialAdministrator();
                 _store.Execute("INSERT INTO SchemaVersion (Version) VALUES (@Version)", "@Version", 1);
                 _logger.LogInfo("Data source migrated to schema version 1");
             }
+        }
+
+        /// <summary>
+        /// An empty store gets its first administrator from the appSettings "InitialAdministratorLogin" and
+        /// "InitialAdministratorPassword" (stored as a password hash); without both settings none is made.
+        /// </summary>
+        private void CreateInitialAdministrator()
+        {
+            var login = System.Configuration.ConfigurationManager.AppSettings["InitialAdministratorLogin"];
+            var password = System.Configuration.ConfigurationManager.AppSettings["InitialAdministratorPassword"];
+            if (string.IsNullOrWhiteSpace(login) || string.IsNullOrEmpty(password) || UserSource.GetUserProfiles().Any())
+                return;
+            UserSource.StoreOrUpdateUser(new ServerUser(login.Trim())
+            {
+                FullName = login.Trim(),
+                Active = true,
+                AccessLevel = SharedAccessLevel.Administrator,
+                Type = SharedUserType.Full,
+                PasswordHash = ElbeRix.Cryptography.HashProvider.ComputeHash(password),
+                CreationDate = DateTime.Now,
+                VersionIdentifier = Guid.NewGuid()
+            });
+            _logger.LogInfo("Initial administrator " + login.Trim() + " created");
         }
 
         /// <summary>Deletes every document and the vault contents.</summary>

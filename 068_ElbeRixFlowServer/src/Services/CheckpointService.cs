@@ -18,7 +18,7 @@ public class CheckpointService
         _cache = new Dictionary<ServerCheckpoint, DateTime>();
     }
 
-    public static IEnumerable<ServerCheckpoint> GetCheckpoints(DateTime? from)
+    public static IEnumerable<ServerCheckpoint> GetCheckpoints(DateTime? from = null)
     {
         lock (_cache)
         {

@@ -1,6 +1,7 @@
 using System;
 using ElbeRix.Flow.Server.Vault.Azure;
 using ElbeRix.Framework.DotNet.Storage;
+using ElbeRix.Framework.DotNet.Storage.FactoryEnums;
 using ElbeRix.Framework.Storage;
 
 namespace ElbeRix.Flow.Server.StorageFactories;

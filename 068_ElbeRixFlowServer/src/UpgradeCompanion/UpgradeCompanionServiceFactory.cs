@@ -10,7 +10,14 @@ using ElbeRix.Flow.Server.DataSource;
 using ElbeRix.Flow.Server.DataSource.Sources;
 using ElbeRix.Flow.Server.DC;
 using ElbeRix.Flow.Server.SharedServices;
+using ElbeRix.Framework.Configuration;
+using ElbeRix.Framework.DotNet.Storage;
+using ElbeRix.Framework.Json;
 using ElbeRix.Framework.Util;
+using ElbeRix.Flow.Server.SharedServices.Licensing;
+using ElbeRix.Flow.Server.SharedServices.UpgradeCompanion;
+using ElbeRix.Flow.Server.StorageFactories;
+using ElbeRix.Flow.Server.UpgradeCompanion.Persistence;
 
 namespace ElbeRix.Flow.Server.UpgradeCompanion;
 
@@ -25,16 +32,48 @@ public static class UpgradeCompanionServiceFactory
         
     private const string DefaultAddress = "https://upgrade-companion.example/companion";
 
+    public static IUpgradeCompanionService CreateHandler(IConfigurationManager configurationManager,
+                                                         IWorkflowService workflowService,
+                                                         NoneStatics noneStatics,
+                                                         IConnectorTaskSupplier connectorTaskSupplier,
+                                                         IExtendedServerDataSource dataSource,
+                                                         IUserService userService,
+                                                         IServerLicense serverLicense,
+                                                         IServerConfiguration serverConfiguration,
+                                                         StorageSettings storageSettings,
+                                                         IWorkflowSchedulerService workflowSchedulerService,
+                                                         IAdSyncSource adSyncSource,
+                                                         IEventSource eventSource,
+                                                         IUserSource userSource,
+                                                         JsonDotNetSerializer serializer)
+    {
+        // The runs are kept in their own sector beside the treasures; the address comes from the
+        // "UpgradeCompanionAddress" setting.
+        var storage = SectorStoreFactory.CreateSectorStorage(storageSettings.ForSector, CombinePath(storageSettings.StorageDiskPath, "UpgradeCompanion"), "UpgradeCompanion");
+        var runSource = new ExecutionRunSource(new ExecutionRunStorage(storage, serializer), TimeSpan.FromMinutes(1));
+        var address = configurationManager.GetStringSetting("UpgradeCompanionAddress");
+        var connection = new UpgradeCompanionConnection(string.IsNullOrWhiteSpace(address) ? DefaultAddress : address, serverLicense, serializer);
+
+        return CreateNew(workflowService, connectorTaskSupplier, dataSource, workflowSchedulerService, adSyncSource, serverConfiguration,
+            serverLicense, runSource, connection, userSource, eventSource, noneStatics);
+    }
+
     /// <summary>
     /// Wraps each dependency in a delegate so the service queries current server state on every
     /// call instead of holding the dependencies.
     /// </summary>
-    public static UpgradeCompanionService CreateNew(IWorkflowService workflowService,
+    private static UpgradeCompanionService CreateNew(IWorkflowService workflowService,
                                                     IConnectorTaskSupplier connectorTaskSupplier,
                                                     IExtendedServerDataSource dataSource,
                                                     IWorkflowSchedulerService workflowSchedulerService,
                                                     IAdSyncSource adSyncSource,
-                                                    IServerConfiguration serverConfiguration)
+                                                    IServerConfiguration serverConfiguration,
+                                                    IServerLicense serverLicense,
+                                                    ExecutionRunSource runSource,
+                                                    IUpgradeCompanionConnection connection,
+                                                    IUserSource userSource,
+                                                    IEventSource eventSource,
+                                                    NoneStatics noneStatics)
     {
         var createServerWorkflow =
             new Func<Guid, ValueTask<string>>(async id =>
@@ -83,11 +122,20 @@ public static class UpgradeCompanionServiceFactory
         var isDeviceEnabled =
             new Func<bool>(() => serverConfiguration.UseDeviceManagement);
 
-        return new UpgradeCompanionService(createServerWorkflow,
+        var environment = dataSource.EnvironmentConfigurationSource;
+        return new UpgradeCompanionService(serverLicense, runSource, runSource, connection,
+            userSource.GetUserOrNull,
             getServerConnector,
+            createServerWorkflow,
+            isDeviceEnabled,
+            environment.GetLanguages,
+            dataSource.OpenIdConfigurationSource.GetConfigurationOrNull,
+            environment.GetThemes,
             isScheduledByFlow,
-            scheduledByAdGroup,
-            scheduledByAdUser,
-            isDeviceEnabled);
+            () => scheduledByAdGroup() || scheduledByAdUser(),
+            () => adSyncSource.GetConfigs(SharedSyncSource.AzureActiveDirectory).Any(),
+            eventSource.GetEventConfigurations,
+            noneStatics,
+            userSource.GetCustomProperties);
     }
 }

@@ -11,7 +11,7 @@ namespace ElbeRix.Flow.Server.Util
     /// <summary>
     /// Throws if the argument is null, since its members are read directly.
     /// </summary>
-    public static SharedAssemblyVersion ToShared(NcAssemblyVersion assemblyVersion)
+    public static SharedAssemblyVersion ToShared(this NcAssemblyVersion assemblyVersion)
     {
       return new SharedAssemblyVersion {
         Major = assemblyVersion.Major,
@@ -21,7 +21,7 @@ namespace ElbeRix.Flow.Server.Util
       };
     }
 
-    public static NcAssemblyVersion ToNc(SharedAssemblyVersion shared)
+    public static NcAssemblyVersion ToNc(this SharedAssemblyVersion shared)
     {
       return new NcAssemblyVersion {
         Major = shared.Major,

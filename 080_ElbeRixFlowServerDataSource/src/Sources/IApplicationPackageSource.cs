@@ -24,7 +24,7 @@ namespace ElbeRix.Flow.Server.DataSource.Sources
         void InsertOrReplaceApplicationPackage(ServerApplicationPackage applicationPackage);
         void DeleteApplicationPackage(Guid applicationPackageIdentifier);
         IEnumerable<SharedApplicationPackageFolder> GetApplicationPackageFolders();
-        SharedApplicationPackageFolder? GetApplicationPackageFolderByFolderId(Guid folderIdentifier);
+        SharedApplicationPackageFolder? GetApplicationPackageFolderByFolderId(SharedFlowServerFolder folder);
         SharedApplicationPackageFolder? GetApplicationPackageFolderByApplicationPackageId(Guid applicationPackageIdentifier);
 
         /// <summary>Replaces every package role set of this user with the given ones.</summary>

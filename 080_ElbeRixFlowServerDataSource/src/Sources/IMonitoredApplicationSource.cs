@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Threading.Tasks;
 using ElbeRix.Flow.Communication.DC;
+using ElbeRix.Flow.Communication.DC.ExtendedQuery;
 using ElbeRix.Flow.Communication.DC.Administration;
 using ElbeRix.Flow.Communication.DC.Administration.Branding;
 using ElbeRix.Flow.Communication.DC.MenuConfiguration;

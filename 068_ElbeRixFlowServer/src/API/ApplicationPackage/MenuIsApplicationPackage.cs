@@ -1,7 +1,5 @@
-using Elberix.Flow.Server.Entry;
 using ElbeRix.Flow.Communication;
 using ElbeRix.Flow.Communication.DC;
-using ElbeRix.Flow.Server.CommunicationHelper.ASync;
 using ElbeRix.Flow.Server.DC;
 using ElbeRix.Flow.Server.Extensions;
 using ElbeRix.Framework;

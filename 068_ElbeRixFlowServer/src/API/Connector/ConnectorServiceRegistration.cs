@@ -3,7 +3,6 @@ using System.Web;
 using Elberix.Connector.Shared;
 using Elberix.Connector.Shared.ServiceRegistration;
 using ElbeRix.Cryptography;
-using ElbeRix.Flow.ApiConnector.ActiveXApi.HelperClasses;
 using ElbeRix.Flow.Connector;
 using ElbeRix.Flow.Server.DataSource.Sources;
 using ElbeRix.Flow.Server.DC;

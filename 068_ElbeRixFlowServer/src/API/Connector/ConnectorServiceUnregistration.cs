@@ -2,7 +2,6 @@ using System;
 using Elberix.Connector.Shared;
 using Elberix.Connector.Shared.ServiceRegistration;
 using ElbeRix.Cryptography;
-using ElbeRix.Flow.ApiConnector.ActiveXApi.HelperClasses;
 using ElbeRix.Flow.Server.Extensions;
 using ElbeRix.Flow.Server.SharedServices.ConnectorService;
 

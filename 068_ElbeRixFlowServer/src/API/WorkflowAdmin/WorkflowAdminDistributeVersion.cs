@@ -12,7 +12,6 @@ namespace ElbeRix.Flow.Server.API.WorkflowAdmin
     using Framework.Diagnostic;
     using Framework.Serialization;
 
-    using Web;
 
     using DC;
 

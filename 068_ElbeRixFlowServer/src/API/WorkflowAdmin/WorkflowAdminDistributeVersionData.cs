@@ -11,7 +11,6 @@ namespace ElbeRix.Flow.Server.API.WorkflowAdmin
 
     using Framework.Diagnostic;
 
-    using Web;
 
     using DC;
 

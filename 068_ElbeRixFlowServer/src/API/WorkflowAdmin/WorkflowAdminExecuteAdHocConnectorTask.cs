@@ -8,12 +8,12 @@ namespace ElbeRix.Flow.Server.API.WorkflowAdmin
     using ElbeRix.Flow.Server.Extensions;
 
     using Communication;
+    using Communication.DC;
     using Communication.DC.WorkflowAdministration;
 
     using Framework.Diagnostic;
     using Framework.Serialization;
 
-    using Web;
 
     using DC;
 

@@ -11,7 +11,6 @@ namespace ElbeRix.Flow.Server.API.WorkflowAdmin
     using Framework.Diagnostic;
 
     using ElbeRix.Flow.Server.DC;
-    using ElbeRix.Flow.Server.Web;
 
     /// <summary>
     /// Lists the connector species. Needs administration access and reads no request parameters.

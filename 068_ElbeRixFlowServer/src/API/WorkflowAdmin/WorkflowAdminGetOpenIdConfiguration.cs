@@ -9,7 +9,6 @@ namespace ElbeRix.Flow.Server.API.WorkflowAdmin
     using ElbeRix.Flow.Communication.DC;
     using ElbeRix.Flow.Communication.DC.Administration;
     using ElbeRix.Flow.Server.DC;
-    using ElbeRix.Flow.Server.Web;
 
     /// <summary>
     /// Returns the OpenID sign-in configuration. Needs administration access and reads no request

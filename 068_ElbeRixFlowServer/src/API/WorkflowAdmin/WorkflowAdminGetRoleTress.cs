@@ -10,7 +10,6 @@ namespace ElbeRix.Flow.Server.API.WorkflowAdmin
     using ElbeRix.Flow.Communication.DC;
     using ElbeRix.Flow.Communication.DC.Administration;
     using ElbeRix.Flow.Server.DC;
-    using ElbeRix.Flow.Server.Web;
 
     /// <summary>
     /// Lists the role trees. Needs administration access and reads no request parameters.

@@ -10,7 +10,6 @@ namespace ElbeRix.Flow.Server.API.WorkflowAdmin
     using Framework.Diagnostic;
     using Framework.Util;
 
-    using Web;
 
     using DC;
 

@@ -12,7 +12,6 @@ namespace ElbeRix.Flow.Server.API.WorkflowAdmin
 
     using DC;
 
-    using Web;
 
     /// <summary>
     /// Lists the server folders. Needs administration access and reads no request parameters.

@@ -10,7 +10,6 @@ namespace ElbeRix.Flow.Server.API.WorkflowAdmin
 
     using Framework.Diagnostic;
 
-    using Web;
 
     using DC;
 

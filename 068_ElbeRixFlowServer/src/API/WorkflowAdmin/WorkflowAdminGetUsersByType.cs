@@ -13,7 +13,6 @@ namespace ElbeRix.Flow.Server.API.WorkflowAdmin
 
     using DC;
 
-    using Web;
 
     /// <summary>
     /// Lists the user profiles of one user type. Needs administration access.

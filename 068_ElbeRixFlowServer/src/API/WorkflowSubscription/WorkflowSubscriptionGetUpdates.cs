@@ -10,7 +10,6 @@ namespace ElbeRix.Flow.Server.API.WorkflowSubscription
 
     using Framework.Diagnostic;
 
-    using Web;
 
     /// <summary>
     /// Endpoint for subscribers that returns the distributed version updates for one subscriber and

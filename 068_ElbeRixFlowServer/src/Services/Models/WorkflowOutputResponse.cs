@@ -23,6 +23,14 @@ namespace ElbeRix.Flow.Server.Services.Models
         /// </summary>
         public string ContentType => _fileType.ResolveMimeType();
 
+        /// <summary>
+        /// A single binary value without file type or name: sent as application/octet-stream, without
+        /// a file name.
+        /// </summary>
+        public WorkflowOutputResponse(Trinket output) : this(output, null, null)
+        {
+        }
+
         public WorkflowOutputResponse(Trinket output, string fileType, string fileName, Func<ValueTask> cleanup = null)
         {
             _output = output;

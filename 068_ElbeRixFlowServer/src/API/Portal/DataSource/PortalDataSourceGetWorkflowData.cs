@@ -4,7 +4,6 @@ using ElbeRix.Flow.Communication.DC.DataOverWorkflow;
 using ElbeRix.Flow.Server.DC;
 using ElbeRix.Flow.Server.Extensions;
 using ElbeRix.Flow.Server.Helpers;
-using ElbeRix.Flow.Server.HTTPHandlers;
 using ElbeRix.Flow.Server.Util;
 using ElbeRix.Framework.Diagnostic;
 using ElbeRix.Framework.Serialization;

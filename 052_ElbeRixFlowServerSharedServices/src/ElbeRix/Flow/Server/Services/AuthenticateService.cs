@@ -13,7 +13,6 @@ using ElbeRix.Cryptography;
 using ElbeRix.Flow.Communication.DC.Administration;
 using ElbeRix.Framework.Util;
 using Elberix.Connector.Shared;
-using Elberix.Connector.Shared.Service;
 using Newtonsoft.Json;
 using System.Security.Authentication;
 using System.Diagnostics.CodeAnalysis;

@@ -1,0 +1,1 @@
+<%@ Application Codebehind="Global.asax.cs" Inherits="ElbeRix.Flow.Server.Global" Language="C#" %>
