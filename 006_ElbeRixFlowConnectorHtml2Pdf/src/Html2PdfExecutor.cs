@@ -43,7 +43,7 @@ public class Html2PdfExecutor {
 			newDocument = AddPdfPages(newDocument, taskConfig.PrependPdfFile, taskConfig.PrependUseAllPages, taskConfig.PrependStartPageAsInt, taskConfig.PrependEndPageAsInt);
 		}
 
-		if (taskConfig.OperationMode == Html2PdfOperationMode.CreateFromHtml ||
+		if (taskConfig.OperationMode == Html2PdfOperationMode.Design ||
 			taskConfig.OperationMode == Html2PdfOperationMode.DesignAndMerge) {
 			PdfDocument newHtmlDocument = CreatePdfFromHtml(trinkets);
 			foreach (var page in newHtmlDocument.Pages)
@@ -273,7 +273,7 @@ public class Html2PdfExecutor {
 			var newDoc = PdfGenerator.GeneratePdf(doc.DocumentNode.InnerHtml, configuration, null, null, OnImageLoad);
 			using (MemoryStream ms = new MemoryStream()) {
 				newDoc.Save(ms, false);
-				var temp = PdfReader.Open(ms, PdfDocumentOpenMode.ReadOnly);
+				var temp = PdfReader.Open(ms, PdfDocumentOpenMode.Import);
 
 				SetPdfInformation(ref temp);
 
@@ -296,7 +296,7 @@ public class Html2PdfExecutor {
 			var generatedDocument = PdfGenerator.GeneratePdf(parent.OuterHtml, configuration, null, null, OnImageLoad);
 			using (MemoryStream ms = new MemoryStream()) {
 				generatedDocument.Save(ms, false);
-				var temp = PdfReader.Open(ms, PdfDocumentOpenMode.ReadOnly);
+				var temp = PdfReader.Open(ms, PdfDocumentOpenMode.Import);
 				foreach (var page in temp.Pages) {
 					combinedDoc.AddPage(page);
 				}
@@ -307,7 +307,7 @@ public class Html2PdfExecutor {
 		SetPdfInformation(ref combinedDoc);
 		using (MemoryStream ms = new MemoryStream()) {
 			combinedDoc.Save(ms, false);
-			return PdfReader.Open(ms, PdfDocumentOpenMode.ReadOnly);
+			return PdfReader.Open(ms, PdfDocumentOpenMode.Import);
 		}
 	}
 
@@ -339,7 +339,7 @@ public class Html2PdfExecutor {
 		if (pagesFileProvider == null)
 			return pdfDocument;
 
-		var headerFile = PdfReader.Open(pagesFileProvider.Read(), PdfDocumentOpenMode.ReadOnly);
+		var headerFile = PdfReader.Open(pagesFileProvider.Read(), PdfDocumentOpenMode.Import);
 
 		var filePageAmount = headerFile.PageCount;
 		if (useAllPages || firstPage <= 0)

@@ -602,7 +602,7 @@ namespace ElbeRix.Flow.Connector.Html2Pdf
         {
             return new FileProvider(
                 fileName: record[RecordVariable.FileRecordFilenameMember].ConvertToStringTrinket().Value, 
-                stream: record[RecordVariable.FileRecordDataMember].ConvertToBinaryStreamTrinket());
+                trinket: record[RecordVariable.FileRecordDataMember].ConvertToBinaryStreamTrinket());
         } 
     }
 }

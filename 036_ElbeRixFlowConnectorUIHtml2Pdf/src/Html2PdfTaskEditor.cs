@@ -322,7 +322,7 @@ namespace ElbeRix.Flow.Connector.UI.Html2Pdf
                 case Html2PdfOperationMode.Design:
                     designRb.Checked = true;
                     break;
-                case Html2PdfOperationMode.DesignAndAppend:
+                case Html2PdfOperationMode.DesignAndMerge:
                     designAndRb.Checked = true;
                     break;
                 case Html2PdfOperationMode.Merge:
@@ -491,7 +491,7 @@ namespace ElbeRix.Flow.Connector.UI.Html2Pdf
             tabControl1.TabPages.Clear();
             if (TaskConfig.EnablePrependPdf)
                 tabControl1.TabPages.Add(prependPdfTab);
-            if (TaskConfig.OperationMode == Html2PdfOperationMode.Design || TaskConfig.OperationMode == Html2PdfOperationMode.DesignAndAppend)
+            if (TaskConfig.OperationMode == Html2PdfOperationMode.Design || TaskConfig.OperationMode == Html2PdfOperationMode.DesignAndMerge)
                 tabControl1.TabPages.Add(designPdfTab);
             if (TaskConfig.EnableAppendPdf)
                 tabControl1.TabPages.Add(appendPdfTab);
@@ -765,7 +765,7 @@ namespace ElbeRix.Flow.Connector.UI.Html2Pdf
                 return;
             }
 
-            if (!(sender is Flow.Designer.CodeEditor.CodeEditorControl codeEditor))
+            if (!(sender is TextBox codeEditor))
             {
                 return;
             }
@@ -788,7 +788,7 @@ namespace ElbeRix.Flow.Connector.UI.Html2Pdf
                 return;
             }
 
-            if (!(sender is Flow.Designer.CodeEditor.CodeEditorControl codeEditor))
+            if (!(sender is TextBox codeEditor))
             {
                 return;
             }
@@ -808,7 +808,7 @@ namespace ElbeRix.Flow.Connector.UI.Html2Pdf
                 return;
             }
 
-            if (!(sender is Flow.Designer.CodeEditor.CodeEditorControl codeEditor))
+            if (!(sender is TextBox codeEditor))
             {
                 return;
             }
@@ -828,7 +828,7 @@ namespace ElbeRix.Flow.Connector.UI.Html2Pdf
                 return;
             }
 
-            if (!(sender is Flow.Designer.CodeEditor.CodeEditorControl codeEditor))
+            if (!(sender is TextBox codeEditor))
             {
                 return;
             }
@@ -848,7 +848,7 @@ namespace ElbeRix.Flow.Connector.UI.Html2Pdf
                 return;
             }
 
-            if (!(sender is Flow.Designer.CodeEditor.CodeEditorControl codeEditor))
+            if (!(sender is TextBox codeEditor))
             {
                 return;
             }
@@ -868,7 +868,7 @@ namespace ElbeRix.Flow.Connector.UI.Html2Pdf
                 return;
             }
 
-            if (!(sender is Flow.Designer.CodeEditor.CodeEditorControl codeEditor))
+            if (!(sender is TextBox codeEditor))
             {
                 return;
             }
@@ -888,7 +888,7 @@ namespace ElbeRix.Flow.Connector.UI.Html2Pdf
                 return;
             }
 
-            if (!(sender is Flow.Designer.CodeEditor.CodeEditorControl codeEditor))
+            if (!(sender is TextBox codeEditor))
             {
                 return;
             }
@@ -908,7 +908,7 @@ namespace ElbeRix.Flow.Connector.UI.Html2Pdf
                 return;
             }
 
-            if (!(sender is Flow.Designer.CodeEditor.CodeEditorControl codeEditor))
+            if (!(sender is TextBox codeEditor))
             {
                 return;
             }
@@ -928,7 +928,7 @@ namespace ElbeRix.Flow.Connector.UI.Html2Pdf
                 return;
             }
 
-            if (!(sender is Flow.Designer.CodeEditor.CodeEditorControl codeEditor))
+            if (!(sender is TextBox codeEditor))
             {
                 return;
             }
@@ -948,7 +948,7 @@ namespace ElbeRix.Flow.Connector.UI.Html2Pdf
                 return;
             }
 
-            if (!(sender is Flow.Designer.CodeEditor.CodeEditorControl codeEditor))
+            if (!(sender is TextBox codeEditor))
             {
                 return;
             }
@@ -1009,7 +1009,7 @@ namespace ElbeRix.Flow.Connector.UI.Html2Pdf
                 return;
             }
 
-            TaskConfig.OperationMode = Html2PdfOperationMode.DesignAndAppend;
+            TaskConfig.OperationMode = Html2PdfOperationMode.DesignAndMerge;
 
             enablePrependPdfCb.Visible = true;
             // The Merge mode renames these tabs to "PDF 1" and "PDF 2", so the names are restored

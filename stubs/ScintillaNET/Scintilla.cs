@@ -388,6 +388,7 @@ namespace ScintillaNET
 
         public int Start { get; }
         public int End { get; }
+        public int Length => End - Start;
         public Line StartingLine => owner.Lines.FromPosition(Start);
 
         /// <summary>Marks the range with an indicator (value 0 clears the marking).</summary>

@@ -14,6 +14,11 @@ namespace ElbeRix.Flow.Connector.Html2Pdf.Validation
         CharsetMismatch,
         EndTagNotRequired,
         EndTagInvalidHere,
-        UnknownFlowVariable
+        UnknownFlowVariable,
+        InvalidInput,
+        NoHtmlTags,
+        MissingMandatoryAttribute,
+        MissingAttributeValue,
+        MissingInnerBarcodeValue
     }
 }

@@ -11,7 +11,6 @@ using System.Xml.Linq;
 using HtmlAgilityPack;
 using ElbeRix.Flow.Connector.Html2Pdf;
 using ElbeRix.Flow.Connector.Html2Pdf.Validation;
-using ElbeRix.Flow.Connector.UI.Html2Pdf.Validation;
 using ElbeRix.Flow.Engine.Model.Variables;
 using ElbeRix.Framework;
 using ElbeRix.Framework.DotNet;
