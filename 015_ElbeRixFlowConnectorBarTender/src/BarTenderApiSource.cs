@@ -134,7 +134,7 @@ namespace ElbeRix.Flow.Connector.BarTender
             var createdFiles = new List<string>();
             try {
                 var locatedFileName = printOperation.Inputs
-                    .GetByIdentifierOrNull("pii33BAC5D6559643AC971DB5E93455D9F1")
+                    .GetByIdentifierOrNull(PrintBarTenderDocument.PasswordInputIdentifier)
                     .GetRuntimeValueOrEmptyString(trinkets);
 
                 var printer = printOperation.Inputs
@@ -205,7 +205,7 @@ namespace ElbeRix.Flow.Connector.BarTender
                             .StartsWith("diiA8BA334A71AD4C66ACD94EEFE318AC97"))
                         .ToList();
                     var databaseConnections = btFormat.DatabaseConnections
-                        .Where(dbc => dbc.Type != DatabaseConnectionType.Unknown)
+                        .Where(dbc => dbc.Type != DatabaseType.Unknown)
                         .ToList();
 
                     for (var i = 0; i < databaseInputParameterDescriptions.Count; i++) {

@@ -7,7 +7,6 @@ using ElbeRix.Flow.ApiConnector.Contracts;
 using ElbeRix.Flow.ApiConnector.Contracts.MetadataService;
 using ElbeRix.Flow.Connector.BarTender.Contracts;
 using ElbeRix.Flow.Connector.BarTender.Model;
-using ElbeRix.Flow.Connector.BarTender.Model.BarTenderSettings;
 using ElbeRix.Flow.Engine.Model.Variables;
 
 namespace ElbeRix.Flow.Connector.BarTender
@@ -24,7 +23,7 @@ namespace ElbeRix.Flow.Connector.BarTender
 
 			// A blank design-time user falls back to the run-time identity, so browsing and
 			// reading templates works with the same account as printing.
-			var effectiveIdentity = string.IsNullOrWhiteSpace(config.DesignTimeIdentity.User)
+			Identity effectiveIdentity = string.IsNullOrWhiteSpace(config.DesignTimeIdentity.User)
 				? config.RunTimeIdentity
 				: config.DesignTimeIdentity;
 
@@ -134,7 +133,7 @@ namespace ElbeRix.Flow.Connector.BarTender
 		{
 			var config = ConnectorConfiguration.FromDictionary<BarTenderConnectorConfiguration>(request.Configuration);
 
-			var effectiveIdentity = string.IsNullOrWhiteSpace(config.DesignTimeIdentity.User)
+			Identity effectiveIdentity = string.IsNullOrWhiteSpace(config.DesignTimeIdentity.User)
 				? config.RunTimeIdentity
 				: config.DesignTimeIdentity;
 

@@ -231,7 +231,7 @@ namespace Seagull.Services.PrintScheduler
                     OnTaskSubmittedOrAborted();
                     if (taskResponse.ID != Guid.Empty)
                     {
-                        PrintSchedulerTaskStatus taskStatus = PrintSchedulerTaskStatus.Ready;
+                        PrintSchedulerTaskStatus taskStatus = PrintSchedulerTaskStatus.Submitted;
 
                         bool taskIsComplete = _waitForCompletion;
 
@@ -252,8 +252,8 @@ namespace Seagull.Services.PrintScheduler
                                 while (WaitHandle.WaitAny(checkStatusHandles, _pollingSleepTime) == WaitHandle.WaitTimeout)
                                 {
                                     taskStatus = printSchedulerServiceClient.GetTaskStatus(taskResponse.ID, IsolationID);
-                                    if ((taskStatus == PrintSchedulerTaskStatus.Failed) || (taskStatus == PrintSchedulerTaskStatus.Aborted)
-                                        || (taskStatus == PrintSchedulerTaskStatus.Succeeded))
+                                    if ((taskStatus == PrintSchedulerTaskStatus.Failure) || (taskStatus == PrintSchedulerTaskStatus.Timeout)
+                                        || (taskStatus == PrintSchedulerTaskStatus.Success))
                                     {
                                         called = true;
                                         break;
@@ -269,8 +269,8 @@ namespace Seagull.Services.PrintScheduler
                             {
                                 // Crude form of polling for CancelAsync
                                 taskStatus = printSchedulerServiceClient.GetTaskStatus(taskResponse.ID, IsolationID);
-                                while ((taskStatus != PrintSchedulerTaskStatus.Failed) && (taskStatus != PrintSchedulerTaskStatus.Aborted)
-                                    && (taskStatus != PrintSchedulerTaskStatus.Succeeded))
+                                while ((taskStatus != PrintSchedulerTaskStatus.Failure) && (taskStatus != PrintSchedulerTaskStatus.Timeout)
+                                    && (taskStatus != PrintSchedulerTaskStatus.Success))
                                 {
                                     taskStatus = printSchedulerServiceClient.GetTaskStatus(taskResponse.ID, IsolationID);
                                     Thread.Sleep(_pollingSleepTime);
@@ -295,7 +295,7 @@ namespace Seagull.Services.PrintScheduler
                                 ActionException exception =
                                     new ActionException(
                                         taskResponse.ExceptionMessage);
-                                exception.ErrorCode = taskResponse.PrintEngineExceptionErrorCode;
+                                exception.ErrorCode = (ActionException.PrintEngineExceptionErrorCode)taskResponse.PrintEngineExceptionErrorCode;
                                 btxmlResult.Exception = exception;
                             }
 

@@ -119,10 +119,10 @@ namespace Seagull.Services.PrintScheduler
                     ColorDepth = ConvertExportColorDepthToServiceColorDepth(Image.ColorDepth),
                     DocumentProperties = Document.GetLabelFormatProperties(),
                     FileName = Image.FileName,
-                    ImageType = Image.ImageType,
+                    ImageType = (Contracts.ImageType)Image.ImageType,
                     LabelFormatFileName = DocumentFileName,
                     DocumentPassword = DocumentPassword,
-                    OverwriteOptions = OverwriteOption,
+                    OverwriteOptions = (Contracts.OverwriteOptions)OverwriteOption,
                     Resolution = Image.ImageResolution.ConvertToResolutionProperties(),
                     ID = ID,
                     Name = Name,
@@ -148,7 +148,7 @@ namespace Seagull.Services.PrintScheduler
 
                     if (taskResponse.ID != Guid.Empty)
                     {
-                        PrintSchedulerTaskStatus taskStatus = PrintSchedulerTaskStatus.Ready;
+                        PrintSchedulerTaskStatus taskStatus = PrintSchedulerTaskStatus.Submitted;
                         try
                         {
                             // Poll the current task status waiting for the task to finish running...
@@ -159,8 +159,8 @@ namespace Seagull.Services.PrintScheduler
                                 while (WaitHandle.WaitAny(checkStatusHandles, _pollingSleepTime) == WaitHandle.WaitTimeout)
                                 {
                                     taskStatus = printSchedulerServiceClient.GetTaskStatus(taskResponse.ID, IsolationID);
-                                    if ((taskStatus == PrintSchedulerTaskStatus.Failed) || (taskStatus == PrintSchedulerTaskStatus.Aborted)
-                                        || (taskStatus == PrintSchedulerTaskStatus.Succeeded))
+                                    if ((taskStatus == PrintSchedulerTaskStatus.Failure) || (taskStatus == PrintSchedulerTaskStatus.Timeout)
+                                        || (taskStatus == PrintSchedulerTaskStatus.Success))
                                     {
                                         called = true;
                                         break;
@@ -177,9 +177,9 @@ namespace Seagull.Services.PrintScheduler
                                 // Crude form of polling for CancelAsync
                                 taskStatus =
                                 printSchedulerServiceClient.GetTaskStatus(taskResponse.ID, IsolationID);
-                                while ((taskStatus != PrintSchedulerTaskStatus.Failed)
-                                       && (taskStatus != PrintSchedulerTaskStatus.Aborted)
-                                       && (taskStatus != PrintSchedulerTaskStatus.Succeeded))
+                                while ((taskStatus != PrintSchedulerTaskStatus.Failure)
+                                       && (taskStatus != PrintSchedulerTaskStatus.Timeout)
+                                       && (taskStatus != PrintSchedulerTaskStatus.Success))
                                 {
                                     Thread.Sleep(_pollingSleepTime);
                                     taskStatus =
@@ -200,7 +200,7 @@ namespace Seagull.Services.PrintScheduler
                             {
                                 ActionException exception =
                                     new ActionException(taskResponse.ExceptionMessage);
-                                exception.ErrorCode = taskResponse.PrintEngineExceptionErrorCode;
+                                exception.ErrorCode = (ActionException.PrintEngineExceptionErrorCode)taskResponse.PrintEngineExceptionErrorCode;
                                 labelFormatExportToImageResult.Exception =
                                     exception;
                             }

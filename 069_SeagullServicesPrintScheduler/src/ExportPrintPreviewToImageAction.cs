@@ -211,8 +211,8 @@ namespace Seagull.Services.PrintScheduler
                     task.fileNameTemplate = ImageTemplate.FileNameTemplate;
                     task.ColorDepth = ConvertExportColorDepthToServiceColorDepth(ImageTemplate.ColorDepth);
                     task.DocumentProperties = Document.GetLabelFormatProperties();
-                    task.ImageType = ImageTemplate.ImageType;
-                    task.OverwriteOptions = OverwriteOption;
+                    task.ImageType = (Contracts.ImageType)ImageTemplate.ImageType;
+                    task.OverwriteOptions = (Contracts.OverwriteOptions)OverwriteOption;
                     // The resolution, colour depth and image type are taken from ImageTemplate,
                     // which is created in the constructor and cannot be replaced.
                     task.Resolution = ImageTemplate.ImageResolution.ConvertToResolutionProperties();
@@ -248,7 +248,7 @@ namespace Seagull.Services.PrintScheduler
                 // only the service's message is returned.
                 if (returnVal.ID != System.Guid.Empty)
                     {
-                        PrintSchedulerTaskStatus status = PrintSchedulerTaskStatus.Unknown;
+                        PrintSchedulerTaskStatus status = PrintSchedulerTaskStatus.Submitted;
                         try
                         {
                             if (token != CancellationToken.None)
@@ -263,8 +263,8 @@ namespace Seagull.Services.PrintScheduler
                                 while (WaitHandle.WaitAny(cancelEvent, _pollingSleepTime) == WaitHandle.WaitTimeout)
                                 {
                                     status = client.GetTaskStatus(returnVal.ID, IsolationID);
-                                    if (status == PrintSchedulerTaskStatus.Finished || status == PrintSchedulerTaskStatus.Failed ||
-                                        status == PrintSchedulerTaskStatus.Canceled)
+                                    if (status == PrintSchedulerTaskStatus.Success || status == PrintSchedulerTaskStatus.Failure ||
+                                        status == PrintSchedulerTaskStatus.Timeout)
                                     {
                                         // The flag means the task reached a terminal state, not
                                         // that it was cancelled; it selects the normal result path
@@ -288,8 +288,8 @@ namespace Seagull.Services.PrintScheduler
                                 status = client.GetTaskStatus(returnVal.ID, IsolationID);
                                 // Without a token, this waits with no time limit until the task
                                 // ends as Finished, Failed or Canceled.
-                                while (status != PrintSchedulerTaskStatus.Finished && status != PrintSchedulerTaskStatus.Failed &&
-                                    status != PrintSchedulerTaskStatus.Canceled)
+                                while (status != PrintSchedulerTaskStatus.Success && status != PrintSchedulerTaskStatus.Failure &&
+                                    status != PrintSchedulerTaskStatus.Timeout)
                                 {
                                     System.Threading.Thread.Sleep(_pollingSleepTime);
                                     status = client.GetTaskStatus(returnVal.ID, IsolationID);
@@ -312,7 +312,7 @@ namespace Seagull.Services.PrintScheduler
                             if (!string.IsNullOrEmpty(returnVal.ExceptionMessage))
                             {
                                 ActionException exception = new ActionException(returnVal.ExceptionMessage);
-                                exception.ErrorCode = returnVal.PrintEngineExceptionErrorCode;
+                                exception.ErrorCode = (ActionException.PrintEngineExceptionErrorCode)returnVal.PrintEngineExceptionErrorCode;
                                 result.Exception = exception;
                             }
                             return result;

@@ -243,8 +243,8 @@ namespace Seagull.Services.PrintScheduler
                     CloseDocumentAfterPrint = CloseDocumentAfterPrint,
                     DocumentProperties = Document.GetLabelFormatProperties(),
                     SaveAfterPrint = SaveAfterPrint,
-                    SaveAfterPrintOptions = SaveAfterPrintOptions,
-                    SaveChangesPrintOptions = SaveChangesPrintOptions,
+                    SaveAfterPrintOptions = (Contracts.SaveWhenPrintOption)SaveAfterPrintOptions,
+                    SaveChangesPrintOptions = (Contracts.SaveChangesPrintOption)SaveChangesPrintOptions,
 					ID = ID,
                     TreatErrorMessagesAsFailure = TreatErrorMessagesAsFailure,
                     Timeout = Timeout,
@@ -307,7 +307,7 @@ namespace Seagull.Services.PrintScheduler
 
                                     // Complete, Failed and Timeout are the only states that end
                                     // polling; every other status keeps the loop going.
-                                    if (status == PrintSchedulerTaskStatus.Complete || status == PrintSchedulerTaskStatus.Failed
+                                    if (status == PrintSchedulerTaskStatus.Success || status == PrintSchedulerTaskStatus.Failure
                                         || status == PrintSchedulerTaskStatus.Timeout)
                                     {
                                         // The task has completed
@@ -330,7 +330,7 @@ namespace Seagull.Services.PrintScheduler
                             {
                                 // Without a token this loop has no cancel path and runs until the
                                 // service reports a final state.
-                                while (status != PrintSchedulerTaskStatus.Complete && status != PrintSchedulerTaskStatus.Failed
+                                while (status != PrintSchedulerTaskStatus.Success && status != PrintSchedulerTaskStatus.Failure
                                         && status != PrintSchedulerTaskStatus.Timeout)
                                 {
                                     // We don't want to overload the print scheduler service at a polling rate that is faster than the time it takes
@@ -365,7 +365,7 @@ namespace Seagull.Services.PrintScheduler
                             if (!String.IsNullOrEmpty(_response.ExceptionMessage))
                             {
                                 var exception = new ActionException(_response.ExceptionMessage);
-                                exception.ErrorCode = _response.PrintEngineExceptionErrorCode;
+                                exception.ErrorCode = (ActionException.PrintEngineExceptionErrorCode)_response.PrintEngineExceptionErrorCode;
 
                                 result.Exception = exception;
                             }

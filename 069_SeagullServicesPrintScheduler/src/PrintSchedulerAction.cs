@@ -388,13 +388,13 @@ namespace Seagull.Services.PrintScheduler
             {
                 case PrintSchedulerTaskStatus.Created:
                     return ActionStatus.Created;
-                case PrintSchedulerTaskStatus.Failed:
+                case PrintSchedulerTaskStatus.Failure:
                     return ActionStatus.Failure;
-                case PrintSchedulerTaskStatus.InProcess:
+                case PrintSchedulerTaskStatus.Started:
                     return ActionStatus.Started;
                 case PrintSchedulerTaskStatus.Submitted:
                     return ActionStatus.Submitted;
-                case PrintSchedulerTaskStatus.Complete:
+                case PrintSchedulerTaskStatus.Success:
                     return ActionStatus.Success;
                 case PrintSchedulerTaskStatus.Timeout:
                     return ActionStatus.Timeout;

@@ -65,7 +65,7 @@ namespace Seagull.Services.PrintScheduler
         /// <param name="impersonationLevel">Specifies the level of imperonation that will be used to host this interface</param>
         private PrintSchedulerServiceClient(string serverName, int portNumber, string serviceInstanceName,
             TokenImpersonationLevel impersonationLevel = TokenImpersonationLevel.Identification)
-            : base(new EndpointAddress(string.Format(@"net.tcp://{0}:{1}/PrintScheduler{2}", serverName, portNumber, ((string.IsNullOrWhiteSpace(serviceInstanceName)) ? string.Empty : "/" + serviceInstanceName))),
+            : base(new EndpointAddress(string.Format(@"http://{0}:{1}/PrintScheduler{2}", serverName, portNumber, ((string.IsNullOrWhiteSpace(serviceInstanceName)) ? string.Empty : "/" + serviceInstanceName))),
                    impersonationLevel: impersonationLevel)
         {
 

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Reflection;
 using System.Runtime.Serialization;
 
+using ElbeRix.Flow.ApiConnector;
 using ElbeRix.Flow.ApiConnector.AssemblyApi;
 using ElbeRix.Flow.ApiConnector.Contracts;
 
