@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Net;
 using System.ComponentModel;
+using System.Configuration;
 using ElbeRix.Framework.Json;
 using ElbeRix.Flow.ApiConnector;
 
@@ -13,6 +14,9 @@ namespace ElbeRix.Flow.Connector.Google
         [DisplayName("URL Shortener")]
         public class URLShortener
         {
+            // The appSetting UrlShortenerBaseAddress points the calls at another host (a local stand-in).
+            private static string BaseAddress => ConfigurationManager.AppSettings["UrlShortenerBaseAddress"] ?? "https://www.googleapis.com/urlshortener/v1/url";
+
             [DisplayName("Shorten a long URL")]
             public static string ShortenUrl(
                 [ParameterDisplayName("Long URL")]
@@ -23,7 +27,7 @@ namespace ElbeRix.Flow.Connector.Google
                 // strings.
                 try
                 {
-                    var urlToShortenRequest = (HttpWebRequest)WebRequest.Create("https://www.googleapis.com/urlshortener/v1/url?key=YOUR_API_KEY");
+                    var urlToShortenRequest = (HttpWebRequest)WebRequest.Create(BaseAddress + "?key=YOUR_API_KEY");
                     urlToShortenRequest.ContentType = "application/json";
                     urlToShortenRequest.Method = "POST";
 
@@ -62,7 +66,7 @@ namespace ElbeRix.Flow.Connector.Google
             {
                 try
                 {
-                    var shortUrlRequest = (HttpWebRequest)WebRequest.Create("https://www.googleapis.com/urlshortener/v1/url?key=YOUR_API_KEY&shortUrl=" + urlToExpand);
+                    var shortUrlRequest = (HttpWebRequest)WebRequest.Create(BaseAddress + "?key=YOUR_API_KEY&shortUrl=" + urlToExpand);
                     shortUrlRequest.Method = "GET";
 
                     // A failed lookup throws here and returns the fixed text from the catch.

@@ -99,7 +99,7 @@ namespace ElbeRix.Flow.Connector.WebSubmit
 			NetworkCredential credentials = new NetworkCredential
 			{
 				UserName = string.IsNullOrEmpty(userName) ? globalConfig.UserName : userName,
-				Password = string.IsNullOrEmpty(password) ? globalConfig.UserName : password
+				Password = string.IsNullOrEmpty(password) ? globalConfig.Password : password
 			};
 			// Credentials are dropped only when both name and password are empty; with one of them
 			// set, a Basic credential is still attached.

@@ -103,14 +103,21 @@ namespace ElbeRix.Flow.ApiConnector.AssemblyApi
         /// <param name="allowedValuesOrNull">The values the parameter may take (the names of an enum type when null).</param>
         public static InputParameterDescription GetInputParameterDescription(string identifier, string displayName, bool isMandatory, Type type, string[] allowedValuesOrNull = null,
                                                                              BindingFlags bindingFlags = DefaultMemberFlags, string validationPattern = null, string description = null)
+            => GetInputParameterDescription(identifier, displayName, isMandatory, type, allowedValuesOrNull, bindingFlags, validationPattern, description, new List<Type>());
+
+        /// <summary>A member of a type that already stands twice on the path is left out, so a self-nesting type is described two levels deep.</summary>
+        private static InputParameterDescription GetInputParameterDescription(string identifier, string displayName, bool isMandatory, Type type, string[] allowedValuesOrNull,
+                                                                              BindingFlags bindingFlags, string validationPattern, string description, List<Type> path)
         {
             var contentType = GetElementTypeOrNull(type) ?? type;
+            path = path.Concat(new[] { contentType }).ToList();
             var contents = IsSimpleType(contentType)
                 ? new List<MethodParameterDescription>()
                 : GetDataMembers(contentType, bindingFlags)
+                  .Where(m => path.Count(t => t == (GetElementTypeOrNull(MemberType(m)) ?? MemberType(m))) < 2)
                   .Select(m => (MethodParameterDescription)GetInputParameterDescription(m.Name, MemberDisplayName(m), false, MemberType(m), null, bindingFlags,
                                                                                        m.GetCustomAttribute<ParameterPatternAttribute>()?.Pattern,
-                                                                                       m.GetCustomAttribute<DescriptionAttribute>()?.Description))
+                                                                                       m.GetCustomAttribute<DescriptionAttribute>()?.Description, path))
                   .ToList();
 
             var input = new InputParameterDescription(identifier, displayName, GetVariableType(type), contents, isMandatory)

@@ -5,10 +5,10 @@ namespace ElbeRix.Flow.Communication.DC.QuerySettings
 {
     public class SharedQuerySearchPredicate
     {
-        public string Editor { get; set; }
+        public SharedQuerySearchEditorType Editor { get; set; }
         public string Key { get; set; }
-        public string Logic { get; set; }
-        public string Operator { get; set; }
+        public SharedQuerySearchLogic Logic { get; set; }
+        public SharedQuerySearchOperator Operator { get; set; }
         public List<SharedQuerySearchPredicate> Predicates { get; set; }
         public string Value { get; set; }
     }

@@ -8,7 +8,7 @@ namespace ElbeRix.Flow.Communication.DC.QuerySettings
         public SharedQuerySortPredicate Group { get; set; }
         public int PageNumber { get; set; }
         public int PageSize { get; set; }
-        public string Search { get; set; }
+        public List<SharedQuerySearchPredicate> Search { get; set; }
         public List<SharedQuerySortPredicate> Sort { get; set; }
     }
 }

@@ -24,6 +24,9 @@ namespace ElbeRix.Flow.ApiConnector.Contracts.MetadataService
     [DataContract(Namespace = ContractNamespace.Value)]
     public abstract class CacheableResponse
     {
+        /// <summary>Whether any of the answer came from the connector's own metadata cache (the Studio offers a refresh then).</summary>
+        [DataMember]
+        public bool AnyDataCached { get; set; }
     }
 
     [DataContract(Namespace = ContractNamespace.Value)]
