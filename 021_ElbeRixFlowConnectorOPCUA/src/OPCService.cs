@@ -59,7 +59,7 @@ namespace ElbeRix.Flow.Connector.OPCUA
                 var applicationConfiguration = configuration.AppConfig.ApplicationConfiguration.ToOPC();
 
                 // Configure tracing mode
-                if (configuration.AppConfig.EnableTracingMode == EnableTracingMode.Windows)
+                if (configuration.AppConfig.EnableTracingMode == BooleanMode.Yes)
                 {
                     applicationConfiguration.TraceConfiguration.ApplySettings();
                 }

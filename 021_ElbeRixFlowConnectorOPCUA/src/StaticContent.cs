@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using ElbeRix.Flow.ApiConnector;
 using ElbeRix.Flow.ApiConnector.Contracts;
+using ElbeRix.Flow.Engine.Model.Variables;
 using ElbeRix.Flow.Connector.OPCUA.Configuration;
 using Opc.Ua;
 
@@ -164,7 +165,7 @@ namespace ElbeRix.Flow.Connector.OPCUA
                 {
                   NodeId = r.NodeId.ToString(),
                   DisplayName = r.DisplayName.Text,
-                  NodeClass = r.NodeClass,
+                  NodeClass = (NodeClass)r.NodeClass,
                   IsForward = r.IsForward,
                   BrowseName = r.BrowseName.Name,
                   ReferenceTypeId = r.ReferenceTypeId.ToString(),

@@ -2,7 +2,7 @@ using Autofac;
 
 namespace ElbeRix.Portal.PortletPlugin.FlowApplicationTasks
 {
-    public class FlowApplicationTasksPlugin
+    public class FlowApplicationTasksPlugin : IPortletPlugin
     {
         /// <summary>
         /// Nothing is registered with the container here.

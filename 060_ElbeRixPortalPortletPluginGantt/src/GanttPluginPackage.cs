@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using ElbeRix.Portal.Interfaces;
 using ElbeRix.Portal.Interfaces.Configuration;
+using Workflow = ElbeRix.Portal.Interfaces.Workflow;
 using ElbeRix.Portal.PortletPlugin.Gantt.Configuration;
 using NServiceKit.Text;
 

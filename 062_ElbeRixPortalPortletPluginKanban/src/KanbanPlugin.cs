@@ -1,5 +1,4 @@
 using Autofac;
-using ElbeRix.Portal.Services.Providers;
 
 namespace ElbeRix.Portal.PortletPlugin.Kanban
 {

@@ -1,5 +1,6 @@
 using ElbeRix.Portal.Interfaces;
 using ElbeRix.Portal.Interfaces.Configuration;
+using Workflow = ElbeRix.Portal.Interfaces.Workflow;
 using ElbeRix.Portal.PortletPlugin.ResourceBuckets.Configuration;
 using NServiceKit.Text;
 using System;

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using ElbeRix.Portal.Interfaces;
 using ElbeRix.Portal.Interfaces.Configuration;
-using ElbeRix.Portal.Interfaces.Services;
+using Workflow = ElbeRix.Portal.Interfaces.Workflow;
 using ElbeRix.Portal.PortletPlugin.Scheduler.Configuration;
 using NServiceKit.Text;
 

@@ -1,11 +1,12 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Runtime.Serialization;
 using ElbeRix.Flow.ApiConnector.Contracts;
 
 namespace ElbeRix.Flow.ApiConnector
 {
     /// <summary>A node on the path from a root of the API tree to an operation.</summary>
-    [DataContract(Namespace = "http://elberix.se/connector/apiconnector/1.3")]
+    [DataContract(Namespace = "http://elberix.se/connector/apiconnector/1.3", IsReference = true)]
     public class ParentNode
     {
         [DataMember]
@@ -16,7 +17,7 @@ namespace ElbeRix.Flow.ApiConnector
     }
 
     /// <summary>A node of a connector's API tree, holding operations and child nodes.</summary>
-    [DataContract(Namespace = "http://elberix.se/connector/apiconnector/1.3")]
+    [DataContract(Namespace = "http://elberix.se/connector/apiconnector/1.3", IsReference = true)]
     public class ApiTreeNode : ParentNode
     {
         public ApiTreeNode()
@@ -52,5 +53,15 @@ namespace ElbeRix.Flow.ApiConnector
         public List<OperationDescription> Operations { get; set; }
 
         public override string ToString() => DisplayName;
+    }
+
+    public class ErrorNode : ApiTreeNode
+    {
+        public ErrorNode(string displayName) : base("error", displayName) { }
+    }
+
+    public static class ParentNodeExtensions
+    {
+        public static ParentNode[] And(this ParentNode[] nodes, ParentNode node) => (nodes ?? new ParentNode[0]).Concat(new[] { node }).ToArray();
     }
 }

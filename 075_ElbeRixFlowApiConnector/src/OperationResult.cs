@@ -52,7 +52,7 @@ namespace ElbeRix.Flow.ApiConnector
 
         public static OperationResult<T> SuccessfulWithResults(T result) => new OperationResult<T>(result);
 
-        public static new OperationResult<T> FailedWithException(Exception exception) => new OperationResult<T>(-1, exception?.Message);
+        public static new OperationResult<T> FailedWithException(Exception exception, T result = default) => new OperationResult<T>(-1, exception?.Message) { Result = result };
 
         public static new OperationResult<T> FailedWithExceptionAndErrorCode(Exception exception, int errorCode) => new OperationResult<T>(errorCode, exception?.Message);
 

@@ -79,7 +79,7 @@ namespace ElbeRix.Flow.Connector.OPCUA.Configuration
                                         new List<CertificateIdentifierWrapper>(), "Edit application certificate",
                                         CertificateIdentifierWrapper.ValidateEdit,
                                         UISupport.GetPropertyGridForCertificateIdentifierWrapper(ApplicationConfiguration.SecurityConfiguration.ApplicationCertificate),
-                                        Icon, allowEditThumbprint: true);
+                                        Icon, isNewItem: true);
                                     if (edited)
                                     {
                                         label.Text = ApplicationConfiguration.SecurityConfiguration.ApplicationCertificate.ToString();
@@ -268,7 +268,7 @@ namespace ElbeRix.Flow.Connector.OPCUA.Configuration
                 var item = new CertificateIdentifierWrapper(new OpcTypes.CertificateIdentifier());
                 var edited = UISupport.ShowEditItemForm(item, certificateTrustListWrapper.TrustedCertificates,
                     "New trusted certificate", CertificateIdentifierWrapper.ValidateNew,
-                    UISupport.GetPropertyGridForCertificateIdentifierWrapper(item), icon, allowEditThumbprint: true);
+                    UISupport.GetPropertyGridForCertificateIdentifierWrapper(item), icon, isNewItem: true);
                 if (edited)
                 {
                     certificateTrustListWrapper.TrustedCertificates.Add(item);
@@ -309,7 +309,7 @@ namespace ElbeRix.Flow.Connector.OPCUA.Configuration
                 { TypeName = string.Empty, UriScheme = string.Empty };
                 var edited = UISupport.ShowEditItemForm(item, ApplicationConfiguration.TransportConfigurations,
                     "New transport configuration", TransportConfigurationWrapper.ValidateNew,
-                    null, Icon, allowEditThumbprint: true);
+                    null, Icon, isNewItem: true);
                 if (edited)
                 {
                     ApplicationConfiguration.TransportConfigurations.Add(item);

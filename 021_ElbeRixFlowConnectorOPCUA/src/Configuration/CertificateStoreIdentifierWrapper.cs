@@ -23,8 +23,8 @@ namespace ElbeRix.Flow.Connector.OPCUA.Configuration
         [DisplayName("Validation options")]
         public CertificateValidationOptionsWrapper ValidationOptions
         {
-            get => OPCType.ValidationOptions;
-            set => OPCType.ValidationOptions = value;
+            get => (CertificateValidationOptionsWrapper)OPCType.ValidationOptions;
+            set => OPCType.ValidationOptions = (CertificateValidationOptions)value;
         }
     }
 }

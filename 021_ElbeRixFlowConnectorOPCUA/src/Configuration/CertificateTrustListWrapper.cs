@@ -7,6 +7,11 @@ namespace ElbeRix.Flow.Connector.OPCUA.Configuration
 {
     public class CertificateTrustListWrapper : WrappedOPCType<CertificateTrustList>
     {
+        public CertificateTrustListWrapper(CertificateTrustList certificateTrustList) : base(certificateTrustList ?? new CertificateTrustList())
+        {
+            Initialize();
+        }
+
         /// <summary>
         /// Rebuilds the editable collection from the wrapped trust list; it is only called after
         /// deserialization here.
@@ -45,8 +50,8 @@ namespace ElbeRix.Flow.Connector.OPCUA.Configuration
         [DisplayName("Validation options")]
         public CertificateValidationOptionsWrapper ValidationOptions
         {
-            get => ((CertificateStoreIdentifier) OPCType).ValidationOptions;
-            set => ((CertificateStoreIdentifier) OPCType).ValidationOptions = value;
+            get => (CertificateValidationOptionsWrapper)((CertificateStoreIdentifier) OPCType).ValidationOptions;
+            set => ((CertificateStoreIdentifier) OPCType).ValidationOptions = (CertificateValidationOptions)value;
         }
 
         [DisplayName("Trusted certificates")]

@@ -6,6 +6,8 @@ namespace ElbeRix.Flow.Connector.OPCUA.Configuration
     public enum CertificationLoadMode
 	{
 		Referenced,
-		Embedded
+		Embedded,
+		File = Referenced,
+		PrivateKeyStore = Referenced
 	};
 }

@@ -1,6 +1,5 @@
 using System.ComponentModel;
 using System.Runtime.Serialization;
-using ElbeRix.Flow.Connector.OPCUA.Client;
 using Opc.Ua;
 
 namespace ElbeRix.Flow.Connector.OPCUA.Configuration

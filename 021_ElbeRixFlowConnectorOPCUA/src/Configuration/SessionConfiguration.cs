@@ -1,5 +1,6 @@
 using ElbeRix.Flow.ApiConnector;
 using ElbeRix.Flow.ApiConnector.Contracts;
+using ElbeRix.Flow.Engine.Model.Variables;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Runtime.Serialization;

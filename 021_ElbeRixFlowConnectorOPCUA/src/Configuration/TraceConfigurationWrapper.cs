@@ -6,6 +6,10 @@ namespace ElbeRix.Flow.Connector.OPCUA.Configuration
     /// </summary>
     public class TraceConfigurationWrapper : WrappedOPCType<Opc.Ua.TraceConfiguration>
     {
+        public TraceConfigurationWrapper(Opc.Ua.TraceConfiguration traceConfiguration) : base(traceConfiguration ?? new Opc.Ua.TraceConfiguration())
+        {
+        }
+
         [System.ComponentModel.DisplayName("Output file path")]
         public string OutputFilePath
         {

@@ -41,7 +41,7 @@ namespace ElbeRix.Flow.Connector.OPCUA.Contracts
                 // For example SessionName maps to
                 // "AppConfig.DefaultSessionConfiguration.SessionName"; renaming the property on
                 // OPCUAConnector changes every mapping.
-                input.ConfigurationMapping = $"AppConfig.{nameof(OPCUAConnector.DefaultSessionConfiguration)}.{input.Identifier}";
+                input.ConfigurationMapping = $"AppConfig.{nameof(OPCUAApplicationConfiguration.DefaultSessionConfiguration)}.{input.Identifier}";
             }
 
             var sessionConfig = DLLConverter.GetInputParameterDescription(SessionConfigIdentifier, "Session configuration", true, typeof(SessionConfiguration));

@@ -1,5 +1,6 @@
 using ElbeRix.Flow.ApiConnector;
 using ElbeRix.Flow.ApiConnector.Contracts;
+using ElbeRix.Flow.Engine.Model.Variables;
 using ElbeRix.Flow.Connector.OPCUA.Configuration;
 using ElbeRix.Flow.Connector.OPCUA.Contracts;
 using Opc.Ua;

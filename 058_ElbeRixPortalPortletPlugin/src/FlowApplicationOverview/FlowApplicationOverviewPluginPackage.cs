@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Web.Script.Serialization;
 using ElbeRix.Portal.DAL.Repositories;
-using ElbeRix.Portal.DTO.ImportExport;
 using ElbeRix.Portal.Interfaces;
 using NServiceKit.Text;
 using ElbeRix.Portal.PortletPlugin.Models.Mappers;

@@ -90,7 +90,7 @@ namespace ElbeRix.Portal.PortletPlugin.Map.Services
             // client is ignored and only the requested page of at most 1000 markers is returned.
             mapRequest.SkipTotal = true;
             mapRequest.PageSize = 1000;
-            var paginableDataSourceRequest = AutoMapper.Mapper.Map<PaginableDataSourceExecutionDto>(mapRequest);
+            var paginableDataSourceRequest = Mapper.Map<PaginableDataSourceExecutionDto>(mapRequest);
             paginableDataSourceRequest.Session = this.WebSession;
             var paginableResult = this.paginableExecutionService.Execute(paginableDataSourceRequest);
 

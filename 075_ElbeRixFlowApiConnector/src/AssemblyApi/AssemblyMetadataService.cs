@@ -13,7 +13,7 @@ using ElbeRix.Flow.ApiConnector.Contracts.MetadataService;
 namespace ElbeRix.Flow.ApiConnector.AssemblyApi
 {
     /// <summary>
-    /// The API tree of .NET classes: each public [DisplayName] class is a node, its public nested
+    /// The API tree of .NET classes: each public [DisplayName] class not nested in another one is a root node, its public nested
     /// [DisplayName] classes are child nodes, and its selected methods (by default those with
     /// [ApiMethod] or [ApiTrigger] that it declares itself) are the node's operations. Nodes
     /// without operations anywhere below them are left out.
@@ -26,7 +26,8 @@ namespace ElbeRix.Flow.ApiConnector.AssemblyApi
         private readonly Func<string, string, bool, AssemblyMethodDescription> operationFactory;
 
         public AssemblyMetadataService(Assembly assembly, Func<MethodInfo, bool> methodSelectionPredicate = null)
-            : this(() => assembly.GetTypes().Where(t => t.IsPublic && t.IsClass && t.GetCustomAttribute<DisplayNameAttribute>(false) != null),
+            : this(() => assembly.GetTypes().Where(t => (t.IsPublic || t.IsNestedPublic) && t.IsClass && t.GetCustomAttribute<DisplayNameAttribute>(false) != null
+                && t.DeclaringType?.GetCustomAttribute<DisplayNameAttribute>(false) == null),
                    methodSelectionPredicate, BindingFlags.Public, null)
         {
         }
@@ -110,7 +111,7 @@ namespace ElbeRix.Flow.ApiConnector.AssemblyApi
 
         private ApiTreeNode BuildNode(Type type, ParentNode[] parents)
         {
-            var node = new ApiTreeNode(type.FullName, DisplayNameOf(type))
+            var node = new AssemblyApiTreeNode(type.FullName, DisplayNameOf(type))
             {
                 Description = type.GetCustomAttribute<DescriptionAttribute>(false)?.Description,
                 Icon = type.GetCustomAttribute<TreeIconAttribute>(false)?.IconName,
@@ -125,7 +126,7 @@ namespace ElbeRix.Flow.ApiConnector.AssemblyApi
                                   .ThenBy(m => DisplayNameOf(m))
                                   .Select(m => BuildOperation(type, m, node.HelpLink, path))
                                   .ToList();
-            node.ChildNodes = type.GetNestedTypes(BindingFlags.Public)
+            node.ChildNodes = type.GetNestedTypes(BindingFlags.Public | BindingFlags.NonPublic)
                                   .Where(t => t.IsClass && t.GetCustomAttribute<DisplayNameAttribute>(false) != null)
                                   .OrderBy(t => DisplayNameOf(t))
                                   .Select(t => BuildNode(t, path))

@@ -10,7 +10,7 @@ namespace ElbeRix.Flow.ApiConnector.Contracts
     /// An input or output of an operation. A complex parameter (record, table) holds its members in
     /// ComplexContents.
     /// </summary>
-    [DataContract(Namespace = ContractNamespace.Value)]
+    [DataContract(Namespace = ContractNamespace.Value, IsReference = true)]
     public abstract class MethodParameterDescription
     {
         protected MethodParameterDescription()
@@ -76,7 +76,7 @@ namespace ElbeRix.Flow.ApiConnector.Contracts
         public override string ToString() => DisplayName;
     }
 
-    [DataContract(Namespace = ContractNamespace.Value)]
+    [DataContract(Namespace = ContractNamespace.Value, IsReference = true)]
     public class InputParameterDescription : MethodParameterDescription
     {
         public InputParameterDescription()
@@ -139,7 +139,7 @@ namespace ElbeRix.Flow.ApiConnector.Contracts
         public new InputParameterDescription this[string identifier] => InputParameterDescriptions.FirstOrDefault(c => c.Identifier == identifier);
     }
 
-    [DataContract(Namespace = ContractNamespace.Value)]
+    [DataContract(Namespace = ContractNamespace.Value, IsReference = true)]
     public class OutputParamterDescription : MethodParameterDescription
     {
         public OutputParamterDescription()
@@ -158,6 +158,8 @@ namespace ElbeRix.Flow.ApiConnector.Contracts
         /// <summary>For a table output: the largest number of rows kept (0 = all).</summary>
         [DataMember]
         public int RowLimit { get; set; }
+
+        public OutputParamterDescription this[int index] => OutputParamterDescriptions[index];
     }
 
     public static class MethodParameterDescriptionExtensions

@@ -100,6 +100,10 @@ namespace ElbeRix.Flow.Client.Web.DataAccessLayer.Api
         /// <summary>The session of the current request.</summary>
         public IWebSession WebSession => GetWebSession(GetCurrentContext());
 
+        protected string SittingKey => WebSession.SittingKey.ToString();
+
+        protected string Language => WebSession.LanguageCode;
+
         protected IRequestContext GetCurrentContext() => RequestContext;
 
         protected IWebSession GetWebSession(IRequestContext context)

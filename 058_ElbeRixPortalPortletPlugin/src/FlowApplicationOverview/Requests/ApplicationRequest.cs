@@ -1,8 +1,5 @@
 using NServiceKit.ServiceHost;
-using ElbeRix.Portal.DTO.Business;
 using ElbeRix.Portal.DTO.DataSource;
-using ElbeRix.Portal.DTO.Extensions;
-using ElbeRix.Portal.DTO.Services;
 
 namespace ElbeRix.Portal.PortletPlugin.FlowApplicationOverview.Requests
 {

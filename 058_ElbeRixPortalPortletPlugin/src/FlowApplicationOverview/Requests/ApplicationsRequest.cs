@@ -1,7 +1,4 @@
 using ElbeRix.Portal.DTO.DataSource;
-using ElbeRix.Portal.DTO.Extensions;
-using ElbeRix.Portal.DTO.Portlet;
-using ElbeRix.Portal.DTO.Services;
 using NServiceKit.ServiceHost;
 
 namespace ElbeRix.Portal.PortletPlugin.FlowApplicationOverview.Requests

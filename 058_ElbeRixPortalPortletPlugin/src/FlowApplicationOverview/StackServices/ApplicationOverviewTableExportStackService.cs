@@ -1,7 +1,6 @@
 using ElbeRix.Flow.Client.Web.DataAccessLayer.Api;
 using ElbeRix.Flow.Client.Web.DataAccessLayer.Interfaces;
 using ElbeRix.Portal.PortletPlugin.FlowApplicationOverview.Services;
-using ElbeRix.Portal.PortletPlugin.Table.Models;
 using ElbeRix.Portal.PortletPlugin.Table.Requests;
 using ElbeRix.Portal.Services.Execution;
 using NServiceKit.Common.Web;

@@ -38,6 +38,9 @@ namespace ElbeRix.Flow.ApiConnector.Contracts.MetadataService
     public class GetRootNodesResponse : CacheableResponse
     {
         [DataMember]
+        public bool AnyFailures { get; set; }
+
+        [DataMember]
         public List<ApiTreeNode> ApiTreeNodes { get; set; } = new List<ApiTreeNode>();
     }
 

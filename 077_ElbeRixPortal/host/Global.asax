@@ -1,0 +1,1 @@
+<%@ Application Inherits="ElbeRix.Portal.Host.Global" Language="C#" %>
