@@ -42,8 +42,14 @@ namespace ElbeRix.Tests.Connectors
                 {
                     var stream = client.GetStream();
                     var buffer = new byte[64];
-                    var read = await stream.ReadAsync(buffer, 0, buffer.Length);
-                    var reply = Encoding.UTF8.GetBytes("got " + Encoding.UTF8.GetString(buffer, 0, read).TrimStart('\uFEFF'));
+                    var text = "";
+                    while (!text.EndsWith("Ada"))
+                    {
+                        // The text may arrive in more than one piece (the byte-order mark first).
+                        var read = await stream.ReadAsync(buffer, 0, buffer.Length);
+                        text += Encoding.UTF8.GetString(buffer, 0, read).TrimStart('\uFEFF');
+                    }
+                    var reply = Encoding.UTF8.GetBytes("got " + text);
                     await stream.WriteAsync(reply, 0, reply.Length);
                 }
             });
