@@ -159,10 +159,12 @@ namespace ElbeRix.Flow.Connector.SAP
                 // synchronously.
                 if (sapApi.MustRunOnSingleThreadedApartmentThread)
                 {
-                    var thread = new Thread(() => ExecuteQuery(trinketDictionary, treasurer, packingKit, userName, password));
+                    Exception failure = null;
+                    var thread = new Thread(() => { try { ExecuteQuery(trinketDictionary, treasurer, packingKit, userName, password); } catch (Exception e) { failure = e; } });
                     thread.SetApartmentState(ApartmentState.STA);
                     thread.Start();
                     thread.Join();
+                    if (failure != null) System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(failure).Throw();
                 }
                 else
                 {

@@ -164,6 +164,7 @@ namespace ElbeRix.Flow.Connector.Dynamics.AX
             var serverName = string.Empty;
             var user = string.Empty;
             var pass = string.Empty;
+            var port = string.Empty;
 
             foreach (var key in configuration.Keys)
             {
@@ -179,6 +180,9 @@ namespace ElbeRix.Flow.Connector.Dynamics.AX
                     case Daxat.AXConnectorConfig.CONFIG_PASSWORD_TAG:
                         pass = paramValue;
                         break;
+                    case Daxat.AXConnectorConfig.CONFIG_OBJECT_SERVER_PORT_TAG:
+                        port = paramValue;
+                        break;
                 }
             }
 
@@ -187,6 +191,7 @@ namespace ElbeRix.Flow.Connector.Dynamics.AX
                 ServerName = serverName,
                 DynamicsAXUser = user,
                 DynamicsAXPwd = pass,
+                ServerPort = port,
             };
         }
     }

@@ -16,6 +16,7 @@ using System.Runtime.Serialization;
 using System.Text;
 using ADONetProvider = Ifs.Fnd.Data.ADONetProvider;
 using FndConnection = Ifs.Fnd.AccessProvider.FndConnection;
+using MetadataService = ElbeRix.Flow.ApiConnector.Contracts.MetadataService;
 
 namespace ElbeRix.Flow.Connector.IFSApplications10
 {
@@ -422,7 +423,7 @@ namespace ElbeRix.Flow.Connector.IFSApplications10
             {
                 return new MetadataService.GetChildNodesResponse
                 {
-                    ApiTreeNodes = new ApiTreeNode[] { },
+                    ApiTreeNodes = new List<ApiTreeNode>(),
                 };
             }
 
@@ -591,7 +592,7 @@ namespace ElbeRix.Flow.Connector.IFSApplications10
                     OracleDbType = p.dataType,
                     DotNetType = TypeConversion.DbTypeToDotNetType(TypeConversion.OracleDbTypeAsStringToDbType(p.dataType)),
                     ArgumentSequence = p.argumentSequence,
-                    ArgumentType = p.argumentType.Equals("parameter", StringComparison.OrdinalIgnoreCase) ? IFSParameterArgumentType.Parameter : IFSParameterArgumentType.AttributeList,
+                    ArgumentType = p.argumentType.Equals("parameter", StringComparison.OrdinalIgnoreCase) ? IFSParameterArgumentType.Parameter : IFSParameterArgumentType.ReturnValue,
                     Position = ParseToIntReturnZeroIfNotParsable(p.position),
                     ComplexType = p.complexType,
                     ComplexContents = GetComplexInputContents(requestConfiguration, p.complexType, methodDescription.PackageName, methodDescription.Identifier, methodDescription.Version, p.argumentLevel, p.argumentSequence, complexPartsQuery).ToList()
@@ -604,7 +605,7 @@ namespace ElbeRix.Flow.Connector.IFSApplications10
                         OracleDbType = p.dataType,
                         DotNetType = TypeConversion.DbTypeToDotNetType(TypeConversion.OracleDbTypeAsStringToDbType(p.dataType)),
                         ArgumentSequence = p.argumentSequence,
-                        ArgumentType = p.argumentType.Equals("parameter", StringComparison.OrdinalIgnoreCase) ? IFSParameterArgumentType.Parameter : IFSParameterArgumentType.AttributeList,
+                        ArgumentType = p.argumentType.Equals("parameter", StringComparison.OrdinalIgnoreCase) ? IFSParameterArgumentType.Parameter : IFSParameterArgumentType.ReturnValue,
                         Position = ParseToIntReturnZeroIfNotParsable(p.position),
                         ComplexType = p.complexType,
                         ComplexContents = GetComplexOutputContents(requestConfiguration, p.complexType, methodDescription.PackageName, methodDescription.Identifier, methodDescription.Version, p.argumentLevel, p.argumentSequence, complexPartsQuery).ToList<MethodParameterDescription>()

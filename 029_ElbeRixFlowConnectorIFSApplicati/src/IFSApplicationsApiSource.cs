@@ -7,6 +7,7 @@ using System.Reflection;
 using System.Runtime.Serialization;
 using System.Text;
 
+using ElbeRix.Flow.Engine.Model.Variables;
 using Ifs.Fnd;
 using Ifs.Fnd.AccessProvider;
 using Ifs.Fnd.AccessProvider.PLSQL;

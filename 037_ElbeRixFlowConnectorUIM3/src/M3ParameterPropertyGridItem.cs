@@ -5,7 +5,6 @@ using ElbeRix.Controls.PropertyGrid;
 using System.Windows.Forms;
 using ElbeRix.Flow.Engine.Model.Variables;
 using ElbeRix.Flow.Designer.CodeEditor;
-using ElbeRix.Flow.Designer.CodeEditor.Completion;
 using System.Drawing;
 
 namespace ElbeRix.Flow.Connector.UI.M3
@@ -29,7 +28,7 @@ namespace ElbeRix.Flow.Connector.UI.M3
             {
                 // Doubling "&" keeps WinForms from reading it as a mnemonic underline; e.g. "A&B"
                 // shows as "A&B". A trailing "*" marks mandatory fields.
-                return $"{field.Description} [{field.Name.Replace("&", "&&")}]{(field.Mandatory ? "*" : "")}";
+                return $"{this.field.Description} [{this.field.Name.Replace("&", "&&")}]{(this.field.Mandatory ? "*" : "")}";
             }
         }
 

@@ -10,7 +10,6 @@ using ElbeRix.Flow.Engine.Model.Variables;
 using ElbeRix.Flow.Engine.Runtime;
 using ElbeRix.Flow.Engine.Runtime.Data;
 using ElbeRix.Flow.Engine.Text;
-using ElbeRix.Flow.Services;
 using ElbeRix.Framework.Serialization;
 // ReSharper disable PossibleNullReferenceException
 namespace ElbeRix.Flow.Connector.SAP.DCOM

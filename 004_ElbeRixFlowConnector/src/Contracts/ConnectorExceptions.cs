@@ -49,3 +49,20 @@ namespace ElbeRix.Flow.Connector
         public PortableConnectorException(string message) : base(message) { }
     }
 }
+
+namespace ElbeRix.Flow.Connector
+{
+    /// <summary>
+    /// The connector service could not sign in to its system with the user's client credentials (token);
+    /// the client is asked to authenticate again.
+    /// </summary>
+    [Serializable]
+    public class ClientAuthenticationFailedException : Exception
+    {
+        public ClientAuthenticationFailedException() : base("Client authentication at the connector failed") { }
+
+        public Guid ConnectorId { get; set; }
+
+        public string ConnectorName { get; set; }
+    }
+}

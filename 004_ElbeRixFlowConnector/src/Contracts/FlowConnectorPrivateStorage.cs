@@ -16,6 +16,12 @@ namespace ElbeRix.Flow.Connector
         bool Exists(string path);
 
         void Delete(string path);
+
+        /// <summary>Opens a stored file (path relative to the storage) for reading.</summary>
+        Stream OpenRead(string path);
+
+        /// <summary>Creates or overwrites a stored file (path relative to the storage).</summary>
+        Stream OpenWrite(string path);
     }
 
     /// <summary>
@@ -51,7 +57,18 @@ namespace ElbeRix.Flow.Connector
 
         public bool Exists(string path)
         {
+            path = GetAbsolutPath(path);
             return File.Exists(path) || Directory.Exists(path);
+        }
+
+        public Stream OpenRead(string path)
+        {
+            return File.OpenRead(GetAbsolutPath(path));
+        }
+
+        public Stream OpenWrite(string path)
+        {
+            return File.Create(GetAbsolutPath(path));
         }
 
         public void Delete(string path)

@@ -1,5 +1,4 @@
 using ElbeRix.Flow.ApiConnector.Contracts;
-using ElbeRix.Flow.Connector.M3.Interface.ReaderDataSource;
 using System;
 using System.Runtime.Serialization;
 

@@ -1,4 +1,3 @@
-using ElbeRix.Flow.Connector.M3.General;
 using ElbeRix.Flow.Engine.Model.Variables;
 
 namespace ElbeRix.Flow.Connector.M3.Interface;

@@ -1,6 +1,5 @@
 using Infor.M3.MvxSock;
 using ElbeRix.Flow.Connector.ConfigurationSubSection;
-using ElbeRix.Flow.Connector.M3.General;
 using ElbeRix.Flow.Engine.Runtime.Data;
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,3 @@
-using ElbeRix.Flow.Connector.M3.General;
 using ElbeRix.Flow.Connector.M3.Contracts;
 using ElbeRix.Flow.Engine.Runtime.Data;
 using ElbeRix.Framework.DotNet.Extensions;

@@ -1,5 +1,4 @@
 using Infor.M3.MvxSock;
-using ElbeRix.Flow.Connector.M3.Interface.ReaderDataSource;
 using ElbeRix.Flow.Engine.Runtime.Data;
 using System;
 using System.Collections.Generic;

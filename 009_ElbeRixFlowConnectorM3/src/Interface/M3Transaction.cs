@@ -5,7 +5,6 @@ using System.Xml.Linq;
 using static System.Linq.Enumerable;
 
 using ElbeRix.Framework.DotNet.Extensions;
-using ElbeRix.Flow.Connector.M3.Interface.ReaderDataSource;
 using System.IO;
 
 namespace ElbeRix.Flow.Connector.M3.Interface

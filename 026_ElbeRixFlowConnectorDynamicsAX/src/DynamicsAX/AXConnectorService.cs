@@ -4,6 +4,7 @@ using System.Linq;
 using Microsoft.Dynamics.BusinessConnectorNet;
 
 using ElbeRix.Flow.ApiConnector.Contracts;
+using ElbeRix.Flow.Engine.Model.Variables;
 using ElbeRix.Flow.Engine.Runtime;
 
 using AxOperations = ElbeRix.Flow.Connector.Dynamics.AX.Contracts;
@@ -50,7 +51,7 @@ namespace ElbeRix.Flow.Connector.Dynamics.AX.DynamicsAX
             // runs on the record as populated here.
             using (var axR = ax.CreateAxaptaRecord(operation.TableName))
             {
-                foreach (var m in operation.Inputs.Where(op => op.RuntimeValue.Mode != AccessMode.Ignore))
+                foreach (var m in operation.Inputs.Where(op => op.RuntimeValue.Mode != RuntimeMode.Ignore))
                     axR.set_Field(m.Identifier, m.RuntimeValue.GetRuntimeValue(trinketSpace));
 
                 switch (operation.OperationType)
@@ -81,8 +82,8 @@ namespace ElbeRix.Flow.Connector.Dynamics.AX.DynamicsAX
                 operation.ClassName,
                 operation.Identifier,
                 operation.Inputs
-                .Where(op => op.RuntimeValue.Mode != AccessMode.Ignore)
-                .Select(a => a.RuntimeValue.GetRuntimeValue(trinketSpace)));
+                .Where(op => op.RuntimeValue.Mode != RuntimeMode.Ignore)
+                .Select(a => a.RuntimeValue.GetRuntimeValue(trinketSpace)).ToArray());
         }
 
         /// <summary>

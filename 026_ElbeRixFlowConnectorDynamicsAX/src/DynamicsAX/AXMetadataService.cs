@@ -132,18 +132,18 @@ namespace ElbeRix.Flow.Connector.Dynamics.AX.DynamicsAX
             if (parentNode is AXQueryNode)
             {
                 var nodes = this.GetQueryChildNodesNodes(parentNode as AXQueryNode);
-                return new GetChildNodesResponse { ApiTreeNodes = nodes };
+                return new GetChildNodesResponse { ApiTreeNodes = nodes.ToList() };
             }
 
             if (parentNode is AXTableNode)
             {
                 var nodes = this.GetTableChildNodes(parentNode as AXTableNode);
-                return new GetChildNodesResponse { ApiTreeNodes = nodes };
+                return new GetChildNodesResponse { ApiTreeNodes = nodes.ToList() };
             }
             if (parentNode is AXClassNode)
             {
                 var nodes = this.GetClassChildNodes(parentNode as AXClassNode);
-                return new GetChildNodesResponse { ApiTreeNodes = nodes };
+                return new GetChildNodesResponse { ApiTreeNodes = nodes.ToList() };
             }
             // Only the three AX node types are handled. Any other node type is rejected.
             throw new Exception("Unknown AX Operation Type");

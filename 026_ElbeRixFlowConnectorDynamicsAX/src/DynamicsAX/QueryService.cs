@@ -6,6 +6,7 @@ using Microsoft.Dynamics.AX.Framework.Services.QueryService;
 using Microsoft.Dynamics.AX.Framework.Services.Metadata.Contracts;
 
 using ElbeRix.Flow.ApiConnector.Contracts;
+using ElbeRix.Flow.Engine.Model.Variables;
 using ElbeRix.Flow.Engine.Runtime;
 
 namespace ElbeRix.Flow.Connector.Dynamics.AX.DynamicsAX
@@ -42,7 +43,7 @@ namespace ElbeRix.Flow.Connector.Dynamics.AX.DynamicsAX
         /// <param name="query">The query.</param>
         /// <param name="operation">The operation.</param>
         /// <param name="trinketSpace">The trinket space.</param>
-        [AXQueryServiceOpenAndClose]
+        [AXQueryServiceOpenAndClose(1)]
         public DataSet ExecuteQuery(QueryMetadata query, OperationDescription operation, ITrinketSpace trinketSpace)
         {
             // Passed by ref with no paging set, so the whole result is requested in one call.
@@ -51,7 +52,7 @@ namespace ElbeRix.Flow.Connector.Dynamics.AX.DynamicsAX
             var dataSource = query.DataSources[0];
 
             // Inputs whose runtime mode is None add no range, so those fields stay unfiltered.
-            foreach(var input in operation.Inputs.Where(inp => inp.RuntimeValue.Mode != ApiConnectorRuntimeDataMode.None))
+            foreach(var input in operation.Inputs.Where(inp => inp.RuntimeValue.Mode != RuntimeMode.NotSet))
             {
                 // Matches on field name only; an input with no matching field leaves field null
                 // and the next statement throws.
@@ -108,7 +109,7 @@ namespace ElbeRix.Flow.Connector.Dynamics.AX.DynamicsAX
         /// <summary>
         /// Closes this instance.
         /// </summary>
-        [AxIgnoreAnyErrors]
+        [AxIgnoreAnyErrors(1)]
         public void Close()
         {
             // Throws if Open never ran, since the client is still null.

@@ -57,6 +57,12 @@ namespace ElbeRix.Flow.Connector.IFSApplications10.Contracts
         public string ComplexType { get; set; }
 
         /// <summary>
+        /// Gets or sets the maximum length of a text value, -1 when there is none
+        /// </summary>
+        [DataMember]
+        public int MaxLength { get; set; } = -1;
+
+        /// <summary>
         /// Gets or sets the IFS specific client enum values 
         /// </summary>
         [DataMember]
