@@ -63,7 +63,7 @@ namespace ElbeRix.Flow.Connector.Maximo.Maximo
             {
                 var setElement = new XElement(maximo + ServiceName + "Set");
                 // The cast assumes any operation that is not a query is a database operation.
-                if ((operation as MaximoDatabaseOperation).Action != SOAPDatabaseAction.None)
+                if ((operation as MaximoDatabaseOperation).Action != MaximoProcessingAction.None)
                 {
                     mainElement.Add(new XAttribute("action", (operation as MaximoDatabaseOperation).Action));
                 }
@@ -98,7 +98,7 @@ namespace ElbeRix.Flow.Connector.Maximo.Maximo
 
                 if (parameter is MaximoCompoundParameter)
                 {
-                    if ((parameter as MaximoCompoundParameter).Action != SOAPDatabaseAction.None)
+                    if ((parameter as MaximoCompoundParameter).Action != MaximoProcessingAction.None)
                         element.Add(new XAttribute("action", (parameter as MaximoCompoundParameter).Action));
 
                     // A compound parameter's inputs go inside its own element, which is then added
@@ -131,7 +131,7 @@ namespace ElbeRix.Flow.Connector.Maximo.Maximo
             // Only query value parameters with an operator other than None get an operator
             // attribute.
             if (parameter is MaximoValueQueryParameter &&
-                (parameter as MaximoValueQueryParameter).Operator != MaximoParameterOperator.None)
+                (parameter as MaximoValueQueryParameter).Operator != MaximoParameterOperator.Default)
                 parameterElement.Add(new XAttribute("operator",
                     (parameter as MaximoValueQueryParameter).OperatorValue));
         }

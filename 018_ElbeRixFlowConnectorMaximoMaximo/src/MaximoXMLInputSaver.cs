@@ -81,7 +81,7 @@ namespace ElbeRix.Flow.Connector.Maximo.Maximo
 					// Each sub-input gets its own compoundParameter wrapper, so a compound with
 					// three inputs writes three sibling elements with the same name.
 					XElement compoundParameter = new XElement("compoundParameter", new XAttribute("name", parameter.Name));
-					if ((parameter as MaximoCompoundParameter).Action != MaximoCompoundParameterMode.None)
+					if ((parameter as MaximoCompoundParameter).Action != MaximoProcessingAction.None)
 						compoundParameter.Add(new XAttribute("action", (parameter as MaximoCompoundParameter).Action));
 					compoundParameter.Add(new XElement("subParameterCollection"));
 

@@ -99,7 +99,7 @@ namespace ElbeRix.Flow.Connector.UI.Dynamics.CRM
         public Control Control => this;
 
         /// <summary>
-        /// Create and CreateRequest give an object, Retrieve a string, Delete and UpdateRequest an
+        /// Query and PickList give an object, SingleRecordQuery a string, Create and Delete an
         /// int, and every other operation a plain string.
         /// </summary>
         public FlowConnectorOutputType RootOutputType
@@ -108,14 +108,14 @@ namespace ElbeRix.Flow.Connector.UI.Dynamics.CRM
             {
                 switch (taskConfig.Operation)
                 {
-                    case CrmOperation.Create:
-                    case CrmOperation.CreateRequest:
+                    case CrmOperation.Query:
+                    case CrmOperation.PickList:
                         return FlowConnectorOutputType.SingleObject;
-                    case CrmOperation.Retrieve:
+                    case CrmOperation.SingleRecordQuery:
                         return FlowConnectorOutputType.SingleString;
                 }
 
-                if (taskConfig.Operation.In(CrmOperation.Delete, CrmOperation.UpdateRequest))
+                if (taskConfig.Operation.In(CrmOperation.Create, CrmOperation.Delete))
                     return FlowConnectorOutputType.Int;
 
                 return FlowConnectorOutputType.String;
@@ -162,18 +162,18 @@ namespace ElbeRix.Flow.Connector.UI.Dynamics.CRM
                 taskConfig.OperationOrders.Clear();
             }
 
-            // Create, Retrieve and CreateRequest use the query panel; Delete, Update and
-            // UpdateRequest use the no-query panel.
+            // Query, SingleRecordQuery and PickList use the query panel; Create, Update and
+            // Delete use the no-query panel.
             switch (operationComboBox.SelectedOperation)
             {
-                case CrmOperation.Create:
-                case CrmOperation.Retrieve:
-                case CrmOperation.CreateRequest:
+                case CrmOperation.Query:
+                case CrmOperation.SingleRecordQuery:
+                case CrmOperation.PickList:
                     queryControl.Bind(taskConfig);
                     break;
-                case CrmOperation.Delete:
+                case CrmOperation.Create:
                 case CrmOperation.Update:
-                case CrmOperation.UpdateRequest:
+                case CrmOperation.Delete:
                     noQueryControl.Bind(taskConfig);
                     break;
             }

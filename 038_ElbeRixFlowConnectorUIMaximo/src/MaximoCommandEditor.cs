@@ -98,7 +98,7 @@ namespace ElbeRix.Flow.Connector.UI.Maximo
         {
             using (var dialog = new ServiceSelectorDialog())
             {
-                dialog.Bind(this.maximoBaseAddress);
+                dialog.Bind(this.maximoBaseAddress, this.serviceNameLabel.Text);
                 // The button stays disabled while the dialog is open and the service loads, so
                 // that a second load cannot overlap this one.
                 this.selectServiceButton.Enabled = false;

@@ -1,4 +1,3 @@
-using Microsoft.Web.Services3.Messaging;
 using ElbeRix.Flow.Connector.Primavera.P6Classes;
 using P6WSStubs.Ws.P6.UDFValue;
 using System;
@@ -12,7 +11,7 @@ namespace ElbeRix.Flow.Connector.Primavera.Model
     /// CHGUDFVALUE or CHGTASKPROC). Each public method returns an empty string on success or when
     /// nothing changed, and the exception message on failure.
     /// </summary>
-    internal class DBOperation
+    internal partial class DBOperation
     {
         private readonly PrimaveraCredentials credentials;
 

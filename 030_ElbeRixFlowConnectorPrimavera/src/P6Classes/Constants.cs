@@ -13,7 +13,7 @@ namespace ElbeRix.Flow.Connector.Primavera.P6Classes
     /// </summary>
     class Constants
     {
-        private static readonly Configuration Config;
+        private static readonly System.Configuration.Configuration Config;
 
         static Constants()
         {

@@ -1,4 +1,4 @@
-using P6Helper;
+using static ElbeRix.Flow.Connector.Primavera.P6Helper;
 using P6WSStubs.Ws.P6.Activity;
 using P6WSStubs.Ws.P6.ActivityCode;
 using P6WSStubs.Ws.P6.ActivityCodeAssignment;

@@ -1,6 +1,7 @@
 using Microsoft.SharePoint.Client;
 using ElbeRix.Flow.ApiConnector;
 using ElbeRix.Flow.Connector.SharePoint.Model;
+using Attachment = ElbeRix.Flow.Connector.SharePoint.Model.Attachment;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -289,8 +290,6 @@ namespace ElbeRix.Flow.Connector.SharePoint.Apps
 			}
 		}
 
-		[DisplayName("Document Library")]
-		[TreeIcon("icon-doclib")]
 		public partial class DocumentLibrary : GenericOperations
 		{
 			public DocumentLibrary(SharePointCredentials credentials)
@@ -371,7 +370,6 @@ namespace ElbeRix.Flow.Connector.SharePoint.Apps
 				}
 			}
 
-			[DisplayName("Upload/download")]
 			public partial class UploadAndDownload : GenericOperations
 			{
 				public UploadAndDownload(SharePointCredentials credentials)

@@ -7,18 +7,16 @@ using System.ComponentModel;
 using System.IO;
 using ElbeRix.Flow.ApiConnector;
 using ElbeRix.Flow.Connector.SharePoint.Model;
+using Attachment = ElbeRix.Flow.Connector.SharePoint.Model.Attachment;
 
 namespace ElbeRix.Flow.Connector.SharePoint.Apps
 {
     public partial class GenericOperations
     {
 
-        [DisplayName("Document Library")]
-        [TreeIcon("icon-doclib")]
         public partial class DocumentLibrary : GenericOperations
         {
 
-            [DisplayName("Folder management")]
             public partial class FolderManagement : GenericOperations
             {
                 [ApiMethod]

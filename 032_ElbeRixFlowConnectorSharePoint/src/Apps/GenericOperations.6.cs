@@ -5,6 +5,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Field = ElbeRix.Flow.Connector.SharePoint.Model.Field;
+using ListItem = Microsoft.SharePoint.Client.ListItem;
 
 namespace ElbeRix.Flow.Connector.SharePoint.Apps
 {
@@ -387,7 +388,7 @@ namespace ElbeRix.Flow.Connector.SharePoint.Apps
                     // Read-only fields are kept only when includeReadOnlyFields is true. Otherwise
                     // every field with ReadOnly set is filtered out. This method has no handler of
                     // its own, so it depends on how ListFieldsInternal reports failures.
-                    return OperationResult<Field[]>.SuccessfulWithResults(ListFieldsInternal(listName).Results.Where(r => includeReadOnlyFields || !r.ReadOnly).ToArray());
+                    return OperationResult<Field[]>.SuccessfulWithResults(ListFieldsInternal(listName).Result.Where(r => includeReadOnlyFields || !r.ReadOnly).ToArray());
                 }
 
                 [ElbeRix.Flow.ApiConnector.ApiMethod]

@@ -5,6 +5,7 @@ using System.Linq;
 using Microsoft.SharePoint.Client;
 using ElbeRix.Flow.ApiConnector;
 using ElbeRix.Flow.Connector.SharePoint.Model;
+using User = ElbeRix.Flow.Connector.SharePoint.Model.User;
 using Task = ElbeRix.Flow.Connector.SharePoint.Model.Task;
 
 namespace ElbeRix.Flow.Connector.SharePoint.Apps
@@ -259,8 +260,6 @@ namespace ElbeRix.Flow.Connector.SharePoint.Apps
             }
         }
 
-        [DisplayName("User operations")]
-        [TreeIcon("icon-users")]
         /// <summary>
         ///  <p>Commands used to handle SharePoint users and groups.</p>
         /// </summary>
@@ -372,8 +371,6 @@ namespace ElbeRix.Flow.Connector.SharePoint.Apps
                 }
             }
 
-            [DisplayName("Group operations")]
-            [TreeIcon("icon-groups")]
             public partial class GroupOperations : GenericOperations
             {
                 public GroupOperations(SharePointCredentials credentials) : base(credentials) { }

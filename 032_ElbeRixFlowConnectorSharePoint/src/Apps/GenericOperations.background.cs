@@ -6,8 +6,6 @@ using System.ComponentModel;
 
 namespace ElbeRix.Flow.Connector.SharePoint.Apps
 {
-    [DisplayName("Generic operations")]
-    [TreeIcon("icon-root")]
     public partial class GenericOperations
     {
 

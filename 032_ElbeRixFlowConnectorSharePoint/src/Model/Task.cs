@@ -11,14 +11,14 @@ namespace ElbeRix.Flow.Connector.SharePoint.Model
     /// </summary>
     public class Task
     {
-        private readonly ListItem task;
+        private readonly Microsoft.SharePoint.Client.ListItem task;
 
         /// <summary>
         /// -1 means no parent; GetPopulatedItem only writes ParentID when it is zero or greater.
         /// </summary>
         public int ParentID { get; set; } = -1;
 
-        public Task(ListItem task)
+        public Task(Microsoft.SharePoint.Client.ListItem task)
         {
             this.task = task;
             // ServerObjectIsNull is a nullable bool, so an unknown state (null) counts as null and
@@ -54,7 +54,7 @@ namespace ElbeRix.Flow.Connector.SharePoint.Model
         /// cultureInfo is an LCID; dates and the percentage are written as text in that culture's
         /// format so the server parses them by the user's regional settings.
         /// </summary>
-        public ListItem GetPopulatedItem(int cultureInfo)
+        public Microsoft.SharePoint.Client.ListItem GetPopulatedItem(int cultureInfo)
         {
             var culture = new CultureInfo(cultureInfo);
             task.ParseAndSetFieldValue(Fields.Title, TaskName);

@@ -21,13 +21,13 @@ namespace ElbeRix.Flow.Connector.UI.Dynamics.CRM.EditorControls
         public event EventHandler AcceptableChanged;
 
         /// <summary>
-        /// Attribute selection is always taken; List skips filters and sort order, leaving those
+        /// Attribute selection is always taken; PickList skips filters and sort order, leaving those
         /// config values unchanged.
         /// </summary>
         public void ReadOparationAttributes(CrmTaskConfig taskConfig)
         {
             taskConfig.OparationAttributes = this.attributeCheckedListBox.OparationAttributes;
-            if (taskConfig.Operation == CrmOperation.List)
+            if (taskConfig.Operation == CrmOperation.PickList)
             {
                 return;
             }
@@ -41,18 +41,18 @@ namespace ElbeRix.Flow.Connector.UI.Dynamics.CRM.EditorControls
             {
                 return;
             }
-            // The filter and sort panel is only shown for Read and Fetch.
-            this.crmAccordionView.Visible = taskConfig.Operation != CrmOperation.List;
+            // The filter and sort panel is only shown for Query and SingleRecordQuery.
+            this.crmAccordionView.Visible = taskConfig.Operation != CrmOperation.PickList;
 
             switch (taskConfig.Operation)
             {
-                case CrmOperation.Read:
-                case CrmOperation.Fetch:
+                case CrmOperation.Query:
+                case CrmOperation.SingleRecordQuery:
                     this.LoadAttributeCheckList(taskConfig);
                     this.LoadFilters(taskConfig);
                     this.LoadOrders(taskConfig);
                     break;
-                case CrmOperation.List:
+                case CrmOperation.PickList:
                     this.LoadAttributeCheckList(taskConfig);
                     break;
             }

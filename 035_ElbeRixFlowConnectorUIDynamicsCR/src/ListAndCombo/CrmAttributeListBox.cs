@@ -46,7 +46,7 @@ namespace ElbeRix.Flow.Connector.UI.Dynamics.CRM.ListAndCombo
 		/// </summary>
 		public void Bind(CrmTaskConfig taskConfig)
 		{
-			if (taskConfig.Operation == CrmOperation.QueryPickListValue)
+			if (taskConfig.Operation == CrmOperation.PickList)
 			{
 				SelectionMode = SelectionMode.One;
 				DataSource = CrmUtil.GetPickListDictionary(taskConfig.EntityName).ToList();

@@ -19,8 +19,8 @@ namespace ElbeRix.Flow.Connector.UI.Dynamics.CRM.ListAndCombo
 			{
 				{CrmOperation.NotSet,"<select>"},
 				{CrmOperation.Query,"Query"},
-				{CrmOperation.QueryFirstOfRecords,"Query (Single Record)"},
-				{CrmOperation.QueryPickListValue,"Query (Pick List/Status List)"},
+				{CrmOperation.SingleRecordQuery,"Query (Single Record)"},
+				{CrmOperation.PickList,"Query (Pick List/Status List)"},
 				{CrmOperation.Create,"Create"},
 				{CrmOperation.Update,"Update"},
 				{CrmOperation.Delete,"Delete"}

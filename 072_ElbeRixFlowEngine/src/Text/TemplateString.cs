@@ -143,6 +143,13 @@ namespace ElbeRix.Flow.Engine.Text
             return StringTrinket.Create(await ResolveToString(trinkets).ConfigureAwait(false));
         }
 
+        /// <summary>Resolves as <see cref="ResolveToTrinket(ITrinketSpace)"/> and requires a <typeparamref name="T"/>.</summary>
+        public async ValueTask<T> ResolveToTrinket<T>(ITrinketSpace trinkets) where T : Trinket
+        {
+            var trinket = await ResolveToTrinket(trinkets).ConfigureAwait(false);
+            return trinket as T ?? throw new FlowScriptException($"'{this}' does not give a {typeof(T).Name}");
+        }
+
         /// <summary>
         /// Checks every expression against <paramref name="variableSpace"/> (inside the table
         /// <paramref name="scopeOrNull"/> its columns are variables too) and that each gives a simple

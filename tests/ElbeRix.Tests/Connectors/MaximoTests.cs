@@ -1,0 +1,68 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using System.Xml.Linq;
+using ElbeRix.Flow.Connector.Maximo;
+using ElbeRix.Flow.Connector.Maximo.Maximo;
+using ElbeRix.Flow.Connector.Maximo.Maximo.Wrapper;
+using ElbeRix.Flow.Connector.MaximoGeneric;
+using ElbeRix.Flow.Engine.Runtime.Data;
+using ElbeRix.Framework.Diagnostic;
+using Xunit;
+
+namespace ElbeRix.Tests.Connectors
+{
+    public class MaximoTests
+    {
+        private static MaximoCommand Command(string server, string operation, params (string Name, string Value)[] values)
+        {
+            var wsdlAddress = server + "/meaweb/wsdl/MXASSET.wsdl";
+            var command = new MaximoCommand(new MaximoServiceWrapper(XDocument.Load(wsdlAddress), MaximoServiceWrapper.ServiceType.ObjectService, wsdlAddress), operation);
+            foreach (var value in values)
+            {
+                command.Parameters.Single(p => p.Name == value.Name).Value = value.Value;
+            }
+            return command;
+        }
+
+        private static Task<Trinket> Run(MaximoCommand command, string password = "secret") =>
+            ConnectorRun.Run(new MaximoConnector(), command.ToXElement(), new Dictionary<string, Trinket> { { "site", StringTrinket.Create("BEDFORD") } }, null, "maxadmin", password);
+
+        [Fact]
+        public async Task AddsAnAssetAndQueriesItThroughBothConnectors()
+        {
+            var server = $"http://127.0.0.1:{ConnectorRun.FreePort()}";
+            using (MaximoSoapService.MaximoSoapService.Start(server, "maxadmin", "secret"))
+            {
+                Assert.Equal("OK", (await Run(Command(server, "Create", ("ASSETNUM", "PUMP-7"), ("SITEID", "{site}"), ("DESCRIPTION", "Feed pump")))).ToString());
+                Assert.Equal("OK", (await Run(Command(server, "Create", ("ASSETNUM", "FAN-2"), ("SITEID", "{site}"), ("DESCRIPTION", "Fan")))).ToString());
+
+                var table = (TableTrinket)await Run(Command(server, "Query", ("ASSETNUM", "SW:PUMP")));
+                var record = Assert.Single(await table.ToRecords());
+                Assert.Equal("Feed pump", record["DESCRIPTION"].ToString());
+                Assert.Equal("BEDFORD", record["SITEID"].ToString());
+
+                var duplicate = await Assert.ThrowsAsync<MaximoSOAPException>(() => Run(Command(server, "Create", ("ASSETNUM", "PUMP-7"), ("SITEID", "BEDFORD"))));
+                Assert.Contains("already exists", duplicate.Message);
+                Assert.Contains("log in", (await Assert.ThrowsAsync<MaximoSOAPException>(() => Run(Command(server, "Query"), "wrong"))).Message);
+
+                // The generic connector lists the services from the registry and calls the query method of a compiled client.
+                var configuration = new Dictionary<string, string> { { "serverName", server.Substring("http://".Length) }, { "user", "maxadmin" }, { "password", "secret" } };
+                var connector = new MaximoGenericConnector();
+                connector.Initialize(configuration, null, "test", null);
+                var wrapper = new MaximoGenericWrapper(connector.ConnectorConfig);
+                wrapper.ReLoad(new TimeMeasurement("test"));
+                Assert.Contains("MXASSET", wrapper.AllServices);
+
+                var method = wrapper.GetWsWrapper("MXASSET").GetWsMethods().Single(m => m.Name == "QueryMXASSET");
+                var query = ((ElbeRix.Flow.WsRuntime.WsElements.WsFieldClass)method.Input.WsFields.Single()).WsClass;
+                var asset = ((ElbeRix.Flow.WsRuntime.WsElements.WsFieldClass)query.WsFields.Single(f => f.Name == "ASSET")).WsClass;
+                asset.WsFields.Single(f => f.Name == "ASSETNUM").Value.Set("{number}", true);
+                var task = new MaximoGenericTaskConfig { ServiceName = "MXASSET", ServiceMethod = method }.WriteXElement();
+                var result = (TableTrinket)await ConnectorRun.Run(connector, task, new Dictionary<string, Trinket> { { "number", StringTrinket.Create("FAN-2") } }, configuration);
+                Assert.Equal("Fan", Assert.Single(await result.ToRecords())["DESCRIPTION"].ToString());
+            }
+        }
+    }
+}
