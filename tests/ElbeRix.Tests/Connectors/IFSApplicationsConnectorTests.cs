@@ -22,7 +22,7 @@ namespace ElbeRix.Tests.Connectors
     /// </summary>
     public class IFSApplicationsConnectorTests : IDisposable
     {
-        private const string Server = "http://localhost:48080";
+        private static readonly string Server = "http://localhost:" + ConnectorRun.FreePort();
         private readonly IFSApplicationsConnector connector = new IFSApplicationsConnector();
         private readonly IApiConnectorMetadataService metadata;
         private readonly Dictionary<string, string> settings = new() { { "serverName", Server }, { "user", "ifsapp" }, { "password", "secret" } };
