@@ -26,7 +26,7 @@ namespace ElbeRix.Flow.Server.SharedServices
             // Connectors with no client definition, or with the default definition type, are
             // skipped and produce no entry.
             return GetConnectorsOfWorkflow(connectors)
-                .Where(c => c.ClientAuthDefinition != null && c.ClientAuthDefinitionType != ConnectorAuthenticationDefinitionType.Default)
+                .Where(c => c.ClientAuthDefinition != null && c.ClientAuthDefinitionType != SharedClientAuthDefinitionType.None)
                 .Select(c => _authenticationDefinitionParser.ClientParse(c.Name, c.Id, c.ClientAuthDefinition, c.ClientAuthDefinitionType))
                 .ToList();
         }

@@ -196,7 +196,7 @@ namespace ElbeRix.Flow.Server.SharedServices
                         {
                             var workflowExecutionSink = new ParallelExecutionStack();
 
-                            IExecution subExecutionForEntity = execution1.ToDeliverable(workflowExecutionSink,
+                            var subExecutionForEntity = execution1.ToDeliverable(workflowExecutionSink,
                                 await workflow.ResolvePublicProperties(execution1.Trinkets));
 
                             await _executionService.RelinquishExecutionAsync(sitting, user, processIdentity.Value,

@@ -38,14 +38,15 @@ namespace ElbeRix.Flow.Engine
             typesOrNull = types;
         }
 
-        public override bool CanConvert(Type objectType) => typeof(Trinket).IsAssignableFrom(objectType) || objectType == typeof(TrinketDictionary);
+        public override bool CanConvert(Type objectType) => typeof(Trinket).IsAssignableFrom(objectType) || objectType == typeof(TrinketDictionary)
+            || typeof(Runtime.ITrinketSpace).IsAssignableFrom(objectType);
 
         public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer) => ToToken(value).WriteTo(writer);
 
         public override object ReadJson(JsonReader reader, Type objectType, object existingValue, JsonSerializer serializer)
         {
             var token = JToken.Load(reader);
-            if (objectType == typeof(TrinketDictionary))
+            if (objectType == typeof(TrinketDictionary) || objectType == typeof(Runtime.ITrinketSpace))
             {
                 if (token.Type == JTokenType.Null)
                 {
@@ -70,6 +71,9 @@ namespace ElbeRix.Flow.Engine
                     return JValue.CreateNull();
                 case TrinketDictionary dictionary:
                     return new JObject(dictionary.Select(p => new JProperty(p.Key, ToToken(p.Value))));
+                case Runtime.ITrinketSpace space:
+                    return new JObject(space.Names.Select(n => new JProperty(n,
+                        ToToken(System.Threading.Tasks.Task.Run(async () => await space.Read(n).ConfigureAwait(false)).GetAwaiter().GetResult()))));
                 case StringTrinket s:
                     return new JValue(s.Value);
                 case NumericTrinket n:

@@ -24,6 +24,6 @@ namespace ElbeRix.Flow.Server.DC
         public Guid WorkflowIdentity { get; set; }
         public SharedMultilanguageString Title { get; set; }
         public SharedMultilanguageString TaskName { get; set; }
-        public Guid? ProcessIdentity { get; set; }
+        public Guid ProcessIdentity { get; set; }
     }
 }

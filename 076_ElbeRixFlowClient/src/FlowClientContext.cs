@@ -42,7 +42,7 @@ namespace ElbeRix.Flow.Client
     /// What a client is and how it talks to the server: channels, local storages, formatting of runtime values,
     /// the device it runs on and its client type.
     /// </summary>
-    public class FlowClientContext
+    public class FlowClientContext : IPackingKit
     {
         public FlowClientContext(IRemoteChannelProvider channelProvider, IPersistentStorage settingsStorage, IPersistentStorage cacheStorage,
             IIconStorage iconStorage, Formatter formatter, Writer writer, IUnpackingTypeResolver typeResolver, string languageCode,
@@ -80,6 +80,9 @@ namespace ElbeRix.Flow.Client
         public SharedClientSize ClientSize { get; }
         public bool SlimLogin { get; }
         public Func<Type, TypeConverter> TypeConverterResolver { get; }
+
+        /// <summary>Packs and unpacks with the client's formats (a new context without services).</summary>
+        public PackingContext CreatePackingContext() => new PackingContext(Formatter, Writer, TypeResolver, TypeConverterResolver);
         public EncryptExternalCredential EncryptExternalCredential { get; }
     }
 }

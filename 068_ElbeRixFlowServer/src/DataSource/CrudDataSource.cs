@@ -30,6 +30,8 @@ namespace ElbeRix.Flow.Server.DataSource
         {
             _logger = logger;
             _store = new DocumentStore(dialect);
+            // The schema is there before any source is read: Application_Start syncs connectors before it migrates.
+            _store.CreateSchema();
             _vaults = vaults;
             _archiveSettings = archiveSettings ?? new ForArchive();
             _migrationSource = new CrudMigrationSource(_store);

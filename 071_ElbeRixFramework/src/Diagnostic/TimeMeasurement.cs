@@ -199,6 +199,9 @@ namespace ElbeRix.Framework.Diagnostic
 
         public static Task<T> MeasureAsync<T>(Func<TimeMeasurement, Task<T>> operation) => MeasureAsync(typeof(T).Name, operation);
 
+        /// <summary>As above, under the given key (the result type's name when it is null).</summary>
+        public static Task<T> MeasureAsync<T>(Func<TimeMeasurement, Task<T>> operation, string key) => MeasureAsync(key ?? typeof(T).Name, operation);
+
         private static void Finish(TimeMeasurement measurement)
         {
             measurement.Stop();

@@ -60,6 +60,14 @@ namespace ElbeRix.Framework.Json.BackwordCompatibility
 
         public static T Deserialize<T>(string json) => Deserialize<T>(new StringReader(json));
 
+        public static T Deserialize<T>(Stream stream)
+        {
+            using (var reader = new StreamReader(stream, System.Text.Encoding.UTF8, true, 4096, true))
+            {
+                return Deserialize<T>(reader);
+            }
+        }
+
         public static T Deserialize<T>(TextReader reader)
         {
             var token = JToken.ReadFrom(new JsonTextReader(reader));

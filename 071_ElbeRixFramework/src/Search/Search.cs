@@ -48,8 +48,45 @@ namespace ElbeRix.Framework.Search
         public static bool TryMatchString(string text, SearchCondition searchCondition, out SearchMatch searchMatch)
             => TryMatchString(text, searchCondition, false, false, out searchMatch);
 
-        public static bool TryMatchString(string text, SearchCondition searchCondition, bool assignment, out SearchMatch searchMatch)
-            => TryMatchString(text, searchCondition, assignment, false, out searchMatch);
+        /// <param name="symbolName">The text names a variable that is assigned (counts as an assignment).</param>
+        public static bool TryMatchString(string text, SearchCondition searchCondition, bool symbolName, out SearchMatch searchMatch)
+            => TryMatchString(text, searchCondition, symbolName, false, out searchMatch);
+
+        /// <summary>With <paramref name="matchVariableNameStart"/> only a variable name that starts with the term is a hit (a usage).</summary>
+        public static bool TryMatchString(string text, SearchCondition searchCondition, out SearchMatch matchingText, bool matchVariableNameStart)
+        {
+            matchingText = null;
+            if (!matchVariableNameStart)
+                return TryMatchString(text, searchCondition, false, true, out matchingText);
+            if (text == null || string.IsNullOrEmpty(searchCondition?.SearchTerm) || !searchCondition.Usage
+                || !text.StartsWith(searchCondition.SearchTerm, StringComparison.OrdinalIgnoreCase))
+                return false;
+            matchingText = new SearchMatch(text);
+            return true;
+        }
+
+        /// <summary>With <paramref name="treatMeAsRegex"/> (and not literally) the term is a regular expression matched against the text.</summary>
+        public static bool TryMatchString(string text, SearchCondition searchCondition, bool matchLiterally, bool treatMeAsRegex, out SearchMatch matchingText, bool ignoreCase = true)
+        {
+            matchingText = null;
+            if (matchLiterally || !treatMeAsRegex)
+                return TryMatchString(text, searchCondition, false, false, out matchingText);
+            if (text == null || string.IsNullOrEmpty(searchCondition?.SearchTerm) || !searchCondition.Other)
+                return false;
+            System.Text.RegularExpressions.Match match;
+            try
+            {
+                match = System.Text.RegularExpressions.Regex.Match(text, searchCondition.SearchTerm, ignoreCase ? System.Text.RegularExpressions.RegexOptions.IgnoreCase : System.Text.RegularExpressions.RegexOptions.None);
+            }
+            catch (ArgumentException)
+            {
+                return false;
+            }
+            if (!match.Success)
+                return false;
+            matchingText = new SearchMatch(Snippet(text, match.Index, match.Length));
+            return true;
+        }
 
         /// <summary>
         /// A hit counts when the text is a variable assignment and assignments are searched, a variable

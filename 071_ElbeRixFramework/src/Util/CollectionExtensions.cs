@@ -15,6 +15,13 @@ namespace ElbeRix.Framework.Util
         /// <summary>
         /// The sequence followed by the item.
         /// </summary>
+        /// <summary>True when more than one item matches.</summary>
+        public static bool MoreThanOne<T>(this IEnumerable<T> source, Func<T, bool> predicate) => source.Where(predicate).Skip(1).Any();
+
+        /// <summary>The items that have no children, found at any depth below the given ones.</summary>
+        public static IEnumerable<T> SelectLeafs<T>(this IEnumerable<T> source, Func<T, IEnumerable<T>> children) =>
+            (source ?? Enumerable.Empty<T>()).SelectMany(item => children(item)?.Any() == true ? children(item).SelectLeafs(children) : new[] { item });
+
         public static IEnumerable<T> And<T>(this IEnumerable<T> source, T item) => source.Concat(new[] { item });
 
         /// <summary>

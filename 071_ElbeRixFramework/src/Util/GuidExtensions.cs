@@ -12,5 +12,10 @@ namespace ElbeRix.Framework.Util
 
         public static Guid ParseShortGuid(this string shortGuid)
             => new Guid(Convert.FromBase64String(shortGuid.Replace('_', '/').Replace('-', '+') + "=="));
+
+        public static bool IsEmpty(this Guid guid) => guid == Guid.Empty;
+
+        /// <summary>The Guid, or the replacement when it is empty.</summary>
+        public static Guid IfEmpty(this Guid guid, Guid replacement) => guid == Guid.Empty ? replacement : guid;
     }
 }

@@ -118,8 +118,9 @@ namespace ElbeRix.Flow.Engine.Model
         private readonly List<Workflow> embeddedWorkflows = new List<Workflow>();
         private List<PublicPropertyTemplate> publicProperties = new List<PublicPropertyTemplate>();
 
+        /// <summary>An outermost (published) workflow: it is its own main workflow, under whose identity the server keeps its header.</summary>
         public Workflow(string applicationName, bool preventUserGoBack, bool preventUserToPause, IEnumerable<IWorkflowLanguage> languages, Guid identity, Guid version, IEnumerable<Lane> lanes)
-            : this(identity, version, Guid.Empty, Guid.Empty, lanes)
+            : this(identity, version, identity, version, lanes)
         {
             WorkflowName = applicationName ?? string.Empty;
             PreventUserGoBack = preventUserGoBack;
@@ -148,7 +149,7 @@ namespace ElbeRix.Flow.Engine.Model
 
         public new Guid Version => base.Version ?? Guid.Empty;
 
-        /// <summary>The identity of the outermost workflow this one is embedded in, or Guid.Empty when it is the outermost.</summary>
+        /// <summary>The identity of the outermost workflow this one is embedded in (its own for an outermost one made by the public constructor; Guid.Empty from Create without it).</summary>
         public Guid MainIdentity { get; }
 
         public Guid MainVersion { get; }

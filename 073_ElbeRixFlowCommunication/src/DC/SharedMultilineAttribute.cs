@@ -5,6 +5,6 @@ namespace ElbeRix.Flow.Communication.DC
 {
     public class SharedMultilineAttribute : Attribute
     {
-        public string Multiline { get; set; }
+        public bool Multiline { get; set; }
     }
 }

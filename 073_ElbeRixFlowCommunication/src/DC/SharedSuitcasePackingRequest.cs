@@ -9,7 +9,7 @@ namespace ElbeRix.Flow.Communication.DC
         public Guid SuitcaseIdentifier { get; set; }
         public bool AllowSQLiteTables { get; set; }
         public string AccessToken { get; set; }
-        public string AdditionalCredentials { get; set; }
+        public List<SharedExternalCredential> AdditionalCredentials { get; set; }
         public IEnumerable<SharedConnectorAuthenticationInfo> ConnectorAuthenticationInfos { get; set; }
     }
 }

@@ -11,7 +11,7 @@ namespace ElbeRix.Flow.Server.DC.ApplicationPackage
         public SharedApplicationPackageBasic ApplicationPackageFolder { get; set; }
         public List<ServerFlowObject> FlowServerObjects { get; set; }
         public List<SharedFlowServerObjectVersion> FlowServerObjectsVersions { get; set; }
-        public string ImportConnectorsMapping { get; set; }
+        public Dictionary<string, string> ImportConnectorsMapping { get; set; }
         public List<SharedFlowMenuConfiguration> Menus { get; set; }
         public List<ServerPortalTabConnectorInfo> PortalTabsConnectorInfos { get; set; }
         public string PortalTabsJson { get; set; }

@@ -65,8 +65,8 @@ namespace ElbeRix.Flow.Client.Admin
             => caller.Post<IEnumerable<SharedMonitoringTask>>(Api + "GetTasksFilteredByPublicProps", request);
         public Task<SharedMonitoringTaskDetails> GetTaskDetails(Guid handoverIdentity, string languageCode)
             => caller.Get<SharedMonitoringTaskDetails>(Api + "GetTaskDetails", Param("EXECUTION_ID", handoverIdentity), Param("LANGUAGE_CODE", languageCode));
-        public Task<bool?> IsUserAllowedForTask(Guid handoverIdentity, string login)
-            => caller.Get<bool?>(Api + "IsUserAllowedForTask", Param("EXECUTION_ID", handoverIdentity), Param("USER_NAME", login));
+        public async Task<bool> IsUserAllowedForTask(Guid handoverIdentity, string login)
+            => await caller.Get<bool?>(Api + "IsUserAllowedForTask", Param("EXECUTION_ID", handoverIdentity), Param("USER_NAME", login)).ConfigureAwait(false) == true;
         public Task<string> ReassignTask(Guid handoverIdentity, string login)
             => caller.Get<string>(Api + "ReassignTask", Param("EXECUTION_ID", handoverIdentity), Param("USER_NAME", login));
         public Task<string> RemoveTask(Guid handoverIdentity, Guid processId)

@@ -16,7 +16,7 @@ namespace ElbeRix.Flow.Client.Admin
     public interface IMenuConfigurationSession
     {
         IEnumerable<SharedFlowMenuConfiguration> MenuConfigurations { get; }
-        Task ReloadMenuConfigurations(bool silent = false);
+        Task<bool> ReloadMenuConfigurations(bool silent = false);
         SharedFlowMenuConfiguration GetMenuConfigurationOrNull(Guid menuIdentifier);
         Task<SharedFlowMenuConfiguration> GetMenuConfiguration(Guid menuIdentifier);
         Task<bool> SaveConfiguration(SharedFlowMenuConfiguration configuration);
@@ -40,13 +40,15 @@ namespace ElbeRix.Flow.Client.Admin
 
         public IEnumerable<SharedFlowMenuConfiguration> MenuConfigurations => menus;
 
-        public async Task ReloadMenuConfigurations(bool silent = false)
+        public async Task<bool> ReloadMenuConfigurations(bool silent = false)
         {
             var loaded = await caller.Get<IEnumerable<SharedFlowMenuConfiguration>>(Api + "GetMenuConfigurations", silent).ConfigureAwait(false);
             if (loaded != null)
             {
                 menus = loaded.ToList();
             }
+
+            return loaded != null;
         }
 
         public SharedFlowMenuConfiguration GetMenuConfigurationOrNull(Guid menuIdentifier) => menus.FirstOrDefault(m => m.Identifier == menuIdentifier);
@@ -228,7 +230,7 @@ namespace ElbeRix.Flow.Client.Admin
 
         public Task<IEnumerable<TabBaseViewModel>> GetPortalTabs(bool silent) => caller.Get<IEnumerable<TabBaseViewModel>>(Api + "GetPortalTabs", silent);
 
-        public Task<bool?> SaveConfiguration(SharedApplicationPackageBasic basic) => Reloading(caller.Post<bool?>(Api + "SaveBasic", basic));
+        public async Task<bool> SaveConfiguration(SharedApplicationPackageBasic basic) => await Reloading(caller.Post<bool?>(Api + "SaveBasic", basic)).ConfigureAwait(false) == true;
         public Task<bool?> DeleteConfiguration(Guid applicationPackageId) => Reloading(caller.Get<bool?>(Api + "Remove", Param("APPLICATION_PACKAGE_IDENTITY", applicationPackageId)));
         public Task<bool?> SaveApplicationPackageFolder(SharedApplicationPackageFolder folder) => Reloading(caller.Post<bool?>(Api + "SaveApplicationPackageFolder", folder));
 

@@ -18,6 +18,7 @@ namespace ElbeRix.Flow.Client.Admin
 {
     public partial interface IWorkflowAdminSession
     {
+        IFlowSession FlowSession { get; }
         IEnumerable<SharedFlowServerObject> ServerObjects { get; }
         IEnumerable<SharedFlowServerFolder> ServerFolders { get; }
         ISet<Guid> SubscriptionFolderIdentifiersWithUpdate { get; }
@@ -31,7 +32,7 @@ namespace ElbeRix.Flow.Client.Admin
         Task<IEnumerable<SharedFlowServerObjectVersion>> GetServerVersions(IEnumerable<Guid> versionIdentifiers);
         Task<SharedFlowServerObjectVersion> GetServerVersionFromObject(SharedFlowServerObject serverObject, Guid versionIdentifier, bool silentFailure = false);
         Task<SharedFlowServerObject> GetServerObjectFromVersionIdentifier(Guid versionIdentifier, bool silentFailure = false);
-        Task<IEnumerable<SharedFlowServerObjectVersion>> GetAllVersions(Guid serverObjectIdentifier, bool silent = false);
+        Task<List<SharedFlowServerObjectVersion>> GetAllVersions(Guid serverObjectIdentifier, bool silent = false);
         IEnumerable<SharedFlowServerObjectVersion> GetTopVersionDependingOnObject(Guid serverObjectIdentifier);
         SharedFlowServerObjectVersion GetTopVersionDependingOnObject(Guid serverObjectIdentifier, Guid dependingObjectIdentifier);
         IEnumerable<SharedFlowServerObject> GetServerObjectsDependingOnVersion(Guid versionIdentifier);
@@ -45,21 +46,21 @@ namespace ElbeRix.Flow.Client.Admin
         Task<SharedDesignerWorkflowHeader> GetSharedDesignerWorkflowHeader(Guid versionIdentifier);
         Task<Guid> GetApplicationPackageId(Guid workflowVersion);
         Task<bool> CreateNewFolder(SharedFlowServerFolder folder);
-        Task<bool?> SaveServerFolder(SharedFlowServerFolder folder);
+        Task<bool> SaveServerFolder(SharedFlowServerFolder folder);
         Task<bool?> RemoveFolderObject(SharedFlowServerFolder folder);
-        Task<bool?> SaveServerObject(SharedFlowServerObject serverObject);
+        Task<bool> SaveServerObject(SharedFlowServerObject serverObject);
         Task<bool?> UpdateServerObjects(IEnumerable<SharedFlowServerObject> serverObjects);
         Task<bool?> UpdateFlowServerObjectAndWorkflowHeader(Guid applicationPackageId, SharedFlowServerObject serverObject);
         Task<bool> CreateServerObjectWithTemplate(SharedFlowServerObject serverObject, string template);
         Task<SharedFlowServerObjectVersion> CreateNewObjectVersion(SharedFlowServerObject serverObject, Guid versionIdentifier, Guid sourceVersionIdentifier, bool force);
         Task<bool?> SaveServerObjectDataToVersion(SharedFlowServerVersionData versionData, bool reload = true);
         Task<bool?> SilentSaveServerObjectDataToVersion(SharedFlowServerVersionData versionData);
-        Task<bool?> SaveVersionMetaData(SharedFlowServerObjectVersion version);
+        Task<bool> SaveVersionMetaData(SharedFlowServerObjectVersion version);
         Task<SharedFlowServerObjectVersion> CommitCurrentVersion(Guid versionIdentifier, string message);
         Task<bool?> RevertCurrentVersion(Guid versionIdentifier);
         Task<bool> Publish(SharedFlowServerObjectVersion version, SharedDesignerWorkflowHeader header, string workflowData, string connectorTaskData);
-        Task<bool?> Unpublish(SharedFlowServerObjectVersion version);
-        Task<bool> ShareVersion(SharedFlowServerObject serverObject, Guid versionIdentifier, string comment, string content);
+        Task<bool> Unpublish(SharedFlowServerObjectVersion version);
+        Task<bool> ShareVersion(Guid serverObjectIdentifier, Guid versionIdentifier, string comment, byte[] content);
         Task<SharedFlowServerObjectScheduleConfiguration> GetScheduleConfiguration(Guid serverObjectIdentifier);
         Task<bool?> SaveScheduleConfiguration(SharedFlowServerObjectScheduleConfiguration configuration);
         Task<List<SharedEventConfiguration>> GetEventConfigurations();
@@ -77,6 +78,8 @@ namespace ElbeRix.Flow.Client.Admin
     {
         private const string Api = "api/WorkflowAdmin/WorkflowAdmin";
         private readonly AdminCaller caller;
+
+        public IFlowSession FlowSession => caller.FlowSession;
         private readonly ConcurrentDictionary<Guid, string> workflowData = new ConcurrentDictionary<Guid, string>();
         private volatile List<SharedFlowServerObject> serverObjects = new List<SharedFlowServerObject>();
         private volatile List<SharedFlowServerFolder> serverFolders = new List<SharedFlowServerFolder>();
@@ -165,8 +168,8 @@ namespace ElbeRix.Flow.Client.Admin
             return wrapper?.ServerObjectOrNull;
         }
 
-        public Task<IEnumerable<SharedFlowServerObjectVersion>> GetAllVersions(Guid serverObjectIdentifier, bool silent = false)
-            => caller.Get<IEnumerable<SharedFlowServerObjectVersion>>(Api + "GetAllVersions", silent, Param("ADMIN_SERVER_OBJECT_ID", serverObjectIdentifier));
+        public Task<List<SharedFlowServerObjectVersion>> GetAllVersions(Guid serverObjectIdentifier, bool silent = false)
+            => caller.Get<List<SharedFlowServerObjectVersion>>(Api + "GetAllVersions", silent, Param("ADMIN_SERVER_OBJECT_ID", serverObjectIdentifier));
 
         /// <summary>The latest versions of the other objects that use a version of the object.</summary>
         public IEnumerable<SharedFlowServerObjectVersion> GetTopVersionDependingOnObject(Guid serverObjectIdentifier)
@@ -230,9 +233,9 @@ namespace ElbeRix.Flow.Client.Admin
 
         public async Task<bool> CreateNewFolder(SharedFlowServerFolder folder) => await SaveServerFolder(folder).ConfigureAwait(false) == true;
 
-        public Task<bool?> SaveServerFolder(SharedFlowServerFolder folder) => Reloading(caller.Post<bool?>(Api + "SaveServerFolder", folder), true);
+        public async Task<bool> SaveServerFolder(SharedFlowServerFolder folder) => await Reloading(caller.Post<bool?>(Api + "SaveServerFolder", folder), true).ConfigureAwait(false) == true;
         public Task<bool?> RemoveFolderObject(SharedFlowServerFolder folder) => Reloading(caller.Post<bool?>(Api + "RemoveServerFolder", folder), true);
-        public Task<bool?> SaveServerObject(SharedFlowServerObject serverObject) => Reloading(caller.Post<bool?>(Api + "SaveServerObject", serverObject), false);
+        public async Task<bool> SaveServerObject(SharedFlowServerObject serverObject) => await Reloading(caller.Post<bool?>(Api + "SaveServerObject", serverObject), false).ConfigureAwait(false) == true;
         public Task<bool?> UpdateServerObjects(IEnumerable<SharedFlowServerObject> objects) => Reloading(caller.Post<bool?>(Api + "UpdateServerObjects", objects.ToList()), false);
 
         public Task<bool?> UpdateFlowServerObjectAndWorkflowHeader(Guid applicationPackageId, SharedFlowServerObject serverObject)
@@ -278,7 +281,7 @@ namespace ElbeRix.Flow.Client.Admin
             }
         }
 
-        public Task<bool?> SaveVersionMetaData(SharedFlowServerObjectVersion version) => Reloading(caller.Post<bool?>(Api + "SaveServerObjectVersionMetaData", version), false);
+        public async Task<bool> SaveVersionMetaData(SharedFlowServerObjectVersion version) => await Reloading(caller.Post<bool?>(Api + "SaveServerObjectVersionMetaData", version), false).ConfigureAwait(false) == true;
 
         public async Task<SharedFlowServerObjectVersion> CommitCurrentVersion(Guid versionIdentifier, string message)
         {
@@ -306,20 +309,20 @@ namespace ElbeRix.Flow.Client.Admin
             return await caller.Post<bool?>(Api + "PublishServerObject", publication).ConfigureAwait(false) == true;
         }
 
-        public Task<bool?> Unpublish(SharedFlowServerObjectVersion version)
-            => Reloading(caller.Get<bool?>(Api + "UnpublishServerObject", Param("ADMIN_SERVER_OBJECT_VERSION_ID", version.VersionIdentifier)), false);
+        public async Task<bool> Unpublish(SharedFlowServerObjectVersion version)
+            => await Reloading(caller.Get<bool?>(Api + "UnpublishServerObject", Param("ADMIN_SERVER_OBJECT_VERSION_ID", version.VersionIdentifier)), false).ConfigureAwait(false) == true;
 
         /// <summary>Distributes the version (with its note) and then its data, so subscribers can fetch it.</summary>
-        public async Task<bool> ShareVersion(SharedFlowServerObject serverObject, Guid versionIdentifier, string comment, string content)
+        public async Task<bool> ShareVersion(Guid serverObjectIdentifier, Guid versionIdentifier, string comment, byte[] content)
         {
             var distributed = await caller.Post<bool?>(Api + "DistributeVersion", comment ?? "",
-                Param("ADMIN_SERVER_OBJECT_ID", serverObject.Identifier), Param("ADMIN_SERVER_OBJECT_VERSION_ID", versionIdentifier)).ConfigureAwait(false);
+                Param("ADMIN_SERVER_OBJECT_ID", serverObjectIdentifier), Param("ADMIN_SERVER_OBJECT_VERSION_ID", versionIdentifier)).ConfigureAwait(false);
             if (distributed != true)
             {
                 return false;
             }
 
-            return await caller.PostText<bool?>(Api + "DistributeVersionData", content, Param("ADMIN_SERVER_OBJECT_VERSION_ID", versionIdentifier)).ConfigureAwait(false) == true;
+            return await caller.PostData<bool?>(Api + "DistributeVersionData", s => s.WriteAsync(content, 0, content.Length), Param("ADMIN_SERVER_OBJECT_VERSION_ID", versionIdentifier)).ConfigureAwait(false) == true;
         }
 
         public Task<SharedFlowServerObjectScheduleConfiguration> GetScheduleConfiguration(Guid serverObjectIdentifier)

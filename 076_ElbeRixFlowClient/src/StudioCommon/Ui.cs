@@ -140,13 +140,6 @@ namespace Elberix.Flow.Studio.Common.Logger
 
 namespace Elberix.Flow.Studio.Common.Forms
 {
-    public enum ArrowDirection
-    {
-        Left,
-        Up,
-        Right,
-        Down
-    }
 
     /// <summary>
     /// A borderless form that pops up at <see cref="AnchorPoint"/> (screen coordinates), beside the point the arrow

@@ -15,6 +15,6 @@ namespace Elberix.Connector.Shared.Execution
         public string Password { get; set; }
         public string TargetName { get; set; }
         public string Username { get; set; }
-        public string WorkflowDetails { get; set; }
+        public WorkflowDetails WorkflowDetails { get; set; }
     }
 }

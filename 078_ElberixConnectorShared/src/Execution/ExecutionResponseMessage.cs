@@ -5,7 +5,7 @@ namespace Elberix.Connector.Shared.Execution
 {
     public class ExecutionResponseMessage : MessageBase
     {
-        public string BinaryData { get; set; }
+        public Dictionary<Guid, byte[]> BinaryData { get; set; }
         public bool ClientAuthenticationFailed { get; set; }
         public string ErrorMessage { get; set; }
         public bool HasFailed { get; set; }

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using Microsoft.Extensions.Logging;
 
-namespace Elberix.FlowHome.Flow.Contract.License
+namespace ElbeRix.Flow.Home.Client.License
 {
     /// <summary>Writes downloaded licence data over the licence file.</summary>
     public class LicenseClientHelper

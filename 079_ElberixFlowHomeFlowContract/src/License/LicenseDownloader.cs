@@ -6,7 +6,7 @@ using Elberix.FlowHome.Flow.Contract.Communication;
 using Elberix.FlowHome.Flow.Contract.Communication.Dto.License.Flow;
 using Microsoft.Extensions.Logging;
 
-namespace Elberix.FlowHome.Flow.Contract.License
+namespace ElbeRix.Flow.Home.Client.License
 {
     /// <summary>Downloads a licence from FlowHome in exchange for the current licence and usage data.</summary>
     public class LicenseDownloader

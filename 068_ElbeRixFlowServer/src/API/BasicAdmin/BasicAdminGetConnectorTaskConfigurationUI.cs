@@ -25,7 +25,7 @@ namespace ElbeRix.Flow.Server.API.BasicAdmin
         {
             // Passes an empty locale id, so the UI is not requested for the caller's language; the
             // archive flag comes from the request.
-            return await appContext.MotherShip.WorkflowAdminServer.GetConnectorTaskConfigurationUI(sitting, requestParameters.GetConnectorId(), sitting.Session.Login, localeId: "", showArchive: requestParameters.GetIsWithArchive()).ConfigureAwait(false);
+            return await appContext.MotherShip.WorkflowAdminServer.GetConnectorTaskConfigurationUI(sitting, requestParameters.GetConnectorId(), sitting.Session.Login, role: "", informationOnly: requestParameters.GetIsWithArchive()).ConfigureAwait(false);
         }
 
         protected override string GetPerformanceMeasurementKey()

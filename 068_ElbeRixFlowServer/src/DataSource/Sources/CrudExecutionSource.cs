@@ -108,12 +108,12 @@ namespace ElbeRix.Flow.Server.DataSource.Sources.Crud
             Assignee = e.ReservedBy ?? e.PeggedUser,
             CalculatedProcessIdentity = e.CalculatedProcessIdentity,
             HandoverIdentity = e.HandoverIdentity.ToString(),
-            ProcessIdentity = e.ProcessIdentity?.ToString()!,
+            ProcessIdentity = e.ProcessIdentity.ToString(),
             Status = e.Status.ToString(),
             TaskName = ByLanguage(e.TaskName),
             WorkStarted = e.PickUpDate?.ToString("s")!,
             WorkFinished = e.FinishDate == default ? null! : e.FinishDate.ToString("s"),
-            WorkflowIdentity = e.WorkflowIdentity.ToString()
+            WorkflowIdentity = e.WorkflowIdentity
         };
 
         /// <summary>The texts of a multilanguage string by language code (the first text of a code wins).</summary>

@@ -92,11 +92,15 @@ namespace ElbeRix.Flow.Server.DataSource.Sources.Crud
         public void SaveLanguage(SharedLanguage language) => _store.Put(Language, language.Code, language);
         public void RemoveLanguage(string code) => _store.Delete(Language, code);
 
-        /// <summary>The stored themes; the default theme while none is stored.</summary>
+        /// <summary>The stored themes; the default theme, active, while none is stored.</summary>
         public IEnumerable<SharedTheme> GetThemes()
         {
             var themes = _store.All<SharedTheme>(Theme);
-            return themes.Count > 0 ? themes : new List<SharedTheme> { SharedTheme.DefaultTheme };
+            if (themes.Count > 0)
+                return themes;
+            var defaultTheme = SharedTheme.DefaultTheme;
+            defaultTheme.IsActive = true;
+            return new List<SharedTheme> { defaultTheme };
         }
 
         public SharedTheme? GetThemeOrNull(Guid identifier) => GetThemes().FirstOrDefault(t => t.Identifier == identifier);

@@ -9,13 +9,13 @@ namespace ElbeRix.Framework.Diagnostic.Contexts
     public class ServerExecuteConnectorTaskContext : DiagnosticContext
     {
         public Guid ConnectorTaskId { get; set; }
-        public string WorkflowVersion { get; set; }
+        public Guid WorkflowVersion { get; set; }
         public string Login { get; set; }
 
         public override IEnumerable<KeyValuePair<string, string>> Properties => new[]
         {
             new KeyValuePair<string, string>(nameof(ConnectorTaskId), ConnectorTaskId.ToString()),
-            new KeyValuePair<string, string>(nameof(WorkflowVersion), WorkflowVersion),
+            new KeyValuePair<string, string>(nameof(WorkflowVersion), WorkflowVersion.ToString()),
             new KeyValuePair<string, string>(nameof(Login), Login)
         };
     }

@@ -54,6 +54,8 @@ namespace ElbeRix.Flow.Engine.Model.Variables
 
         public IReadOnlyList<VariableMapping> Mappings => mappings;
 
+        public int Count => mappings.Count;
+
         public void Add(VariableMapping mapping)
         {
             if (mapping != null)

@@ -140,9 +140,9 @@ namespace ElbeRix.Flow.Engine.Runtime
         public static async Task<UserWorkflowExecution> Create(DeliverableWorkflowExecution deliverable, ICanCreateExecutionContexts contextCreator, IWorkflowSupplier workflowSupplier)
         {
             var workflow = deliverable.Workflow;
-            var context = await contextCreator.CreateExecutionContext(workflow.Version, deliverable.ExecutionIdentity, deliverable.ProcessIdentity, workflowSupplier,
+            var context = await contextCreator.CreateExecutionContext(workflow.Version, deliverable.ExecutionIdentity, ((IExecution)deliverable).ProcessIdentity, workflowSupplier,
                 workflow.PreventUserGoBack, workflow.PreventUserToPause).ConfigureAwait(false);
-            return new UserWorkflowExecution(context, deliverable.CreateContinuationState(), deliverable.ExecutionIdentity, deliverable.ProcessIdentity, deliverable.ExecutionGroupKey,
+            return new UserWorkflowExecution(context, deliverable.CreateContinuationState(), deliverable.ExecutionIdentity, ((IExecution)deliverable).ProcessIdentity, deliverable.ExecutionGroupKey,
                 deliverable.ParallelExecutionStack, deliverable.ParallelExecutions);
         }
 
@@ -301,7 +301,10 @@ namespace ElbeRix.Flow.Engine.Runtime
 
         public Guid ExecutionIdentity => spawned.ExecutionIdentity;
 
-        public Guid? ProcessIdentity => spawned.ProcessIdentity;
+        /// <summary>The process the handed-over task belongs to (a handover always starts or continues one).</summary>
+        public Guid ProcessIdentity => spawned.ProcessIdentity ?? Guid.Empty;
+
+        Guid? IExecution.ProcessIdentity => spawned.ProcessIdentity;
 
         public Guid? ExecutionGroupKey => spawned.ExecutionGroupKey;
 
@@ -344,8 +347,8 @@ namespace ElbeRix.Flow.Engine.Runtime
         public async Task<MachineWorkflowExecution> ContinueMachineExecution(ICanCreateExecutionContexts contextCreator, IWorkflowSupplier supplier, IExecutionNeighborhood neighborhood)
         {
             workflowSupplier = supplier;
-            var context = await contextCreator.CreateExecutionContext(WorkflowVersion, ExecutionIdentity, ProcessIdentity, supplier, false, false).ConfigureAwait(false);
-            return MachineWorkflowExecution.Continue(context, CreateContinuationState(), neighborhood, ExecutionIdentity, ProcessIdentity, ExecutionGroupKey, ParallelExecutionStack);
+            var context = await contextCreator.CreateExecutionContext(WorkflowVersion, ExecutionIdentity, spawned.ProcessIdentity, supplier, false, false).ConfigureAwait(false);
+            return MachineWorkflowExecution.Continue(context, CreateContinuationState(), neighborhood, ExecutionIdentity, spawned.ProcessIdentity, ExecutionGroupKey, ParallelExecutionStack);
         }
     }
 }

@@ -18,9 +18,11 @@ namespace ElbeRix.Flow.Engine.Runtime.UI
     }
 
     [Serializable]
-    public class HeaderItem : StaticTextItem
+    public class HeaderItem : InteractionItem
     {
-        public HeaderItem(string text) : base(text) { }
+        public HeaderItem(string text) { Text = text; }
+
+        public string Text { get; }
     }
 
     [Serializable]

@@ -17,5 +17,16 @@ namespace ElbeRix.Flow.Communication.DC.Administration
                 default: return options.ToString();
             }
         }
+
+        /// <summary>The option a display string (from <see cref="ToAdSyncOptionsString"/>, or the option's name) stands for; unknown text gives the first option.</summary>
+        public static SharedAdSyncOptions ToAdSyncOptions(this string text)
+        {
+            foreach (SharedAdSyncOptions option in System.Enum.GetValues(typeof(SharedAdSyncOptions)))
+            {
+                if (option.ToAdSyncOptionsString() == text || option.ToString() == text)
+                    return option;
+            }
+            return SharedAdSyncOptions.OnlyDirectMembers;
+        }
     }
 }

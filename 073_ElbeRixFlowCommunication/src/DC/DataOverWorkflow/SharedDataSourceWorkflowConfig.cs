@@ -6,7 +6,7 @@ namespace ElbeRix.Flow.Communication.DC.DataOverWorkflow
 {
     public class SharedDataSourceWorkflowConfig
     {
-        public string Input { get; set; }
+        public ElbeRix.Flow.Communication.DC.Engine.SharedTableVariable Input { get; set; }
         public SharedDataSourceWorkflowOutput Output { get; set; }
         public SharedQuerySettings QuerySettings { get; set; }
         public Guid WorkflowIdentifier { get; set; }

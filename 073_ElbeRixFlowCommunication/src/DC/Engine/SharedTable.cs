@@ -16,4 +16,11 @@ namespace ElbeRix.Flow.Communication.DC.Engine
         public ValueTask<TableTrinket> ToTableTrinket() =>
             new ValueTask<TableTrinket>(new TableTrinket(new MemoryTableTrinketDataProvider(Columns, Rows.Select(r => r.Select(SimpleTrinket.ConvertToTrinket)))));
     }
+
+    /// <summary>The shape of a table variable: its name and the names of its columns.</summary>
+    public class SharedTableVariable
+    {
+        public string Name { get; set; }
+        public List<string> Columns { get; set; } = new List<string>();
+    }
 }

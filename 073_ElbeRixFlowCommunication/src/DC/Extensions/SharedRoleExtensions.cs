@@ -31,5 +31,12 @@ namespace ElbeRix.Flow.Communication.DC.Extensions
         /// <summary>The roles and all roles below them, as one list.</summary>
         public static IEnumerable<SharedApplicationPackageRole> GetFlattenRoles(this IEnumerable<SharedApplicationPackageRole> roles) =>
             roles.SelectMany(r => new[] { r }.Concat((r.Children ?? new List<SharedRole>()).ToSharedApplicationPackageRoles(r.ApplicationPackageID).GetFlattenRoles()));
+
+        /// <summary>The roles of all trees whose paths are among the given ones.</summary>
+        public static IEnumerable<SharedRole> GetSharedRoles(this IEnumerable<SharedRoleTree> trees, IEnumerable<string> rolePaths)
+        {
+            var paths = new HashSet<string>((rolePaths ?? Enumerable.Empty<string>()).Where(p => p != null), StringComparer.OrdinalIgnoreCase);
+            return (trees ?? Enumerable.Empty<SharedRoleTree>()).SelectMany(t => t.GetExplicitRoles(paths.Select(p => new SharedRole { Path = p })));
+        }
     }
 }

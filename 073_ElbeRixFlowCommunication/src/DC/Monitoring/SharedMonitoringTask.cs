@@ -18,6 +18,6 @@ namespace ElbeRix.Flow.Communication.DC.Monitoring
         public string WorkFinished { get; set; }
         public string WorkStarted { get; set; }
         public string BackgroundColor { get; set; }
-        public string WorkflowIdentity { get; set; }
+        public Guid WorkflowIdentity { get; set; }
     }
 }

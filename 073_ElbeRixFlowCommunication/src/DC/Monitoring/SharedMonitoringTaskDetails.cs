@@ -1,11 +1,12 @@
 using System;
 using System.Collections.Generic;
+using ElbeRix.Flow.Communication.DC.Administration;
 
 namespace ElbeRix.Flow.Communication.DC.Monitoring
 {
     public class SharedMonitoringTaskDetails
     {
-        public string PublicVariables { get; set; }
-        public string Roles { get; set; }
+        public Dictionary<string, string> PublicVariables { get; set; }
+        public List<SharedRole> Roles { get; set; }
     }
 }

@@ -12,7 +12,7 @@ namespace ElbeRix.Flow.Communication.DC.WorkflowAdministration
         public Guid FolderIdentifier { get; set; }
         public string Name { get; set; }
         public SharedPredefinedWorkflowInput PredefinedWorkflowInput { get; set; }
-        public List<SharedPublicPropertyDescription> PublicProperties { get; set; }
+        public List<SharedPublicPropertyDescription> PublicProperties { get; set; } = new List<SharedPublicPropertyDescription>();
         public ServerObjectType Type { get; set; }
         public SharedWorkflowOutputType WorkflowOutputType { get; set; }
         public Dictionary<string, string> ApplicationMetaData { get; set; } = new Dictionary<string, string>();

@@ -22,7 +22,12 @@ namespace ElbeRix.Flow.Communication.DC.WorkflowAdministration
 
         public bool IsCommitted() => State == ServerObjectVersionState.Committed || State == ServerObjectVersionState.Published;
 
-        public int NextVersionNumber() => VersionNumber + 1;
         public List<Guid> VersionDependencies { get; set; }
+    }
+
+    public static class SharedFlowServerObjectVersionExtensions
+    {
+        /// <summary>The number the next committed version gets: 1 when nothing is committed yet.</summary>
+        public static int NextVersionNumber(this SharedFlowServerObjectVersion lastCommittedOrNull) => (lastCommittedOrNull?.VersionNumber ?? 0) + 1;
     }
 }

@@ -44,6 +44,7 @@ namespace ElbeRix.Flow.Client.Admin.Providers
         private List<SharedDesignerConnector> configurations;
         private List<SharedCustomProperty> customProperties = new List<SharedCustomProperty>();
         private Dictionary<string, string> mappedNames = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+        private List<SharedDesignerConnector> packageConnectors = new List<SharedDesignerConnector>();
 
         public ServerConnectorProvider(AdminCaller caller, Guid applicationPackageId)
         {
@@ -54,6 +55,7 @@ namespace ElbeRix.Flow.Client.Admin.Providers
         public Guid ApplicationPackageId { get; }
 
         public IEnumerable<SharedDesignerConnector> Configurations => EnsureLoaded();
+        public IEnumerable<SharedDesignerConnector> ApplicationPackageConnectorConfigurations { get { EnsureLoaded(); return packageConnectors; } }
         public IEnumerable<string> InstanceNames => EnsureLoaded().Select(c => c.Name);
         public IEnumerable<SharedCustomProperty> CustomProperties { get { EnsureLoaded(); return customProperties; } }
         public Guid? TempRevisionId { get; private set; }
@@ -73,6 +75,7 @@ namespace ElbeRix.Flow.Client.Admin.Providers
                     AdminCaller.Param("APPLICATION_PACKAGE_IDENTITY", ApplicationPackageId)).GetAwaiter().GetResult() ?? Enumerable.Empty<SharedApplicationPackageConnector>();
                 configurations = new List<SharedDesignerConnector>();
                 mappedNames = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+                packageConnectors = new List<SharedDesignerConnector>();
                 foreach (var mapping in mappings)
                 {
                     var target = environment.FirstOrDefault(c => string.Equals(c.Name, mapping.MappedConnectorName, StringComparison.OrdinalIgnoreCase));
@@ -82,6 +85,7 @@ namespace ElbeRix.Flow.Client.Admin.Providers
                     }
 
                     mappedNames[mapping.NewConnectorName] = target.Name;
+                    packageConnectors.Add(new SharedDesignerConnector { Name = target.Name, NewConnectorName = mapping.NewConnectorName, ConnectorId = target.ConnectorId });
                     configurations.Add(new SharedDesignerConnector
                     {
                         Name = mapping.NewConnectorName,

@@ -6,7 +6,7 @@ namespace Elberix.Connector.Shared.Misc.Responses
 {
     public class GetTaskUIResponse : MiscOperationResponse
     {
-        public string AdditionalFiles { get; set; }
+        public List<AdditionalFile> AdditionalFiles { get; set; }
         public EditorInfo Editor { get; set; }
         public string FileName { get; set; }
         public bool IsCompressed { get; set; }

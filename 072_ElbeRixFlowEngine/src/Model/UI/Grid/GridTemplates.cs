@@ -127,7 +127,7 @@ namespace ElbeRix.Flow.Engine.Model.UI.Grid
         public IReadOnlyList<Guid> Dependencies { get; }
 
         protected override async Task<GridCell> CreateCell(GridRow gridRow, RecordTrinket row, ITrinketSpace rowSpace, string cellColor, IExecutionContext context) =>
-            new TextCell(gridRow, Name, false, cellColor, string.IsNullOrEmpty(ValueExpression) ? string.Empty : await new TemplateString(ValueExpression).ResolveToString(rowSpace, false).ConfigureAwait(false));
+            new ComputedCell(gridRow, Name, cellColor, string.IsNullOrEmpty(ValueExpression) ? null : await new TemplateString(ValueExpression).ResolveToString(rowSpace, false).ConfigureAwait(false));
     }
 
     /// <summary>A column whose value is chosen from a list (a table computed by a template).</summary>

@@ -113,6 +113,17 @@ namespace ElbeRix.Flow.Engine.Runtime.UI.Grid
         public override Trinket GetValue() => BooleanTrinket.Get(Value);
     }
 
+    /// <summary>A cell computed from the other cells of its row (null without an expression); it is never edited.</summary>
+    [Serializable]
+    public class ComputedCell : GridCell
+    {
+        public ComputedCell(GridRow row, string columnName, string cellColor, string valueOrNull) : base(row, columnName, false, cellColor) { ValueOrNull = valueOrNull; }
+
+        public string ValueOrNull { get; }
+
+        public override Trinket GetValue() => StringTrinket.Create(ValueOrNull);
+    }
+
     /// <summary>An entry of a value list: the text shown and the value written.</summary>
     [Serializable]
     public class ValueListEntry

@@ -29,7 +29,7 @@ namespace ElbeRix.Flow.Communication.DC.Administration.Branding
             return hex.Length > 0 ? hex : ColorHexCodes?.FirstOrDefault() ?? string.Empty;
         }
 
-        public int IndexForHexCodeOrDefault(string hexCode, int defaultIndex)
+        public int IndexForHexCodeOrDefault(string hexCode, int defaultIndex = 0)
         {
             var index = ColorHexCodes?.FindIndex(h => string.Equals(h, hexCode, StringComparison.OrdinalIgnoreCase)) ?? -1;
             return index >= 0 ? index : defaultIndex;

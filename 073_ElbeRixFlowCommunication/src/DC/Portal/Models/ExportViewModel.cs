@@ -5,7 +5,7 @@ namespace ElbeRix.Flow.Communication.DC.Portal.Models
 {
     public class ExportViewModel
     {
-        public string Connectors { get; set; }
+        public List<string> Connectors { get; set; }
         public string Value { get; set; }
         public List<Guid> Workflows { get; set; }
     }

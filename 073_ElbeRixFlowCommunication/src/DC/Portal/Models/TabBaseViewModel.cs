@@ -5,6 +5,6 @@ namespace ElbeRix.Flow.Communication.DC.Portal.Models
 {
     public class TabBaseViewModel
     {
-        public Guid Id { get; set; }
+        public int Id { get; set; }
     }
 }
