@@ -53,7 +53,16 @@ namespace ElbeRix.Flow.Connector.AD
 									{
 										// ADSI "Add" takes the member's ADsPath, so result2.Path
 										// is passed as it stands.
-										directoryObject.Invoke("Add", new object[] { result2.Path });
+										try
+										{
+											directoryObject.Invoke("Add", new object[] { result2.Path });
+										}
+										catch (System.NotImplementedException)
+										{
+											// Mono's DirectoryEntry has no ADSI methods: the member's DN goes into
+											// "member" directly, as IADsGroup.Add does.
+											directoryObject.Properties["member"].Add(result2.Path.Substring(result2.Path.IndexOf('/', "LDAP://".Length) + 1));
+										}
 										directoryObject.CommitChanges();
 										retVal = true;
 									}

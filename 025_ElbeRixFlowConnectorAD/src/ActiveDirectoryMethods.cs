@@ -435,11 +435,14 @@ namespace ElbeRix.Flow.Connector.AD
 				using (DirectorySearcher userSearcher = new DirectorySearcher(SearchRoot))
 				{
 					userSearcher.Filter = "(&(objectClass=user)(|(cn=" + EscapeLdapFilterValue(userName) + ")(sAMAccountName=" + EscapeLdapFilterValue(userName) + ")))";
+					// Named, as an LDAP server that keeps memberOf operational returns it only on request.
+					userSearcher.PropertiesToLoad.Add("memberOf");
 
 					var user = userSearcher.FindOne();
 					if (user != null)
 					{
-						foreach (object groupObject in user.Properties["memberOf"])
+						// Mono gives null, not an empty collection, for a user in no group.
+						foreach (object groupObject in (System.Collections.IEnumerable)user.Properties["memberOf"] ?? new object[0])
 						{
 							string group = ((string)groupObject);
 							if (group.Contains(groupName))
@@ -481,6 +484,8 @@ namespace ElbeRix.Flow.Connector.AD
 						// The group must be committed before Save runs, so that ADGroupDetail
 						// works against an object that already exists.
 						var newGroup = root.Children.Add("CN=" + groupName, "group");
+						// Mono's Children.Add does not fill objectClass in; ADSI does.
+						if (!newGroup.Properties.Contains("objectClass")) newGroup.Properties["objectClass"].Add("group");
 						newGroup.Properties["sAMAccountName"].Add(groupName);
 						newGroup.CommitChanges();
 						ADGroupDetail.Save(newGroup, props, Credentials);
@@ -541,6 +546,7 @@ namespace ElbeRix.Flow.Connector.AD
 								// supplied.
 								string user = string.IsNullOrEmpty(props.DisplayName) ? userName : props.DisplayName;
 								var newUser = de.Children.Add("CN=" + user, "user");
+								if (!newUser.Properties.Contains("objectClass")) newUser.Properties["objectClass"].Add("user");
 								newUser.Properties["sAMAccountName"].Add(userName);
 								// The user must exist before Save runs, so the object is committed
 								// with only sAMAccountName first.
