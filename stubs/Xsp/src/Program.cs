@@ -184,5 +184,8 @@ namespace Xsp
         }
 
         public override void EndOfRequest() => Done.Set();
+
+        // ASP.NET closes the connection instead of ending the request when the application fails to start.
+        public override void CloseConnection() => Done.Set();
     }
 }
