@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using ElbeRix.Flow.ApiConnector;
 using ElbeRix.Flow.Client.Remote;
 using ElbeRix.Flow.Client.Remote.Default;
-using ElbeRix.Flow.Constants;
 using Elberix.FlowHome.Flow.Contract;
 
 namespace ElbeRix.Flow.Connector.Flow

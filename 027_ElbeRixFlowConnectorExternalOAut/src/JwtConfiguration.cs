@@ -1,4 +1,3 @@
-using ElbeRix.Flow.ApiConnector.ConfigurationEditor;
 using ElbeRix.Flow.Connector.ExternalOAuth2Provider.Html;
 using System.Collections.Generic;
 using System.ComponentModel;

@@ -212,7 +212,9 @@ namespace ElbeRix.Flow.Connector.Wrapper
 
             options.ReferencedAssemblies.Add("System.dll");
             options.ReferencedAssemblies.Add("System.Core.dll");
-            options.ReferencedAssemblies.Add("System.Runtime.dll");
+            // Mono's compiler finds the System.Runtime facade only by its full path (in the runtime's Facades folder).
+            var facade = Path.Combine(System.Runtime.InteropServices.RuntimeEnvironment.GetRuntimeDirectory(), "Facades", "System.Runtime.dll");
+            options.ReferencedAssemblies.Add(File.Exists(facade) ? facade : "System.Runtime.dll");
             // The generated code calls DLLWrapper, so this tool's own assembly must be referenced;
             // the named ElbeRix DLLs are resolved by the compiler from its search paths.
             options.ReferencedAssemblies.Add(GetExecutingAssembly().Location);
