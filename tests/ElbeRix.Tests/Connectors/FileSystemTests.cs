@@ -1,7 +1,10 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Text;
 using System.Threading.Tasks;
+using ElbeRix.Flow.ApiConnector;
+using ElbeRix.Flow.ApiConnector.Contracts.MetadataService;
 using ElbeRix.Flow.Connector.FileSystem;
 using ElbeRix.Flow.Engine.Runtime.Data;
 using Xunit;
@@ -39,6 +42,28 @@ namespace ElbeRix.Tests.Connectors
             finally
             {
                 Directory.Delete(root, true);
+            }
+        }
+
+        [Fact]
+        public async Task ListsTheFileNamesOfAFolderFoundUnderDirectoryOperationsInTheMetadataTree()
+        {
+            var fs = ApiStep.Connector<FileSystemConnector>(new FileSystemConnectorConfiguration());
+            var metadata = ((IApiSourceExtended)fs.ApiSource).MetadataService;
+            var root = metadata.GetRootNodes(new GetRootNodesRequest()).ApiTreeNodes.Single(n => n.DisplayName == "File system");
+            Assert.Contains("Directory operations", metadata.GetChildNodes(new GetChildNodesRequest { ApiTreeNode = root }).ApiTreeNodes.Select(n => n.DisplayName));
+
+            var folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "list-" + Guid.NewGuid().ToString("N"))).FullName;
+            File.WriteAllText(Path.Combine(folder, "a.txt"), "a");
+            File.WriteAllText(Path.Combine(folder, "b.csv"), "b");
+            try
+            {
+                var names = (TableTrinket)await ApiStep.Run(fs, "DirectoryMethods", "GetFileNames", ("path", folder), ("searchPattern", "*.txt"));
+                Assert.Equal(new[] { "a.txt" }, (await names.ToRecords()).Select(r => r["Value"].ToString()));
+            }
+            finally
+            {
+                Directory.Delete(folder, true);
             }
         }
     }

@@ -37,7 +37,9 @@ namespace ElbeRix.Tests.Connectors
         {
             var baseAddress = $"http://127.0.0.1:{ConnectorRun.FreePort()}/urlshortener/v1/url";
             var config = XDocument.Load(AppDomain.CurrentDomain.SetupInformation.ConfigurationFile);
-            config.Root.AddFirst(new XElement("appSettings", new XElement("add", new XAttribute("key", "UrlShortenerBaseAddress"), new XAttribute("value", baseAddress))));
+            var appSettings = config.Root.Element("appSettings");
+            if (appSettings == null) config.Root.AddFirst(appSettings = new XElement("appSettings"));
+            appSettings.Add(new XElement("add", new XAttribute("key", "UrlShortenerBaseAddress"), new XAttribute("value", baseAddress)));
             var configFile = Path.GetTempFileName();
             config.Save(configFile);
             var domain = AppDomain.CreateDomain("google", null, new AppDomainSetup { ApplicationBase = AppDomain.CurrentDomain.BaseDirectory, ConfigurationFile = configFile });
