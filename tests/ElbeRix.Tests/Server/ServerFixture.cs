@@ -1,0 +1,172 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Http;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading.Tasks;
+using ElbeRix.Framework.Util;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace ElbeRix.Tests.Server
+{
+    /// <summary>
+    /// The built server (068) in the Xsp host on a free port, served from a fresh copy of its web folder, so its
+    /// App_Data (store, administrator ADMIN/admin, logs) belongs to this test run. Shared by the "Server" collection.
+    /// </summary>
+    public sealed class ServerFixture : IDisposable
+    {
+        private readonly Process host;
+        private readonly StringBuilder output = new StringBuilder();
+        private readonly string root;
+
+        public ServerFixture()
+        {
+            // The test runner may shadow-copy the assembly: the domain's base is the build output.
+            var repo = AppDomain.CurrentDomain.BaseDirectory;
+            while (!File.Exists(Path.Combine(repo, "ElbeRix.sln")))
+            {
+                repo = Path.GetDirectoryName(repo) ?? throw new InvalidOperationException("ElbeRix.sln not found above the test output.");
+            }
+
+            var web = Path.Combine(repo, "068_ElbeRixFlowServer");
+            root = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "flow-server-" + Guid.NewGuid().ToString("N"))).FullName;
+            foreach (var file in new[] { "Web.config", "Global.asax", "Default.aspx", "Connectors.xml" })
+            {
+                File.Copy(Path.Combine(web, file), Path.Combine(root, file));
+            }
+
+            foreach (var file in Directory.GetFiles(Path.Combine(web, "bin"), "*", SearchOption.AllDirectories))
+            {
+                var target = Path.Combine(root, "bin", file.Substring(Path.Combine(web, "bin").Length + 1));
+                Directory.CreateDirectory(Path.GetDirectoryName(target));
+                File.Copy(file, target);
+            }
+
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            var port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            Address = "http://127.0.0.1:" + port;
+
+            var start = new ProcessStartInfo("mono", $"\"{Path.Combine(repo, "stubs", "Xsp", "bin", "Debug", "Xsp.exe")}\" --port {port} --root \"{root}\"")
+            {
+                UseShellExecute = false,
+                RedirectStandardOutput = true,
+                RedirectStandardError = true
+            };
+            start.EnvironmentVariables["MONO_IOMAP"] = "all";
+            host = Process.Start(start);
+            host.OutputDataReceived += (s, e) => { lock (output) output.AppendLine(e.Data); };
+            host.ErrorDataReceived += (s, e) => { lock (output) output.AppendLine(e.Data); };
+            host.BeginOutputReadLine();
+            host.BeginErrorReadLine();
+
+            // The first request starts the application (Global.asax: store, administrator, jobs).
+            var deadline = DateTime.UtcNow.AddSeconds(90);
+            while (true)
+            {
+                try
+                {
+                    if (Http.GetAsync(Address + "/Default.aspx").Result.StatusCode == HttpStatusCode.OK)
+                    {
+                        break;
+                    }
+                }
+                catch (AggregateException)
+                {
+                    // Not listening yet.
+                }
+
+                if (host.HasExited || DateTime.UtcNow > deadline)
+                {
+                    string message;
+                    lock (output) message = $"The server did not start at {Address}:\n{output}\n{Log}";
+                    Dispose();
+                    throw new InvalidOperationException(message);
+                }
+
+                System.Threading.Thread.Sleep(500);
+            }
+        }
+
+        public string Address { get; }
+
+        public HttpClient Http { get; } = new HttpClient { Timeout = TimeSpan.FromSeconds(60) };
+
+        /// <summary>The server's log (App_Data/Logs), for messages of failed assertions.</summary>
+        public string Log
+        {
+            get
+            {
+                var log = Path.Combine(root, "App_Data", "Logs", "server.log");
+                return File.Exists(log) ? File.ReadAllText(log) : "(no log)";
+            }
+        }
+
+        /// <summary>LogIn as a client of the given type (DESIGNER, Web, ...); the answer with Result (session) or Failure.</summary>
+        public Task<JObject> LogIn(string user, string password, string client = "DESIGNER")
+            => Call($"api/Authentication/LogIn?USER_NAME={user}&DEVICE_ID=tests&OPERATING_SYSTEM={client}&DEVICE_NAME=tests&SLIM_LOGIN=false",
+                null, new JObject { ["FlowPassword"] = password });
+
+        /// <summary>The sitting key (as the SITTING_KEY header takes it) of a successful login of ADMIN.</summary>
+        public async Task<string> SignIn()
+        {
+            var answer = await LogIn("ADMIN", "admin");
+            return Assert.IsType<JObject>(answer["Result"])["SittingKey"].ToObject<Guid>().ToShortGuid();
+        }
+
+        /// <summary>GET, or POST of <paramref name="body"/> as JSON, under the sitting; the JSON answer.</summary>
+        public async Task<JObject> Call(string pathAndQuery, string sitting, JToken body = null)
+        {
+            var request = new HttpRequestMessage(body == null ? HttpMethod.Get : HttpMethod.Post, Address + "/" + pathAndQuery);
+            if (sitting != null)
+            {
+                request.Headers.Add("SITTING_KEY", sitting);
+            }
+
+            if (body != null)
+            {
+                request.Content = new StringContent(body.ToString(), Encoding.UTF8, "application/json");
+            }
+
+            var response = await Http.SendAsync(request);
+            var text = await response.Content.ReadAsStringAsync();
+            Assert.True(response.IsSuccessStatusCode, $"{pathAndQuery}: {(int)response.StatusCode} {text}");
+            return JObject.Parse(text);
+        }
+
+        public void Dispose()
+        {
+            try
+            {
+                if (!host.HasExited)
+                {
+                    host.Kill();
+                    host.WaitForExit(10000);
+                }
+            }
+            catch (InvalidOperationException)
+            {
+                // Already gone.
+            }
+
+            Http.Dispose();
+            try
+            {
+                Directory.Delete(root, true);
+            }
+            catch (IOException)
+            {
+                // A file still held open; the temp folder is cleaned later.
+            }
+        }
+    }
+
+    [CollectionDefinition("Server")]
+    public class ServerCollection : ICollectionFixture<ServerFixture>
+    {
+    }
+}
