@@ -3,6 +3,7 @@ using ElbeRix.Flow.ApiConnector.AssemblyApi;
 using ElbeRix.Flow.ApiConnector.Contracts;
 using ElbeRix.Flow.Connector.TaskAuthorization;
 using ElbeRix.Flow.Connector.BarTender.Contracts;
+using ElbeRix.Flow.Engine.Model.Variables;
 using ElbeRix.Flow.Engine.Runtime;
 using ElbeRix.Flow.Engine.Runtime.Data;
 using ElbeRix.Framework.Serialization;

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 
 namespace ElbeRix.Flow.ApiConnector
 {
@@ -56,7 +57,8 @@ namespace ElbeRix.Flow.ApiConnector
 
         public static new OperationResult<T> FailedWithExceptionAndErrorCode(Exception exception, int errorCode) => new OperationResult<T>(errorCode, exception?.Message);
 
-        public static OperationResult<T> FailedWithMessageAndErrorCode(string message, int errorCode) => new OperationResult<T>(errorCode, message);
+        public static OperationResult<T> FailedWithMessageAndErrorCode(string message, string details, int errorCode) =>
+            new OperationResult<T>(errorCode, string.Join(Environment.NewLine, new[] { message, details }.Where(m => !string.IsNullOrEmpty(m))));
 
         /// <summary>A failure whose Result holds the exception's message (for T = string).</summary>
         public static OperationResult<T> FailedStringWithException(Exception exception)

@@ -97,10 +97,15 @@ namespace ElbeRix.Flow.ApiConnector.Contracts
     public class FileInputRequirement
     {
         [DataMember]
-        public string Description { get; set; }
+        public string FileDialogTitle { get; set; }
 
+        /// <summary>The file dialog filter ("label|pattern").</summary>
         [DataMember]
-        public string FileFilter { get; set; }
+        public string Filter { get; set; }
+
+        /// <summary>The file's extension, without the leading dot.</summary>
+        [DataMember]
+        public string Extension { get; set; }
 
         [DataMember]
         public string FileName { get; set; }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.Serialization;
 using ElbeRix.Flow.Engine.Model.Variables;
+using ElbeRix.Flow.Engine.Runtime;
 
 namespace ElbeRix.Flow.ApiConnector.Contracts
 {
@@ -167,6 +168,17 @@ namespace ElbeRix.Flow.ApiConnector.Contracts
         public static T GetByIdentifier<T>(this IEnumerable<T> parameters, string identifier) where T : MethodParameterDescription
         {
             return parameters?.FirstOrDefault(p => p.Identifier == identifier);
+        }
+
+        public static T GetByIdentifierOrNull<T>(this IEnumerable<T> parameters, string identifier) where T : MethodParameterDescription
+        {
+            return parameters.GetByIdentifier(identifier);
+        }
+
+        /// <summary>The parameter's runtime value as text; empty when there is no parameter or no value.</summary>
+        public static string GetRuntimeValueOrEmptyString(this InputParameterDescription parameter, ITrinketSpace trinkets)
+        {
+            return parameter?.RuntimeValue?.GetRuntimeValue(trinkets) ?? string.Empty;
         }
     }
 }

@@ -55,7 +55,7 @@ namespace ElbeRix.Flow.ApiConnector.Contracts.MetadataService
     public class GetChildNodesResponse : CacheableResponse
     {
         [DataMember]
-        public List<ApiTreeNode> ApiTreeNodes { get; set; } = new List<ApiTreeNode>();
+        public IList<ApiTreeNode> ApiTreeNodes { get; set; } = new List<ApiTreeNode>();
     }
 
     [DataContract(Namespace = ContractNamespace.Value)]
