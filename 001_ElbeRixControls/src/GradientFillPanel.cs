@@ -83,7 +83,8 @@ namespace ElbeRix.Controls
             Top,
             Bottom,
             Left,
-            Right
+            Right,
+            None
         }
 
         #region Component Designer generated code

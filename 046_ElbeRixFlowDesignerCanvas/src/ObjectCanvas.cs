@@ -502,8 +502,8 @@ namespace ElbeRix.Flow.Designer.Canvas
         #region View
 
         public PointF WorkspacePointAtScreenPoint(PointF screen) => new PointF((screen.X + ViewLeft) / ViewScale, (screen.Y + ViewTop) / ViewScale);
-        public PointF ScreenPointAtWorkspacePoint(PointF workspace) => new PointF(workspace.X * ViewScale - ViewLeft, workspace.Y * ViewScale - ViewTop);
-        public Point ScreenPointAtWorkspacePoint(Point workspace) => Point.Round(ScreenPointAtWorkspacePoint((PointF)workspace));
+        public Point ScreenPointAtWorkspacePoint(PointF workspace) => Point.Round(new PointF(workspace.X * ViewScale - ViewLeft, workspace.Y * ViewScale - ViewTop));
+        public Point ScreenPointAtWorkspacePoint(Point workspace) => ScreenPointAtWorkspacePoint((PointF)workspace);
 
         /// <summary>Mouse position in workspace units.</summary>
         public PointF CurrentWorkspaceMousePosition => WorkspacePointAtScreenPoint(PointToClient(Cursor.Position));

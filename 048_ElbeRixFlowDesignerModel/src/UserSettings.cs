@@ -2,7 +2,7 @@ using System;
 using System.IO;
 using System.Xml.Serialization;
 
-namespace ElbeRix.Flow.Designer.Model
+namespace ElbeRix.Flow.Designer
 {
     /// <summary>
     /// The Studio user's own choices, kept in an XML file in the user's application data folder:

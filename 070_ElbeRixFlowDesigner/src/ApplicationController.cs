@@ -15,6 +15,7 @@ using Elberix.Flow.Studio.Common.Communication;
 using Elberix.Flow.Studio.Common.Presenter;
 using ElbeRix.Framework.Util;
 
+using Logger = ElbeRix.Framework.DotNet.Log.Logger;
 namespace ElbeRix.Flow.Designer
 {
     /// <summary>

@@ -87,6 +87,8 @@ namespace ElbeRix.Flow.Designer
         public static bool IsPropertyDataSetReference(this PropertyInfo property) =>
             property.GetCustomAttributes(true).OfType<IsDataSetReferenceAttribute>().Any();
 
+        public static bool IsGridColumnReference(this PropertyInfo property) => property.GetCustomAttribute<IsGridColumnReferenceAttribute>() != null;
+
         public static bool IsDataSetColumnReference(this PropertyInfo property) =>
             property.GetCustomAttributes(true).OfType<IsDataSetColumnAttribute>().Any();
     }

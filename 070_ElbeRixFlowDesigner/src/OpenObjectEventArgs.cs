@@ -1,7 +1,7 @@
 using System;
 using System.Threading.Tasks;
 
-namespace ElbeRix.Flow.Designer
+namespace ElbeRix.Flow.Designer.Presenter.Helpers
 {
     /// <summary>
     /// A server object version to open (or one that was saved, removed or is being uploaded): its

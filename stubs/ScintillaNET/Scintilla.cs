@@ -45,7 +45,7 @@ namespace ScintillaNET
             GoTo = new GoTo(this);
             Lines = new LineCollection(this);
             Selection = new Selection(this);
-            Clipboard = new Clipboard(this);
+            Clipboard = new ClipboardActions(this);
             UndoRedo = new UndoRedo(this);
             FindReplace = new FindReplace(this);
         }
@@ -58,7 +58,7 @@ namespace ScintillaNET
         public GoTo GoTo { get; }
         public LineCollection Lines { get; }
         public Selection Selection { get; }
-        public new Clipboard Clipboard { get; }
+        public new ClipboardActions Clipboard { get; }
         public UndoRedo UndoRedo { get; }
         public FindReplace FindReplace { get; }
 
@@ -464,10 +464,10 @@ namespace ScintillaNET
         public void SelectAll() => owner.SelectAll();
     }
 
-    public class Clipboard
+    public class ClipboardActions
     {
         private readonly Scintilla owner;
-        internal Clipboard(Scintilla owner) => this.owner = owner;
+        internal ClipboardActions(Scintilla owner) => this.owner = owner;
 
         public bool CanCopy => owner.SelectionLength > 0;
         public bool CanCut => owner.SelectionLength > 0 && !owner.ReadOnly;
@@ -496,6 +496,9 @@ namespace ScintillaNET
         private string lastReplace = string.Empty;
 
         internal FindReplace(Scintilla owner) => this.owner = owner;
+
+        /// <summary>The find/replace window while it is open (this stand-in opens none, so null).</summary>
+        public System.Windows.Forms.Form Window { get; internal set; }
 
         /// <summary>Every occurrence of the text inside the range, ignoring case.</summary>
         public List<Range> FindAll(Range searchRange, string searchString)

@@ -53,12 +53,14 @@ namespace ElbeRix.Controls.Forms
 
         /// <summary>
         /// Shows the dialog and runs <paramref name="work"/> on a pool thread. Its result goes to
-        /// <paramref name="onSuccess"/> on the UI thread; an exception goes to <paramref name="onError"/>
-        /// (true closes the dialog). Without autoClose the dialog waits for Close after success too.
+        /// <paramref name="statusCallback"/> on the UI thread; an exception goes to <paramref name="exceptionsCallback"/>
+        /// (true closes the dialog). <paramref name="silent"/> closes the dialog by itself after success (autoClose of
+        /// RunTask), otherwise it waits for Close; <paramref name="useTimer"/> shows it modal and starts the work from
+        /// its message loop once shown (showDialog of RunTask).
         /// </summary>
-        public void Run(Func<object> work, Action<object> onSuccess, Func<Exception, bool> onError, bool autoClose = true, bool showDialog = true)
+        public void Run(Func<object> work, Action<object> statusCallback, Func<Exception, bool> exceptionsCallback = null, bool silent = true, bool useTimer = true)
         {
-            RunTask(() => Task.Run(work), onSuccess, onError, autoClose, showDialog);
+            RunTask(() => Task.Run(work), statusCallback, exceptionsCallback, silent, useTimer);
         }
 
         public void RunTask(Func<Task<object>> work, Action<object> onSuccess, Func<Exception, bool> onError = null, bool autoClose = true, bool showDialog = true)
@@ -158,11 +160,15 @@ namespace ElbeRix.Controls.Forms
             });
         }
 
-        /// <summary>Adds <paramref name="step"/> to the progress every <paramref name="intervalMilliseconds"/> until <paramref name="maxProgress"/> (percent) is reached.</summary>
-        public void AutoIncreaseProgress(double maxProgress, long intervalMilliseconds, int step = 1, bool resetProgress = true)
+        /// <summary>
+        /// Adds at most <paramref name="max"/> (percent) to the progress every <paramref name="intervalMilliseconds"/> until
+        /// <paramref name="maxProgress"/> (percent) is reached; <paramref name="noShortcut"/> starts the bar from 0 again.
+        /// </summary>
+        public void AutoIncreaseProgress(double maxProgress, long intervalMilliseconds, int max = 1, bool noShortcut = true)
         {
+            var step = max;
             StopAutoIncrease();
-            if (resetProgress)
+            if (noShortcut)
             {
                 SetProgress(0);
             }

@@ -31,7 +31,7 @@ namespace ElbeRix.Controls.TypeControls
 
         public object Value { get; private set; }
 
-        public void Bind(Type valueType, IDictionary<object, string> allowedValues, Action<object, bool> valueChanged, bool allowLeadingZero)
+        public void Bind(Type valueType, IDictionary<object, string> allowedValues, Action<object, bool> valueChanged, bool allowLeadingZero = false)
         {
             this.valueChanged = valueChanged;
             type = valueType;
@@ -115,7 +115,7 @@ namespace ElbeRix.Controls.TypeControls
             }
         }
 
-        public void SetValue(object currentValue, bool silent)
+        public void SetValue(object currentValue, bool silent = false)
         {
             this.silent = silent;
             try

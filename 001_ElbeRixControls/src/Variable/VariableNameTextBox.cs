@@ -63,6 +63,14 @@ namespace ElbeRix.Controls.Variable
             }
         }
 
+        /// <summary>A thin border around the box.</summary>
+        [DefaultValue(false)]
+        public bool HasBorder
+        {
+            get => BorderStyle == BorderStyle.FixedSingle;
+            set => BorderStyle = value ? BorderStyle.FixedSingle : BorderStyle.None;
+        }
+
         [DefaultValue(false)]
         public bool Concealed
         {

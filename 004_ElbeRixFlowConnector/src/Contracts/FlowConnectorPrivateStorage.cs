@@ -33,6 +33,12 @@ namespace ElbeRix.Flow.Connector
         private string subPath = string.Empty;
 
         public FlowConnectorPrivateStorage(IFlowConnector connector)
+            : this(connector?.GetType().FullName ?? "Unknown")
+        {
+        }
+
+        /// <summary>A storage in the folder of the given name, e.g. a connector service's id.</summary>
+        public FlowConnectorPrivateStorage(string folderName)
         {
             var baseFolder = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
             if (string.IsNullOrEmpty(baseFolder))
@@ -40,7 +46,7 @@ namespace ElbeRix.Flow.Connector
                 baseFolder = Path.GetTempPath();
             }
 
-            rootPath = Path.Combine(baseFolder, "ElbeRix", "ConnectorStorage", connector?.GetType().FullName ?? "Unknown");
+            rootPath = Path.Combine(baseFolder, "ElbeRix", "ConnectorStorage", folderName);
         }
 
         public void SetSubPath(string subPath)
@@ -73,6 +79,7 @@ namespace ElbeRix.Flow.Connector
 
         public void Delete(string path)
         {
+            path = GetAbsolutPath(path);
             if (Directory.Exists(path))
             {
                 Directory.Delete(path, true);
@@ -80,6 +87,21 @@ namespace ElbeRix.Flow.Connector
             else if (File.Exists(path))
             {
                 File.Delete(path);
+            }
+        }
+
+        /// <summary>Empties the current (sub) folder of the storage.</summary>
+        public void DeleteAllFiles()
+        {
+            var folder = new DirectoryInfo(GetAbsolutPath(string.Empty));
+            foreach (var file in folder.GetFiles())
+            {
+                file.Delete();
+            }
+
+            foreach (var directory in folder.GetDirectories())
+            {
+                directory.Delete(true);
             }
         }
     }

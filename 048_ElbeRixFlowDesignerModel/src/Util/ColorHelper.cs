@@ -3,7 +3,7 @@ using System.Drawing;
 
 namespace ElbeRix.Flow.Designer.Model.Util
 {
-    public class ColorHelper
+    public static class ColorHelper
     {
         /// <summary>
         /// This is an exact ARGB match despite the name, so any difference in a channel returns
@@ -21,7 +21,7 @@ namespace ElbeRix.Flow.Designer.Model.Util
         /// Black or white text is chosen from perceived luminance. For example, yellow (255,255,0)
         /// gives 225.9, which is above 186, so black. Pure blue (0,0,255) gives 29.1, so white.
         /// </summary>
-        public static Color CreateTextColor(Color background)
+        public static Color CreateTextColor(this Color background)
         {
             Byte r = background.R;
             Byte g = background.G;
@@ -33,7 +33,7 @@ namespace ElbeRix.Flow.Designer.Model.Util
         /// <summary>
         /// Unparsable, empty or null input falls back to defaultColor instead of throwing.
         /// </summary>
-        public static Color ConvertToColor(String colorStr, Color defaultColor)
+        public static Color ConvertToColor(this String colorStr, Color defaultColor)
         {
             ColorConverter converter = new ColorConverter();
             try

@@ -1,5 +1,6 @@
 namespace ElbeRix.Flow.Designer.Presenter
 {
+    using ElbeRix.Framework;
     using ElbeRix.Flow.Communication.DC;
     using ElbeRix.Flow.Communication.DC.Administration;
     using ElbeRix.Flow.Communication.DC.Administration.Branding;

@@ -665,13 +665,13 @@ namespace ElbeRix.Flow.Designer.Presenter
             {
                 Guid menuIdentifier = Guid.NewGuid();
                 // The title uses the first server language, or "en" when the server lists none.
-                List<Communication.DC.Administration.SharedLanguage> availableLanguages = new List<Communication.DC.Administration.SharedLanguage>(AdminSession.FlowSession.FlowServerContact.Languages);
+                List<Flow.Communication.DC.Administration.SharedLanguage> availableLanguages = new List<Flow.Communication.DC.Administration.SharedLanguage>(AdminSession.FlowSession.FlowServerContact.Languages);
                 SharedFlowMenuConfiguration menuConfiguration = new SharedFlowMenuConfiguration
                 {
                     Identifier = menuIdentifier,
                     FolderIdentifier = folderIdentifier,
                     Name = "Menu",
-                    Title = new Communication.DC.SharedMultilanguageString(availableLanguages.FirstOrDefault()?.Code ?? "en", "Menu"),
+                    Title = new Flow.Communication.DC.SharedMultilanguageString(availableLanguages.FirstOrDefault()?.Code ?? "en", "Menu"),
                     RoleNames = new List<string>(),
                     ApplicationPackageId = applicationPackageId
                 };

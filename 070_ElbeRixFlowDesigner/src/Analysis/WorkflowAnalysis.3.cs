@@ -28,7 +28,7 @@ namespace ElbeRix.Flow.Designer.Analysis
         {
             // Retrieve all variables that were created on steps (and their output scopes) or that are globals
             var allVariables = workflowCompilationResult.Workflow.AllSteps
-                .SelectMany(s => scopeAnalysis[((Executable)workflowCompilationResult.Workflow).Version].GetOutputVariables(s))
+                .SelectMany(s => scopeAnalysis[((Executable)workflowCompilationResult.Workflow).Version.GetValueOrDefault()].GetOutputVariables(s))
                 .Concat(globals)
                 .ToList();
 

@@ -48,6 +48,31 @@ namespace ElbeRix.Flow.Designer.Analysis
             BlockRuntimeCompilation = blockRuntimeCompilation;
         }
 
+        /// <summary>
+        /// With an optional search term (a null term means none), the variable the problem is about and
+        /// whether the problem marks an invalid state (e.g. an uncommitted version) rather than a plain mistake.
+        /// </summary>
+        public WorkflowProblem(string text, ImageItem item, string searchTermOrNull = null, WorkflowProblemSeverity severity = WorkflowProblemSeverity.Warning, bool isInvalidState = false)
+            : this(text, item, searchTermOrNull == null ? null : new SearchCondition(searchTermOrNull, true, false, false), severity)
+        {
+            IsInvalidState = isInvalidState;
+        }
+
+        /// <summary>The problem marks an invalid state of something the workflow refers to.</summary>
+        public bool IsInvalidState { get; private set; }
+
+        /// <summary>The variable the problem is about, when there is one.</summary>
+        public string VariableName { get; private set; }
+
+        /// <summary>The version of the (included) workflow the problem was found in, when known.</summary>
+        public Guid? WorkflowVersion { get; set; }
+
+        public static WorkflowProblem Blocker(string text, ImageItem item = null, string searchTerm = null, string variableName = null)
+            => new WorkflowProblem(text, item, searchTerm == null ? null : new SearchCondition(searchTerm, true, false, false), WorkflowProblemSeverity.Blocker) { VariableName = variableName };
+
+        public static WorkflowProblem Warning(string text, ImageItem item = null, string searchTerm = null, string variableName = null)
+            => new WorkflowProblem(text, item, searchTerm == null ? null : new SearchCondition(searchTerm, true, false, false), WorkflowProblemSeverity.Warning) { VariableName = variableName };
+
         public static WorkflowProblem Blocker(string text, ImageItem item)
         {
             return new WorkflowProblem(text, item, null, WorkflowProblemSeverity.Blocker);

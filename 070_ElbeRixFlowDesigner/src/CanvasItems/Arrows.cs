@@ -11,7 +11,7 @@ using ElbeRix.Flow.Designer.StepConfiguration.User;
 namespace ElbeRix.Flow.Designer.CanvasItems
 {
     /// <summary>The order in which steps run. Its Tag is the route's rule (decision), exit (user step) or lane switch.</summary>
-    public class SequenceArrow : ArrowItem
+    public class SequenceArrow : CachedArrow
     {
         private bool _startsTransaction;
         private bool _endsTransaction;

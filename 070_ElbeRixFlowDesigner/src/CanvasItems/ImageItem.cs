@@ -45,10 +45,11 @@ namespace ElbeRix.Flow.Designer.CanvasItems
             set => Set(ref _itemColor, value);
         }
 
-        private Image _image;
-        public Image Image
+        private MultiScaleImage _image;
+        /// <summary>The step's icon in the sizes it is drawn in (named after the step type).</summary>
+        public MultiScaleImage Image
         {
-            get => _image ?? (_image = new MultiScaleImage(IconName, 32).BaseSizeImage);
+            get => _image ?? (_image = new MultiScaleImage(IconName, 32));
             set => _image = value;
         }
 
@@ -112,7 +113,7 @@ namespace ElbeRix.Flow.Designer.CanvasItems
                     g.DrawPath(pen, path);
                 }
             }
-            var image = Image;
+            var image = Image?.BaseSizeImage;
             if (image != null)
             {
                 var side = Math.Min(r.Width, r.Height) * 0.66f;

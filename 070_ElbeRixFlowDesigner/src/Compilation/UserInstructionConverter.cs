@@ -426,7 +426,7 @@ namespace ElbeRix.Flow.Designer.Compilation
         private static ChartDataSerieTemplate ConvertChartDataSerie(ChartDataSerieModel serieModel)
         {
 
-            return new ChartDataSerieTemplate(serieModel.SourceColumn, serieModel.Include);
+            return new ChartDataSerieTemplate(serieModel.SourceColumn?.Path, serieModel.Include);
         }
 
 

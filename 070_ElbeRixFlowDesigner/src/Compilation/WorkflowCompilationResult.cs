@@ -50,6 +50,12 @@ namespace ElbeRix.Flow.Designer.Compilation
         /// <summary>The canvas items that became steps, in compilation order.</summary>
         public IEnumerable<ImageItem> CompiledImageItems => compiledImageItems;
 
+        /// <summary>The step items the compiled workflow refers to.</summary>
+        public IEnumerable<ImageItem> ReferencedStepNodes => compiledImageItems;
+
+        /// <summary>The workflows called through parameterised subworkflow steps, by version.</summary>
+        public IReadOnlyDictionary<Guid, Analysis.SubworkflowAnalysis> Subworkflows { get; } = new Dictionary<Guid, Analysis.SubworkflowAnalysis>();
+
         public IEnumerable<WorkflowCompilationResult> SubResults => subResultsMapping.Values;
 
         public IReadOnlyDictionary<ImageItem, WorkflowCompilationResult> SubResultsMapping => subResultsMapping;

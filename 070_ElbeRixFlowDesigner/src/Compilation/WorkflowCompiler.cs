@@ -432,7 +432,7 @@ namespace ElbeRix.Flow.Designer.Compilation
                     // seeds offline; otherwise in an online lane with the swimlane identity, or a
                     // new identity when there is no swimlane.
                     Lane lane = ((CanvasItem)initialStepItem).ParentSwimlane?.RunSeedsOffline ?? false ? WorkflowCompiler.CompileLane(((CanvasItem)initialStepItem).ParentSwimlane) : new Lane(LaneMode.Online, ((CanvasItem)initialStepItem).ParentSwimlane?.Identifier ?? Guid.NewGuid());
-                    WorkflowCompilationResult resultForSubgraph = new WorkflowCompilationResult((Engine.Model.Executable)Workflow.Create(Guid.NewGuid(), Guid.NewGuid(), ((Engine.Model.Executable)result.Workflow).Identity, ((Engine.Model.Executable)result.Workflow).Version, lane.Yield<Lane>()), new ConnectorTaskCollection(), Enumerable.Empty<string>());
+                    WorkflowCompilationResult resultForSubgraph = new WorkflowCompilationResult((Engine.Model.Executable)Workflow.Create(Guid.NewGuid(), Guid.NewGuid(), ((Engine.Model.Executable)result.Workflow).Identity, ((Engine.Model.Executable)result.Workflow).Version.GetValueOrDefault(), lane.Yield<Lane>()), new ConnectorTaskCollection(), Enumerable.Empty<string>());
                     Subgraph seedGraph = WorkflowCompiler.CompileDataGraph((ImageItem)initialStepItem, resultForSubgraph, false, itemsProvider, 0, versionIdentifier, connectorIdSuffix, debugger, subgraphCacheByVersion);
                     FluidWorkflowBuilder.Connect<WorkflowStep>((SingleConnectionStep)resultForSubgraph.Workflow.AddEntryPoint((WorkflowEntryPoint)new UserEntryPoint(resultForSubgraph.Workflow)), seedGraph.First, false);
                     IEnumerable<string> enumerable = Enumerable.Empty<string>();

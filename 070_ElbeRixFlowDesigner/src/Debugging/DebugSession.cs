@@ -10,7 +10,6 @@ using System.Windows.Forms;
 using ElbeRix.Flow.Client;
 using ElbeRix.Flow.Client.Runtime;
 using ElbeRix.Flow.Client.Runtime.Remote;
-using ElbeRix.Flow.Communication.Data.Runtime;
 using ElbeRix.Flow.Connector.Designer;
 using ElbeRix.Flow.Designer.Analysis;
 using ElbeRix.Flow.Designer.CanvasItems;
@@ -21,15 +20,12 @@ using ElbeRix.Flow.Designer.Dockables;
 using ElbeRix.Flow.Designer.Util;
 using ElbeRix.Flow.Designer.Dependency;
 using ElbeRix.Flow.Designer.Presenter;
-using ElbeRix.Flow.Home.Client;
-using ElbeRix.Flow.Icons;
 using ElbeRix.Flow.Designer.Canvas.Swimlanes;
 using ElbeRix.Flow.Engine;
 using ElbeRix.Flow.Engine.Context;
 using ElbeRix.Flow.Engine.Runtime;
 using ElbeRix.Flow.Engine.Runtime.State;
 using ElbeRix.Flow.Engine.Runtime.State.Extensions;
-using ElbeRix.Flow.Home.Client.Data;
 using ElbeRix.Flow.Client.Admin;
 using ElbeRix.Framework.Storage;
 using ElbeRix.Flow.Client.Admin.Providers;
@@ -43,6 +39,7 @@ using ElbeRix.Framework.Util;
 using WeifenLuo.WinFormsUI.Docking;
 using System.Collections.Concurrent;
 
+using ElbeRix.Flow.Client.Remote;
 namespace ElbeRix.Flow.Designer.Debugging
 {
     /// <summary>
@@ -467,7 +464,7 @@ namespace ElbeRix.Flow.Designer.Debugging
 
             if (closeWindow)
             {
-                _ = listener.DebuggerDockable.RemoveTab(listener);
+                listener.DebuggerDockable.RemoveTab(listener);
             }
 
             // A track inside a parallel group leaves its trinkets for the join of that group.

@@ -5,5 +5,7 @@ namespace ElbeRix.Flow.Designer.Debugging
         Break,
         Next,
         Forward,
+        // Running freely (not stopped at a step) is moving forward.
+        Running = Forward,
     }
 }

@@ -10,6 +10,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Linq;
 
+using DebuggingState = ElbeRix.Flow.Designer.Debugging.DebugState;
 namespace ElbeRix.Flow.Designer.Debugging
 {
     /// <summary>
@@ -83,7 +84,7 @@ namespace ElbeRix.Flow.Designer.Debugging
                 var trinketHandler = DebugClientTrinketHandlerFactory.GetHandler(new Engine.Runtime.Data.NamedTrinket(varName, trinket), null, null, null);
                 // The column index is incremented before use, so buckets get columns 2, 4, 6 and
                 // so on.
-                buckets.Add(await trinketHandler.ToScriptTaskPasteBucketXml(columnIndex: index += 2));
+                buckets.Add(await trinketHandler.ToScriptTaskPasteBucketXml(startIndex: index += 2));
             }
 
             string variablesForClipboard = CombineBuckets(buckets);

@@ -5,6 +5,7 @@ using ElbeRix.Flow.Designer.Controls;
 using Elberix.Flow.Studio.Common;
 using WeifenLuo.WinFormsUI.Docking;
 
+using ElbeRix.Flow.Designer.Presenter.Helpers;
 namespace ElbeRix.Flow.Designer.Dockables
 {
     /// <summary>The server content panel: the tree of folders, workflows, menus and packages.</summary>
@@ -38,7 +39,7 @@ namespace ElbeRix.Flow.Designer.Dockables
 
         public Task ReloadContent(bool silent = true) => picker.ReloadContent(silent);
 
-        public Task CheckForSubscriptionUpdates(bool silent) => picker.CheckForSubscriptionUpdates(silent);
+        public Task CheckForSubscriptionUpdates(bool silent = false) => picker.CheckForSubscriptionUpdates(silent);
 
         public void MarkAsActive(Guid identifier) => picker.MarkAsActive(identifier);
 

@@ -15,5 +15,8 @@ namespace ElbeRix.Flow.Designer.Dockables
         public TabPage Tab { get; }
 
         public DebugExecutionListener Listener { get; set; }
+
+        /// <summary>The tab is taken out of the debugger while a subworkflow of it runs.</summary>
+        public bool IsHidden { get; set; }
     }
 }

@@ -37,6 +37,7 @@ using PublishSubscribe.Extension;
 using ElbeRix.Framework.DependencyInjection;
 using ElbeRix.Flow.Communication.DC.ApplicationPackageConfiguration;
 
+using ElbeRix.Framework.DotNet.Log;
 namespace ElbeRix.Flow.Designer.Dockables
 {
     class WorkflowArea : ISessionDependentObject

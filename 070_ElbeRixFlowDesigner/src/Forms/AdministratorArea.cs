@@ -11,6 +11,7 @@ using ElbeRix.Flow.Designer.Controls.Admin;
 using ElbeRix.Flow.Designer.Model;
 using ElbeRix.Flow.Designer.Presenter;
 
+using ElbeRix.Flow.Designer.Presenter.Helpers;
 namespace ElbeRix.Flow.Designer.Forms
 {
     /// <summary>

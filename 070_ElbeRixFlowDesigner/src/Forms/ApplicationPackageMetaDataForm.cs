@@ -16,6 +16,7 @@ using System.Threading.Tasks;
 using System.Windows.Forms;
 using ElbeRix.Flow.Designer.Services;
 
+using ApplicationMetaDataListValues = ElbeRix.Flow.Designer.Model.ApplicationMetaDataListValues;
 namespace ElbeRix.Flow.Designer.Forms
 {
     public partial class ApplicationPackageMetaDataForm : Form, IMessageListener<SharedApplicationPackageBasic>

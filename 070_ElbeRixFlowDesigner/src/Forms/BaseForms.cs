@@ -36,9 +36,18 @@ namespace ElbeRix.Flow.Designer.Forms
         /// <summary>Checks the input (telling the user what is wrong); false keeps the dialog open.</summary>
         protected abstract bool ValidateOutput();
 
+        private bool validated;
+
+        /// <summary>The OK button's handler: checks the input once, so closing does not ask again.</summary>
+        protected virtual void OkButtonClicked(object sender, EventArgs e)
+        {
+            validated = ValidateOutput();
+            DialogResult = validated ? DialogResult.OK : DialogResult.None;
+        }
+
         protected override void OnFormClosing(FormClosingEventArgs e)
         {
-            if (DialogResult == DialogResult.OK && !ValidateOutput())
+            if (DialogResult == DialogResult.OK && !validated && !ValidateOutput())
             {
                 e.Cancel = true;
                 DialogResult = DialogResult.None;

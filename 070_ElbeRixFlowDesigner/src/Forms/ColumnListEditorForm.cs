@@ -15,6 +15,7 @@ using ElbeRix.Flow.Engine.Model.Variables;
 using ElbeRix.Flow.Engine.Text;
 using ScintillaNET;
 
+using ElbeRix.Flow.Designer.Controls.UserStepProperties;
 namespace ElbeRix.Flow.Designer.Forms
 {
     public class ColumnListEditorForm : Form

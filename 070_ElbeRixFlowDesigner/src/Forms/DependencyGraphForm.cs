@@ -7,6 +7,7 @@ using ElbeRix.Flow.Designer.Model;
 using ElbeRix.Flow.Designer.ServerContent;
 using TreeNode = ElbeRix.Flow.Designer.Model.TreeNode;
 
+using TreeModel = ElbeRix.Flow.Designer.Model.TreeModel;
 namespace ElbeRix.Flow.Designer.Forms
 {
     /// <summary>The dependency overview: the object and, below it, the objects that use it.</summary>

@@ -49,7 +49,7 @@ namespace ElbeRix.Flow.Designer.Forms
     /// In addition, this form contains general operations of the application,
     /// e.g. logging out the user, exiting the application etc.
     /// </remarks>
-    public sealed class MainForm : ExceptionHandleForm
+    public sealed partial class MainForm : ExceptionHandleForm
     {
         /// <summary>
         /// Returns null when no MainForm is open, e.g. before it is shown or after it has closed.

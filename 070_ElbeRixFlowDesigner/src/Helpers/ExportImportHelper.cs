@@ -161,7 +161,7 @@ namespace ElbeRix.Flow.Designer.Helpers
             }
         }
 
-        public async Task PromptImport(Node targetNodeOrNull)
+        public async Task PromptImport(Node targetNodeOrNull = null)
         {
             var importFilePath = FileService.GetImportFilePathOrNull(defaultExportPath);
 

@@ -1,3 +1,4 @@
+using SQLiteConnection = Mono.Data.Sqlite.SqliteConnection;
 using ElbeRix.Flow.Client.NetSQLite.Standard;
 using ElbeRix.Flow.Engine.Runtime.Data.SQLite.Platform;
 using ElbeRix.Framework.Storage;

@@ -19,6 +19,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using ElbeRix.Flow.Communication.DC.Administration;
 
+using ElbeRix.Framework.DotNet.Log;
 namespace ElbeRix.Flow.Designer.Helpers
 {
     /// <summary>

@@ -28,11 +28,11 @@ namespace ElbeRix.Flow.Designer.ServerContent
             {
                 switch ((menuNode.Model as DependencyTree).Type)
                 {
-                    case Communication.DC.WorkflowAdministration.ServerObjectType.Flow:
+                    case Flow.Communication.DC.WorkflowAdministration.ServerObjectType.Flow:
                         return workflowUser;
-                    case Communication.DC.WorkflowAdministration.ServerObjectType.FlowFragment:
+                    case Flow.Communication.DC.WorkflowAdministration.ServerObjectType.FlowFragment:
                         return workflowFragment;
-                    case Communication.DC.WorkflowAdministration.ServerObjectType.MachineFlow:
+                    case Flow.Communication.DC.WorkflowAdministration.ServerObjectType.MachineFlow:
                         return workflowMachine;
                 }
                 // Unknown dependency types show no icon rather than the base icon.

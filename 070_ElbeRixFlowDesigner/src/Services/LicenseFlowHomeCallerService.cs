@@ -12,6 +12,7 @@ using ElbeRix.Flow.Client.Admin;
 using ElbeRix.Flow.Communication.DC.Environment;
 using VersionConverter = ElbeRix.Flow.Designer.Util.VersionConverter;
 
+using Elberix.FlowHome.Flow.Contract.License;
 namespace ElbeRix.Flow.Designer.Services
 {
 	/// <summary>

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using ElbeRix.Flow.Designer.Model;
 
+using ApplicationMetaDataListValues = ElbeRix.Flow.Designer.Model.ApplicationMetaDataListValues;
 namespace ElbeRix.Flow.Designer.Services
 {
     public static class MetaDataService

@@ -157,7 +157,7 @@ namespace ElbeRix.Flow.Designer.Services
             var phases = ModelSerializer.DeserializeSwimLanePhases(container);
 
             // Process case headers need ProcessCase swimlane mode; every other type uses Both.
-            var mode = header.Properties.Type == Communication.DC.WorkflowAdministration.ServerObjectType.ProcessCase
+            var mode = header.Properties.Type == Flow.Communication.DC.WorkflowAdministration.ServerObjectType.ProcessCase
                 ? SwimlaneMode.ProcessCase
                 : SwimlaneMode.Both;
 

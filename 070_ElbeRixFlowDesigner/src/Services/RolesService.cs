@@ -13,6 +13,7 @@ using ElbeRix.Flow.Designer.Presenter.ApplicationPackage;
 using Elberix.Flow.Studio.Common;
 using TreeNode = ElbeRix.Flow.Designer.Model.TreeNode;
 
+using TreeModel = ElbeRix.Flow.Designer.Model.TreeModel;
 namespace ElbeRix.Flow.Designer.Services
 {
     /// <summary>

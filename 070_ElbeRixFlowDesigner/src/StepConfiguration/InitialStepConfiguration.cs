@@ -11,6 +11,7 @@ using ElbeRix.Flow.Engine.Model.Variables;
 using ElbeRix.Framework.Search;
 
 
+using ElbeRix.Framework.Util;
 namespace ElbeRix.Flow.Designer.StepConfiguration
 {
     /// <summary>

@@ -192,7 +192,7 @@ namespace ElbeRix.Flow.Designer.Upgrading {
 
 		private static FileGalleryInstruction ConvertFileInput(FileInput input, IVariableSpace variableSpace) {
 			return new FileGalleryInstruction() {
-				Mode = input.MultipleFiles ? FileGalleryInstruction.FileBoxUploadMode.MultipleFiles : FileGalleryInstruction.FileBoxUploadMode.SingleFile,
+				Mode = input.MultipleFiles ? FileGalleryInstruction.FileBoxUploadMode.Multiple : FileGalleryInstruction.FileBoxUploadMode.Single,
 				Prompt = input.Prompt,
 				AllowedUploadFileSuffixes = input.AcceptedTypes,
 				Target = input.Target,

@@ -91,6 +91,15 @@ namespace ElbeRix.Flow.Designer.Util
             return LocalizedTemplateString.FromDictionary(templates);
         }
 
+        /// <summary>Checks the expressions of every language's text (as text output); the first error is thrown.</summary>
+        public static async System.Threading.Tasks.Task CheckExpressions(this DesignerLocalizedString value, Engine.Model.Variables.IVariableSpace variableSpace, Engine.Model.Variables.VariableUsage scopeOrNull = null)
+        {
+            foreach (var text in (value?.Strings ?? new List<DesignerLocalizedStringItem>()).Select(s => s.Text).Where(t => !string.IsNullOrEmpty(t)))
+            {
+                await TemplateString.Parse(text).CheckExpressionsForStringOutput(variableSpace, scopeOrNull);
+            }
+        }
+
         /// <summary>True when there is no string or none of its texts holds anything but blanks.</summary>
         public static bool IsAllEmptyText(this DesignerLocalizedString value) =>
             value == null || value.Strings.All(s => string.IsNullOrWhiteSpace(s.Text));

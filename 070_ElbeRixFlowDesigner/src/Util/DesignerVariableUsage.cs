@@ -43,7 +43,7 @@ namespace ElbeRix.Flow.Designer.Util
 
         private WorkflowVariable.VariableType expectedType = WorkflowVariable.VariableType.Unknown;
 
-        public static explicit operator DesignerVariableUsage(VariableUsage variableUsage) =>
+        public static implicit operator DesignerVariableUsage(VariableUsage variableUsage) =>
             variableUsage == null ? null : new DesignerVariableUsage(variableUsage);
 
         public static implicit operator VariableUsage(DesignerVariableUsage designerVariableUsage) =>

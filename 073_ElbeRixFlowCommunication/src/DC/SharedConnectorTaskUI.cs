@@ -6,7 +6,7 @@ namespace ElbeRix.Flow.Communication.DC
     public class SharedConnectorTaskUI
     {
         public SharedConnectorTaskUI[] AdditionalFiles { get; set; }
-        public string Assembly { get; set; }
+        public byte[] Assembly { get; set; }
         public string EditorAssemblyName { get; set; }
         public string EditorAssemblyVersion { get; set; }
         public string EditorName { get; set; }

@@ -52,7 +52,27 @@ namespace ElbeRix.Flow.Home.Client.License
                 ServerTime = serverTime,
                 IsAutomatic = isAutomatic
             });
-            return response.IsSuccess ? response.Result : new LicenseDownloadResult { LicenseGenerateErrorOrNull = response.Failure.Error };
+            return ToResult(response);
         }
+
+        /// <summary>Asks FlowHome for the licence data of a demo licence key.</summary>
+        public LicenseDownloadResult CreateDemoFlowServerLicenseData(string flowHomeAddress, NcAssemblyVersion flowServerVersion, string demoLicenseKey) =>
+            ToResult(FlowHomeRemoteClient.Post<LicenseDownloadResult>(flowHomeAddress, _logger, "CreateDemoFlowServerLicenseData", new FlowHomeCreateLicenseDataRequest
+            {
+                LicenseKey = demoLicenseKey,
+                FlowServerVersion = flowServerVersion?.VersionInfo
+            }));
+
+        /// <summary>Asks FlowHome for the licence data of a customer licence key for this Flow Server.</summary>
+        public LicenseDownloadResult CreateCustomerFlowServerLicenseData(string flowHomeAddress, string flowServerPath, NcAssemblyVersion flowServerVersion, string licenseKey) =>
+            ToResult(FlowHomeRemoteClient.Post<LicenseDownloadResult>(flowHomeAddress, _logger, "CreateCustomerFlowServerLicenseData", new FlowHomeCreateLicenseDataRequest
+            {
+                LicenseKey = licenseKey,
+                FlowServerPath = flowServerPath,
+                FlowServerVersion = flowServerVersion?.VersionInfo
+            }));
+
+        private static LicenseDownloadResult ToResult(FlowHomeResponse<LicenseDownloadResult> response) =>
+            response.IsSuccess ? response.Result : new LicenseDownloadResult { LicenseGenerateErrorOrNull = response.Failure.Error };
     }
 }

@@ -15,6 +15,9 @@ namespace ElbeRix.Flow.Connector.Designer
         /// <summary>The connector instances of the server (or application package).</summary>
         IEnumerable<SharedDesignerConnector> Configurations { get; }
 
+        /// <summary>An application package's connector names (NewConnectorName) with the instance each maps to (Name); empty outside a package.</summary>
+        IEnumerable<SharedDesignerConnector> ApplicationPackageConnectorConfigurations { get; }
+
         IEnumerable<string> InstanceNames { get; }
 
         IEnumerable<SharedCustomProperty> CustomProperties { get; }

@@ -4,7 +4,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using ElbeRix.Controls;
 using ElbeRix.Flow.Designer.Model;
-using ElbeRix.Flow.Designer.Model.Step;
 using ElbeRix.Flow.Engine.Runtime;
 
 namespace ElbeRix.Flow.Designer.DebugClient.UI.Controls

@@ -15,8 +15,8 @@ namespace ElbeRix.Flow.Designer.Controls.Admin
     /// </summary>
     public abstract class AdminDetailsBase : UserControl
     {
-        private readonly Button saveButton = new Button { Text = "Save", Size = new Size(75, 26) };
-        private readonly Button revertButton = new Button { Text = "Revert", Size = new Size(75, 26) };
+        protected readonly Button buttonSave = new Button { Text = "Save", Size = new Size(75, 26) };
+        protected readonly Button buttonRevert = new Button { Text = "Revert", Size = new Size(75, 26) };
         private bool isChanged;
 
         protected AdminDetailsBase()
@@ -24,11 +24,11 @@ namespace ElbeRix.Flow.Designer.Controls.Admin
             Presenter = new BasicAdminPresenter(SessionHandler.Current.AdminSession);
             ProgressService = new ProgressService(this, 6);
             ButtonPanel = new FlowLayoutPanel { Dock = DockStyle.Bottom, FlowDirection = FlowDirection.RightToLeft, Height = 36, Padding = new Padding(4) };
-            ButtonPanel.Controls.Add(revertButton);
-            ButtonPanel.Controls.Add(saveButton);
+            ButtonPanel.Controls.Add(buttonRevert);
+            ButtonPanel.Controls.Add(buttonSave);
             Controls.Add(ButtonPanel);
-            saveButton.Click += async (s, e) => await SaveChanges();
-            revertButton.Click += (s, e) => RevertChanges();
+            buttonSave.Click += async (s, e) => await SaveChanges();
+            buttonRevert.Click += (s, e) => RevertChanges();
             UpdateButtons();
         }
 
@@ -80,8 +80,8 @@ namespace ElbeRix.Flow.Designer.Controls.Admin
 
         private void UpdateButtons()
         {
-            saveButton.Enabled = isChanged;
-            revertButton.Enabled = isChanged;
+            buttonSave.Enabled = isChanged;
+            buttonRevert.Enabled = isChanged;
         }
     }
 }

@@ -52,6 +52,9 @@ namespace ElbeRix.Controls.Localization
         /// Edits <paramref name="value"/> in the given languages, starting with the default one;
         /// expressions in braces are completed from <paramref name="variableSpace"/>.
         /// </summary>
+        /// <summary>Expressions are completed from this space from now on (e.g. after the scope changed).</summary>
+        public void UpdateVariableSpace(IVariableSpace variableSpace) => editor.Tokenizer = new TemplateStringTokenizer(variableSpace);
+
         public void BindTwoWay(IEnumerable<string> languageCodes, DesignerLocalizedString value, IVariableSpace variableSpace, string defaultLanguage, bool showRoundTextBox)
         {
             Value = value ?? new DesignerLocalizedString();

@@ -285,7 +285,7 @@ namespace ElbeRix.Flow.Designer.Controls.UserStepProperties
 				control.ColumnNames = mpc;
 			}
 
-			adapter.RegisterForPropertyChangeNotification(nameof(InputInstructionBase.Source), OnTargetOrCodeChanged);
+			adapter.RegisterForPropertyChangeNotification(nameof(ListSelection.Source), OnTargetOrCodeChanged);
 
 			control.EditButtonClicked += (a, b) =>
 			{
@@ -413,7 +413,7 @@ namespace ElbeRix.Flow.Designer.Controls.UserStepProperties
 
 			if (subTaskItem is CheckListSubTask checklistSubtask)
 			{
-				adapter.RegisterForPropertyChangeNotification(nameof(InputInstructionBase.Source), _ =>
+				adapter.RegisterForPropertyChangeNotification(nameof(ListSelection.Source), _ =>
 				{
 					this.SetBlurbsVariableSpace(editor, checklistSubtask, useSubtaskScope);
 				});

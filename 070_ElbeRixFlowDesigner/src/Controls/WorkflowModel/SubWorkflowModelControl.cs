@@ -79,7 +79,7 @@ internal class SubWorkflowModelControl : WorkflowModelControl
 
         if (this.ParentModelControl.Tag is WorkflowEditorTag details)
         {
-            this.SuperiorObjectIdentifier = details.Identifier ?? this.SuperiorObjectIdentifier;
+            this.SuperiorObjectIdentifier = details.Identifier != Guid.Empty ? details.Identifier : this.SuperiorObjectIdentifier;
         }
 
         this.ObjectCanvas.IsEditable = this.ParentModelControl.ObjectCanvas.IsEditable;
@@ -92,7 +92,7 @@ internal class SubWorkflowModelControl : WorkflowModelControl
         this.WorkflowHeader.OutputVariableCollection = subTaskItem.OutputVariableCollection;
         this.WorkflowHeader.OutputVariableNames = subTaskItem.WorkflowOutputVariables;
 
-        this.ObjectCanvas.ParentSwimlaneMode = subworkflowItem.ParentSwimlane?.SwimlaneMode ?? (this.IsWorkflowType(Communication.DC.WorkflowAdministration.ServerObjectType.Flow) ? SwimlaneMode.Simple : SwimlaneMode.None);
+        this.ObjectCanvas.ParentSwimlaneMode = subworkflowItem.ParentSwimlane?.SwimlaneMode ?? (this.IsWorkflowType(Flow.Communication.DC.WorkflowAdministration.ServerObjectType.Flow) ? SwimlaneMode.Simple : SwimlaneMode.None);
         // This assignment replaces the swimlane mode computed on the previous line, so the parent
         // canvas's mode is the one that stays.
         this.ObjectCanvas.ParentSwimlaneMode = this.ParentModelControl.ObjectCanvas.ParentSwimlaneMode;

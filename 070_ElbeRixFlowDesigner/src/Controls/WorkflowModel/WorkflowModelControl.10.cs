@@ -17,7 +17,6 @@ using ElbeRix.Flow.Designer.StepConfiguration.User;
 using ElbeRix.Flow.Designer.Util;
 using ElbeRix.Flow.Engine.Model.Variables;
 using ElbeRix.Flow.Engine.Runtime;
-using ElbeRix.Flow.Icons;
 using ElbeRix.Framework.Localization;
 using ElbeRix.Flow.Connector.UI;
 using ElbeRix.Flow.Client.Runtime;

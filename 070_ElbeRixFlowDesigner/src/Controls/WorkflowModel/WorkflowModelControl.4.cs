@@ -23,7 +23,6 @@ using ElbeRix.Framework;
 using ElbeRix.Framework.Extensions;
 using ElbeRix.Flow.Designer.Services;
 using ElbeRix.Flow.Connector.Designer;
-using ElbeRix.Flow.Connector.Operations;
 using ElbeRix.Flow.Designer.Extensions;
 using Newtonsoft.Json;
 using ElbeRix.Flow.Designer.Controls;

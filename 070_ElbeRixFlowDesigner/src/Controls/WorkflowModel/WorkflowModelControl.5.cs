@@ -15,7 +15,6 @@ using ElbeRix.Flow.Designer.Rules;
 using ElbeRix.Flow.Designer.StepConfiguration;
 using ElbeRix.Flow.Designer.StepConfiguration.User;
 using ElbeRix.Flow.Designer.Util;
-using ElbeRix.Flow.Icons;
 using ElbeRix.Framework;
 using ElbeRix.Framework.Localization;
 using ElbeRix.Framework.Util;
@@ -28,6 +27,7 @@ using System.Windows.Forms;
 using System.Xml.Linq;
 using WeifenLuo.WinFormsUI.Docking;
 
+using ElbeRix.Flow.Engine.Model.Variables;
 using Model = ElbeRix.Flow.Designer.Model;
 using ElbeRix.Flow.Designer.Interfaces;
 

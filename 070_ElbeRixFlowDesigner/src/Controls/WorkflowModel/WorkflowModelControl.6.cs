@@ -15,7 +15,6 @@ using ElbeRix.Flow.Designer.Debugging;
 using ElbeRix.Flow.Designer.Forms;
 using ElbeRix.Flow.Designer.Services.Breakpoints;
 using ElbeRix.Flow.Designer.Util;
-using ElbeRix.Flow.Icons;
 
 namespace ElbeRix.Flow.Designer.Controls.WorkflowModel
 {

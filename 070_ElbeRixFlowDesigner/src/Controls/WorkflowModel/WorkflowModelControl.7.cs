@@ -373,28 +373,28 @@ namespace ElbeRix.Flow.Designer.Controls.WorkflowModel
         /// Will adjust the source code editor mode between readonly and the more advanced edit mode
         /// that provides clipboard and undo/redo support.
         /// </summary>
-        private void SetSourceCodeEditorMode(bool readOnly)
+        private void SetSourceCodeEditorMode(bool enableReadOnly)
         {
-            sourceCodeEditor.IsReadOnly = readOnly;
-            sourceCodeToolStripBtnCut.Enabled = !readOnly;
-            sourceCodeToolStripBtnPaste.Enabled = !readOnly;
-            sourceCodeToolStripBtnRedo.Enabled = !readOnly;
-            sourceCodeToolStripBtnReplace.Enabled = !readOnly;
-            sourceCodeToolStripBtnUndo.Enabled = !readOnly;
+            sourceCodeEditor.IsReadOnly = enableReadOnly;
+            sourceCodeToolStripBtnCut.Enabled = !enableReadOnly;
+            sourceCodeToolStripBtnPaste.Enabled = !enableReadOnly;
+            sourceCodeToolStripBtnRedo.Enabled = !enableReadOnly;
+            sourceCodeToolStripBtnReplace.Enabled = !enableReadOnly;
+            sourceCodeToolStripBtnUndo.Enabled = !enableReadOnly;
 
             // The apply, revert and enable buttons also depend on IsEditable, so a workflow that
             // is not editable never enters edit mode from the toolbar.
-            sourceCodeToolStripBtnApplyChanges.Enabled = !readOnly && IsEditable;
-            sourceCodeToolStripBtnRevertChanges.Enabled = !readOnly && IsEditable;
-            sourceCodeToolStripBtnEnableEditing.Enabled = readOnly && IsEditable;
+            sourceCodeToolStripBtnApplyChanges.Enabled = !enableReadOnly && IsEditable;
+            sourceCodeToolStripBtnRevertChanges.Enabled = !enableReadOnly && IsEditable;
+            sourceCodeToolStripBtnEnableEditing.Enabled = enableReadOnly && IsEditable;
 
-            sourceCodeEditorUndoMenuItem.Enabled = !readOnly;
-            sourceCodeEditorRedoMenuItem.Enabled = !readOnly;
-            sourceCodeEditorCutMenuItem.Enabled = !readOnly;
-            sourceCodeEditorPasteMenuItem.Enabled = !readOnly;
-            sourceCodeEditorReplaceMenuItem.Enabled = !readOnly;
+            sourceCodeEditorUndoMenuItem.Enabled = !enableReadOnly;
+            sourceCodeEditorRedoMenuItem.Enabled = !enableReadOnly;
+            sourceCodeEditorCutMenuItem.Enabled = !enableReadOnly;
+            sourceCodeEditorPasteMenuItem.Enabled = !enableReadOnly;
+            sourceCodeEditorReplaceMenuItem.Enabled = !enableReadOnly;
 
-            if (IsEditable && !readOnly)
+            if (IsEditable && !enableReadOnly)
             {
                 this.UpdateSourceCodeUndoRedoButtonStatuses();
                 this.UpdateSourceCodeClipboardButtonStatuses();

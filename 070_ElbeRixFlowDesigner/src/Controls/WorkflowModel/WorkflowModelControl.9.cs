@@ -131,7 +131,7 @@ namespace ElbeRix.Flow.Designer.Controls.WorkflowModel
 			this.annotationItemContextMenu = new System.Windows.Forms.ContextMenuStrip(this.components);
 			this.deleteAnnotationToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
 			this.ObjectCanvas = new ElbeRix.Flow.Designer.Canvas.ObjectCanvas();
-			this.flowHelpProvider1 = new ElbeRix.Flow.Designer.Util.FlowHelpProvider();
+			this.flowHelpProvider1 = new ElbeRix.Flow.Designer.Controls.FlowHelpProvider();
 			this.createEventStepToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
 			toolStripSeparator1 = new System.Windows.Forms.ToolStripSeparator();
 			toolStripSeparator9 = new System.Windows.Forms.ToolStripSeparator();

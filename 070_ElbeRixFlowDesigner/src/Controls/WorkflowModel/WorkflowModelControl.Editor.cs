@@ -8,7 +8,6 @@ using ElbeRix.Cryptography;
 using ElbeRix.Flow.Communication.DC.WorkflowAdministration;
 using ElbeRix.Flow.Connector;
 using ElbeRix.Flow.Connector.Designer;
-using ElbeRix.Flow.ConnectorFramework.Interfaces;
 using ElbeRix.Flow.Designer.Analysis;
 using ElbeRix.Flow.Designer.CanvasItems;
 using ElbeRix.Flow.Designer.CodeEditor;

@@ -1,4 +1,5 @@
 using System.Drawing;
+using System.Linq;
 using System.Windows.Forms;
 
 namespace ElbeRix.Flow.Designer.Forms.ConnectorsMapping
@@ -9,6 +10,8 @@ namespace ElbeRix.Flow.Designer.Forms.ConnectorsMapping
     /// </summary>
     public class ConnectorsMappingForm : Form
     {
+        private readonly Button cancel;
+        private readonly Button ok = new Button { Text = "OK", DialogResult = DialogResult.OK, Size = new Size(75, 26) };
         protected readonly FlowLayoutPanel mappingLayoutPanel = new FlowLayoutPanel { Dock = DockStyle.Fill, AutoScroll = true, FlowDirection = FlowDirection.LeftToRight, Padding = new Padding(8) };
 
         public ConnectorsMappingForm()
@@ -18,8 +21,7 @@ namespace ElbeRix.Flow.Designer.Forms.ConnectorsMapping
             ShowInTaskbar = false;
             MinimizeBox = false;
             ClientSize = new Size(640, 400);
-            var ok = new Button { Text = "OK", DialogResult = DialogResult.OK, Size = new Size(75, 26) };
-            var cancel = new Button { Text = "Cancel", DialogResult = DialogResult.Cancel, Size = new Size(75, 26) };
+            cancel = new Button { Text = "Cancel", DialogResult = DialogResult.Cancel, Size = new Size(75, 26) };
             var buttons = new FlowLayoutPanel { Dock = DockStyle.Bottom, FlowDirection = FlowDirection.RightToLeft, Height = 40, Padding = new Padding(4) };
             buttons.Controls.Add(cancel);
             buttons.Controls.Add(ok);
@@ -28,5 +30,13 @@ namespace ElbeRix.Flow.Designer.Forms.ConnectorsMapping
             AcceptButton = ok;
             CancelButton = cancel;
         }
+
+        public void SetCancelText(string text) => cancel.Text = text;
+
+        /// <summary>Every row maps its connector to an acceptable target.</summary>
+        protected bool AllMappingsOk => mappingLayoutPanel.Controls.OfType<Controls.ConnectorMappingControl>().All(c => c.IsAcceptable);
+
+        /// <summary>OK is only offered while every mapping is acceptable.</summary>
+        protected void UpdateButtonEnabledness() => ok.Enabled = AllMappingsOk;
     }
 }

@@ -15,6 +15,7 @@ using ElbeRix.Flow.Designer.Controls.WorkflowModel;
 using ElbeRix.Flow.Designer.Helpers;
 using ElbeRix.Flow.Designer.StepConfiguration;
 using ElbeRix.Framework.Diagnostic;
+using ElbeRix.Framework.Util;
 
 namespace ElbeRix.Flow.Designer.Forms.ConnectorsMapping {
 	public class WorkflowConnectorsMappingForm : ConnectorsMappingForm {

@@ -11,6 +11,7 @@ using ElbeRix.Flow.Designer.Controls;
 using System.Threading.Tasks;
 using ElbeRix.Flow.ApiConnector.WebServiceApi;
 using ElbeRix.Framework.Diagnostic;
+using ElbeRix.Framework.Util;
 
 namespace ElbeRix.Flow.Designer.Forms.ConnectorsMapping {
 	public class WorkflowWithFlow5DotNetConnectorsMappingForm : WorkflowConnectorsMappingForm, ISessionDependentObject {

@@ -22,6 +22,14 @@ public class SwimlaneSwitchConfiguration
     public string UserOverrideExpression { get; set; }
     public string RoleOverrideExpression { get; set; }
 
+    /// <summary>The switch's expressions by name (the new lane's perspective is the user override), for the analysis.</summary>
+    [System.Xml.Serialization.XmlIgnore]
+    public IReadOnlyDictionary<string, string> Parameters => new Dictionary<string, string>
+    {
+        [SequenceArrowPresenter.NewSwimlanePerspectiveParameterName] = UserOverrideExpression ?? string.Empty,
+        ["RoleOverride"] = RoleOverrideExpression ?? string.Empty
+    };
+
     /// <summary>
     /// Adds a "previousSwimlaneUser" variable in front of the outer space, so switch settings can
     /// refer to the user of the lane being left.

@@ -13,6 +13,7 @@ using ElbeRix.Flow.Engine.Text;
 using ElbeRix.Flow.Designer.Canvas.Items;
 using ElbeRix.Flow.Connector.Designer;
 
+using ElbeRix.Framework.Util;
 namespace ElbeRix.Flow.Designer.StepConfiguration.User {
 	[Serializable]
 	public class UserInstructionCollection : IStepConfiguration {

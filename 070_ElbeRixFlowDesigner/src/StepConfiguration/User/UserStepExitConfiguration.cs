@@ -16,6 +16,14 @@ namespace ElbeRix.Flow.Designer.StepConfiguration.User
     [Serializable]
     public class UserStepExitConfiguration
     {
+        /// <summary>The exit's expressions by name ("ExitPriority", "Condition"), for the analysis.</summary>
+        [System.Xml.Serialization.XmlIgnore]
+        public System.Collections.Generic.IReadOnlyDictionary<string, string> Parameters => new System.Collections.Generic.Dictionary<string, string>
+        {
+            ["ExitPriority"] = Priority.ToString(System.Globalization.CultureInfo.InvariantCulture),
+            ["Condition"] = Condition ?? string.Empty
+        };
+
         /// <summary>
         /// The text of the exit. This will be the name of the path after the user
         /// completes the step.

@@ -14,7 +14,7 @@ namespace ElbeRix.Flow.Designer.StepConfiguration.User {
         /// <param name="instruction">The instruction to add.</param>
         /// <param name="propertyNameOrNull">The name of the property of the instruction with the problem.</param>
         /// <returns>The problem as a instruction problem.</returns>
-        public static InstructionProblem ToInstructionProblem(this WorkflowProblem problem, InstructionBase instruction, string? propertyNameOrNull)
+        public static InstructionProblem ToInstructionProblem(this WorkflowProblem problem, InstructionBase instruction, string? propertyNameOrNull = null)
         {
             // The search term is not carried over, and the instruction and property name are added
             // to the new problem.

@@ -70,6 +70,10 @@ namespace ElbeRix.Flow.ApiConnector.Contracts.MetadataService
     {
         [DataMember]
         public List<OperationDescription> Operations { get; set; } = new List<OperationDescription>();
+
+        /// <summary>The node's triggers, where a source lists them apart from its operations.</summary>
+        [DataMember]
+        public List<TriggerDescription> Triggers { get; set; }
     }
 
     [DataContract(Namespace = ContractNamespace.Value)]

@@ -5,7 +5,7 @@ namespace Elberix.Connector.Shared.Misc.Model
 {
     public class AdditionalFile
     {
-        public string Data { get; set; }
+        public byte[] Data { get; set; }
         public string FileName { get; set; }
         public string Version { get; set; }
     }

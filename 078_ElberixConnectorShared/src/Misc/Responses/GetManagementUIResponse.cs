@@ -10,7 +10,7 @@ namespace Elberix.Connector.Shared.Misc.Responses
         public EditorInfo Editor { get; set; }
         public string FileName { get; set; }
         public bool IsCompressed { get; set; }
-        public string UIData { get; set; }
+        public byte[] UIData { get; set; }
         public string Version { get; set; }
     }
 }

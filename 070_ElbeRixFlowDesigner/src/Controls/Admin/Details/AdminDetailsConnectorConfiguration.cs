@@ -19,7 +19,6 @@ using ElbeRix.Flow.ApiConnector;
 using ElbeRix.Flow.Communication.DC;
 using ElbeRix.Flow.Communication.DC.Administration;
 using ElbeRix.Flow.Connector;
-using ElbeRix.Flow.Connector.SFTP.Config;
 using ElbeRix.Flow.Connector.UI;
 using ElbeRix.Flow.Connector.UI.PropertyGrid;
 using ElbeRix.Flow.Designer.Model;
@@ -125,7 +124,7 @@ namespace ElbeRix.Flow.Designer.Controls.Admin.Details
             var adapter = new SortedReflectingPropertyGridAdapter(ConnectorConfiguration, new List<string>
             {
                 nameof(DesignerConnectorConfiguration.Name),
-                nameof(DesignerConnectorConfiguration.Type),
+                "Type",
                 "Connector service",
                 "Tags",
                 nameof(DesignerConnectorConfiguration.Configuration)

@@ -19,6 +19,9 @@ namespace ElbeRix.Flow.Designer.StepConfiguration.User.DataGrid
 			Identity = Guid.NewGuid();
 		}
 
+		/// <summary>A deep copy (for editing without touching the original).</summary>
+		public Column Clone() => DeepClone.Clone(this);
+
 		public DesignerVariableUsage SourceColumn { get; set; }
 
 		public bool IncludeInOutput { get; set; }

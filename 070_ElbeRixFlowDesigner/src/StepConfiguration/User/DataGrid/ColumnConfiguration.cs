@@ -32,6 +32,9 @@ namespace ElbeRix.Flow.Designer.StepConfiguration.User.DataGrid
         [FriendlyName("Size Mode")]
         public ColumnSizeMode SizeMode { get; set; } = ColumnSizeMode.Fit;
         [FriendlyName("Cell Color")]
+        /// <summary>The expression a new row's cell starts with (over the outer variables).</summary>
+        public string DefaultValue { get; set; }
+
         public string CellColor { get; set; } // Can be a template string
 
         // Methods that must be implemented

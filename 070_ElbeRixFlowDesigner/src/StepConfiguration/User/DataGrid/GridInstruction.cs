@@ -175,7 +175,7 @@ namespace ElbeRix.Flow.Designer.StepConfiguration.User.DataGrid
             en = en.Concat(new SimpleVariable("RowState").Yield().ToAsyncEnumerable());
          }
 
-         if (SelectionMode != RowSelectionMode.None)
+         if (SelectionMode != RowSelectionMode.NoSelection)
          {
             en = en.Concat(new SimpleVariable("IsSelected").Yield().ToAsyncEnumerable());
          }

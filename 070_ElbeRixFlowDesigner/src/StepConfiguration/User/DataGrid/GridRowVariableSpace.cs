@@ -13,6 +13,10 @@ namespace ElbeRix.Flow.Designer.StepConfiguration.User.DataGrid
     {
         public IVariableSpace RowLocals => Inner;
 
+        /// <summary>The source row given by its column names (simple values).</summary>
+        public static ValueTask<GridRowVariableSpace> Create(IReadOnlyList<Column> columns, IVariableSpace outer, IEnumerable<string> sourceColumnNames)
+            => Create(columns, outer, new WorkflowVariableCollection(sourceColumnNames ?? Enumerable.Empty<string>()));
+
         public static async ValueTask<GridRowVariableSpace> Create(
             IReadOnlyList<Column> columns, IVariableSpace outer, IVariableSpace sourceRowSpace)
         {

@@ -10,7 +10,6 @@ using ElbeRix.Flow.Designer.Util;
 using ElbeRix.Flow.Engine;
 using ElbeRix.Flow.Engine.Model.Variables;
 using ElbeRix.Flow.Engine.Text;
-using ElbeRix.Flow.Icons;
 using ElbeRix.Framework;
 using ElbeRix.Framework.DotNet;
 using ElbeRix.Framework.Search;

@@ -1,0 +1,293 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Linq;
+using System.Threading.Tasks;
+using System.Windows.Forms;
+using ElbeRix.Controls.PropertyGrid;
+using ElbeRix.Flow.Designer.Canvas.Swimlanes;
+using ElbeRix.Flow.Designer.CanvasItems;
+using ElbeRix.Flow.Designer.Canvas.Items;
+using ElbeRix.Flow.Designer.Controls;
+using ElbeRix.Flow.Designer.Controls.UserStepProperties;
+using ElbeRix.Flow.Designer.Controls.WorkflowModel;
+using ElbeRix.Flow.Designer.Rules;
+using ElbeRix.Flow.Designer.StepConfiguration;
+using ElbeRix.Flow.Designer.StepConfiguration.User;
+using ElbeRix.Flow.Designer.Util;
+using ElbeRix.Flow.Engine.Model.Variables;
+using ElbeRix.Framework.Localization;
+
+namespace ElbeRix.Flow.Designer.Forms
+{
+    /// <summary>A settings dialog that shows its configuration's properties in a property grid.</summary>
+    public abstract class PropertyGridEditorForm<T> : ConfigurationEditorForm<T> where T : class, new()
+    {
+        protected readonly AmazingPropertyGrid PropertyGrid = new AmazingPropertyGrid { Dock = DockStyle.Fill, AutoScroll = true };
+
+        protected PropertyGridEditorForm()
+        {
+            ContentPanel.Controls.Add(PropertyGrid);
+        }
+
+        protected override void ShowConfiguration(T configuration) => PropertyGrid.PropertyGridAdapter = new ReflectingPropertyGridAdapter(configuration);
+    }
+
+    /// <summary>The rules and the text of a route out of a decision step.</summary>
+    public class DecisionPathEditorForm : ConfigurationEditorForm<FlowRuleCollection>
+    {
+        private readonly PathEditorControl editor = new PathEditorControl { Dock = DockStyle.Fill };
+
+        public DecisionPathEditorForm()
+        {
+            Text = "Route";
+            ContentPanel.Controls.Add(editor);
+        }
+
+        public string RouteText => editor.LabelText;
+
+        public FlowRuleCollection RuleCollection => editor.RuleCollection;
+
+        public void Bind(IVariableSpace variableSpace, string routeText, FlowRuleCollection rules, ImageItem target)
+        {
+            editor.Bind(new WorkflowVariableCollection(variableSpace ?? Enumerable.Empty<WorkflowVariable>()), rules ?? new FlowRuleCollection { Rules = { new SimplifiedRule() } });
+            editor.LabelText = routeText ?? string.Empty;
+            editor.TargetStepName = target?.TextLabelItemText ?? string.Empty;
+        }
+
+        protected override void ShowConfiguration(FlowRuleCollection configuration)
+        {
+        }
+    }
+
+    /// <summary>A way out of a user step: its text per language, condition, priority and flags.</summary>
+    public class UserStepExitEditorForm : PropertyGridEditorForm<UserStepExitConfiguration>
+    {
+        public void Bind(UserStepExitConfiguration configuration, IVariableSpace variableSpace, IEnumerable<string> languageCodes, string defaultLanguageCode)
+        {
+            Bind(configuration);
+            (Configuration.Text ??= new DesignerLocalizedString(languageCodes)).SetLanguages(languageCodes);
+            ShowConfiguration(Configuration);
+        }
+    }
+
+    /// <summary>An end step: the workflow it links to and the variables handed over.</summary>
+    public class TerminatorEditorForm : PropertyGridEditorForm<TerminateConfiguration>
+    {
+        private readonly Button outputButton = new Button { Text = "Output variables...", AutoSize = true, Dock = DockStyle.Top };
+        private Func<WorkflowVariableCollection> outputVariables;
+
+        public TerminatorEditorForm()
+        {
+            ContentPanel.Controls.Add(outputButton);
+            outputButton.Click += (s, e) =>
+            {
+                ShowOutputEditorFormAction?.Invoke();
+                Configuration?.UpdateOutputWorkflowVariableMappings(outputVariables?.Invoke());
+            };
+        }
+
+        public Guid ObjectIdentifier { get; set; }
+
+        public Action ShowOutputEditorFormAction { get; set; }
+
+        public TerminateConfiguration TerminateConfiguration => Configuration;
+
+        public void Bind(TerminateConfiguration configuration, IVariableSpace variableSpace, Func<WorkflowVariableCollection> outputVariables, bool allowLinkedWorkflow)
+        {
+            this.outputVariables = outputVariables;
+            Bind(configuration);
+            if (!allowLinkedWorkflow)
+            {
+                Configuration.LinkedWorkflowIdentifier = Guid.Empty;
+                Configuration.LinkedVersionIdentifier = Guid.Empty;
+            }
+        }
+    }
+
+    /// <summary>Edits a log point: its name and the variables it logs.</summary>
+    public class LogPointEditorControl : UserControl
+    {
+        private readonly TextBox name = new TextBox { Dock = DockStyle.Top };
+        private readonly CheckedListBox variables = new CheckedListBox { Dock = DockStyle.Fill, CheckOnClick = true };
+
+        public LogPointEditorControl()
+        {
+            Controls.Add(variables);
+            Controls.Add(name);
+        }
+
+        public void Bind(LogPointConfiguration configuration, IVariableSpace variableSpace)
+        {
+            name.Text = configuration.Name ?? string.Empty;
+            var logged = new HashSet<string>((configuration.Variables ?? new List<DesignerVariableUsage>()).Select(v => v.Path));
+            variables.Items.Clear();
+            foreach (var variable in variableSpace ?? Enumerable.Empty<WorkflowVariable>())
+            {
+                variables.Items.Add(variable.Name, logged.Contains(variable.Name));
+            }
+        }
+
+        public LogPointConfiguration Configuration => new LogPointConfiguration
+        {
+            Name = name.Text,
+            Variables = variables.CheckedItems.Cast<string>().Select(n => new DesignerVariableUsage(VariableUsage.Parse(n))).ToList()
+        };
+    }
+
+    public class LogPointEditorForm : ConfigurationEditorForm<LogPointConfiguration>
+    {
+        public LogPointEditorForm()
+        {
+            Editor = new LogPointEditorControl { Dock = DockStyle.Fill };
+            ContentPanel.Controls.Add(Editor);
+        }
+
+        public LogPointEditorControl Editor { get; }
+
+        protected override void ShowConfiguration(LogPointConfiguration configuration)
+        {
+        }
+    }
+
+    /// <summary>A checkpoint step: its title and text per language.</summary>
+    public class CheckPointEditorForm : PropertyGridEditorForm<CheckpointConfiguration>
+    {
+        public void Bind(CheckpointConfiguration configuration, string defaultLanguageCode, IVariableSpace variableSpace, IEnumerable<string> languageCodes)
+        {
+            Bind(configuration);
+            Configuration.Title?.SetLanguages(languageCodes);
+            Configuration.Text?.SetLanguages(languageCodes);
+            ShowConfiguration(Configuration);
+        }
+    }
+
+    /// <summary>The settings of a user step crossing into another swim lane.</summary>
+    public class SwimlaneCrossingForm : PropertyGridEditorForm<SwimlaneSwitchConfiguration>
+    {
+        public void Bind(SwimlaneSwitchConfiguration configuration, IVariableSpace variableSpace, IEnumerable<string> languageCodes, string defaultLanguageCode, bool toMachine)
+        {
+            Bind(configuration);
+            (Configuration.TaskName ??= new DesignerLocalizedString(languageCodes)).SetLanguages(languageCodes);
+            (Configuration.GroupPushNotification ??= new DesignerLocalizedString(languageCodes)).SetLanguages(languageCodes);
+            if (toMachine)
+            {
+                Configuration.SendGroupPushNotifications = false;
+            }
+
+            ShowConfiguration(Configuration);
+        }
+    }
+
+    /// <summary>A workflow included (or linked) as a step: which version and its variable mappings.</summary>
+    public class IncludedWorkflowStepEditorForm : PropertyGridEditorForm<DependentVersionConfiguration>
+    {
+        private readonly Button openButton = new Button { Text = "Open", AutoSize = true, Dock = DockStyle.Top };
+
+        public IncludedWorkflowStepEditorForm()
+        {
+            ContentPanel.Controls.Add(openButton);
+            openButton.Click += (s, e) => OpenVersion?.Invoke(this, new Presenter.Helpers.OpenObjectEventArgs(Configuration.VersionIdentifier));
+        }
+
+        public event EventHandler<Presenter.Helpers.OpenObjectEventArgs> OpenVersion;
+
+        public bool AllowMachineWorkflows { get; set; }
+
+        public Guid ObjectIdentifier { get; set; }
+
+        public IVariableSpace VariableSpace { get; set; }
+    }
+
+    /// <summary>A suitcase step: the suitcase version it opens.</summary>
+    public class SuitcaseItemEditorForm : PropertyGridEditorForm<SuitcaseConfiguration>
+    {
+        private readonly Button openButton = new Button { Text = "Open", AutoSize = true, Dock = DockStyle.Top };
+
+        public SuitcaseItemEditorForm()
+        {
+            ContentPanel.Controls.Add(openButton);
+            openButton.Click += (s, e) => OpenVersion?.Invoke(this, Configuration.VersionIdentifier);
+        }
+
+        public event EventHandler<Guid> OpenVersion;
+
+        public Guid ObjectIdentifier { get; set; }
+    }
+
+    /// <summary>A machine step: its connector task, edited by the machine step editor.</summary>
+    public class MachineStepEditorForm : ConfigurationEditorForm<MachineStepConfiguration>
+    {
+        public MachineStepEditorForm()
+        {
+            Editor = new MachineStepEditorControl { Dock = DockStyle.Fill };
+            ContentPanel.Controls.Add(Editor);
+            ClientSize = new Size(760, 560);
+        }
+
+        internal MachineStepEditorControl Editor { get; }
+
+        public ImageItem Item { get; private set; }
+
+        public SwimlaneMode Mode { get; private set; }
+
+        public string[] Languages { get; set; }
+
+        public string DefaultLanguage { get; set; }
+
+        public void SetItem(ImageItem item) => Item = item;
+
+        public void SetMode(SwimlaneMode mode) => Mode = mode;
+
+        protected override void OnFormClosing(FormClosingEventArgs e)
+        {
+            Editor.OnClosing();
+            base.OnFormClosing(e);
+        }
+
+        protected override void ShowConfiguration(MachineStepConfiguration configuration)
+        {
+        }
+    }
+
+    /// <summary>The layout of a user step: its instructions and settings.</summary>
+    public class VisualUserStepEditorForm : PropertyGridEditorForm<UserInstructionCollection>
+    {
+        public UserInstructionCollection InstructionCollection => Configuration;
+
+        public Task Bind(UserInstructionCollection instructions, string defaultLanguageCode, IVariableSpace variableSpace, Language[] languages,
+            SubworkflowHandler subworkflowHandler, List<ConnectedStepInfo> connectedSteps, WorkflowProperties properties)
+        {
+            Bind(instructions);
+            return Task.CompletedTask;
+        }
+    }
+
+    /// <summary>Picks output variables among the variables of the workflow.</summary>
+    public class OutputVariablesEditorForm : ConfigurationEditorForm<List<string>>
+    {
+        private readonly CheckedListBox variables = new CheckedListBox { Dock = DockStyle.Fill, CheckOnClick = true };
+
+        public OutputVariablesEditorForm()
+        {
+            Text = "Output variables";
+            ContentPanel.Controls.Add(variables);
+        }
+
+        public IEnumerable<string> SelectedVariables => variables.CheckedItems.Cast<string>().ToList();
+
+        public void Bind(IEnumerable<string> selected, bool preSelectAll, IVariableSpace variableSpace)
+        {
+            var chosen = new HashSet<string>(selected ?? Enumerable.Empty<string>());
+            variables.Items.Clear();
+            foreach (var variable in variableSpace ?? Enumerable.Empty<WorkflowVariable>())
+            {
+                variables.Items.Add(variable.Name, preSelectAll || chosen.Contains(variable.Name));
+            }
+        }
+
+        protected override void ShowConfiguration(List<string> configuration)
+        {
+        }
+    }
+}
