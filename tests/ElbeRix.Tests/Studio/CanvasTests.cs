@@ -1,0 +1,76 @@
+using System.Collections.Generic;
+using System.Drawing;
+using System.Linq;
+using ElbeRix.Flow.Designer;
+using ElbeRix.Flow.Designer.Canvas;
+using ElbeRix.Flow.Designer.Canvas.Items;
+using ElbeRix.Flow.Designer.CanvasItems;
+using ElbeRix.Flow.Designer.Data;
+using ElbeRix.Flow.Designer.StepConfiguration;
+using ElbeRix.Flow.Designer.StepConfiguration.User;
+using Xunit;
+
+namespace ElbeRix.Tests.Studio
+{
+    public class CanvasTests
+    {
+        [Fact]
+        public void ModelRoundTripsThroughSerializerAndMoveUndoesAndRedoes()
+        {
+            using (var c = new ObjectCanvas())
+            {
+                c.IsRevisionAware = false;
+                var start = new InitialStepItem { Center = new PointF(100, 100), Tag = new InitialStepConfiguration() };
+                var user = new UserTaskItem { Center = new PointF(250, 100), Tag = new UserInstructionCollection() };
+                var machine = new MachineTaskItem { Center = new PointF(400, 100), Tag = new MachineStepConfiguration() };
+                c.Add(start, false);
+                c.Add(user, false);
+                c.Add(machine, false);
+                c.CreateTextLabel(user, "Enter data");
+                var a1 = new SequenceArrow { SinkItem = start, TargetItem = user };
+                a1.Points.Add(start.Center);
+                a1.Points.Add(user.Center);
+                var a2 = new SequenceArrow { SinkItem = user, TargetItem = machine, Tag = new UserStepExitConfiguration() };
+                a2.Points.Add(user.Center);
+                a2.Points.Add(machine.Center);
+                c.Add(a1, false);
+                c.Add(a2, false);
+                c.IsRevisionAware = true;
+
+                var xml = ModelSerializer.SerializeCore(c.Items, new WorkflowHeader { LanguageCodes = new List<string> { "en" } },
+                    c.SwimlaneContainer.Swimlanes, c.SwimlanePhaseContainer.SwimlanesPhases);
+                var k = ModelSerializer.DeserializeContainer(xml);
+                var read = ModelSerializer.DeserializeItems(k).ToList();
+                var steps = read.OfType<ImageItem>().ToList();
+                Assert.Equal(new[] { typeof(InitialStepItem), typeof(UserTaskItem), typeof(MachineTaskItem) }, steps.Select(s => s.GetType()));
+                Assert.Equal(new[] { start.Key, user.Key, machine.Key }, steps.Select(s => s.Key));
+                Assert.Equal(new[] { start.Center, user.Center, machine.Center }, steps.Select(s => ((BoundedItem)s).Center));
+                Assert.IsType<InitialStepConfiguration>(steps[0].Tag);
+                Assert.IsType<UserInstructionCollection>(steps[1].Tag);
+                Assert.IsType<MachineStepConfiguration>(steps[2].Tag);
+                var arrows = read.OfType<SequenceArrow>().ToList();
+                Assert.Equal(2, arrows.Count);
+                Assert.Same(steps[0], arrows[0].SinkItem);
+                Assert.Same(steps[1], arrows[0].TargetItem);
+                Assert.Same(steps[1], arrows[1].SinkItem);
+                Assert.Same(steps[2], arrows[1].TargetItem);
+                Assert.IsType<UserStepExitConfiguration>(arrows[1].Tag);
+                var label = read.OfType<TextLabelItem>().Single();
+                Assert.Equal("Enter data", label.Text);
+                Assert.Same(steps[1], label.ParentItem);
+                Assert.Equal(xml, ModelSerializer.SerializeContainer(k));
+
+                var before = user.Center;
+                c.RevisionManager.StartRevision("Move Item");
+                user.Center = new PointF(260, 180);
+                c.RevisionManager.FinishRevision();
+                Assert.True(c.RevisionManager.CanUndo);
+                Assert.Equal("Move Item", c.RevisionManager.LastUndoRevisionText);
+                c.RevisionManager.UndoLastRevision();
+                Assert.Equal(before, user.Center);
+                c.RevisionManager.RedoLastRevision();
+                Assert.Equal(new PointF(260, 180), user.Center);
+            }
+        }
+    }
+}
