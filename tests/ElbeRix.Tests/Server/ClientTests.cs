@@ -9,6 +9,9 @@ using ElbeRix.Flow.Communication.DC.WorkflowAdministration;
 using ElbeRix.Flow.Communication.Failures;
 using ElbeRix.Framework.Util;
 using Elberix.Flow.Studio.Common;
+using ElbeRix.Flow.ApiConnector.Contracts.MetadataService;
+using ElbeRix.Flow.Connector.TableOperations;
+using ElbeRix.Flow.Designer;
 using Xunit;
 
 namespace ElbeRix.Tests.Server
@@ -68,6 +71,18 @@ namespace ElbeRix.Tests.Server
             var error = await Assert.ThrowsAsync<FlowClientUserMessageException>(() => SignIn("wrong"));
             Assert.Equal("Invalid user name or password.", error.Message);
             Assert.Equal(FlowServerFailureReason.BadCredentials, error.Failure.Reason);
+        }
+
+        [Fact]
+        public async Task StudioBrowsesAConnectorsOperationsThroughTheServer()
+        {
+            var session = await SignIn();
+            using (var client = new ApiConnectorServiceFactory(session.FlowSession).GetMetadataService(new TableOperationsConnector()))
+            {
+                var root = client.Call(s => s.GetRootNodes(new GetRootNodesRequest())).ApiTreeNodes.Single();
+                Assert.Equal("Table Operations", root.DisplayName);
+                Assert.Equal(3, root.Operations.Count);
+            }
         }
     }
 }

@@ -4,12 +4,16 @@ using ElbeRix.Flow.ApiConnector.WebServiceApi.WcfRuntime;
 using ElbeRix.Flow.Connector.AD;
 using ElbeRix.Flow.Connector.Flow;
 using ElbeRix.Flow.Connector.Google;
+#if ABSENT_CONNECTORS
 using ElbeRix.Flow.Connector.IFSApplications;
+#endif
 using ElbeRix.Flow.Connector.IFSApplications10;
 using ElbeRix.Flow.Connector.Primavera;
 using ElbeRix.Flow.Connector.SharePoint;
+#if ABSENT_CONNECTORS
 using ElbeRix.Flow.Connector.WebService;
 using ElbeRix.Flow.Connector.Rest;
+#endif
 using ElbeRix.Flow.Connector.M3;
 using ElbeRix.Flow.Connector.SFTP;
 using ElbeRix.Flow.Connector.FTP;
@@ -21,7 +25,9 @@ using ElbeRix.Flow.Connector.BarTender;
 using ElbeRix.Flow.Connector.Info;
 using ElbeRix.Flow.Connector.OPCUA;
 using ElbeRix.Framework.Serialization;
+#if ABSENT_CONNECTORS
 using ElbeRix.Flow.Connector.Rest.XMReality;
+#endif
 using ElbeRix.Flow.Connector.SAP.DCOM;
 using ElbeRix.Flow.Connector.SAP.NET;
 using ElbeRix.Flow.Server.DataSource.Sources;
@@ -58,8 +64,10 @@ namespace ElbeRix.Flow.Server.API.ConnectorMetadata
 
                 // The IFS 9 and IFS 10 connectors share the class name IFSApplicationsConnector
                 // and differ only by namespace, so the full name is needed to tell them apart.
+#if ABSENT_CONNECTORS
                 case "ElbeRix.Flow.Connector.IFSApplications.IFSApplicationsConnector":
                     return new LocalClient<IApiConnectorMetadataService>(new IFS9MetadataService());
+#endif
 
                 case "ElbeRix.Flow.Connector.IFSApplications10.IFSApplicationsConnector":
                     return new LocalClient<IApiConnectorMetadataService>(new IFS10MetadataService());
@@ -83,6 +91,7 @@ namespace ElbeRix.Flow.Server.API.ConnectorMetadata
                 case "ElbeRix.Flow.Connector.Wrapper.ConnectorWrapper":
                     return new LocalClient<IApiConnectorMetadataService>(new WrappedConnectorMetadataService(connectorSource, xmlConnectorInfoProvider));
 
+#if ABSENT_CONNECTORS
                 case "ElbeRix.Flow.Connector.WebService.WebServiceConnector":
                     return new LocalClient<IApiConnectorMetadataService>(new ElbeRix.Flow.Connector.WebService.MetadataService());
 
@@ -93,6 +102,7 @@ namespace ElbeRix.Flow.Server.API.ConnectorMetadata
                 // without arguments.
                 case "ElbeRix.Flow.Connector.Rest.M3.M3RestConnector":
                     return new LocalClient<IApiConnectorMetadataService>(new ElbeRix.Flow.Connector.Rest.M3.M3RestMetadataService(serializer));
+#endif
 
                 case "ElbeRix.Flow.Connector.M3.M3Connector":
                     return new LocalClient<IApiConnectorMetadataService>(new ElbeRix.Flow.Connector.M3.M3MetadataService());
@@ -118,8 +128,10 @@ namespace ElbeRix.Flow.Server.API.ConnectorMetadata
                 case "ElbeRix.Flow.Connector.OPCUA.OPCUAConnector":
                     return new LocalClient<IApiConnectorMetadataService>(new ElbeRix.Flow.Connector.OPCUA.OPCUAMetadataService());
 
+#if ABSENT_CONNECTORS
                 case "ElbeRix.Flow.Connector.Rest.XMReality.XMRealityConnector":
                     return new LocalClient<IApiConnectorMetadataService>(new ElbeRix.Flow.Connector.Rest.XMReality.MetadataService());
+#endif
 
                 // An unknown or misspelled type name never fails here; the error shows up later,
                 // when the custom service cannot resolve the stored connector.
