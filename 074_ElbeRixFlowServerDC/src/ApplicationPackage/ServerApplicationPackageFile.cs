@@ -12,7 +12,7 @@ namespace ElbeRix.Flow.Server.DC.ApplicationPackage
         public List<ServerFlowObject> FlowServerObjects { get; set; }
         public List<SharedFlowServerObjectVersion> FlowServerObjectsVersions { get; set; }
         public Dictionary<string, string> ImportConnectorsMapping { get; set; }
-        public List<SharedFlowMenuConfiguration> Menus { get; set; }
+        public List<SharedFlowMenuConfiguration> Menus { get; set; } = new List<SharedFlowMenuConfiguration>();
         public List<ServerPortalTabConnectorInfo> PortalTabsConnectorInfos { get; set; }
         public string PortalTabsJson { get; set; }
         public ServerApplicationPackage ServerApplicationPackage { get; set; }

@@ -33,14 +33,16 @@ namespace ElbeRix.Portal.Host
     /// <summary>
     /// Does the Portal's part for the portlet plug-ins and no more: loads every ElbeRix.Portal.PortletPlugin.*.dll of
     /// bin, lets each IPortletPlugin register into Autofac, installs each package and runs its migrations on a new
-    /// SQLite portal database, and serves the plug-ins' routes under /plugins/ with one Autofac scope per request.
+    /// SQLite portal database, and serves the plug-ins' routes under /plugins/ and the Portal's tab API (PortalTabs.cs) under
+    /// /api/ with one Autofac scope per request.
     /// </summary>
     public class Global : HttpApplication
     {
         private const string Schema = @"
 CREATE TABLE Plugin (Id INTEGER PRIMARY KEY AUTOINCREMENT, Code TEXT NOT NULL, Description TEXT, State INTEGER NOT NULL DEFAULT 0, Type INTEGER NOT NULL DEFAULT 0);
 CREATE TABLE Command (Id INTEGER PRIMARY KEY AUTOINCREMENT, Code TEXT NOT NULL, CommandType INTEGER NOT NULL, PluginId INTEGER REFERENCES Plugin(Id));
-CREATE TABLE Portlet (Id INTEGER PRIMARY KEY AUTOINCREMENT, PortletType TEXT NOT NULL, InternalName TEXT, Title TEXT, Configuration TEXT);
+CREATE TABLE Tab (Id INTEGER PRIMARY KEY AUTOINCREMENT, Code TEXT NOT NULL, Title TEXT);
+CREATE TABLE Portlet (Id INTEGER PRIMARY KEY AUTOINCREMENT, PortletType TEXT NOT NULL, InternalName TEXT, Title TEXT, Configuration TEXT, TabId INTEGER REFERENCES Tab(Id));
 CREATE TABLE PortletProperty (Id INTEGER PRIMARY KEY AUTOINCREMENT, PortletId INTEGER NOT NULL REFERENCES Portlet(Id), PropertyKey TEXT NOT NULL, PropertyValue TEXT);
 CREATE TABLE [Translation] (Code TEXT NOT NULL, LanguageCode TEXT NOT NULL, Value TEXT, PRIMARY KEY (Code, LanguageCode));";
 
@@ -116,7 +118,7 @@ CREATE TABLE [Translation] (Code TEXT NOT NULL, LanguageCode TEXT NOT NULL, Valu
                 }
             }
 
-            new PortalAppHost(plugins).Init();
+            new PortalAppHost(plugins.Concat(new[] { typeof(Global).Assembly }).ToArray()).Init();
         }
 
         protected void Application_EndRequest(object sender, EventArgs e)

@@ -46,7 +46,8 @@ namespace ElbeRix.Flow.Engine.Runtime
         {
             var entry = workflow.EntryPoints.FirstOrDefault() ?? throw new ProgrammerSanityException("The workflow has no entry point");
             var values = trinkets == null ? new TrinketDictionary() : await TrinketDictionary.Create(trinkets).ConfigureAwait(false);
-            return new MachineWorkflowExecution(context, new ExecutionState(workflow, entry, values), neighborhood, context.ExecutionIdentity, context.ProcessIdentity, null, null);
+            return new MachineWorkflowExecution(context, new ExecutionState(workflow, entry, values), neighborhood, context.ExecutionIdentity,
+                context.ProcessIdentity ?? (neighborhood as SpawnedExecutionForwarder)?.ProcessIdentity, null, null);
         }
 
         internal static MachineWorkflowExecution Continue(IExecutionContext context, ExecutionState state, IExecutionNeighborhood neighborhood, Guid executionIdentity, Guid? processIdentity,
