@@ -20,7 +20,7 @@ namespace ElbeRix.Tests.Server
     [Collection("Server")]
     public class ClientTests
     {
-        private readonly LoginService login = new LoginService(new DesignerClientProvider("client-tests", "tests", TimeSpan.FromSeconds(60)));
+        private static readonly LoginService login = new LoginService(new DesignerClientProvider("client-tests", "tests", TimeSpan.FromSeconds(60)));
         private readonly ServerFixture server;
 
         public ClientTests(ServerFixture server)
@@ -28,9 +28,9 @@ namespace ElbeRix.Tests.Server
             this.server = server;
         }
 
-        private async Task<AdminSession> SignIn(string password = "admin")
+        private static async Task<AdminSession> SignIn(string address, string password = "admin")
         {
-            var contact = await login.ConnectToServer(login.ResolveUrl(server.Address.Substring("http://".Length) + "/"));
+            var contact = await login.ConnectToServer(login.ResolveUrl(address.Substring("http://".Length) + "/"));
             Assert.NotNull(contact);
             Assert.Equal("ElbeRix Flow", contact.InstallationName);
             // The login form's check: the server's major.minor version is the client's.
@@ -41,7 +41,7 @@ namespace ElbeRix.Tests.Server
         [Fact]
         public async Task StudioSignsInListsServerContentAndReadsAUser()
         {
-            var first = await SignIn();
+            var first = await SignIn(server.Address);
             Assert.Equal("ADMIN", first.FlowSession.Login);
             var folder = new SharedFlowServerFolder(Guid.NewGuid(), "Client folder", Guid.Empty);
             Assert.True(await first.WorkflowAdminSession.CreateNewFolder(folder));
@@ -54,7 +54,7 @@ namespace ElbeRix.Tests.Server
             Assert.True(await first.WorkflowAdminSession.SaveServerObject(workflow));
 
             // A later session (the same device's sign-in replaces the first sitting) lists what the first one stored.
-            var next = await SignIn();
+            var next = await SignIn(server.Address);
             var admin = next.WorkflowAdminSession;
             await admin.ReloadServerObjects();
             Assert.Equal("Client folder", admin.ServerFolders.Single(f => f.Identifier == folder.Identifier).Name);
@@ -68,20 +68,38 @@ namespace ElbeRix.Tests.Server
         [Fact]
         public async Task WrongPasswordGivesTheMessageTheLoginFormShows()
         {
-            var error = await Assert.ThrowsAsync<FlowClientUserMessageException>(() => SignIn("wrong"));
+            var error = await Assert.ThrowsAsync<FlowClientUserMessageException>(() => SignIn(server.Address, "wrong"));
             Assert.Equal("Invalid user name or password.", error.Message);
             Assert.Equal(FlowServerFailureReason.BadCredentials, error.Failure.Reason);
         }
 
         [Fact]
-        public async Task StudioBrowsesAConnectorsOperationsThroughTheServer()
+        public void StudioBrowsesAConnectorsOperationsThroughTheServer()
         {
-            var session = await SignIn();
-            using (var client = new ApiConnectorServiceFactory(session.FlowSession).GetMetadataService(new TableOperationsConnector()))
+            // A fresh domain on the test config: once a test has used System.Web's HttpUtility, Mono answers appSettings
+            // (the shared secret) from the web configuration in this one.
+            var domain = AppDomain.CreateDomain("studio", null, AppDomain.CurrentDomain.SetupInformation);
+            try
             {
-                var root = client.Call(s => s.GetRootNodes(new GetRootNodesRequest())).ApiTreeNodes.Single();
-                Assert.Equal("Table Operations", root.DisplayName);
-                Assert.Equal(3, root.Operations.Count);
+                var browse = (Browse)domain.CreateInstanceAndUnwrap(typeof(Browse).Assembly.FullName, typeof(Browse).FullName);
+                Assert.Equal("Table Operations: 3", browse.Run(server.Address));
+            }
+            finally
+            {
+                AppDomain.Unload(domain);
+            }
+        }
+
+        public sealed class Browse : MarshalByRefObject
+        {
+            public string Run(string address)
+            {
+                var session = SignIn(address).GetAwaiter().GetResult();
+                using (var client = new ApiConnectorServiceFactory(session.FlowSession).GetMetadataService(new TableOperationsConnector()))
+                {
+                    var root = client.Call(s => s.GetRootNodes(new GetRootNodesRequest())).ApiTreeNodes.Single();
+                    return root.DisplayName + ": " + root.Operations.Count;
+                }
             }
         }
     }
