@@ -40,7 +40,7 @@ namespace ElbeRix.Flow.Connector.M3
     {
         public const string ELEMENT_TAG = "recordSetQuery";
 
-        public TableQuery(string name, string description, M3Transaction transaction, ElbeRix.Flow.Engine.Model.Variables.VariableUsage iteratorOrNull, bool handleErrorsManually, bool reversableOverride, int rowLimit) : base(name, description, M3Command.CommandType.Recordset, transaction, iteratorOrNull, handleErrorsManually, reversableOverride, rowLimit)
+        public TableQuery(string name, string description, M3Transaction transaction, ElbeRix.Flow.Engine.Model.Variables.VariableUsage iteratorOrNull, bool handleErrorsManually, bool reversableOverride, int rowLimit = -1) : base(name, description, M3Command.CommandType.Recordset, transaction, iteratorOrNull, handleErrorsManually, reversableOverride, rowLimit)
         {
         }
 
@@ -91,7 +91,7 @@ namespace ElbeRix.Flow.Connector.M3
         {
         }
 
-        public Script(string name, string description, M3Transaction transaction, ElbeRix.Flow.Engine.Model.Variables.VariableUsage iteratorOrNull, bool handleErrorsManually, bool reversableOverride, int rowLimit) : base(name, description, M3Command.CommandType.Script, transaction, iteratorOrNull, handleErrorsManually, reversableOverride, rowLimit)
+        public Script(string name, string description, M3Transaction transaction, ElbeRix.Flow.Engine.Model.Variables.VariableUsage iteratorOrNull, bool handleErrorsManually, bool reversableOverride, int rowLimit = -1) : base(name, description, M3Command.CommandType.Script, transaction, iteratorOrNull, handleErrorsManually, reversableOverride, rowLimit)
         {
         }
 

@@ -61,8 +61,10 @@ namespace ElbeRix.Flow.Connector.UI.Dynamics.CRM
                 // Setting the selections here raises their change handlers, which copy the values
                 // back into this config and bind the operation panel.
                 taskConfig = CrmTaskConfig.Parse(commandElementOrNull);
+                // The operation change reloads the entity list, whose handler writes its placeholder into the config.
+                var entityName = taskConfig.EntityName;
                 operationComboBox.SelectedOperation = taskConfig.Operation;
-                entitiesComboBox.SelectedEntity = taskConfig.EntityName;
+                entitiesComboBox.SelectedEntity = entityName;
             }
             catch (Exception e)
             {

@@ -583,9 +583,9 @@ namespace ElbeRix.Flow.Connector.UI.M3
 
                 switch (command.Type)
                 {
-                    case M3Command.CommandType.SingleValueQuery: return FlowConnectorOutputType.Single;
-                    case M3Command.CommandType.SingleRecordQuery: return FlowConnectorOutputType.DocumentSet;
-                    case M3Command.CommandType.TableQuery: return FlowConnectorOutputType.ForEach;
+                    case M3Command.CommandType.SingleValue: return FlowConnectorOutputType.Single;
+                    case M3Command.CommandType.SingleRecord: return FlowConnectorOutputType.DocumentSet;
+                    case M3Command.CommandType.Recordset: return FlowConnectorOutputType.ForEach;
                     default: return default(FlowConnectorOutputType);
                 }
             }
@@ -616,7 +616,7 @@ namespace ElbeRix.Flow.Connector.UI.M3
             {
                 progressForm.AutoIncreaseProgress(100, 500, 4, false);
                 progressForm.AddLog(OperationProgressSourceLevels.Information, "Loading connector metadata");
-                metaService = connectorServiceFactory.GetMetadataService<M3Connector>(connector);
+                metaService = connectorServiceFactory.GetMetadataService(connector);
                 return null;
             }, null, exception =>
             {
@@ -641,17 +641,17 @@ namespace ElbeRix.Flow.Connector.UI.M3
                     M3Transaction.TransactionType transactionType;
                     switch (selectedMethod.Type)
                     {
-                        case TransactionType.SingleValue:
-                            transactionType = M3Transaction.TransactionType.SingleValue;
+                        case TransactionType.Single:
+                            transactionType = M3Transaction.TransactionType.Single;
                             break;
-                        case TransactionType.Table:
-                            transactionType = M3Transaction.TransactionType.Table;
+                        case TransactionType.Multiple:
+                            transactionType = M3Transaction.TransactionType.Multiple;
                             break;
-                        case TransactionType.Script:
-                            transactionType = M3Transaction.TransactionType.Script;
+                        case TransactionType.Update:
+                            transactionType = M3Transaction.TransactionType.Update;
                             break;
-                        case TransactionType.Record:
-                            transactionType = M3Transaction.TransactionType.Record;
+                        case TransactionType.Insert:
+                            transactionType = M3Transaction.TransactionType.Insert;
                             break;
                         default:
                             throw new ArgumentOutOfRangeException();
@@ -679,19 +679,19 @@ namespace ElbeRix.Flow.Connector.UI.M3
 
                     M3Transaction transaction = new M3Transaction(
                         selectedMethod.Identifier, selectedMethod.Description, transactionType,
-                        fieldDescriptions.Where(f => f.Direction == M3FieldUtil.FieldDirection.INPUT)
+                        fieldDescriptions.Where(f => f.Direction == M3FieldUtil.FieldDirection.Input)
                             .Select(M3Field.FromContract)
                             .ToArray(),
-                        fieldDescriptions.Where(f => f.Direction == M3FieldUtil.FieldDirection.OUTPUT)
+                        fieldDescriptions.Where(f => f.Direction == M3FieldUtil.FieldDirection.Output)
                             .Select(M3Field.FromContract)
                             .ToArray());
                     switch (transaction.Type)
                     {
-                        case M3Transaction.TransactionType.SingleValue:
+                        case M3Transaction.TransactionType.Single:
                             command = new SingleRecordQuery(programName, programDescription, transaction, null,
                                 handleExceptionsManually.Checked, checkBoxReversable.Checked);
                             break;
-                        case M3Transaction.TransactionType.Table:
+                        case M3Transaction.TransactionType.Multiple:
                             command = new TableQuery(programName, programDescription, transaction, null,
                                 handleExceptionsManually.Checked, checkBoxReversable.Checked);
                             break;

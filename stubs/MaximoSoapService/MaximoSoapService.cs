@@ -43,8 +43,8 @@ namespace MaximoSoapService
             this.user = user;
             this.password = password;
             Add(new Structure { Name = "MXASSET", MainObject = "ASSET", Fields = new[] { "ASSETNUM", "SITEID", "DESCRIPTION", "STATUS", "LOCATION" }, Keys = new[] { "ASSETNUM", "SITEID" } });
-            var registry = Add(new Structure { Name = "MXWSREGISTRY", MainObject = "WSREGISTRY", Fields = new[] { "WSNAME", "DESCRIPTION" }, Keys = new[] { "WSNAME" } });
-            registry.Records.AddRange(structures.Keys.Select(n => new Dictionary<string, string> { ["WSNAME"] = n, ["DESCRIPTION"] = n + " object structure service" }));
+            var registry = Add(new Structure { Name = "MXWSREGISTRY", MainObject = "WSREGISTRY", Fields = new[] { "WSNAME", "DESCRIPTION", "SOURCE" }, Keys = new[] { "WSNAME" } });
+            registry.Records.AddRange(structures.Keys.Select(n => new Dictionary<string, string> { ["WSNAME"] = n, ["DESCRIPTION"] = n + " object structure service", ["SOURCE"] = "Object Structure Service" }));
             listener.Prefixes.Add(this.baseAddress + "/");
             listener.AuthenticationSchemeSelectorDelegate = r =>
                 r.HttpMethod == "GET" || r.Headers["MAXAUTH"] != null ? AuthenticationSchemes.Anonymous : AuthenticationSchemes.Basic;

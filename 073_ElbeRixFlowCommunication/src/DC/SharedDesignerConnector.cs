@@ -40,5 +40,8 @@ namespace ElbeRix.Flow.Communication.DC
         public string UiAssemblyName { get; set; }
         public IDictionary<string, string> Configuration { get; set; }
         public Guid? ConnectorService { get; set; }
+
+        /// <summary>The instance name: the Studio's connector lists show the item and read the selected name from it.</summary>
+        public override string ToString() => Name;
     }
 }

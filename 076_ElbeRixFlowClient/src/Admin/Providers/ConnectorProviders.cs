@@ -92,6 +92,8 @@ namespace ElbeRix.Flow.Client.Admin.Providers
                         NewConnectorName = mapping.NewConnectorName,
                         Type = target.Type,
                         AssemblyName = target.AssemblyName,
+                        UiTypeName = target.UiTypeName,
+                        UiAssemblyName = target.UiAssemblyName,
                         Species = target.Species,
                         ConnectorId = target.ConnectorId,
                         RequiresAuthentication = target.RequiresAuthentication
@@ -160,9 +162,9 @@ namespace ElbeRix.Flow.Client.Admin.Providers
             return designer == null ? null : GetConnectorByInstanceNameOrNull(designer.Name);
         }
 
-        public IFlowConnectorUI GetConnectorUIByInstanceNameOrNull(string instanceName) => ConnectorTypes.CreateEditorOrNull(Find(instanceName)?.Species);
+        public IFlowConnectorUI GetConnectorUIByInstanceNameOrNull(string instanceName) => ConnectorTypes.CreateEditorOrNull(Find(instanceName));
 
-        public IFlowConnectorUI GetConnectorUIByIdOrNull(Guid connectorId) => ConnectorTypes.CreateEditorOrNull(GetConnectorSpeciesById(connectorId));
+        public IFlowConnectorUI GetConnectorUIByIdOrNull(Guid connectorId) => ConnectorTypes.CreateEditorOrNull(EnsureLoaded().FirstOrDefault(c => c.ConnectorId == connectorId));
 
         public string GetConnectorSpeciesByInstanceName(string instanceName) => Find(instanceName)?.Species;
 
@@ -204,14 +206,17 @@ namespace ElbeRix.Flow.Client.Admin.Providers
             return type ?? Assemblies.Value.Select(a => a.GetType(typeName, false)).FirstOrDefault(t => t != null);
         }
 
-        public static IFlowConnectorUI CreateEditorOrNull(string species)
+        /// <summary>The editor the server names for the connector (UiTypeName in UiAssemblyName), else the one marked [FlowConnectorUI] for its species.</summary>
+        public static IFlowConnectorUI CreateEditorOrNull(SharedDesignerConnector designer)
         {
+            var species = designer?.Species;
             if (string.IsNullOrEmpty(species))
             {
                 return null;
             }
 
-            var type = Assemblies.Value.SelectMany(Types)
+            var type = (string.IsNullOrEmpty(designer.UiTypeName) ? null : FindType(designer.UiTypeName, designer.UiAssemblyName))
+                       ?? Assemblies.Value.SelectMany(Types)
                 .FirstOrDefault(t => typeof(IFlowConnectorUI).IsAssignableFrom(t) && !t.IsAbstract
                                      && t.GetCustomAttributes<FlowConnectorUIAttribute>().Any(a => string.Equals(a.Species, species, StringComparison.OrdinalIgnoreCase)));
             return type == null ? null : (IFlowConnectorUI)Activator.CreateInstance(type);
