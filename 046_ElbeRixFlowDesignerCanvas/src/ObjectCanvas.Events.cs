@@ -98,7 +98,7 @@ namespace ElbeRix.Flow.Designer.Canvas
         public class ItemContextMenuEventArgs : EventArgs
         {
             public CanvasItem Item { get; set; }
-            /// <summary>Screen position of the click.</summary>
+            /// <summary>Position of the click on the canvas (the menus convert it to the screen).</summary>
             public Point Location { get; set; }
         }
 

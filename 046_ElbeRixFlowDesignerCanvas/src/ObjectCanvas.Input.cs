@@ -527,7 +527,7 @@ namespace ElbeRix.Flow.Designer.Canvas
                     {
                         SelectItem(hit, false);
                     }
-                    ItemContextMenu?.Invoke(this, new ItemContextMenuEventArgs { Item = hit, Location = PointToScreen(e.Location) });
+                    ItemContextMenu?.Invoke(this, new ItemContextMenuEventArgs { Item = hit, Location = e.Location });
                 }
                 else
                 {

@@ -32,6 +32,8 @@ namespace ElbeRix.Flow.Designer.Canvas
             SetStyle(ControlStyles.AllPaintingInWmPaint | ControlStyles.OptimizedDoubleBuffer | ControlStyles.UserPaint | ControlStyles.ResizeRedraw | ControlStyles.Selectable, true);
             _provider = new DefaultCanvasProvider(this);
             RevisionManager = new RevisionManager(_monitor, this);
+            // A recorded step (a step's settings edited too, not only a drawing) is a change to save.
+            RevisionManager.RevisionRecorded += (sender, e) => OnChanged();
             SwimlaneContainer = new SwimlaneContainer(this);
             SwimlanePhaseContainer = new SwimlanePhaseContainer(this);
             TabStop = true;

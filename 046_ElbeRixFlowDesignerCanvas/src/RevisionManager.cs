@@ -13,6 +13,8 @@ namespace ElbeRix.Flow.Designer.Canvas {
         private object _currentRevisionIdentifier;
         private object _initialViewState;
         public event EventHandler RevisionEventLogChanged = delegate {};
+        /// <summary>Raised when the outermost Finish recorded an undoable step.</summary>
+        public event EventHandler RevisionRecorded = delegate {};
         private int _revisionDepth;
         public RevisionManager(Monitor monitor, IMonitoredObjectOwner objectOwner) {
             Monitor = monitor;
@@ -59,6 +61,9 @@ namespace ElbeRix.Flow.Designer.Canvas {
                 UndoStack.Push(revision);
                 // A new step invalidates any redo history.
                 RedoStack.Clear();
+                Monitor.Reset();
+                RevisionRecorded(this, EventArgs.Empty);
+                return;
             }
             Monitor.Reset();
         }

@@ -7,29 +7,31 @@ using ElbeRix.Flow.Designer.Canvas.Items;
 namespace ElbeRix.Flow.Designer.Canvas.Swimlanes
 {
     /// <summary>How the steps of a lane (or a whole canvas) run: who runs them and where.</summary>
+    /// <remarks>One value per meaning, the first four in the order of the lane form's mode list (Online, Offline, Online/Offline,
+    /// Machine), which is indexed by the value; the other names are the ones callers use for the same meanings.</remarks>
     public enum SwimlaneMode
     {
-        None,
-        Optional,
-        User,
-        Machine,
-        MachineOffline,
         Online,
         Offline,
-        OfflineCapable,
-        ExclusivelyOffline,
-        OfflineStudio,
-        OfflineRuntimeGlobal,
-        OfflineRuntimeWithSeeds,
         Both,
-        Deferred,
-        Seed,
-        Simple,
-        Fragment,
-        Workflow,
-        WorkPlan,
-        ProcessCase,
-        ProcessStep
+        Machine,
+        OfflineRuntimeGlobal,
+        User = Online,
+        Optional = Online,
+        None = Online,
+        Simple = Online,
+        Workflow = Online,
+        Fragment = Online,
+        WorkPlan = Online,
+        ProcessStep = Online,
+        ProcessCase = Online,
+        Seed = Online,
+        OfflineStudio = Offline,
+        ExclusivelyOffline = Offline,
+        OfflineRuntimeWithSeeds = Both,
+        OfflineCapable = Both,
+        Deferred = Both,
+        MachineOffline = Both
     }
 
     /// <summary>The round button at the left of a lane header that opens the lane's configuration.</summary>
@@ -73,7 +75,7 @@ namespace ElbeRix.Flow.Designer.Canvas.Swimlanes
         public SwimlaneMode SwimlaneMode { get => _swimlaneMode; set => Set(ref _swimlaneMode, value, nameof(SwimlaneMode)); }
         public bool RunSeedsOffline { get => _runSeedsOffline; set => Set(ref _runSeedsOffline, value, nameof(RunSeedsOffline)); }
 
-        public bool IsMachineSwimlane() => SwimlaneMode == SwimlaneMode.Machine || SwimlaneMode == SwimlaneMode.MachineOffline;
+        public bool IsMachineSwimlane() => SwimlaneMode == SwimlaneMode.Machine;
         public bool IsOfflineSwimlane() => SwimlaneMode == SwimlaneMode.Offline || SwimlaneMode == SwimlaneMode.OfflineCapable || SwimlaneMode == SwimlaneMode.ExclusivelyOffline || SwimlaneMode == SwimlaneMode.MachineOffline;
 
         public SwimlaneButton SwimlaneButton { get; }

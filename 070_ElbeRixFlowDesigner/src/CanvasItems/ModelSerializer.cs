@@ -67,7 +67,10 @@ namespace ElbeRix.Flow.Designer
             var stepTypes = typeof(IStepConfiguration).Assembly.GetTypes()
                 .Where(t => typeof(IStepConfiguration).IsAssignableFrom(t) && t.IsPublic && !t.IsAbstract && !t.IsGenericTypeDefinition && t.GetConstructor(Type.EmptyTypes) != null);
             // A type XmlSerializer can not handle is left out rather than breaking every workflow.
-            return fixedTypes.Concat(stepTypes).Distinct().Where(CanSerialize);
+            // A user step's instructions (InstructionBase[]) are written with their own types.
+            var instructionTypes = typeof(InstructionBase).Assembly.GetTypes()
+                .Where(t => typeof(InstructionBase).IsAssignableFrom(t) && t.IsPublic && !t.IsAbstract && t.GetConstructor(Type.EmptyTypes) != null);
+            return fixedTypes.Concat(stepTypes).Concat(instructionTypes).Distinct().Where(CanSerialize);
         }
 
         private static bool CanSerialize(Type type)
@@ -320,6 +323,10 @@ namespace ElbeRix.Flow.Designer
             {
                 header.LanguageCodes = editor.Languages.Select(l => l.Code).ToList();
             }
+            // The workflow's start parameters are the ones its start step takes; its outputs are the chosen output variables.
+            header.StartParameters = editor.ObjectCanvas.Items.OfType<InitialStepItem>().FirstOrDefault()?.Configuration?.StartParameters
+                ?? header.StartParameters ?? new SerializableWorkflowVariableCollection();
+            header.OutputVariableCollection ??= new SerializableWorkflowVariableCollection(new Engine.Model.Variables.WorkflowVariableCollection(header.OutputVariableNames));
             return header;
         }
 

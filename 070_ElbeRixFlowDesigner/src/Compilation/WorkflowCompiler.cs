@@ -230,6 +230,7 @@ namespace ElbeRix.Flow.Designer.Compilation
                     return LaneMode.OfflineRuntimeWithSeeds;
                 case SwimlaneMode.OfflineRuntimeGlobal:
                     return LaneMode.OfflineRuntimeGlobal;
+                case SwimlaneMode.Machine:
                 case SwimlaneMode.Online:
                     return LaneMode.Online;
                 default:

@@ -958,7 +958,7 @@ namespace ElbeRix.Flow.Designer.Dockables
             // The main area stays disabled during the load, and every exit path below calls
             // EnableMain again.
             DisableMain();
-            var editor = CreateNewWorkflowEditor(_presenter.IsWorkflowType(e.ObjectIdentifier, ServerObjectType.Workflow), e);
+            var editor = CreateNewWorkflowEditor(_presenter.IsWorkflowType(e.ObjectIdentifier, ServerObjectType.MachineWorkflow), e);
             editor.FileName = fileName;
 
             var tab = CreateFlowCanvasDockableTab(editor);

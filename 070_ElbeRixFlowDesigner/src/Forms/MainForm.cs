@@ -1284,7 +1284,8 @@ namespace ElbeRix.Flow.Designer.Forms
             mainDockPanel.Name = "mainDockPanel";
             mainDockPanel.Size = new System.Drawing.Size(1041, 509);
             mainDockPanel.TabIndex = 8;
-            mainDockPanel.DocumentStyle = DocumentStyle.DockingMdi;
+            // Documents inside the panel: Mono cuts no window to the Region through which DockingMdi shows the MDI client.
+            mainDockPanel.DocumentStyle = DocumentStyle.DockingWindow;
             // 
             // panel2
             // 

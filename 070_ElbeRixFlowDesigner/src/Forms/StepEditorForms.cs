@@ -259,6 +259,8 @@ namespace ElbeRix.Flow.Designer.Forms
             SubworkflowHandler subworkflowHandler, List<ConnectedStepInfo> connectedSteps, WorkflowProperties properties)
         {
             Bind(instructions);
+            // A new step's layout starts with no instructions (its callers read the list).
+            Configuration.Instructions ??= new InstructionBase[0];
             return Task.CompletedTask;
         }
     }

@@ -93,7 +93,7 @@ namespace ElbeRix.Tests.Studio
             public string GetConnectorSpeciesById(Guid connectorId) => null;
         }
 
-        private static T Place<T>(ObjectCanvas c, T item, float x, object configuration) where T : ImageItem
+        internal static T Place<T>(ObjectCanvas c, T item, float x, object configuration) where T : ImageItem
         {
             item.Center = new PointF(x, 100);
             item.Tag = configuration;
@@ -101,7 +101,7 @@ namespace ElbeRix.Tests.Studio
             return item;
         }
 
-        private static void Arrow(ObjectCanvas c, ImageItem from, ImageItem to, object tag = null)
+        internal static void Arrow(ObjectCanvas c, ImageItem from, ImageItem to, object tag = null)
         {
             var a = new SequenceArrow { SinkItem = from, TargetItem = to, Tag = tag };
             a.Points.Add(from.Center);
@@ -109,15 +109,14 @@ namespace ElbeRix.Tests.Studio
             c.Add(a, false);
         }
 
-        private static ScriptTaskConfiguration Script(string script, string target) => new ScriptTaskConfiguration { Script = script, TargetVariableName = target };
+        internal static ScriptTaskConfiguration Script(string script, string target) => new ScriptTaskConfiguration { Script = script, TargetVariableName = target };
 
         /// <summary>start(x) -> script x = x + 1 -> decision: x > 5 ? connector step (res) : script res = "small" -> end(x, res).</summary>
         [Fact]
         public async Task DesignedWorkflowCompilesWithTheStudioCompilerAndRunsToItsOutput()
         {
-            // A canvas without swimlanes compiles to one lane in the canvas mode; the compiler maps only Online and the offline run modes
-            // (the Studio's editor defaults to Machine/User, which the compiler rejects - see the report), so the mode is Online here.
-            using (var c = new ObjectCanvas { DefaultSwimlaneMode = SwimlaneMode.Online })
+            // A canvas without swimlanes compiles to one lane in the canvas mode: a machine workflow's, as the Studio's editor sets it.
+            using (var c = new ObjectCanvas { DefaultSwimlaneMode = SwimlaneMode.Machine })
             {
                 var start = Place(c, new InitialStepItem(), 50, new InitialStepConfiguration { StartParameters = new SerializableWorkflowVariableCollection(new WorkflowVariableCollection("x")) });
                 var script = Place(c, new ScriptTaskItem(), 150, Script("return x + 1;", "x"));
@@ -192,7 +191,7 @@ namespace ElbeRix.Tests.Studio
         [Fact]
         public async Task StudioAnalysisBlocksAnArrowThatLeadsNowhere()
         {
-            using (var c = new ObjectCanvas { DefaultSwimlaneMode = SwimlaneMode.Online })
+            using (var c = new ObjectCanvas())
             {
                 var start = Place(c, new InitialStepItem(), 50, new InitialStepConfiguration { StartParameters = new SerializableWorkflowVariableCollection(new WorkflowVariableCollection("x")) });
                 var decision = Place(c, new DecisionTaskItem(), 150, null);

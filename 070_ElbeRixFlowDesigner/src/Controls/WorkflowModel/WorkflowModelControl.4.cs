@@ -214,7 +214,7 @@ namespace ElbeRix.Flow.Designer.Controls.WorkflowModel
 				// The shared item menu is unmerged before the item-specific state is set, and
 				// merged again just before the menu is shown. This keeps the entries from being
 				// merged twice across right-clicks.
-				ToolStripManager.RevertMerge(connectableItemContextMenu);
+				ToolStripManager.RevertMerge(connectableItemContextMenu, itemContextMenu); // with its source: Mono throws on a strip not yet merged
 
 				var connectableItem = e.Item as ImageItem;
 

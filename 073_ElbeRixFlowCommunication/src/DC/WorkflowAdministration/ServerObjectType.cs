@@ -6,13 +6,14 @@ namespace ElbeRix.Flow.Communication.DC.WorkflowAdministration
     /// <summary>Kind of a server object. Names used by callers for the same kind are aliases.</summary>
     public enum ServerObjectType
     {
-        Root,
         Workflow,
+        Root = Workflow,
         User = Workflow,
         Flow = Workflow,
         Machine,
         MachineWorkflow = Machine,
         MachineFlow = Machine,
+        MachineController = Machine,
         Fragment,
         FlowFragment = Fragment,
         Subworkflow,
@@ -28,7 +29,6 @@ namespace ElbeRix.Flow.Communication.DC.WorkflowAdministration
         Inclusion,
         Intern,
         System,
-        MachineController,
         VersionedWorkflow,
         WorkflowMenuItem,
         ProcessCase

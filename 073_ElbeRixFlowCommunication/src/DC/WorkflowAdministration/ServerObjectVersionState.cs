@@ -17,13 +17,13 @@ namespace ElbeRix.Flow.Communication.DC.WorkflowAdministration
         Released = Published,
         Active = Published,
         Approved = Published,
+        Archived = Published,
         Test,
         UnReleased,
         Acquired,
         TakenFromUser,
         Discarded,
         Abandon = Discarded,
-        Deleted,
-        Archived
+        Deleted
     }
 }
