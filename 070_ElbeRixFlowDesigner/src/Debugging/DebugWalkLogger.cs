@@ -1,6 +1,7 @@
 using ElbeRix.Flow.Designer.DebugClient;
 using ElbeRix.Flow.Engine.Runtime;
 using System;
+using System.Threading;
 using System.Windows.Threading;
 namespace ElbeRix.Flow.Designer.Debugging
 {
@@ -11,6 +12,8 @@ namespace ElbeRix.Flow.Designer.Debugging
     public class DebugWalkLogger : IWalkLogger, IDebugWalkLoggerReader
     {
         private readonly Dispatcher _dispatcher;
+        /// <summary>The constructing (UI) thread's context: Mono's Dispatcher lacks this BeginInvoke and is not pumped by a WinForms loop.</summary>
+        private readonly SynchronizationContext _context = SynchronizationContext.Current;
         /// <summary>
         /// Constructor
         /// </summary>
@@ -32,6 +35,11 @@ namespace ElbeRix.Flow.Designer.Debugging
         {
             // BeginInvoke queues without waiting, so a context logged from a worker thread may not
             // be in Logs yet when this returns.
+            if (_context != null)
+            {
+                _context.Post(_ => _walkContexts.Add(context), null);
+                return;
+            }
             _dispatcher.BeginInvoke(new Action(() =>
             {
                 _walkContexts.Add(context);

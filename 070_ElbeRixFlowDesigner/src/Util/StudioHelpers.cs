@@ -147,7 +147,16 @@ namespace ElbeRix.Flow.Designer.Services.Breakpoints
 
         public static BreakpointService Instance { get; } = new BreakpointService();
 
-        public bool AreBreakpointsVisible() => breakpoints.Count > 0;
+        private bool visible;
+
+        /// <summary>Breakpoints are shown (and can be set) while a test bench session runs.</summary>
+        private BreakpointService()
+        {
+            PublishSubscribe.Extension.PublishSubscribeExtensions.Subscribe<Util.PublishSubscribeData.TestBenchBreakpoint.PubSubTestBenchSessionStarted>(this, _ => visible = true);
+            PublishSubscribe.Extension.PublishSubscribeExtensions.Subscribe<Util.PublishSubscribeData.TestBenchBreakpoint.PubSubTestBenchSessionEnded>(this, _ => visible = false);
+        }
+
+        public bool AreBreakpointsVisible() => visible;
 
         public void ToggleBreakpoint(ObjectCanvas objectCanvas)
         {

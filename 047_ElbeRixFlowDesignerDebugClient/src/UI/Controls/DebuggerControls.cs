@@ -69,8 +69,8 @@ namespace ElbeRix.Flow.Designer.DebugClient.UI.Controls
             }
         }
 
-        /// <summary>A machine step: no control to show, only which step runs.</summary>
-        public void SetStepNoUserAction(Bitmap icon, string text) => SetStep(new Label { Text = "Running...", AutoSize = true }, icon, text);
+        /// <summary>A step without user input where the run is held (a breakpoint, Next, the end): no control, only which step.</summary>
+        public void SetStepNoUserAction(Bitmap icon, string text) => SetStep(new Label { Text = "Paused", AutoSize = true }, icon, text);
 
         public void SetStepFinished()
         {
@@ -146,7 +146,8 @@ namespace ElbeRix.Flow.Designer.DebugClient.UI.Controls
             var exits = new FlowLayoutPanel { AutoSize = true };
             foreach (var exit in stepInstance.Exits)
             {
-                var button = new Button { Text = exit.Text, AutoSize = true };
+                // A way out with no text in the run's language (an arrow left untitled) still needs a readable button.
+                var button = new Button { Text = string.IsNullOrEmpty(exit.Text) ? "Next" : exit.Text, AutoSize = true };
                 button.Click += (s, e) =>
                 {
                     stepInstance.SelectExit(exit);
