@@ -120,6 +120,11 @@ namespace ElbeRix.Flow.Designer.CanvasItems
                 g.DrawImage(image, r.X + (r.Width - side) / 2, r.Y + (r.Height - side) / 2, side, side);
             }
             RenderAdornments(g, state);
+            // While a test bench session runs, a step with a breakpoint shows its red dot.
+            if (Services.Breakpoints.BreakpointService.Instance.AreBreakpointsVisible())
+            {
+                Services.Breakpoints.BreakpointService.Instance.RenderBreakpoint(this, g, state);
+            }
         }
 
         public void RenderAsMiniature(Graphics g, float scale)

@@ -250,18 +250,146 @@ namespace ElbeRix.Flow.Designer.Forms
         }
     }
 
-    /// <summary>The layout of a user step: its instructions and settings.</summary>
+    /// <summary>
+    /// The layout of a user step: its instructions, added by type, removed and each edited in the grid, and the step's own settings
+    /// (the first row of the list). The list is written back to <see cref="UserInstructionCollection.Instructions"/> on every change.
+    /// </summary>
     public class VisualUserStepEditorForm : PropertyGridEditorForm<UserInstructionCollection>
     {
+        private readonly ComboBox types = new ComboBox { Dock = DockStyle.Fill, DropDownStyle = ComboBoxStyle.DropDownList };
+        private readonly ListBox list = new ListBox { Dock = DockStyle.Fill, IntegralHeight = false };
+        private string[] languageCodes = new string[0];
+        private string defaultLanguageCode;
+        private bool refreshing;
+
+        public VisualUserStepEditorForm()
+        {
+            ClientSize = new Size(820, 500);
+            // The instructions a step can hold: public, concrete, made without arguments and not kept only to upgrade old workflows.
+            types.Items.AddRange(typeof(InstructionBase).Assembly.GetTypes()
+                .Where(t => typeof(InstructionBase).IsAssignableFrom(t) && t.IsPublic && !t.IsAbstract && t.GetConstructor(Type.EmptyTypes) != null
+                    && !t.IsDefined(typeof(ObsoleteAttribute), false))
+                .Select(t => new Row(t)).OrderBy(r => r.ToString()).ToArray<object>());
+            types.SelectedItem = types.Items.Cast<Row>().FirstOrDefault(r => r.Type == typeof(TextInputInstruction));
+            var add = new Button { Text = "Add", Dock = DockStyle.Right, Width = 70 };
+            var remove = new Button { Text = "Remove", Dock = DockStyle.Right, Width = 70 };
+            var bar = new Panel { Dock = DockStyle.Top, Height = 28 };
+            bar.Controls.AddRange(new Control[] { types, add, remove });
+            var left = new Panel { Dock = DockStyle.Left, Width = 300, Padding = new Padding(0, 0, 8, 0) };
+            left.Controls.AddRange(new Control[] { list, bar });
+            ContentPanel.Controls.Add(left);
+
+            add.Click += (s, e) =>
+            {
+                if (types.SelectedItem is Row row)
+                {
+                    var instruction = (InstructionBase)Activator.CreateInstance(row.Type);
+                    // A layout of its own gets the new instruction as a row of its own; without one each instruction is a row.
+                    Configuration.Layout = Configuration.Layout?.Concat(new[] { new[] { Configuration.Instructions.Length } }).ToArray();
+                    Configuration.Instructions = Configuration.Instructions.Concat(new[] { instruction }).ToArray();
+                    list.SelectedIndex = list.Items.Add(new Row(instruction));
+                }
+            };
+            remove.Click += (s, e) =>
+            {
+                var k = list.SelectedIndex - 1;
+                if (k >= 0)
+                {
+                    Configuration.Layout = Configuration.Layout?.Select(r => r.Where(i => i != k).Select(i => i > k ? i - 1 : i).ToArray()).Where(r => r.Length > 0).ToArray();
+                    Configuration.Instructions = Configuration.Instructions.Where((_, i) => i != k).ToArray();
+                    list.Items.RemoveAt(k + 1);
+                    list.SelectedIndex = Math.Min(k + 1, list.Items.Count - 1);
+                }
+            };
+            list.SelectedIndexChanged += (s, e) =>
+            {
+                if (!refreshing && list.SelectedItem is Row row)
+                {
+                    ShowInGrid(row);
+                }
+            };
+        }
+
         public UserInstructionCollection InstructionCollection => Configuration;
 
         public Task Bind(UserInstructionCollection instructions, string defaultLanguageCode, IVariableSpace variableSpace, Language[] languages,
             SubworkflowHandler subworkflowHandler, List<ConnectedStepInfo> connectedSteps, WorkflowProperties properties)
         {
+            this.defaultLanguageCode = defaultLanguageCode;
+            languageCodes = (languages ?? new Language[0]).Select(l => l.Code).ToArray();
             Bind(instructions);
-            // A new step's layout starts with no instructions (its callers read the list).
-            Configuration.Instructions ??= new InstructionBase[0];
             return Task.CompletedTask;
+        }
+
+        protected override void ShowConfiguration(UserInstructionCollection configuration)
+        {
+            // A new step's layout starts with no instructions (its callers read the list).
+            configuration.Instructions ??= new InstructionBase[0];
+            list.Items.Clear();
+            list.Items.Add(new Row((InstructionBase)null));
+            list.Items.AddRange(configuration.Instructions.Select(i => new Row(i)).ToArray<object>());
+            list.SelectedIndex = 0;
+        }
+
+        private void ShowInGrid(Row row)
+        {
+            var owner = row.Instruction ?? (object)Configuration;
+            var adapter = new ReflectingPropertyGridAdapter(owner);
+            // The list edits the instructions; what can only be read is left out.
+            adapter.IgnoreProperties.AddRange(owner.GetType().GetProperties().Where(p => !p.CanWrite
+                || owner is UserInstructionCollection && p.Name is nameof(UserInstructionCollection.Instructions) or nameof(UserInstructionCollection.Layout)));
+            // A text in the workflow's languages is edited in the default language.
+            adapter.BeforeDisplayProperty += (s, e) =>
+            {
+                if (e.PropertyInfo.PropertyType != typeof(DesignerLocalizedString) || !e.PropertyInfo.CanWrite)
+                {
+                    return;
+                }
+                var box = new TextBox { Text = (e.PropertyInfo.GetValue(e.Owner) as DesignerLocalizedString)?.GetDefaultText(defaultLanguageCode) ?? string.Empty, BorderStyle = BorderStyle.None };
+                box.TextChanged += (o, a) =>
+                {
+                    var text = e.PropertyInfo.GetValue(e.Owner) as DesignerLocalizedString ?? new DesignerLocalizedString(languageCodes);
+                    var item = text.GetLanguageStringOrNull(defaultLanguageCode);
+                    if (item == null)
+                    {
+                        text.Strings.Add(item = new DesignerLocalizedStringItem { LanguageCode = defaultLanguageCode });
+                    }
+                    item.Text = box.Text;
+                    e.PropertyInfo.SetValue(e.Owner, text);
+                    e.Adapter.NotifyPropertyValueChanged(e.PropertyInfo, e.Owner);
+                };
+                e.Control = box;
+            };
+            // The list shows each instruction's target, so a change renames its row.
+            adapter.PropertyChanged += (s, e) =>
+            {
+                var i = list.Items.IndexOf(row);
+                if (i > 0)
+                {
+                    refreshing = true;
+                    list.Items[i] = row;
+                    list.SelectedIndex = i;
+                    refreshing = false;
+                }
+            };
+            PropertyGrid.PropertyGridAdapter = adapter;
+        }
+
+        /// <summary>A row of the type list or of the instruction list (the step's settings for none).</summary>
+        private sealed class Row
+        {
+            public Row(Type type) => Type = type;
+
+            public Row(InstructionBase instruction) => Instruction = instruction;
+
+            public Type Type { get; }
+
+            public InstructionBase Instruction { get; }
+
+            public override string ToString() => Type != null ? InstructionBase.GetInstructionTypeName(Type)
+                : Instruction == null ? "(Step settings)"
+                : Instruction is InputInstructionBase input && !string.IsNullOrEmpty(input.Target) ? $"{Instruction.GetTypeName()}: {input.Target}"
+                : Instruction.GetTypeName();
         }
     }
 
