@@ -122,6 +122,8 @@ namespace ElbeRix.Flow.Designer.Canvas
             arrow.Points = new List<PointF> { arrow.SinkItem.Center, target.Center };
             Add(arrow);
             ArrowCreated?.Invoke(this, new ArrowChangedEventArgs { Arrow = arrow });
+            // Connecting its target modifies the arrow: the Studio re-walks which steps the flow reaches.
+            ArrowModified?.Invoke(this, new ArrowModifiedEventArgs { Arrow = arrow });
             SelectItem(arrow, false);
         }
 
