@@ -247,17 +247,20 @@ namespace ElbeRix.Flow.Connector.UI.SAP
                     }
                 }
                 AddNodes(tree.Nodes, roots);
+                // Mono's tree forgets its selection once the dialog closes: the node is kept as it is selected.
+                TreeNode selected = null;
+                tree.AfterSelect += (s, e) => selected = e.Node;
                 tree.NodeMouseDoubleClick += (s, e) =>
                 {
                     if (e.Node.Tag != null) form.DialogResult = DialogResult.OK;
                 };
                 form.Controls.Add(tree);
                 form.Controls.Add(ok);
-                if (form.ShowDialog(this) != DialogResult.OK || !(tree.SelectedNode?.Tag is BapiMethodDescription chosen))
+                if (form.ShowDialog(this) != DialogResult.OK || !(selected?.Tag is BapiMethodDescription chosen))
                 {
                     return null;
                 }
-                path = tree.SelectedNode.FullPath;
+                path = selected.FullPath;
                 return chosen;
             }
         }

@@ -58,7 +58,8 @@ namespace ElbeRix.Flow.ApiConnector
             }
 
             OperationDescription operation;
-            using (var reader = operationElement.CreateReader())
+            // A step read back from an indented workflow keeps its layout whitespace, which Mono's element reader hands the serializer as text.
+            using (var reader = XmlReader.Create(new StringReader(operationElement.ToString()), new XmlReaderSettings { IgnoreWhitespace = true }))
             {
                 operation = (OperationDescription)new NetDataContractSerializer().ReadObject(reader);
             }

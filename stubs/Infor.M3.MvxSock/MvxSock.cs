@@ -190,6 +190,11 @@ namespace Infor.M3.MvxSock
         {
             Users.Clear();
             Programs.Clear();
+            // A running server has no test to sign users on: it takes them from MVXSOCK_USERS ("user=password;...").
+            foreach (var user in (Environment.GetEnvironmentVariable("MVXSOCK_USERS") ?? "").Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries).Select(u => u.Split(new[] { '=' }, 2)))
+            {
+                Users[user[0]] = user.Length > 1 ? user[1] : "";
+            }
             AddProgram("MRS001MI", "MI Repository")
                 .AddTransaction("LstPrograms", "List programs", "M", new M3FieldDefinition[0],
                     new[] { F("MINM", "Program"), F("OBNM", "Object"), F("MIDS", "Description") },

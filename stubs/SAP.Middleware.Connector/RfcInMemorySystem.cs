@@ -102,12 +102,22 @@ namespace SAP.Middleware.Connector
             Functions.Clear();
             Components.Clear();
             Dictionary.Clear();
+            // A running server has no test to sign users on: it takes them from SAPNCO_USERS ("client/user=password;...").
+            foreach (var user in (Environment.GetEnvironmentVariable("SAPNCO_USERS") ?? "").Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries).Select(u => u.Split('/', '=')))
+            {
+                Users[(user[0], user.Length > 1 ? user[1].ToUpperInvariant() : "")] = user.Length > 2 ? user[2] : "";
+            }
+            Components.Add(("CA", "Cross-Application Components", ""));
             Dictionary["RFC_FUNINT"] = new[] { "PARAMCLASS", "PARAMETER", "TABNAME", "FIELDNAME", "EXID", "OPTIONAL", "PARAMTEXT" }.Select(n => Field(n, RfcDataType.CHAR)).ToList();
             Dictionary["BAPIMONLIST"] = new[] { "ABAPNAME", "BAPINAME", "BAPI_TEXT", "BAPI_AG", "BAPI_REL", "BO_DOCU", "BO_TEXT", "CHANGER", "COMP", "CREA_REL", "CREATOR", "FM_DOCU", "FUNC_REL", "ISINTERFAC", "MESTYPE", "OBJECTNAME", "OBJECTTYPE", "OBSOLETE", "SOURCESYS", "UDATE", "VERB" }.Select(n => Field(n, RfcDataType.CHAR)).ToList();
             Dictionary["DF14VD"] = new[] { "COMP", "NAME", "SUPERIOR" }.Select(n => Field(n, RfcDataType.CHAR)).ToList();
             Dictionary["DFIES"] = new[] { "FIELDNAME", "SCRTEXT_M", "DATATYPE" }.Select(n => Field(n, RfcDataType.CHAR)).ToList();
 
-            Define("BAPI_TRANSACTION_COMMIT", call => call.Commit(), Import("WAIT", RfcDataType.CHAR));
+            var commit = Define("BAPI_TRANSACTION_COMMIT", call => call.Commit(), Import("WAIT", RfcDataType.CHAR));
+            // The system's own BAPI (BapiService.TransactionCommit), so the BAPI tree of a fresh system is not empty.
+            commit.Component = "CA";
+            commit.ObjectName = "BapiService";
+            commit.Text = "Execute external Commit";
             Define("RFC_GET_FUNCTION_INTERFACE", FunctionInterface, Import("FUNCNAME", RfcDataType.CHAR), Table("PARAMS", "RFC_FUNINT"));
             Define("BAPI_MONITOR_GETLIST", BapiList, Table("BAPILIST", "BAPIMONLIST"));
             foreach (var name in new[] { "/ELBERIX/APPLICATION_COMP", "ZNCFLOW_APPLICATION_COMPONENT" })
