@@ -82,7 +82,7 @@ namespace ElbeRix.Flow.Designer.Forms
                     createNew = () => new SharedRoleTree();
                     return (await presenter.GetRoleTreesAsync()).Select(r => new Entry(r.DisplayName ?? r.Name, r));
                 case AdminMenu.AdminTask.Systems:
-                    createNew = () => new SharedConnectorConfiguration();
+                    createNew = () => new SharedConnectorConfiguration { Configuration = new Dictionary<string, string>() };
                     return (await presenter.GetConnectorConfigurationsAsync()).Select(c => new Entry(c.Name, c));
                 case AdminMenu.AdminTask.Properties:
                     createNew = () => new SharedCustomProperty();
