@@ -306,6 +306,7 @@ namespace ElbeRix.Flow.Designer.Canvas
                 Focus();
             }
             MouseDownPoint = e.Location;
+            _contextMenuPoint = e.Button == MouseButtons.Right ? e.Location : (Point?)null;
             var p = WorkspacePointAtScreenPoint(e.Location);
             _dragStart = _lastDrag = p;
             _dragged = false;
@@ -392,6 +393,10 @@ namespace ElbeRix.Flow.Designer.Canvas
         protected override void OnMouseMove(MouseEventArgs e)
         {
             base.OnMouseMove(e);
+            if (_contextMenuPoint != e.Location)
+            {
+                _contextMenuPoint = null;
+            }
             var p = WorkspacePointAtScreenPoint(e.Location);
             switch (State)
             {

@@ -508,7 +508,9 @@ namespace ElbeRix.Flow.Designer.Canvas
         public Point ScreenPointAtWorkspacePoint(Point workspace) => ScreenPointAtWorkspacePoint((PointF)workspace);
 
         /// <summary>Mouse position in workspace units.</summary>
-        public PointF CurrentWorkspaceMousePosition => WorkspacePointAtScreenPoint(PointToClient(Cursor.Position));
+        /// <remarks>After a right click, until the mouse moves on the canvas again, this is where the context menu was opened.</remarks>
+        public PointF CurrentWorkspaceMousePosition => WorkspacePointAtScreenPoint(_contextMenuPoint ?? PointToClient(Cursor.Position));
+        private Point? _contextMenuPoint;
         /// <summary>Client position of the last mouse press.</summary>
         public Point MouseDownPoint { get; private set; }
 

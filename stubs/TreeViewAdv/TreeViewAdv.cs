@@ -607,7 +607,14 @@ namespace Aga.Controls.Tree
             var args = CreateMouseArgs(e);
             mouseDownNode = args.Node;
             mouseDownPoint = e.Location;
-            if (args.Node == null) return;
+            downWasDoubleClick = e.Clicks > 1;
+            if (args.Node == null)
+            {
+                // A click on empty space clears the selection, as the library does.
+                ClearSelectionInternal();
+                RaiseSelectionChanged();
+                return;
+            }
             var rowRect = GetNodeBounds(args.Node);
             if (ShowPlusMinus && args.Node.CanExpand && e.Button == MouseButtons.Left && PlusMinusBounds(args.Node, rowRect).Contains(e.Location))
             {
@@ -627,17 +634,26 @@ namespace Aga.Controls.Tree
             if (args.Node != null && args.Node == mouseDownNode)
             {
                 args.Control?.MouseUp(args);
-                if (!args.Handled && wasSelectedOnDown && e.Button == MouseButtons.Left && args.Control is EditableControl editable && editable.EditEnabled && editable.EditOnClick)
+                if (!args.Handled && wasSelectedOnDown && !downWasDoubleClick && e.Button == MouseButtons.Left && args.Control is EditableControl editable && editable.EditEnabled && editable.EditOnClick)
                 {
-                    editable.BeginEdit();
+                    // As in the library, the edit starts only when no double click follows.
+                    editTimer?.Dispose();
+                    editTimer = new Timer { Interval = SystemInformation.DoubleClickTime };
+                    editTimer.Tick += (s, a) => { editTimer?.Dispose(); editTimer = null; editable.BeginEdit(); };
+                    editTimer.Start();
                 }
                 NodeMouseClick?.Invoke(this, args);
             }
             mouseDownNode = null;
         }
 
+        private Timer editTimer;
+        private bool downWasDoubleClick;
+
         protected override void OnMouseDoubleClick(MouseEventArgs e)
         {
+            editTimer?.Dispose();
+            editTimer = null;
             base.OnMouseDoubleClick(e);
             var args = CreateMouseArgs(e);
             if (args.Node == null) return;

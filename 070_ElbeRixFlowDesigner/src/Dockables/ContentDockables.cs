@@ -11,7 +11,7 @@ namespace ElbeRix.Flow.Designer.Dockables
     /// <summary>The server content panel: the tree of folders, workflows, menus and packages.</summary>
     public class FlowServerContentDockable : FlowDockContent
     {
-        private readonly ServerContentPickerControl picker = new ServerContentPickerControl { Dock = DockStyle.Fill };
+        private readonly ServerContentPickerControl picker = new ServerContentPickerControl { Dock = DockStyle.Fill, AllowRename = true, AllowDragAndDrop = true };
 
         public FlowServerContentDockable()
         {

@@ -7,6 +7,6 @@ namespace ElbeRix.Flow.Communication.DC.MenuConfiguration
     {
         public Guid Identifier { get; set; }
         public SharedMultilanguageString Title { get; set; }
-        public List<SharedDesignerMenuItem> Items { get; set; }
+        public List<SharedDesignerMenuItem> Items { get; set; } = new List<SharedDesignerMenuItem>();
     }
 }

@@ -13,10 +13,10 @@ namespace ElbeRix.Flow.Communication.DC.MenuConfiguration
         public Guid Identifier { get; set; }
         public string Name { get; set; }
         public int Priority { get; set; }
-        public List<string> RoleNames { get; set; }
+        public List<string> RoleNames { get; set; } = new List<string>();
         public SharedMultilanguageString Title { get; set; }
-        public List<SharedFlowMenuCategory> Categories { get; set; }
-        public List<SharedDesignerMenuItem> RootItems { get; set; }
+        public List<SharedFlowMenuCategory> Categories { get; set; } = new List<SharedFlowMenuCategory>();
+        public List<SharedDesignerMenuItem> RootItems { get; set; } = new List<SharedDesignerMenuItem>();
 
         private IEnumerable<SharedDesignerMenuItem> AllItems() =>
             (RootItems ?? Enumerable.Empty<SharedDesignerMenuItem>()).Concat((Categories ?? Enumerable.Empty<SharedFlowMenuCategory>()).SelectMany(c => c.Items ?? Enumerable.Empty<SharedDesignerMenuItem>()));

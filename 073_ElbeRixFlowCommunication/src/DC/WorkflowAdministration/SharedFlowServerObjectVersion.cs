@@ -22,7 +22,7 @@ namespace ElbeRix.Flow.Communication.DC.WorkflowAdministration
 
         public bool IsCommitted() => State == ServerObjectVersionState.Committed || State == ServerObjectVersionState.Published;
 
-        public List<Guid> VersionDependencies { get; set; }
+        public List<Guid> VersionDependencies { get; set; } = new List<Guid>();
     }
 
     public static class SharedFlowServerObjectVersionExtensions
