@@ -98,7 +98,7 @@ namespace ElbeRix.Flow.Designer.Canvas
             var list = items.ToList();
             if (EnableSwimlanes && !printFriendly)
             {
-                SwimlaneContainer?.Render(g);
+                SwimlaneContainer?.Render(g, showSelection);
                 SwimlanePhaseContainer?.Render(g, WorkspaceSize.Height, SwimlanePhaseConfiguration);
             }
             foreach (var item in list.OfType<ArrowItem>().Cast<CanvasItem>()

@@ -25,6 +25,7 @@ namespace ElbeRix.Flow.Designer.Canvas
         private readonly List<CanvasItem> _restored = new List<CanvasItem>();
         private readonly ICanvasProvider _provider;
         private bool _isDirty;
+        private bool _isEditable = true;
         private float _viewScale = 1f;
 
         public ObjectCanvas()
@@ -48,7 +49,8 @@ namespace ElbeRix.Flow.Designer.Canvas
 
         /// <summary>The control that hosts the canvas (the workflow editor).</summary>
         public Control Owner { get; set; }
-        public bool IsEditable { get; set; } = true;
+        /// <summary>Whether the user may edit; the add-lane strip shows only then, so a change repaints.</summary>
+        public bool IsEditable { get => _isEditable; set { _isEditable = value; Invalidate(); } }
         /// <summary>Whether changes are recorded for undo; off while content is loaded.</summary>
         public bool IsRevisionAware { get; set; } = true;
         public bool AutoAlign { get; set; } = true;
@@ -229,7 +231,7 @@ namespace ElbeRix.Flow.Designer.Canvas
         }
 
         /// <summary>Runs <paramref name="change"/> as one undoable step.</summary>
-        private void InRevision(string text, Action change)
+        internal void InRevision(string text, Action change)
         {
             RevisionManager.StartRevision(text);
             try

@@ -242,23 +242,45 @@ namespace ElbeRix.Flow.Designer.Canvas.Swimlanes
 
         public Swimlane SwimlaneAtPointOrNull(PointF point) => _swimlanes.FirstOrDefault(s => s.Contains(point));
 
-        /// <summary>Raises <see cref="ConfigButtonClicked"/> (sender = the lane) when the point hits a lane's button.</summary>
+        /// <summary>The strip below the last lane (at the top when there is none) that adds a lane on an editable canvas.</summary>
+        public RectangleF NewSwimlaneArea =>
+            new RectangleF(0, _swimlanes.Count == 0 ? 0 : _swimlanes.Max(s => s.Top + s.Height), Canvas?.WorkspaceSize.Width ?? 100000f, 20);
+
+        /// <summary>Raises <see cref="ConfigButtonClicked"/> (sender = the lane) when the point hits a lane's button;
+        /// adds a "New Swim Lane" as one undoable step when it hits the <see cref="NewSwimlaneArea"/>.</summary>
         internal bool HandleClick(PointF point)
         {
             var lane = _swimlanes.FirstOrDefault(s => s.SwimlaneButton.GetHitArea().Contains(point));
             if (lane == null)
             {
-                return false;
+                if (Canvas == null || !Canvas.IsEditable || !NewSwimlaneArea.Contains(point))
+                {
+                    return false;
+                }
+                Canvas.InRevision("Add swimlane", () => AddSwimlane(point, "New Swim Lane"));
+                return true;
             }
             ConfigButtonClicked?.Invoke(lane, EventArgs.Empty);
             return true;
         }
 
-        internal void Render(Graphics g)
+        /// <summary>Draws the lanes; <paramref name="onScreen"/> adds the add-lane strip (not in exported images).</summary>
+        internal void Render(Graphics g, bool onScreen)
         {
             foreach (var lane in _swimlanes)
             {
                 lane.Render(g, false);
+            }
+            if (!onScreen || Canvas == null || !Canvas.IsEditable)
+            {
+                return;
+            }
+            var r = NewSwimlaneArea;
+            using (var pen = new Pen(Color.Silver) { DashStyle = DashStyle.Dash })
+            using (var font = new Font(FontFamily.GenericSansSerif, 8.5f))
+            {
+                g.DrawRectangle(pen, r.X, r.Y, r.Width, r.Height);
+                g.DrawString("+ New Swim Lane", font, Brushes.DimGray, r.X + Swimlane.HeaderWidth + 4, r.Y + (r.Height - font.Height) / 2f);
             }
         }
     }

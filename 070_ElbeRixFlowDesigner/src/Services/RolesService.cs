@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
@@ -60,12 +61,13 @@ namespace ElbeRix.Flow.Designer.Services
         {
             var checkedPaths = new HashSet<string>((checkedRoles ?? Enumerable.Empty<SharedRole>()).Select(r => r.Path));
             CheckState Check(TreeNode n) => n.Model is SharedRole role && checkedPaths.Contains(role.Path) ? CheckState.Checked : CheckState.Unchecked;
-            TreeNode RoleNode(SharedRole role) =>
-                new TreeNode(role, n => ((SharedRole)n.Model).DisplayName ?? ((SharedRole)n.Model).Path, n => (((SharedRole)n.Model).Children ?? new List<SharedRole>()).Select(RoleNode).ToList(), Check);
+            // TreeNode wraps each child model with the parent's delegates, so one text and one
+            // children function serve both role trees and roles.
+            string Text(TreeNode n) => n.Model is SharedRoleTree t ? t.DisplayName ?? t.Name : n.Model is SharedRole r ? r.DisplayName ?? r.Path : n.Model?.ToString();
+            IEnumerable Children(TreeNode n) => n.Model is SharedRoleTree t ? t.Roles ?? new List<SharedRole>() : n.Model is SharedRole r ? r.Children ?? new List<SharedRole>() : null;
             var roots = (roleDomains ?? new List<SharedRoleDomain>())
                 .SelectMany(d => d.RoleTrees ?? new List<SharedRoleTree>())
-                .Select(tree => new TreeNode(tree, n => ((SharedRoleTree)n.Model).DisplayName ?? ((SharedRoleTree)n.Model).Name,
-                    n => (((SharedRoleTree)n.Model).Roles ?? new List<SharedRole>()).Select(RoleNode).ToList(), Check));
+                .Select(tree => new TreeNode(tree, Text, Children, Check));
             return new TreeModel(roots);
         }
 
