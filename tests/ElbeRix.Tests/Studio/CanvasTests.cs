@@ -72,5 +72,25 @@ namespace ElbeRix.Tests.Studio
                 Assert.Equal(new PointF(260, 180), user.Center);
             }
         }
+
+        /// <summary>A click on the "+ New Swim Lane" strip (reached by reflection, as the canvas's mouse handler does) adds a lane on
+        /// an editable canvas only, as one undoable step.</summary>
+        [Fact]
+        public void NewSwimLaneStripAddsAnUndoableLaneWhileEditing()
+        {
+            using (var c = new ObjectCanvas())
+            {
+                var click = typeof(ElbeRix.Flow.Designer.Canvas.Swimlanes.SwimlaneContainer).GetMethod("HandleClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+                var strip = new PointF(60, c.SwimlaneContainer.NewSwimlaneArea.Top + 5);
+                c.IsEditable = false;
+                Assert.False((bool)click.Invoke(c.SwimlaneContainer, new object[] { strip }));
+                c.IsEditable = true;
+                Assert.True((bool)click.Invoke(c.SwimlaneContainer, new object[] { strip }));
+                Assert.Equal("New Swim Lane", c.Swimlanes.Single().Name);
+                Assert.Equal("Add swimlane", c.RevisionManager.LastUndoRevisionText);
+                c.RevisionManager.UndoLastRevision();
+                Assert.Empty(c.Swimlanes);
+            }
+        }
     }
 }
