@@ -43,6 +43,15 @@ namespace ElbeRix.Flow.Designer.Controls.WorkflowModel
             {
                 System.Windows.Forms.Clipboard.SetData("ElbeRix.WMD.App.PasteBucket", bucket);
                 PasteFromClipBoard(ObjectCanvas);
+                // The elements come without a label: each dropped step gets its default one, as steps created on the canvas do.
+                var unlabelled = ObjectCanvas.GetSelectedItemsAndArrows().OfType<ImageItem>()
+                    .Where(i => i.TextLabelItem == null && !(i is TerminateTaskItem || i is SplitTaskItem || i is JoinTaskItem)).ToList();
+                if (unlabelled.Any())
+                {
+                    ObjectCanvas.RevisionManager.StartRevision("Add Text Label");
+                    unlabelled.ForEach(i => ObjectCanvas.CreateTextLabel(i, CreateDefaultTextForTextLabel(i)));
+                    ObjectCanvas.RevisionManager.FinishRevision();
+                }
             }
         }
 
