@@ -76,7 +76,7 @@ namespace ElbeRix.Flow.Designer.Canvas.Swimlanes
         public bool RunSeedsOffline { get => _runSeedsOffline; set => Set(ref _runSeedsOffline, value, nameof(RunSeedsOffline)); }
 
         public bool IsMachineSwimlane() => SwimlaneMode == SwimlaneMode.Machine;
-        public bool IsOfflineSwimlane() => SwimlaneMode == SwimlaneMode.Offline || SwimlaneMode == SwimlaneMode.OfflineCapable || SwimlaneMode == SwimlaneMode.ExclusivelyOffline || SwimlaneMode == SwimlaneMode.MachineOffline;
+        public bool IsOfflineSwimlane() => SwimlaneMode == SwimlaneMode.Offline || SwimlaneMode == SwimlaneMode.Both;
 
         public SwimlaneButton SwimlaneButton { get; }
 
