@@ -364,7 +364,7 @@ namespace ElbeRix.Flow.Server.UpgradeCompanion
         /// Returns null when no serialized workflow is found; that run is then skipped for this
         /// push.
         /// </summary>
-        private async ValueTask<(WorkflowDto workflow, List<string> languages)?> GetWorkflowOrNull(Guid identity,
+        private async ValueTask<(WorkflowDto work, List<string> langs)?> GetWorkflowOrNull(Guid identity,
             Dictionary<string, SharedCustomPropertyType> globalUserProperties,
             Dictionary<string, SharedCustomPropertyType> userProperties
         )

@@ -54,15 +54,10 @@ public static class UpgradeCompanionServiceFactory
         var address = configurationManager.GetStringSetting("UpgradeCompanionAddress");
         var connection = new UpgradeCompanionConnection(string.IsNullOrWhiteSpace(address) ? DefaultAddress : address, serverLicense, serializer);
 
-#if UPGRADE_COMPANION_CONNECTORS // UpgradeCompanionService.cs waits for the Rest, Rest.M3, XMReality and BarTender connectors (see the csproj)
         return CreateNew(workflowService, connectorTaskSupplier, dataSource, workflowSchedulerService, adSyncSource, serverConfiguration,
             serverLicense, runSource, connection, userSource, eventSource, noneStatics);
-#else
-        return NullUpgraderCompanionService.Instance;
-#endif
     }
 
-#if UPGRADE_COMPANION_CONNECTORS
     /// <summary>
     /// Wraps each dependency in a delegate so the service queries current server state on every
     /// call instead of holding the dependencies.
@@ -143,5 +138,4 @@ public static class UpgradeCompanionServiceFactory
             noneStatics,
             userSource.GetCustomProperties);
     }
-#endif
 }

@@ -125,7 +125,7 @@ namespace ElbeRix.Flow.Engine.Model
             WorkflowName = applicationName ?? string.Empty;
             PreventUserGoBack = preventUserGoBack;
             PreventUserToPause = preventUserToPause;
-            Languages = languages?.Select(l => l.Code).ToArray();
+            Languages = languages?.Select(l => l.Code).ToList();
         }
 
         private Workflow(Guid identity, Guid version, Guid mainIdentity, Guid mainVersion, IEnumerable<Lane> lanes)
@@ -161,7 +161,7 @@ namespace ElbeRix.Flow.Engine.Model
         public bool PreventUserToPause { get; set; }
 
         /// <summary>The codes of the languages of the workflow, or null when none were given.</summary>
-        public string[] Languages { get; }
+        public List<string> Languages { get; }
 
         /// <summary>The variable types known everywhere in the workflow (as the designer caches them).</summary>
         public IEnumerable<ComplexVariable> GlobalTypeSpace { get; set; }

@@ -213,7 +213,7 @@ namespace ElbeRix.Flow.Engine.Runtime
             var spawned = new SpawnedExecution(from.Workflow, handover, from.State.ScopedTrinkets.Snapshot(), executionIdentity, from.ProcessIdentity, groupKey, stack, parallelExecutions, from.State.StartTime);
             var step = handover.HandoverStep;
             var context = from.ExecutionContext;
-            var languages = (from.Workflow.Languages ?? new string[0]).DefaultIfEmpty(context.LanguageCode ?? string.Empty).ToList();
+            var languages = (from.Workflow.Languages ?? new List<string>()).DefaultIfEmpty(context.LanguageCode ?? string.Empty).ToList();
             spawned.Roles = step.Roles.ToList();
             if (step.RoleOverrideExpression != null && !step.RoleOverrideExpression.IsEmpty)
             {
