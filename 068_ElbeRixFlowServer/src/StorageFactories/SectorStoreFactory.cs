@@ -17,7 +17,7 @@ public static class SectorStoreFactory
         ISectorStore sectorStore;
         if (forSector.Type != FileOrBlobEngine.FileSystem)
         {
-            var blobStore = new BlobStore(sectorName, forSector.AccountName, forSector.AccountKey);
+            var blobStore = new BlobStore(sectorName, forSector.AccountName, forSector.AccountKey, forSector.BlobEndpoint);
             sectorStore = blobStore;
         }
         else

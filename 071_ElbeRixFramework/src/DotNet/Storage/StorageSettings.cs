@@ -29,6 +29,9 @@ namespace ElbeRix.Framework.DotNet.Storage
         public FileOrBlobEngine Type { get; set; }
         public string AccountName { get; set; }
         public string AccountKey { get; set; }
+
+        /// <summary>The account's blob service address; empty for the account's own (https://&lt;account&gt;.blob.core.windows.net).</summary>
+        public string BlobEndpoint { get; set; }
     }
 
     public class DatabaseSettings
@@ -53,7 +56,8 @@ namespace ElbeRix.Framework.DotNet.Storage
 
     /// <summary>
     /// The server's storage settings, read from its application settings:
-    /// storagePath; sectorType/sectorAccountName/sectorAccountKey; vaultType/vaultAccountName/vaultAccountKey;
+    /// storagePath; sectorType/sectorAccountName/sectorAccountKey/sectorBlobEndpoint;
+    /// vaultType/vaultAccountName/vaultAccountKey/vaultBlobEndpoint;
     /// databaseType/databaseConnectionString; archivingEnabled/archivingAfterDays;
     /// cacheUseOnlyDistributed/cacheServerUrl/cacheServerPort/cacheExpirationMinutes/cacheSliding.
     /// </summary>
@@ -99,7 +103,8 @@ namespace ElbeRix.Framework.DotNet.Storage
         {
             Type = Parse(settings.GetStringSetting(prefix + "Type"), FileOrBlobEngine.FileSystem),
             AccountName = settings.GetStringSetting(prefix + "AccountName"),
-            AccountKey = settings.GetStringSetting(prefix + "AccountKey")
+            AccountKey = settings.GetStringSetting(prefix + "AccountKey"),
+            BlobEndpoint = settings.GetStringSetting(prefix + "BlobEndpoint")
         };
 
         private static TEnum Parse<TEnum>(string value, TEnum fallback) where TEnum : struct
