@@ -1,7 +1,8 @@
 #!/usr/bin/env bash
 # FTP (vsftpd, plain and explicit FTPS on 127.0.0.1:2121) and SFTP (openssh on 127.0.0.1:2222) for the FTP/SFTP connector
-# tests. Test user flowtest / flowtest-pw; client key /tmp/flowtest-key (no passphrase); the server's public key for
-# ServerValidation = PublicKey in /tmp/flowtest-hostkey.pub. Idempotent; the packages come from .ci/run's list.
+# tests, Azurite's blob service (127.0.0.1:10000) for the server's blob storage test. Test user flowtest / flowtest-pw;
+# client key /tmp/flowtest-key (no passphrase); the server's public key for ServerValidation = PublicKey in
+# /tmp/flowtest-hostkey.pub. Idempotent; the packages come from .ci/run's list.
 set -eu
 up() { (exec 3<>"/dev/tcp/127.0.0.1/$1") 2>/dev/null; }
 for b in /usr/sbin/vsftpd /usr/sbin/sshd /usr/bin/openssl; do [ -x "$b" ] || { echo "services.sh: $b is missing" >&2; exit 1; }; done
@@ -56,8 +57,11 @@ Subsystem sftp internal-sftp
 CONF
 up 2222 || /usr/sbin/sshd -f /etc/ssh/sshd_flowtest_config
 cp /etc/ssh/ssh_host_ed25519_key.pub /tmp/flowtest-hostkey.pub
-# Both must answer before the tests start.
-for port in 2121 2222; do
-  for i in $(seq 50); do up $port && break; sleep 0.1; done
+# Azurite: account devstoreaccount1 with its well-known key.
+up 10000 || (cd "$(dirname "$0")/azurite" && setsid node_modules/.bin/azurite-blob --blobHost 127.0.0.1 --blobPort 10000 \
+  --location /tmp/flowtest-azurite --disableTelemetry >/tmp/flowtest-azurite.log 2>&1 &)
+# All must answer before the tests start.
+for port in 2121 2222 10000; do
+  for i in $(seq 100); do up $port && break; sleep 0.1; done
   up $port || { echo "services.sh: nothing listens on 127.0.0.1:$port" >&2; exit 1; }
 done
