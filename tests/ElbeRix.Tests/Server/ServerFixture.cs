@@ -1,11 +1,14 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading.Tasks;
+using System.Xml.Linq;
 using ElbeRix.Framework.Util;
 using Newtonsoft.Json.Linq;
 using Xunit;
@@ -22,7 +25,12 @@ namespace ElbeRix.Tests.Server
         private readonly StringBuilder output = new StringBuilder();
         private readonly string root;
 
-        public ServerFixture()
+        public ServerFixture() : this(null)
+        {
+        }
+
+        /// <param name="appSettings">values for appSettings keys of the copied Web.config</param>
+        internal ServerFixture(IDictionary<string, string> appSettings)
         {
             // The test runner may shadow-copy the assembly: the domain's base is the build output.
             var repo = AppDomain.CurrentDomain.BaseDirectory;
@@ -36,6 +44,17 @@ namespace ElbeRix.Tests.Server
             foreach (var file in new[] { "Web.config", "Global.asax", "Default.aspx", "Connectors.xml" })
             {
                 File.Copy(Path.Combine(web, file), Path.Combine(root, file));
+            }
+
+            if (appSettings != null)
+            {
+                var config = XDocument.Load(Path.Combine(root, "Web.config"));
+                foreach (var setting in appSettings)
+                {
+                    config.Root.Element("appSettings").Elements("add").Single(e => (string)e.Attribute("key") == setting.Key).SetAttributeValue("value", setting.Value);
+                }
+
+                config.Save(Path.Combine(root, "Web.config"));
             }
 
             foreach (var file in Directory.GetFiles(Path.Combine(web, "bin"), "*", SearchOption.AllDirectories))
