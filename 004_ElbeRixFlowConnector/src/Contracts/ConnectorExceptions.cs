@@ -37,6 +37,8 @@ namespace ElbeRix.Flow.Connector
         public AuthenticationFailedException() : base("Authentication failed.") { }
 
         public AuthenticationFailedException(string message) : base(message) { }
+
+        protected AuthenticationFailedException(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context) : base(info, context) { }
     }
 
     /// <summary>
@@ -47,6 +49,8 @@ namespace ElbeRix.Flow.Connector
     public class PortableConnectorException : ConnectorException
     {
         public PortableConnectorException(string message) : base(message) { }
+
+        protected PortableConnectorException(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context) : base(info, context) { }
     }
 }
 

@@ -6,8 +6,10 @@ using System.Threading.Tasks;
 namespace ElbeRix.Flow.Engine.Runtime.Data
 {
     /// <summary>
-    /// Keeps treasures in memory, for values that live only as long as one piece of work.
+    /// Keeps treasures in memory, for values that live only as long as one piece of work. Serializable like the server's
+    /// treasurers, so a step run in its own application domain (IFS databases) gets a copy.
     /// </summary>
+    [Serializable]
     public class InMemoryTreasurer : ITreasurer
     {
         private readonly ConcurrentDictionary<Guid, byte[]> treasures = new ConcurrentDictionary<Guid, byte[]>();
