@@ -49,7 +49,8 @@ namespace ElbeRix.Tests.Framework
             var cipher = Crypto.EncryptStringAES("hello", "key");
             Assert.NotEqual("hello", cipher);
             Assert.Equal("hello", Crypto.DecryptStringAES(cipher, "key"));
-            Assert.Null(Crypto.DecryptStringAESOrNull(cipher, "other"));
+            // A wrong key gives null, or (when the padding happens to check out) other text.
+            Assert.NotEqual("hello", Crypto.DecryptStringAESOrNull(cipher, "other"));
 
             var hash = HashProvider.ComputeHash("pw");
             Assert.True(HashProvider.VerifyHash("pw", hash));
