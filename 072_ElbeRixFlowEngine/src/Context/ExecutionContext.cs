@@ -58,7 +58,18 @@ namespace ElbeRix.Flow.Engine.Context
         public ICheckpointTracker CheckpointTracker { get; }
         public IConnectorTaskExecutor ConnectorTaskExecutor { get; }
         public string DeviceId => Environment.MachineName;
-        public string AccessToken => string.Empty;
+        /// <summary>The access token of the session's OpenID login, which the host hands in with the common values (openIdLogin).</summary>
+        public string AccessToken
+        {
+            get
+            {
+                if (CommonTrinkets.TryRead("openIdLogin", out var login) && login.IsCompleted && login.Result is RecordTrinket record && record.TryGetValue("AccessToken", out var token))
+                {
+                    return token.ToString();
+                }
+                return string.Empty;
+            }
+        }
         public Guid ExecutionIdentity { get; }
         public Guid? ProcessIdentity { get; }
         public IExecutionStateStorage ExecutionStateStorage { get; }

@@ -37,11 +37,33 @@ namespace ElbeRix.Flow.Engine.Runtime
             return top;
         }
 
-        public bool Contains(string name) => Current.Contains(name);
+        [NonSerialized]
+        private ITrinketSpace common;
 
-        public ValueTask<Trinket> Read(string name) => Current.Read(name);
+        /// <summary>
+        /// The context's common values (userId, roles, ...): read for a name the innermost scope does not hold, never
+        /// written, stored or listed in <see cref="Names"/>.
+        /// </summary>
+        public ITrinketSpace Common
+        {
+            get { return common; }
+            set { common = value; }
+        }
 
-        public bool TryRead(string name, out ValueTask<Trinket> task) => Current.TryRead(name, out task);
+        public bool Contains(string name)
+        {
+            return Current.Contains(name) || common?.Contains(name) == true;
+        }
+
+        public ValueTask<Trinket> Read(string name)
+        {
+            return Current.Contains(name) || common?.Contains(name) != true ? Current.Read(name) : common.Read(name);
+        }
+
+        public bool TryRead(string name, out ValueTask<Trinket> task)
+        {
+            return Current.TryRead(name, out task) || common != null && common.TryRead(name, out task);
+        }
 
         public IEnumerable<string> Names => Current.Names;
 

@@ -5,5 +5,9 @@ namespace ElbeRix.Flow.Communication.DC
 {
     public enum SharedClientSize
     {
+        NativeDevice,
+        Phone,
+        Tablet,
+        Desktop
     }
 }

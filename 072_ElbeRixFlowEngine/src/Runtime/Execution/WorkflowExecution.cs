@@ -138,6 +138,7 @@ namespace ElbeRix.Flow.Engine.Runtime
             IWalkLogger walkLogger, CancellationToken cancellationToken)
         {
             var trinkets = State.ScopedTrinkets;
+            trinkets.Common = executionContext?.CommonTrinkets;
             while (true)
             {
                 cancellationToken.ThrowIfCancellationRequested();
