@@ -1,14 +1,24 @@
 // Stand-in for the outside servers the Flow server talks to (FlowHome, the upgrade companion, the push
 // relay). Usage: FlowHome.exe flowhome|companion|push [port]   (defaults 8090, 8092, 8091 as in 068's Web.config)
+// The push relay delivers to the device tokens its push providers know: FLOWHOME_PUSH_TOKENS ("token;token;...").
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Text;
+using Classic.Upgrade.Companion.Models;
+using ElbeRix.PushService.Shared.Models.v1_0;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 
 namespace FlowHome
 {
     internal static class Program
     {
+        private static readonly HashSet<string> KnownTokens = new HashSet<string>(
+            (Environment.GetEnvironmentVariable("FLOWHOME_PUSH_TOKENS") ?? "").Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries));
+
         private static int Main(string[] args)
         {
             var role = args.Length > 0 ? args[0].ToLowerInvariant() : "flowhome";
@@ -39,7 +49,7 @@ namespace FlowHome
                 }
                 Console.WriteLine($"{DateTime.UtcNow:o} {context.Request.HttpMethod} {context.Request.Url.AbsolutePath} {body}");
 
-                var answer = Answer(role, context.Request.Url.AbsolutePath, out var status);
+                var answer = Answer(role, context.Request.Url.AbsolutePath, body, out var status);
                 var bytes = Encoding.UTF8.GetBytes(answer);
                 context.Response.StatusCode = status;
                 context.Response.ContentType = role == "companion" ? "text/plain" : "application/json";
@@ -48,7 +58,7 @@ namespace FlowHome
             }
         }
 
-        private static string Answer(string role, string path, out int status)
+        private static string Answer(string role, string path, string body, out int status)
         {
             status = 200;
             switch (role)
@@ -59,18 +69,75 @@ namespace FlowHome
                 case "companion":
                     if (path.EndsWith("/ingest", StringComparison.Ordinal))
                     {
-                        return "Success";
+                        return Ingest(body, out status);
                     }
                     status = 404;
                     return "Not found";
                 default:
                     if (path == "/api/v1.0/push/notifications")
                     {
-                        return "[{\"ValidNotification\":true,\"ContainsNotificationDetails\":false,\"InvalidTokens\":[],\"ReplacedTokens\":[]}]";
+                        return Push(body, out status);
                     }
                     status = 404;
                     return "[]";
             }
+        }
+
+        /// <summary>
+        /// Takes the usage update (022's UpdateDto as 068 posts it) and answers "Success" only for a whole upload:
+        /// server properties and all four lists, each execution naming a workflow and a connector of the upload.
+        /// </summary>
+        private static string Ingest(string body, out int status)
+        {
+            UpdateDto update;
+            try
+            {
+                update = JsonConvert.DeserializeObject<UpdateDto>(body);
+            }
+            catch (JsonException ex)
+            {
+                status = 400;
+                return "Invalid upload: " + ex.Message;
+            }
+            var problem = update?.ServerProperty == null || update.Executions == null || update.Workflows == null || update.Connectors == null || update.Users == null
+                ? "the server properties, executions, workflows, connectors or users are missing"
+                : update.Executions.Where(e => !update.Workflows.Any(w => w.Id == e.WorkflowId) || !update.Connectors.Any(c => c.Key == e.ConnectorKey))
+                    .Select(e => $"the execution of workflow {e.WorkflowId} with connector {e.ConnectorKey} names no workflow or connector of the upload").FirstOrDefault();
+            if (problem != null)
+            {
+                status = 400;
+                return "Invalid upload: " + problem;
+            }
+            status = 200;
+            Console.WriteLine($"ingested {update.Executions.Sum(e => e.Executions)} executions of {update.Workflows.Count} workflows, {update.Connectors.Count} connectors, {update.Users.Count} users");
+            return "Success";
+        }
+
+        /// <summary>
+        /// Takes one notification (066's PushNotificationModel, as 052 posts it) or a list of them and answers one result
+        /// each: a token no provider knows is invalid, and a notification is valid when it reaches at least one device.
+        /// </summary>
+        private static string Push(string body, out int status)
+        {
+            List<PushNotificationModel> notifications;
+            try
+            {
+                var posted = JToken.Parse(body);
+                notifications = posted is JArray ? posted.ToObject<List<PushNotificationModel>>() : new List<PushNotificationModel> { posted.ToObject<PushNotificationModel>() };
+            }
+            catch (JsonException ex)
+            {
+                status = 400;
+                return JsonConvert.SerializeObject(ex.Message);
+            }
+            status = 200;
+            return JsonConvert.SerializeObject(notifications.Select(n =>
+            {
+                var tokens = n?.Tokens ?? new List<KeyValuePair<string, string>>();
+                var invalid = tokens.Select(t => t.Value).Where(t => !KnownTokens.Contains(t ?? "")).ToList();
+                return new PushNotificationResultModel(tokens.Count > invalid.Count, string.Join(",", tokens.Select(t => t.Key).Distinct()),
+                    invalid, new List<KeyValuePair<string, string>>(), invalid.Count > 0);
+            }).ToList());
         }
     }
 }
