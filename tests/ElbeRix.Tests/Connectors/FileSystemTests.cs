@@ -46,6 +46,28 @@ namespace ElbeRix.Tests.Connectors
         }
 
         [Fact]
+        public async Task CopiesAFileOnlyUnderAUserWhoseLogonSucceeds()
+        {
+            SimpleImpersonation.Impersonation.Users[@"ACME\FILES"] = "right";
+            var root = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "copy-" + Guid.NewGuid().ToString("N"))).FullName;
+            File.WriteAllText(Path.Combine(root, "a.txt"), "alpha");
+            try
+            {
+                foreach (var (password, copied) in new[] { ("wrong", false), ("right", true) })
+                {
+                    var fs = ApiStep.Connector<FileSystemConnector>(new FileSystemConnectorConfiguration { Domain = "acme", User = "files", Password = password });
+                    var target = Path.Combine(root, password + ".txt");
+                    Assert.Equal(copied.ToString(), (await ApiStep.Run(fs, "FileMethods", "Copy", ("source", Path.Combine(root, "a.txt")), ("destination", target))).ToString());
+                    Assert.Equal(copied, File.Exists(target));
+                }
+            }
+            finally
+            {
+                Directory.Delete(root, true);
+            }
+        }
+
+        [Fact]
         public async Task ListsTheFileNamesOfAFolderFoundUnderDirectoryOperationsInTheMetadataTree()
         {
             var fs = ApiStep.Connector<FileSystemConnector>(new FileSystemConnectorConfiguration());
