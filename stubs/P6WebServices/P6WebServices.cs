@@ -1,6 +1,7 @@
 // Stands in for the Primavera P6 EPPM web services (SOAP 1.1, document/literal): POST {base}/{Entity}Service answers
 // Read/Create/Update/Delete{Entities} for any entity (Project, Activity, ActivityNote, UDFValue, ...) from records kept
 // in memory, with P6's filter syntax (Field=value, Field like '%x%', Field IN (a,b), joined by AND) and OrderBy "Field [desc]".
+// An updated activity's actual start and finish dates follow its status as in P6.
 // Calls need the configured user in the WS-Security UsernameToken header; errors come back as SOAP faults.
 using System;
 using System.Collections.Generic;
@@ -178,6 +179,10 @@ namespace P6WebServices
                                 record[field.Name.LocalName] = field.Value;
                             }
                         }
+                        if (entity == "Activity")
+                        {
+                            Progress(record);
+                        }
                     }
                     response.Add(new XElement(ns + "Return", "true"));
                     break;
@@ -193,6 +198,31 @@ namespace P6WebServices
                     break;
             }
             return response;
+        }
+
+        /// <summary>
+        /// As P6 does when an activity's status changes: a started (In Progress or Completed) activity has an actual start, at
+        /// its start date unless it has one; only a completed one has an actual finish, at its finish date unless it has one.
+        /// </summary>
+        private static void Progress(Dictionary<string, string> activity)
+        {
+            activity.TryGetValue("Status", out var status);
+            if (status == "Not Started" || status == "In Progress")
+            {
+                activity.Remove("ActualFinishDate");
+            }
+            if (status == "Not Started")
+            {
+                activity.Remove("ActualStartDate");
+            }
+            else if (status != null && !activity.ContainsKey("ActualStartDate") && activity.TryGetValue("StartDate", out var start))
+            {
+                activity["ActualStartDate"] = start;
+            }
+            if (status == "Completed" && !activity.ContainsKey("ActualFinishDate") && activity.TryGetValue("FinishDate", out var finish))
+            {
+                activity["ActualFinishDate"] = finish;
+            }
         }
 
         private static Dictionary<string, string> Fields(XElement item) =>

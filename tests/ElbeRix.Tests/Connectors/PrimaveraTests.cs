@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
@@ -44,6 +45,20 @@ namespace ElbeRix.Tests.Connectors
                 var refused = await ApiStep.Run(Connector(url, "wrong"), "Activities", "UpdateActivityStatus", ("activityObjectId", "102"), ("statusValue", "Completed"));
                 Assert.Contains("Authentication failed", refused.ToString());
                 Assert.Equal("In Progress", p6.Records("Activity").Single(a => a["ObjectId"] == "102")["Status"]);
+            }
+        }
+
+        [Fact]
+        public async Task ACompletedActivityReadsBackWithItsActualStartAndFinish()
+        {
+            var url = $"http://127.0.0.1:{ConnectorRun.FreePort()}/p6ws/services/";
+            using (var p6 = P6WebServices.P6WebServices.Start(url, "planner", "p6-pw"))
+            {
+                var connector = Connector(url, "p6-pw");
+                Assert.Equal("", (await ApiStep.Run(connector, "Activities", "UpdateActivityStatus", ("activityObjectId", "102"), ("statusValue", "Completed"))).ToString());
+                var activities = await Records(ApiStep.Run(connector, "Activities", "GetActivitiesByProjectObjectId", ("projectObjectId", "4711")));
+                Assert.Equal(new DateTime(2026, 2, 2).ToShortDateString() + " A", activities.Single(a => (string)a["ObjectId"] == "102")["Start"]);
+                Assert.Equal("2026-03-13T17:00:00", p6.Records("Activity").Single(a => a["ObjectId"] == "102")["ActualFinishDate"]);
             }
         }
     }
