@@ -92,13 +92,13 @@ namespace ElbeRix.Tests.Connectors
             Assert.Equal("", (await Call(typeof(ActiveDirectoryMethods.Groups), "CreateGroup", ("loginName", group), ("managedByName", ""),
                 ("groupType", "GlobalGroup"), ("securityGroup", "true"), ("description", "Team " + suffix), ("notes", "created by a test"))).ToString());
 
-            // AD gives a new account userAccountControl 546 itself; slapd does not, so the enable step of the
-            // create fails to parse it after all attributes are written. The account is set up as AD would have it
-            // and then enabled through the update.
+            // The directory gives a new account userAccountControl 546, as AD does. Mono's DirectoryEntry does not re-read the
+            // entry it created (.NET does), so the enable step of the create fails to parse the flags after all attributes
+            // are written; the update then enables the account.
             var created = (await Call(typeof(ActiveDirectoryMethods.Users), "CreateUserAccount", ("loginName", login), ("firstName", "Jane"),
                 ("lastName", "Doe"), ("displayName", "Jane Doe " + suffix), ("emailAddress", login + "@elberix.local"), ("department", "Sales"))).ToString();
             Assert.Contains("Input string was not in a correct format", created);
-            Assert.Equal("", (await Call(typeof(ActiveDirectoryMethods.Users), "SetUserProperty", ("userName", login), ("propertyName", "userAccountControl"), ("value", "546"))).ToString());
+            Assert.Equal("546", ((RecordTrinket)await Call(typeof(ActiveDirectoryMethods.Users), "GetUserProperties", ("userName", login)))["UserAccountControl"].ToString());
             Assert.Equal("", (await Call(typeof(ActiveDirectoryMethods.Users), "UpdateUserAccount", ("loginName", login), ("firstName", "Jane"),
                 ("lastName", "Doe"), ("displayName", "Jane Doe " + suffix), ("department", "Sales"), ("enabled", "true"))).ToString());
 
