@@ -399,6 +399,8 @@ namespace ElbeRix.Flow.Server.ApiImplementation
                     var applicationPackageFile = new ServerApplicationPackageFile
                     {
                         ServerApplicationPackage = appPack,
+                        // The same package under the name the import as a new package re-keys its folder by.
+                        ApplicationPackageFolder = appPack,
                         PortalTabsJson = exportedPortalTabs?.Value,
                         PortalTabsConnectorInfos = _applicationPackageConnectorService.GetPortalTabsConnectorInfos(exportedPortalTabs?.Connectors)
                     };

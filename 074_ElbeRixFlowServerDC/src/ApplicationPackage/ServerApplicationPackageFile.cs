@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using ElbeRix.Flow.Communication.DC.ApplicationPackageConfiguration;
 using ElbeRix.Flow.Communication.DC.MenuConfiguration;
 using ElbeRix.Flow.Communication.DC.WorkflowAdministration;
 
@@ -8,7 +7,7 @@ namespace ElbeRix.Flow.Server.DC.ApplicationPackage
 {
     public class ServerApplicationPackageFile
     {
-        public SharedApplicationPackageBasic ApplicationPackageFolder { get; set; }
+        public ServerApplicationPackage ApplicationPackageFolder { get; set; }
         public List<ServerFlowObject> FlowServerObjects { get; set; }
         public List<SharedFlowServerObjectVersion> FlowServerObjectsVersions { get; set; }
         public Dictionary<string, string> ImportConnectorsMapping { get; set; }

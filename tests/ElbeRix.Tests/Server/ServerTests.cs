@@ -5,6 +5,7 @@ using System.Net.Http.Headers;
 using System.Text;
 using System.Threading.Tasks;
 using ElbeRix.Flow.Communication.DC;
+using ElbeRix.Flow.Communication.DC.ApplicationPackageConfiguration;
 using ElbeRix.Flow.Communication.DC.WorkflowAdministration;
 using ElbeRix.Flow.Communication.Failures;
 using ElbeRix.Flow.Engine.Model;
@@ -87,63 +88,137 @@ namespace ElbeRix.Tests.Server
             Assert.Equal("Company/Sales/North", (string)read["Roles"].Single()["Children"].Single()["Path"]);
         }
 
-        [Fact]
-        public async Task WorkflowIsVersionedCommittedPublishedReadBackAndRunThroughRpc()
+        private const string WorkflowAdmin = "api/WorkflowAdmin/WorkflowAdmin";
+
+        private JObject Ok(JObject answer)
         {
-            var sitting = await server.SignIn();
+            Assert.True(Reason(answer) == null, answer.ToString() + server.Log);
+            return answer;
+        }
+
+        /// <summary>Saves, commits and publishes the workflow "greeting = Hello {name}" as the Studio does; its id and version.</summary>
+        private async Task<(Guid Id, Guid Version)> PublishGreeting(string sitting, string name, ServerObjectType type, Guid folder)
+        {
             var id = Guid.NewGuid();
             var version = Guid.NewGuid();
-            const string api = "api/WorkflowAdmin/WorkflowAdmin";
-            JObject Ok(JObject answer)
-            {
-                Assert.True(Reason(answer) == null, answer.ToString() + server.Log);
-                return answer;
-            }
-
-            Ok(await server.Call(api + "SaveServerObject", sitting, JObject.FromObject(new { CurrentEditor = "ADMIN", Identifier = id, MetaData = new { Name = "Greeting", Type = ServerObjectType.Workflow } })));
-            Ok(await server.Call($"{api}CreateServerObjectVersion?ADMIN_SERVER_OBJECT_ID={id.ToShortGuid()}&ADMIN_SERVER_OBJECT_VERSION_ID={version.ToShortGuid()}"
+            Ok(await server.Call(WorkflowAdmin + "SaveServerObject", sitting, JObject.FromObject(new { CurrentEditor = "ADMIN", Identifier = id, MetaData = new { Name = name, Type = type, FolderIdentifier = folder } })));
+            Ok(await server.Call($"{WorkflowAdmin}CreateServerObjectVersion?ADMIN_SERVER_OBJECT_ID={id.ToShortGuid()}&ADMIN_SERVER_OBJECT_VERSION_ID={version.ToShortGuid()}"
                                  + $"&ADMIN_SERVER_OBJECT_VERSION_SOURCE_ID={Guid.Empty.ToShortGuid()}&ADMIN_FORCE_CREATE_VERSION=true", sitting));
-            Ok(await server.Call(api + "SaveServerObjectVersionData", sitting, JObject.FromObject(new { VersionIdentifier = version, Data = "<Container/>" })));
-            var commit = Ok(await server.Call($"{api}CommitServerObjectVersion?ADMIN_SERVER_OBJECT_VERSION_ID={version.ToShortGuid()}&ADMIN_COMMIT_MESSAGE=first", sitting));
+            Ok(await server.Call(WorkflowAdmin + "SaveServerObjectVersionData", sitting, JObject.FromObject(new { VersionIdentifier = version, Data = "<Container/>" })));
+            var commit = Ok(await server.Call($"{WorkflowAdmin}CommitServerObjectVersion?ADMIN_SERVER_OBJECT_VERSION_ID={version.ToShortGuid()}&ADMIN_COMMIT_MESSAGE=first", sitting));
             Assert.Equal(1, (int)commit["Result"]["VersionNumber"]);
 
-            // The Studio's compiler (070) does not build yet: the machine workflow "greeting = Hello {name}" is made with the
-            // engine's model and packed by the server's own packing kit.
+            // The workflow is made with the engine's model and packed by the server's own packing kit.
             var workflow = new Workflow("Hello", false, false, null, id, version, null);
             var assign = new AssignmentStep(workflow, new Assignment("greeting", new TemplateString("Hello {name}")));
             FluidWorkflowBuilder.Connect(workflow.AddEntryPoint(new UserEntryPoint(workflow)), assign);
             FluidWorkflowBuilder.Connect(assign, new EndStep(workflow, new[] { "greeting" }, Guid.Empty, Guid.Empty, VariableMappingCollection.Empty()));
             var kit = new NoneStatics(null, null).PackingKit;
-            Ok(await server.Call(api + "PublishServerObject", sitting, JObject.FromObject(new
+            Ok(await server.Call(WorkflowAdmin + "PublishServerObject", sitting, JObject.FromObject(new
             {
                 PublishMessage = "first",
                 WorkflowHeader = new { Identity = id, Version = version, CanBeStartedWithoutParameters = true },
                 SerializedWorkflow = await kit.PackAndWrite(workflow),
                 SerializedConnectorTaskCollection = await kit.PackAndWrite(new ConnectorTaskCollection())
             })));
+            return (id, version);
+        }
 
-            var read = Ok(await server.Call($"{api}GetServerObject?ADMIN_SERVER_OBJECT_ID={id.ToShortGuid()}&WITH_ARCHIVE=false", sitting))["Result"];
+        /// <summary>Runs the published workflow through rpc/json2 with name=World as ADMIN; the JSON answer.</summary>
+        private async Task<JObject> Run(Guid id, string password = "admin")
+        {
+            var request = new HttpRequestMessage(HttpMethod.Post, $"{server.Address}/rpc/json2/{id.ToShortGuid()}")
+            {
+                Content = new StringContent("{\"name\":\"World\"}", Encoding.UTF8, "application/json")
+            };
+            request.Headers.Authorization = new AuthenticationHeaderValue("Basic", Convert.ToBase64String(Encoding.UTF8.GetBytes("ADMIN:" + password)));
+            return JObject.Parse(await (await server.Http.SendAsync(request)).Content.ReadAsStringAsync());
+        }
+
+        private async Task RunsHelloWorld(Guid id)
+        {
+            var run = await Run(id);
+            Assert.True((bool)run["IsSuccess"], run.ToString() + server.Log);
+            Assert.Equal("Hello World", (string)run["Results"]["greeting"]);
+        }
+
+        [Fact]
+        public async Task WorkflowIsVersionedCommittedPublishedReadBackAndRunThroughRpc()
+        {
+            var sitting = await server.SignIn();
+            var (id, version) = await PublishGreeting(sitting, "Greeting", ServerObjectType.Workflow, Guid.Empty);
+
+            var read = Ok(await server.Call($"{WorkflowAdmin}GetServerObject?ADMIN_SERVER_OBJECT_ID={id.ToShortGuid()}&WITH_ARCHIVE=false", sitting))["Result"];
             Assert.Equal("Greeting", (string)read["MetaData"]["Name"]);
             var published = read["Versions"].Single();
             Assert.True((bool)published["IsActiveVersion"]);
             Assert.Equal("first", (string)published["CommittMessageOrNull"]);
             Assert.Equal("first", (string)published["PublishMessageOrNull"]);
-            Assert.Equal("<Container/>", (string)Ok(await server.Call($"{api}GetServerObjectVersionData?ADMIN_SERVER_OBJECT_VERSION_ID={version.ToShortGuid()}", sitting))["Result"]);
+            Assert.Equal("<Container/>", (string)Ok(await server.Call($"{WorkflowAdmin}GetServerObjectVersionData?ADMIN_SERVER_OBJECT_VERSION_ID={version.ToShortGuid()}", sitting))["Result"]);
 
-            async Task<JObject> Run(string password)
+            Assert.False((bool)(await Run(id, "wrong"))["IsSuccess"]);
+            await RunsHelloWorld(id);
+        }
+
+        [Fact]
+        public async Task PackageWithPublishedUserAndMachineWorkflowsExportsAndImportsAsNewAndOverItself()
+        {
+            var sitting = await server.SignIn();
+            const string api = "api/ApplicationPackage/ApplicationPackage";
+            var package = Guid.NewGuid();
+            var folder = Guid.NewGuid();
+
+            // As the Studio makes a package: its settings first, then its folder.
+            Assert.True((bool)Ok(await server.Call(api + "SaveBasic", sitting, JObject.FromObject(new SharedApplicationPackageBasic
             {
-                var request = new HttpRequestMessage(HttpMethod.Post, $"{server.Address}/rpc/json2/{id.ToShortGuid()}")
+                Identifier = package, FolderIdentifier = folder, Name = "Package Settings",
+                MetaData = new SharedApplicationPackageMetaData("ADMIN", DateTime.Now, "tests", "1", "package")
+            })))["Result"]);
+            Assert.True((bool)Ok(await server.Call(api + "SaveApplicationPackageFolder", sitting,
+                JObject.FromObject(new SharedApplicationPackageFolder(folder, "Application Package", Guid.Empty, false, package, ""))))["Result"]);
+            var (user, userVersion) = await PublishGreeting(sitting, "Greeting", ServerObjectType.Workflow, folder);
+            var (machine, machineVersion) = await PublishGreeting(sitting, "Robot", ServerObjectType.Machine, folder);
+
+            var export = new HttpRequestMessage(HttpMethod.Get, $"{server.Address}/{api}Export?KEY_APPLICATION_PACKAGE_FOLDER_IDENTITY={package.ToShortGuid()}");
+            export.Headers.Add("SITTING_KEY", sitting);
+            var file = await (await server.Http.SendAsync(export)).Content.ReadAsByteArrayAsync();
+            Assert.True(file.Length > 2 && file[0] == 'P' && file[1] == 'K', Encoding.UTF8.GetString(file) + server.Log);
+
+            async Task Import(bool createNew)
+            {
+                var response = await server.Http.SendAsync(new HttpRequestMessage(HttpMethod.Post, $"{server.Address}/{api}Import?CREATE_NEW_PACKAGE={createNew}")
                 {
-                    Content = new StringContent("{\"name\":\"World\"}", Encoding.UTF8, "application/json")
-                };
-                request.Headers.Authorization = new AuthenticationHeaderValue("Basic", Convert.ToBase64String(Encoding.UTF8.GetBytes("ADMIN:" + password)));
-                return JObject.Parse(await (await server.Http.SendAsync(request)).Content.ReadAsStringAsync());
+                    Content = new ByteArrayContent(file),
+                    Headers = { { "SITTING_KEY", sitting } }
+                });
+                var answer = JObject.Parse(await response.Content.ReadAsStringAsync());
+                Assert.True((bool?)Ok(answer)["Result"] == true, answer.ToString() + server.Log);
             }
 
-            Assert.False((bool)(await Run("wrong"))["IsSuccess"]);
-            var run = await Run("admin");
-            Assert.True((bool)run["IsSuccess"], run.ToString());
-            Assert.Equal("Hello World", (string)run["Results"]["greeting"]);
+            // As a new package: copies under new ids in a new folder, their versions committed (the Studio publishes them).
+            await Import(true);
+            var objects = (JArray)Ok(await server.Call(WorkflowAdmin + "GetServerObjects", sitting))["Result"];
+            var copies = objects.Where(o => new[] { "Greeting", "Robot" }.Contains((string)o["MetaData"]["Name"])
+                                            && !new[] { user, machine }.Contains(o["Identifier"].ToObject<Guid>())).ToList();
+            Assert.Equal(2, copies.Count);
+            foreach (var copy in copies)
+            {
+                Assert.NotEqual(folder, copy["MetaData"]["FolderIdentifier"].ToObject<Guid>());
+                var read = Ok(await server.Call($"{WorkflowAdmin}GetServerObject?ADMIN_SERVER_OBJECT_ID={copy["Identifier"].ToObject<Guid>().ToShortGuid()}&WITH_ARCHIVE=false", sitting));
+                var version = read["Result"]["Versions"].Single()["VersionIdentifier"].ToObject<Guid>();
+                Assert.Equal("<Container/>", (string)Ok(await server.Call($"{WorkflowAdmin}GetServerObjectVersionData?ADMIN_SERVER_OBJECT_VERSION_ID={version.ToShortGuid()}", sitting))["Result"]);
+            }
+
+            // Over itself: the package publishes its workflows again from the file.
+            foreach (var version in new[] { userVersion, machineVersion })
+            {
+                Ok(await server.Call($"{WorkflowAdmin}UnpublishServerObject?ADMIN_SERVER_OBJECT_VERSION_ID={version.ToShortGuid()}", sitting));
+            }
+
+            Assert.False((bool)(await Run(user))["IsSuccess"]);
+            await Import(false);
+            await RunsHelloWorld(user);
+            await RunsHelloWorld(machine);
         }
     }
 }
