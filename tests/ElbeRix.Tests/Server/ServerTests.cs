@@ -4,6 +4,7 @@ using System.Net.Http;
 using System.Net.Http.Headers;
 using System.Text;
 using System.Threading.Tasks;
+using System.Xml.Linq;
 using ElbeRix.Flow.Communication.DC;
 using ElbeRix.Flow.Communication.DC.ApplicationPackageConfiguration;
 using ElbeRix.Flow.Communication.DC.WorkflowAdministration;
@@ -219,6 +220,33 @@ namespace ElbeRix.Tests.Server
             await Import(false);
             await RunsHelloWorld(user);
             await RunsHelloWorld(machine);
+        }
+
+        [Fact]
+        public async Task SoapEndpointAnswersItsWsdlAndACall()
+        {
+            var address = server.Address + "/rpc/soap/OrderService";
+            XNamespace wsdl = "http://schemas.xmlsoap.org/wsdl/";
+            XNamespace ctr = "http://schemas.datacontract.org/2004/07/OrderServiceDataContractSchema";
+            var description = XDocument.Parse(await server.Http.GetStringAsync(address + "?wsdl"));
+            Assert.Equal(wsdl + "definitions", description.Root.Name);
+            Assert.Equal("ExecuteWorkflow", (string)description.Root.Element(wsdl + "portType").Element(wsdl + "operation").Attribute("name"));
+
+            var call = new XElement(ctr + "ExecuteWorkflow",
+                new XElement(ctr + "StringValue", "hello"),
+                new XElement(ctr + "ObjectOne", new XElement(ctr + "BoolValue", "true"), new XElement(ctr + "ObjectTwo", new XElement(ctr + "StringValue", "two"))),
+                new XElement(ctr + "Persons", new XElement(ctr + "Row", new XElement(ctr + "Age", "42"), new XElement(ctr + "Name", "Ada"))),
+                new XElement(ctr + "Companies"));
+            XNamespace soap = "http://schemas.xmlsoap.org/soap/envelope/";
+            var envelope = new XElement(soap + "Envelope", new XElement(soap + "Body", call));
+            var response = await server.Http.PostAsync(address, new StringContent(envelope.ToString(), Encoding.UTF8, "text/xml"));
+            var text = await response.Content.ReadAsStringAsync();
+            Assert.True(response.IsSuccessStatusCode, text + server.Log);
+            var answer = XDocument.Parse(text).Root.Element(soap + "Body").Element("ExecuteWorkflowResponse");
+            Assert.Equal("hello", (string)answer.Element(ctr + "StringValue"));
+            Assert.Equal("true", (string)answer.Element(ctr + "ObjectOne").Element(ctr + "BoolValue"));
+            Assert.Equal("two", (string)answer.Element(ctr + "ObjectOne").Element(ctr + "ObjectTwo").Element(ctr + "StringValue"));
+            Assert.Equal("Ada", (string)answer.Element(ctr + "Persons").Element(ctr + "Row").Element(ctr + "Name"));
         }
     }
 }

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Web;
 using System.Xml.Linq;
+using ElbeRix.Flow.Engine.Model.Variables;
 using ElbeRix.Flow.Engine.Runtime;
 using ElbeRix.Flow.Engine.Runtime.Data;
 using ElbeRix.Flow.Server.Services;
@@ -33,6 +34,16 @@ namespace ElbeRix.Flow.Server.API.RPC
 			// The last non-empty path segment selects the SOAP identity, which defines the
 			// expected argument variables.
 			var soapIdentity = path.Last();
+
+			// GET ?wsdl answers the service description of the identity instead of a call.
+			if (string.Equals(context.Request.Url.Query, "?wsdl", StringComparison.OrdinalIgnoreCase))
+			{
+				context.Response.ContentType = "text/xml";
+				context.Response.Write(WsdlGeneratorService.WsdlForFlow(soapIdentity,
+					SoapUtilService.GetArgumentVariablesForIdentity(soapIdentity).ToWorkflowVariableCollection(),
+					SoapUtilService.GetResultVariablesForIdentity(soapIdentity).ToWorkflowVariableCollection()));
+				return;
+			}
 
             // Parsing runs outside the try, so malformed XML fails with the parser's own exception
             // instead of "Bad SOAP".

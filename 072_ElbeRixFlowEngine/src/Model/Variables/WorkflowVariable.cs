@@ -428,17 +428,26 @@ namespace ElbeRix.Flow.Engine.Model.Variables
 
         public static bool IsTable(this WorkflowVariable variable) => variable is TableVariable;
 
-        public static SimpleVariable AsSimple(this WorkflowVariable variable) =>
-            variable as SimpleVariable ?? throw new InvalidCastException("Variable " + variable?.Name + " is not a simple variable");
+        /// <summary>The variable as a simple variable, or null when it is of another kind.</summary>
+        public static SimpleVariable AsSimple(this WorkflowVariable variable)
+        {
+            return variable as SimpleVariable;
+        }
 
         public static ComplexVariable AsComplex(this WorkflowVariable variable) =>
             variable as ComplexVariable ?? throw new InvalidCastException("Variable " + variable?.Name + " has no members");
 
-        public static RecordVariable AsRecord(this WorkflowVariable variable) =>
-            variable as RecordVariable ?? throw new InvalidCastException("Variable " + variable?.Name + " is not a record");
+        /// <summary>The variable as a record, or null when it is of another kind.</summary>
+        public static RecordVariable AsRecord(this WorkflowVariable variable)
+        {
+            return variable as RecordVariable;
+        }
 
-        public static TableVariable AsTable(this WorkflowVariable variable) =>
-            variable as TableVariable ?? throw new InvalidCastException("Variable " + variable?.Name + " is not a table");
+        /// <summary>The variable as a table, or null when it is of another kind.</summary>
+        public static TableVariable AsTable(this WorkflowVariable variable)
+        {
+            return variable as TableVariable;
+        }
 
         public static WorkflowVariableCollection ToWorkflowVariableCollection(this IEnumerable<WorkflowVariable> variables) => new WorkflowVariableCollection(variables);
     }
