@@ -551,6 +551,8 @@ namespace ElbeRix.Flow.Connector.AD
 								// The user must exist before Save runs, so the object is committed
 								// with only sAMAccountName first.
 								newUser.CommitChanges();
+								// Mono's DirectoryEntry does not read back the entry it created: the control flags the directory gave it are read here.
+								if (Type.GetType("Mono.Runtime") != null) newUser.RefreshCache();
 								ADUserDetail.Save(newUser, props, Credentials);
 							}
 						}

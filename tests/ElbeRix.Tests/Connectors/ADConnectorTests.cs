@@ -92,12 +92,10 @@ namespace ElbeRix.Tests.Connectors
             Assert.Equal("", (await Call(typeof(ActiveDirectoryMethods.Groups), "CreateGroup", ("loginName", group), ("managedByName", ""),
                 ("groupType", "GlobalGroup"), ("securityGroup", "true"), ("description", "Team " + suffix), ("notes", "created by a test"))).ToString());
 
-            // The directory gives a new account userAccountControl 546, as AD does. Mono's DirectoryEntry does not re-read the
-            // entry it created (.NET does), so the enable step of the create fails to parse the flags after all attributes
-            // are written; the update then enables the account.
+            // The directory gives a new account userAccountControl 546, as AD does; the update then enables the account.
             var created = (await Call(typeof(ActiveDirectoryMethods.Users), "CreateUserAccount", ("loginName", login), ("firstName", "Jane"),
                 ("lastName", "Doe"), ("displayName", "Jane Doe " + suffix), ("emailAddress", login + "@elberix.local"), ("department", "Sales"))).ToString();
-            Assert.Contains("Input string was not in a correct format", created);
+            Assert.Equal("", created);
             Assert.Equal("546", ((RecordTrinket)await Call(typeof(ActiveDirectoryMethods.Users), "GetUserProperties", ("userName", login)))["UserAccountControl"].ToString());
             Assert.Equal("", (await Call(typeof(ActiveDirectoryMethods.Users), "UpdateUserAccount", ("loginName", login), ("firstName", "Jane"),
                 ("lastName", "Doe"), ("displayName", "Jane Doe " + suffix), ("department", "Sales"), ("enabled", "true"))).ToString());
