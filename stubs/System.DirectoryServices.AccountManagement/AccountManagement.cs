@@ -1,4 +1,4 @@
-// Stand-in for System.DirectoryServices.AccountManagement (not in Mono): a context is an LDAP server (the name given,
+// Stand-in for System.DirectoryServices.AccountManagement (not in Mono; used by 025 and 052): a context is an LDAP server (the name given,
 // host or host:port) whose first naming context is searched; users and groups are the AD object classes "user" and
 // "group" found by sAMAccountName (or userPrincipalName/cn); Enabled is bit 2 of userAccountControl.
 using System.Linq;
@@ -149,6 +149,12 @@ namespace System.DirectoryServices.AccountManagement
             return context.Find("(&(objectClass=" + objectClass + ")" + match + ")");
         }
 
+        /// <summary>The object's directory entry.</summary>
+        public object GetUnderlyingObject()
+        {
+            return Entry;
+        }
+
         /// <summary>Removes the object from the directory.</summary>
         public void Delete()
         {
@@ -168,7 +174,16 @@ namespace System.DirectoryServices.AccountManagement
         private UserPrincipal(PrincipalContext context, SearchResult result) : base(context, result)
         {
             enabled = int.TryParse(Value("userAccountControl"), out var control) ? (control & 2) == 0 : (bool?)null;
+            GivenName = Value("givenName");
+            Surname = Value("sn");
+            EmailAddress = Value("mail");
         }
+
+        public string GivenName { get; }
+
+        public string Surname { get; }
+
+        public string EmailAddress { get; }
 
         /// <summary>Null when the account has no userAccountControl.</summary>
         public bool? Enabled
