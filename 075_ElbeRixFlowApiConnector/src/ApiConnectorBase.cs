@@ -114,8 +114,8 @@ namespace ElbeRix.Flow.ApiConnector
     }
 
     /// <summary>
-    /// An API connector whose operations are the [ApiMethod] methods of the [DisplayName] classes
-    /// of its own assembly (see AssemblyApiSource). ConfigureApiSource passes the settings on,
+    /// An API connector whose operations are the methods of the [DisplayName] classes of its own
+    /// assembly (see AssemblyApiSource). ConfigureApiSource passes the settings on,
     /// usually as CtorArguments of the API classes.
     /// </summary>
     public abstract class AssemblyApiConnector<T> : ApiConnectorBase<T> where T : ConnectorConfiguration, new()

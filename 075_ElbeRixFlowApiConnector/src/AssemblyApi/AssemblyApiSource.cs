@@ -15,7 +15,7 @@ using ElbeRix.Framework.Serialization;
 namespace ElbeRix.Flow.ApiConnector.AssemblyApi
 {
     /// <summary>
-    /// Runs the [ApiMethod] methods of the [DisplayName] classes of an assembly. The class of a
+    /// Runs the methods (by default the public ones each declares) of the [DisplayName] classes of an assembly. The class of a
     /// method is created for every call; its constructor gets the CtorArguments and the runtime
     /// services it asks for (ITreasurer, IPackingKit, ITableTrinketFactory, ITrinketSpace, the task
     /// authorizations, ReferencedObject). The inputs are converted from trinkets to the parameter
@@ -32,6 +32,10 @@ namespace ElbeRix.Flow.ApiConnector.AssemblyApi
             public static readonly Func<MethodInfo, bool> ApiMethodSelectionPredicate = method =>
                 method.DeclaringType == method.ReflectedType
                 && (method.GetCustomAttribute<ApiMethodAttribute>() != null || method.GetCustomAttribute<ApiTriggerAttribute>() != null);
+
+            /// <summary>The public methods (not property or event accessors) that the class declares itself: the default.</summary>
+            public static readonly Func<MethodInfo, bool> DeclaredMethodSelectionPredicate = method =>
+                method.DeclaringType == method.ReflectedType && method.IsPublic && !method.IsSpecialName;
         }
 
         private readonly Assembly assembly;
@@ -44,7 +48,7 @@ namespace ElbeRix.Flow.ApiConnector.AssemblyApi
         /// <summary>Values offered to the constructors of the API classes (matched by type).</summary>
         public object[] CtorArguments { get; set; } = new object[0];
 
-        public Func<MethodInfo, bool> MethodSelectionPredicate { get; set; } = MethodSelectionPredicates.ApiMethodSelectionPredicate;
+        public Func<MethodInfo, bool> MethodSelectionPredicate { get; set; } = MethodSelectionPredicates.DeclaredMethodSelectionPredicate;
 
         /// <summary>An object (usually the connector settings) that inputs in ConnectorConfigReference mode read from; also offered to constructors.</summary>
         public object ReferencedObject { get; set; }

@@ -14,8 +14,8 @@ namespace ElbeRix.Flow.ApiConnector.AssemblyApi
 {
     /// <summary>
     /// The API tree of .NET classes: each public [DisplayName] class not nested in another one is a root node, its public nested
-    /// [DisplayName] classes are child nodes, and its selected methods (by default those with
-    /// [ApiMethod] or [ApiTrigger] that it declares itself) are the node's operations. Nodes
+    /// [DisplayName] classes are child nodes, and its selected methods (by default the public ones
+    /// it declares itself) are the node's operations. Nodes
     /// without operations anywhere below them are left out.
     /// </summary>
     public class AssemblyMetadataService : IApiConnectorMetadataService
@@ -46,7 +46,7 @@ namespace ElbeRix.Flow.ApiConnector.AssemblyApi
         private AssemblyMetadataService(Func<IEnumerable<Type>> rootTypes, Func<MethodInfo, bool> methodSelectionPredicate, BindingFlags bindingFlags, Func<string, string, bool, AssemblyMethodDescription> operationFactory)
         {
             this.rootTypes = rootTypes;
-            this.methodSelectionPredicate = methodSelectionPredicate ?? AssemblyApiSource.MethodSelectionPredicates.ApiMethodSelectionPredicate;
+            this.methodSelectionPredicate = methodSelectionPredicate ?? AssemblyApiSource.MethodSelectionPredicates.DeclaredMethodSelectionPredicate;
             this.bindingFlags = bindingFlags | BindingFlags.Instance | BindingFlags.Static;
             this.operationFactory = operationFactory;
         }
