@@ -17,9 +17,9 @@ namespace ElbeRix.Flow.ApiConnector.AssemblyApi
 {
     /// <summary>
     /// Maps .NET types to workflow variables and parameter descriptions, and .NET values to and
-    /// from trinkets: a simple value (text, number, boolean, date, enum, binary) is a simple
-    /// trinket, a collection is a table (one row per element), any other object is a record of
-    /// its public properties and fields.
+    /// from trinkets: a simple value (text, number, boolean, date, enum, binary: bytes, a stream or a
+    /// treasure) is a simple trinket, a collection is a table (one row per element), any other object
+    /// is a record of its public properties and fields.
     /// </summary>
     public static class DLLConverter
     {
@@ -33,7 +33,7 @@ namespace ElbeRix.Flow.ApiConnector.AssemblyApi
             type = Nullable.GetUnderlyingType(type) ?? type;
             return type.IsPrimitive || type.IsEnum || type == typeof(string) || type == typeof(decimal) || type == typeof(DateTime)
                    || type == typeof(DateTimeOffset) || type == typeof(TimeSpan) || type == typeof(Guid) || type == typeof(byte[])
-                   || typeof(Stream).IsAssignableFrom(type) || type == typeof(object);
+                   || typeof(Stream).IsAssignableFrom(type) || type == typeof(Treasure) || type == typeof(object);
         }
 
         /// <summary>The element type of a collection type (not string or byte[]), or null.</summary>
@@ -179,6 +179,11 @@ namespace ElbeRix.Flow.ApiConnector.AssemblyApi
             if (value is Stream stream)
             {
                 return Task.Run(async () => await BinaryStreamTrinket.FromStream(stream, treasurer)).GetAwaiter().GetResult();
+            }
+
+            if (value is Treasure treasure)
+            {
+                return BinaryStreamTrinket.FromTreasure(treasure, treasurer);
             }
 
             if (IsSimpleType(type))
