@@ -18,7 +18,7 @@ namespace ElbeRix.Tests.Connectors
     public class ExternalOAuth2ProviderTests
     {
         /// <summary>A self-signed key pair: the .pfx (password "pw", in a form Mono reads) and its public .pem.</summary>
-        private static (string Pfx, string Pem) Certificate(string dir, string name)
+        internal static (string Pfx, string Pem) Certificate(string dir, string name)
         {
             void OpenSsl(string arguments)
             {
@@ -34,7 +34,8 @@ namespace ElbeRix.Tests.Connectors
             return (Path.Combine(dir, name + ".pfx"), Path.Combine(dir, name + ".pem"));
         }
 
-        private static Task<Trinket> GetToken(string uri, string certificateFile)
+        /// <summary>A client-credentials request with a JWT assertion signed by the certificate file (password "pw").</summary>
+        internal static Dictionary<string, string> Settings(string uri, string certificateFile)
         {
             var configuration = new ExternalOAuth2ProviderConfiguration { Uri = uri };
             configuration.HeaderProperies.HeaderProperties = new Dictionary<string, string> { { "X-Tenant", "elberix" } };
@@ -44,8 +45,12 @@ namespace ElbeRix.Tests.Connectors
             configuration.Jwt.PasswordToCertificateFile = "pw";
             configuration.Jwt.Assertion = "client_assertion";
             configuration.Jwt.Claims = new Dictionary<string, string> { { "iss", "client-1" }, { "sub", "client-1" }, { "aud", uri } };
-            var settings = configuration.ToDictionary();
+            return configuration.ToDictionary();
+        }
 
+        private static Task<Trinket> GetToken(string uri, string certificateFile)
+        {
+            var settings = Settings(uri, certificateFile);
             var connector = new ExternalOAuth2ProviderConnector();
             connector.Initialize(settings, null, "test");
             var operation = ((IApiSourceExtended)connector.ApiSource).MetadataService.GetRootNodes(new GetRootNodesRequest()).ApiTreeNodes.Single().Operations.Single();

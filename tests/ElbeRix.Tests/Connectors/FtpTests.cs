@@ -26,7 +26,7 @@ namespace ElbeRix.Tests.Connectors
         {
             var metadata = ((IApiSourceExtended)connector.ApiSource).MetadataService;
             var operation = Operations(metadata, metadata.GetRootNodes(new GetRootNodesRequest()).ApiTreeNodes)
-                .Single(o => o is AssemblyMethodDescription m && m.DeclaringTypeName.EndsWith("+" + type) && m.MethodName == method);
+                .Single(o => o is AssemblyMethodDescription m && (m.DeclaringTypeName.EndsWith("+" + type) || m.DeclaringTypeName.EndsWith("." + type)) && m.MethodName == method);
             var parameters = metadata.GetParameters(new GetParametersRequest { Operation = operation }).Parameters;
             operation.Inputs = parameters.OfType<InputParameterDescription>().ToList();
             operation.Outputs = parameters.OfType<OutputParamterDescription>().ToList();
