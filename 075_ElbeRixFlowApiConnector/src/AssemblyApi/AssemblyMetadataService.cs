@@ -13,8 +13,8 @@ using ElbeRix.Flow.ApiConnector.Contracts.MetadataService;
 namespace ElbeRix.Flow.ApiConnector.AssemblyApi
 {
     /// <summary>
-    /// The API tree of .NET classes: each public [DisplayName] class not nested in another one is a root node, its public nested
-    /// [DisplayName] classes are child nodes, and its selected methods (by default the public ones
+    /// The API tree of .NET classes: each public API class (with a [DisplayName] or [ApiMethod] methods) not nested in another
+    /// one is a root node, its nested API classes are child nodes, and its selected methods (by default the public ones
     /// it declares itself) are the node's operations. Nodes
     /// without operations anywhere below them are left out.
     /// </summary>
@@ -26,8 +26,7 @@ namespace ElbeRix.Flow.ApiConnector.AssemblyApi
         private readonly Func<string, string, bool, AssemblyMethodDescription> operationFactory;
 
         public AssemblyMetadataService(Assembly assembly, Func<MethodInfo, bool> methodSelectionPredicate = null)
-            : this(() => assembly.GetTypes().Where(t => (t.IsPublic || t.IsNestedPublic) && t.IsClass && t.GetCustomAttribute<DisplayNameAttribute>(false) != null
-                && t.DeclaringType?.GetCustomAttribute<DisplayNameAttribute>(false) == null),
+            : this(() => assembly.GetTypes().Where(t => (t.IsPublic || t.IsNestedPublic) && IsApiClass(t) && (t.DeclaringType == null || !IsApiClass(t.DeclaringType))),
                    methodSelectionPredicate, BindingFlags.Public, null)
         {
         }
@@ -127,7 +126,7 @@ namespace ElbeRix.Flow.ApiConnector.AssemblyApi
                                   .Select(m => BuildOperation(type, m, node.HelpLink, path))
                                   .ToList();
             node.ChildNodes = type.GetNestedTypes(BindingFlags.Public | BindingFlags.NonPublic)
-                                  .Where(t => t.IsClass && t.GetCustomAttribute<DisplayNameAttribute>(false) != null)
+                                  .Where(IsApiClass)
                                   .OrderBy(t => DisplayNameOf(t))
                                   .Select(t => BuildNode(t, path))
                                   .Where(n => n != null)
@@ -213,6 +212,14 @@ namespace ElbeRix.Flow.ApiConnector.AssemblyApi
             }
 
             return input;
+        }
+
+        /// <summary>A class of the tree: one with a [DisplayName], or one declaring [ApiMethod]/[ApiTrigger] methods.</summary>
+        private static bool IsApiClass(Type type)
+        {
+            return type.IsClass && (type.GetCustomAttribute<DisplayNameAttribute>(false) != null
+                || type.GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static | BindingFlags.DeclaredOnly)
+                       .Any(m => m.GetCustomAttribute<ApiMethodAttribute>() != null || m.GetCustomAttribute<ApiTriggerAttribute>() != null));
         }
 
         private static string DisplayNameOf(MemberInfo member)

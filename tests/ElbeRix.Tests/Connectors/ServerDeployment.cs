@@ -119,28 +119,6 @@ namespace ElbeRix.Tests.Connectors
             return Describe(ApiStep.Run(Create(species, configuration), type, method, pairs).GetAwaiter().GetResult());
         }
 
-        /// <summary>
-        /// Runs a method named by its class's full name, described as a stored step describes it, for connectors whose classes the
-        /// metadata tree leaves out (AD's carry no [DisplayName]); inputs and result as with Run.
-        /// </summary>
-        public string RunMethod(string species, Dictionary<string, string> configuration, string typeName, string method, params string[] inputs)
-        {
-            var connector = Create(species, configuration);
-            var info = connector.GetType().Assembly.GetType(typeName).GetMethod(method);
-            var operation = new AssemblyMethodDescription(method, method, true)
-            {
-                DeclaringTypeName = typeName,
-                MethodName = method,
-                ParameterTypeNames = info.GetParameters().Select(p => p.ParameterType.FullName).ToArray(),
-                Inputs = Enumerable.Range(0, inputs.Length / 2).Select(i => new InputParameterDescription(inputs[2 * i], inputs[2 * i], false)
-                {
-                    RuntimeValue = RuntimeConfigurationBuilder.WithValue(RuntimeConfigurationBuilder.Constant, inputs[2 * i + 1])
-                }).ToList(),
-            };
-            return Describe(connector.ParseTask(new MethodCallTask(operation, null, null).ToXml()).Execute(new Dictionary<string, Trinket>(), "", "", Enumerable.Empty<ITaskAuthorization>(),
-                new InMemoryTreasurer(), null, TableTrinketFactory.StoreInMemoryFactory(), new TimeMeasurement("test")).GetAwaiter().GetResult());
-        }
-
         /// <summary>The type of the connector created for the species (with no settings).</summary>
         public string TypeOf(string species)
         {

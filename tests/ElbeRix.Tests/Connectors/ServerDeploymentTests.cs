@@ -77,7 +77,7 @@ namespace ElbeRix.Tests.Connectors
             {
                 LDAPPath = "LDAP://127.0.0.1/ou=Staff,dc=elberix,dc=local", LDAPUser = "cn=admin,dc=elberix,dc=local", LDAPPassword = "elberix", DomainName = "127.0.0.1"
             }.ToDictionary();
-            var step = "System.Console.WriteLine(steps.RunMethod(\"ad\", settings, \"" + typeof(ActiveDirectoryMethods.Users).FullName + "\", {0}));";
+            var step = "System.Console.WriteLine(steps.Run(\"ad\", settings, \"Users\", {0}));";
             var source = "static class R { static void Main(string[] a) { var steps = new ElbeRix.Tests.Connectors.DeployedSteps();"
                 + " var settings = new System.Collections.Generic.Dictionary<string, string> { " + string.Join(", ", settings.Select(s => $"{{ @\"{s.Key}\", @\"{s.Value.Replace("\"", "\"\"")}\" }}")) + " };"
                 + string.Format(step, "\"CreateUserAccount\", \"loginName\", a[0], \"firstName\", \"Jane\", \"lastName\", \"Doe\"")
@@ -91,11 +91,11 @@ namespace ElbeRix.Tests.Connectors
             {
                 output = Run(exe, "jdeploy" + Guid.NewGuid().ToString("N").Substring(0, 8), deployment.Bin);
             }
-            // Lines: the create's answer (slapd gives no userAccountControl to enable, see ADConnectorTests), exists, removed, exists.
+            // Lines: the create's answer, exists, removed, exists.
             var lines = output.Split('\n').Select(l => l.Trim()).ToList();
             var end = lines.IndexOf("SCENARIO PASSED");
             Assert.True(end >= 4, output);
-            Assert.Equal(new[] { "True", "", "False" }, lines.Skip(end - 3).Take(3));
+            Assert.Equal(new[] { "", "True", "", "False" }, lines.Skip(end - 4).Take(4));
         }
 
         [Fact]
