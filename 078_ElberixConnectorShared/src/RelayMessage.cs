@@ -22,9 +22,6 @@ namespace Elberix.Connector.Shared
             Message = payload;
         }
 
-        /// <summary>The wrapped message, or null when there is none.</summary>
-        public MessageBase GetMessageOrNull() => Message == null ? null : ConnectorServiceMessage.Deserialize<MessageBase>(Message);
-
         public string ToBase64String() => Convert.ToBase64String(ConnectorServiceMessage.Serialize(this));
 
         public static RelayMessage FromBase64String(string text) => ConnectorServiceMessage.Deserialize<RelayMessage>(Convert.FromBase64String(text));

@@ -7,40 +7,10 @@ using ElbeRix.Flow.Engine.Runtime.Data;
 
 namespace ElbeRix.Flow.Engine.Model
 {
-    /// <summary>Finds what the rest of a workflow still uses: the variables its steps read and the treasures in values.</summary>
+    /// <summary>Finds what the rest of a workflow still uses: the treasures in values.</summary>
     [Serializable]
     public class UsedTrinketsFinder
     {
-        /// <summary>The names of the variables the steps reachable from <paramref name="step"/> (itself included) use.</summary>
-        public IEnumerable<string> FindUsedVariableNames(WorkflowStep step)
-        {
-            var seen = new HashSet<WorkflowStep>();
-            var names = new HashSet<string>();
-            var pending = new Stack<WorkflowStep>();
-            if (step != null)
-            {
-                pending.Push(step);
-            }
-            while (pending.Count > 0)
-            {
-                var current = pending.Pop();
-                if (!seen.Add(current))
-                {
-                    continue;
-                }
-                names.UnionWith(current.GetNamesOfUsedVariables());
-                foreach (var node in current.DataNodes)
-                {
-                    pending.Push(node.Step);
-                }
-                foreach (var next in current.ConnectedSteps)
-                {
-                    pending.Push(next);
-                }
-            }
-            return names;
-        }
-
         /// <summary>The treasures of the values of <paramref name="trinkets"/>.</summary>
         public static async Task<List<Treasure>> FindTreasures(ITrinketSpace trinkets)
         {

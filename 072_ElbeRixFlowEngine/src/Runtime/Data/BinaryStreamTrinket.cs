@@ -62,9 +62,6 @@ namespace ElbeRix.Flow.Engine.Runtime.Data
             }
         }
 
-        /// <summary>The same treasure read through another treasurer (after unpacking).</summary>
-        public BinaryStreamTrinket WithTreasurer(ITreasurer newTreasurer) => new BinaryStreamTrinket(Treasure, newTreasurer);
-
         public override object ToNativeType() => Treasure;
 
         public override string ToString() => Treasure.Identity.ToString();
