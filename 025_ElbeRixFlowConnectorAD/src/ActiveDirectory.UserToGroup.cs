@@ -57,7 +57,7 @@ namespace ElbeRix.Flow.Connector.AD
 										{
 											directoryObject.Invoke("Add", new object[] { result2.Path });
 										}
-										catch (System.NotImplementedException)
+										catch (System.NotImplementedException) when (System.Type.GetType("Mono.Runtime") != null)
 										{
 											// Mono's DirectoryEntry has no ADSI methods: the member's DN goes into
 											// "member" directly, as IADsGroup.Add does.

@@ -12,8 +12,8 @@ namespace ElbeRix.Flow.Designer.Debugging
     public class DebugWalkLogger : IWalkLogger, IDebugWalkLoggerReader
     {
         private readonly Dispatcher _dispatcher;
-        /// <summary>The constructing (UI) thread's context: Mono's Dispatcher lacks this BeginInvoke and is not pumped by a WinForms loop.</summary>
-        private readonly SynchronizationContext _context = SynchronizationContext.Current;
+        /// <summary>Under Mono, the constructing (UI) thread's context: Mono's Dispatcher lacks this BeginInvoke and is not pumped by a WinForms loop.</summary>
+        private readonly SynchronizationContext _context = Type.GetType("Mono.Runtime") != null ? SynchronizationContext.Current : null;
         /// <summary>
         /// Constructor
         /// </summary>

@@ -1284,8 +1284,11 @@ namespace ElbeRix.Flow.Designer.Forms
             mainDockPanel.Name = "mainDockPanel";
             mainDockPanel.Size = new System.Drawing.Size(1041, 509);
             mainDockPanel.TabIndex = 8;
-            // Documents inside the panel: Mono cuts no window to the Region through which DockingMdi shows the MDI client.
-            mainDockPanel.DocumentStyle = DocumentStyle.DockingWindow;
+            if (Type.GetType("Mono.Runtime") == null)
+                mainDockPanel.DocumentStyle = DocumentStyle.DockingMdi;
+            else
+                // Documents inside the panel: Mono cuts no window to the Region through which DockingMdi shows the MDI client.
+                mainDockPanel.DocumentStyle = DocumentStyle.DockingWindow;
             // 
             // panel2
             // 
