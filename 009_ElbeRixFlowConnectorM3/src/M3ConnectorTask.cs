@@ -299,8 +299,8 @@ public class M3ConnectorTask : FlowConnectorTask, IFlowConnectorTask
         foreach (var i in Command.InputFields)
         {
             // Input fields match on name or value, partially and without regard to case.
-            if (WorkflowSearch.TryMatchString(i.VariableName, searchCondition, out searchMatch)
-                || WorkflowSearch.TryMatchString(i.Value, searchCondition, out searchMatch))
+            if (WorkflowSearch.TryMatchString(i.VariableName, searchCondition, matchExactly: false, ignoreCase: true, ref searchMatch)
+                || WorkflowSearch.TryMatchString(i.Value, searchCondition, matchExactly: false, ignoreCase: true, ref searchMatch))
             {
                 return true;
             }
@@ -308,13 +308,13 @@ public class M3ConnectorTask : FlowConnectorTask, IFlowConnectorTask
         foreach (var i in Command.OutputFields)
         {
             // Output field names must match exactly.
-            if (WorkflowSearch.TryMatchString(i.Name, searchCondition, out searchMatch))
+            if (WorkflowSearch.TryMatchString(i.Name, searchCondition, matchExactly: true, ref searchMatch))
             {
                 return true;
             }
         }
 
-        if (WorkflowSearch.TryMatchString(Command.Name, searchCondition, out searchMatch))
+        if (WorkflowSearch.TryMatchString(Command.Name, searchCondition, ref searchMatch))
         {
             return true;
         }
