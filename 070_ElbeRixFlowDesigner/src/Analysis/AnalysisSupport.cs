@@ -52,6 +52,12 @@ namespace ElbeRix.Flow.Designer.Analysis
         InputOutput
     }
 
+    /// <summary>A step item that may call a subworkflow version (Guid.Empty: none).</summary>
+    public interface IStep
+    {
+        Guid SubworkflowIdentifier { get; }
+    }
+
     /// <summary>
     /// A step that calls another workflow with named parameters. No step of the current canvas
     /// model does (subworkflows are nested canvases, linked workflows map variables), so the
@@ -101,13 +107,5 @@ namespace ElbeRix.Flow.Designer.Analysis
         public string Name { get; set; }
 
         public ParameterDirection Direction { get; set; }
-    }
-
-    /// <summary>A called workflow as the analysis sees it.</summary>
-    public class SubworkflowAnalysis
-    {
-        public SubworkflowAnalysis(FlowAnalysisModel analyzedWorkflow) => AnalyzedWorkflow = analyzedWorkflow;
-
-        public FlowAnalysisModel AnalyzedWorkflow { get; }
     }
 }

@@ -231,44 +231,43 @@ namespace ElbeRix.Flow.Designer.Analysis
         }
 
         /// <summary>
-        /// Shared by all finders: the finder runs on the workflow (unless skipFirstLevel), on its sub
-        /// results and once per included workflow version (checkedVersions); problems of an included
-        /// workflow are attached to the item that includes it. A failure gives one blocker instead.
+        /// Shared by all finders. checkedVersions belongs to the caller and is changed here. Each
+        /// subworkflow version is visited once, even if it is referenced from several places, so
+        /// recursive references end. The start workflow itself is always checked and is not added
+        /// to the set.
         /// </summary>
         private static async IAsyncEnumerable<WorkflowProblem> FindSubProblems(Func<WorkflowCompilationResult, IAsyncEnumerable<WorkflowProblem>> problemFinderFunc, WorkflowCompilationResult start, ISet<Guid> checkedVersions, bool skipFirstLevel = false)
         {
-            List<WorkflowProblem> allProblems;
-            try
+            await foreach (WorkflowProblem p in problemFinderFunc.Invoke(start))
             {
-                allProblems = skipFirstLevel ? new List<WorkflowProblem>() : await problemFinderFunc(start).ToListAsync();
-                foreach (var subResult in start.SubResults)
-                    allProblems.AddRange(await FindSubProblems(problemFinderFunc, subResult, checkedVersions, false).ToListAsync());
-                foreach (var kvp in start.IncludedMappings)
-                {
-                    if (checkedVersions.Contains(kvp.Value.Workflow.Version))
-                        continue;
-                    foreach (var p in await FindSubProblems(problemFinderFunc, kvp.Value, checkedVersions, false).ToListAsync())
-                    {
-                        p.AttachToIncludedWorkflowItem(kvp.Key);
-                        allProblems.Add(p);
-                    }
-                    checkedVersions.Add(kvp.Value.Workflow.Version);
-                }
-                foreach (var kvp in start.IncludedMappings)
-                {
-                    foreach (var problem in allProblems.Where(p => p.WorkflowVersion == kvp.Value.Workflow.Version))
-                        problem.AttachToIncludedWorkflowItem(kvp.Key);
-                }
-            }
-            catch (Exception ex)
-            {
-                // Any failure replaces all problems collected so far at this level with one
-                // blocker carrying the exception message and no image item. Problems already added
-                // to checkedVersions stay marked as checked.
-                allProblems = new List<WorkflowProblem>(new[] { WorkflowProblem.Blocker(ex.Message, (ImageItem)null) });
-            }
-            foreach (var p in allProblems)
                 yield return p;
+            }
+
+            if (start.ReferencedStepNodes == null)
+            {
+                yield break;
+            }
+
+            foreach (IStep sr in start.ReferencedStepNodes.OfType<IStep>())
+            {
+                Guid svid = sr.SubworkflowIdentifier;
+                // A non-empty SubworkflowIdentifier takes precedence. Otherwise the version of an
+                // ISubworkflowStep is used. Any other step gets Guid.Empty and is skipped.
+                Guid versionIdentifier = svid == Guid.Empty ? (sr as ISubworkflowStep)?.VersionIdentifier ?? Guid.Empty : svid;
+
+                if (versionIdentifier != Guid.Empty && !checkedVersions.Contains(versionIdentifier))
+                {
+                    // The version is marked before recursing, so a subworkflow that refers back to
+                    // this version does not loop.
+                    checkedVersions.Add(versionIdentifier);
+
+                    WorkflowCompilationResult subCompiled = start.Subworkflows[versionIdentifier];
+                    await foreach (WorkflowProblem p in FindSubProblems(problemFinderFunc, subCompiled, checkedVersions))
+                    {
+                        yield return p;
+                    }
+                }
+            }
         }
 
         private static IAsyncEnumerable<WorkflowProblem> FindSubProblems(Func<WorkflowCompilationResult, IEnumerable<WorkflowProblem>> problemFinderFunc, WorkflowCompilationResult start, ISet<Guid> checkedVersions, bool skipFirstLevel = false)

@@ -54,7 +54,10 @@ namespace ElbeRix.Flow.Designer.Compilation
         public IEnumerable<ImageItem> ReferencedStepNodes => compiledImageItems;
 
         /// <summary>The workflows called through parameterised subworkflow steps, by version.</summary>
-        public IReadOnlyDictionary<Guid, Analysis.SubworkflowAnalysis> Subworkflows { get; } = new Dictionary<Guid, Analysis.SubworkflowAnalysis>();
+        public IReadOnlyDictionary<Guid, WorkflowCompilationResult> Subworkflows { get; } = new Dictionary<Guid, WorkflowCompilationResult>();
+
+        /// <summary>The analysed signature of the workflow, when it is called as a subworkflow.</summary>
+        public Analysis.FlowAnalysisModel AnalyzedWorkflow { get; set; }
 
         public IEnumerable<WorkflowCompilationResult> SubResults => subResultsMapping.Values;
 
