@@ -226,7 +226,10 @@ namespace ElbeRix.Flow.Engine.Model
 
         public FlowScriptProgram CreateProgram() => new FlowScriptProgram(Script, new FlowScriptContext(Version));
 
-        public override IEnumerable<string> GetNamesOfUsedVariables() => Enumerable.Empty<string>();
+        public override IEnumerable<string> GetNamesOfUsedVariables()
+        {
+            return CreateProgram().GetUsedVariableNames();
+        }
 
         protected override Task<WorkflowStepInstance> CreateInstance(ITrinketSpace trinkets, IExecutionContext runtimeContext) =>
             Task.FromResult<WorkflowStepInstance>(new ScriptStepInstance(this));
@@ -286,7 +289,10 @@ namespace ElbeRix.Flow.Engine.Model
 
         public LocalizedTemplateString Text { get; }
 
-        public override IEnumerable<string> GetNamesOfUsedVariables() => Enumerable.Empty<string>();
+        public override IEnumerable<string> GetNamesOfUsedVariables()
+        {
+            return Title.Templates.Values.Concat(Text.Templates.Values).Where(t => t != null).SelectMany(t => t.GetUsedVariableNames()).Distinct();
+        }
 
         protected override async Task<WorkflowStepInstance> CreateInstance(ITrinketSpace trinkets, IExecutionContext runtimeContext) =>
             new CheckpointStepInstance(this, await Title.ResolveToString(trinkets, runtimeContext.LanguageCode).ConfigureAwait(false),

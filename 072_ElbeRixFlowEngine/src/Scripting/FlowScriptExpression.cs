@@ -253,6 +253,19 @@ namespace ElbeRix.Flow.Engine.Scripting
             }
         }
 
+        /// <summary>The names of the variables the program's expressions read (none when it does not read).</summary>
+        public IEnumerable<string> GetUsedVariableNames()
+        {
+            try
+            {
+                return Parsed.Variables.Distinct();
+            }
+            catch (FlowScriptException)
+            {
+                return Enumerable.Empty<string>();
+            }
+        }
+
         /// <summary>
         /// Runs the program with the variables of <paramref name="trinkets"/>; <paramref name="addFunctions"/>
         /// can add native functions to the scope first. Returns the returned value, or null when the program returns nothing.

@@ -35,6 +35,9 @@ namespace ElbeRix.Flow.Engine.Scripting
 
         /// <summary>Checks the statement; the shapes of reached return values are added to <paramref name="returns"/>.</summary>
         public abstract void Check(CheckEnvironment env, List<WorkflowVariable> returns);
+
+        /// <summary>The variables (root names) the statement's expressions read.</summary>
+        public abstract IEnumerable<string> Variables { get; }
     }
 
     /// <summary>let name = value; and name = value; (a new variable, or a new value for one).</summary>
@@ -56,6 +59,8 @@ namespace ElbeRix.Flow.Engine.Scripting
         }
 
         public override void Check(CheckEnvironment env, List<WorkflowVariable> returns) => env.Define(name, value.Infer(env));
+
+        public override IEnumerable<string> Variables => value.Variables;
     }
 
     internal sealed class ReturnStatement : Statement
@@ -71,6 +76,8 @@ namespace ElbeRix.Flow.Engine.Scripting
             new Completion(await value.Evaluate(env).ConfigureAwait(false));
 
         public override void Check(CheckEnvironment env, List<WorkflowVariable> returns) => returns.Add(value.Infer(env));
+
+        public override IEnumerable<string> Variables => value.Variables;
     }
 
     internal sealed class ExpressionStatement : Statement
@@ -89,6 +96,8 @@ namespace ElbeRix.Flow.Engine.Scripting
         }
 
         public override void Check(CheckEnvironment env, List<WorkflowVariable> returns) => value.Infer(env);
+
+        public override IEnumerable<string> Variables => value.Variables;
     }
 
     internal sealed class IfStatement : Statement
@@ -119,6 +128,8 @@ namespace ElbeRix.Flow.Engine.Scripting
             then.Check(env, returns);
             otherwise?.Check(env, returns);
         }
+
+        public override IEnumerable<string> Variables => condition.Variables.Concat(then.Variables).Concat(otherwise?.Variables ?? Enumerable.Empty<string>());
     }
 
     internal sealed class BlockStatement : Statement
@@ -150,5 +161,7 @@ namespace ElbeRix.Flow.Engine.Scripting
                 statement.Check(env, returns);
             }
         }
+
+        public override IEnumerable<string> Variables => Statements.SelectMany(s => s.Variables);
     }
 }

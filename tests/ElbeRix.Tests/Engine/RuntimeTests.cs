@@ -156,5 +156,18 @@ namespace ElbeRix.Tests.Engine
             Assert.Equal("x is -2, must be positive", failed.DisplayText);
             Assert.Equal("Check", failed.StepLabel);
         }
+
+        /// <summary>The variables the Studio's debugger copies for a step: those every statement of its script, or each language of its checkpoint's texts, reads.</summary>
+        [Fact]
+        public void ScriptAndCheckpointStepsNameTheVariablesTheyRead()
+        {
+            var wf = NewWorkflow();
+            var script = new ScriptStep(wf, "let t = a + 1; if (b) { return t; } else { log(c); } return d.e;", "_", FlowScriptContext.LatestVersion, Enumerable.Empty<DataNode>());
+            Assert.Equal(new[] { "a", "b", "t", "c", "d" }, script.GetNamesOfUsedVariables());
+
+            var title = new LocalizedTemplateString(new Dictionary<string, TemplateString> { { "en", new TemplateString("Order {order.id}") } });
+            var text = new LocalizedTemplateString(new Dictionary<string, TemplateString> { { "en", new TemplateString("{count} items") }, { "de", new TemplateString("{count} Stück für {name}") } });
+            Assert.Equal(new[] { "order", "count", "name" }, new CheckpointStep(wf, title, text, Enumerable.Empty<DataNode>()).GetNamesOfUsedVariables());
+        }
     }
 }
