@@ -5,7 +5,7 @@ namespace ElbeRix.Flow.Designer.Debugging
         Break,
         Next,
         Forward,
-        // Running freely (not stopped at a step) is moving forward.
-        Running = Forward,
+        // Running on a step: stopped at it, the only time the listener holds its current item.
+        Running = Break,
     }
 }
