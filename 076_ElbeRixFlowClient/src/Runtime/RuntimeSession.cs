@@ -101,6 +101,8 @@ namespace ElbeRix.Flow.Client.Runtime
 
         /// <summary>The size classes are numbered alike on both sides (native device, phone, tablet, desktop).</summary>
         public static SharedClientSize ToSharedClientSize(WorkflowClientSizes clientSize) => (SharedClientSize)(int)clientSize;
+
+        public static WorkflowClientSizes ToWorkflowClientSize(SharedClientSize clientSize) => (WorkflowClientSizes)(int)clientSize;
     }
 
     /// <summary>The client's storages of a runtime session.</summary>
