@@ -644,7 +644,12 @@ namespace ElbeRix.Flow.Designer.Forms
         {
             BeforeFormClose();
             SessionHandler.Current.EndSession(false);
-            Application.Exit();
+            // Mono's Application.Exit raises Closing on every form and stops at the first that cancels
+            // (the dockables keep themselves): there the main form is closed, as its close button does.
+            if (Type.GetType("Mono.Runtime") != null)
+                Close();
+            else
+                Application.Exit();
         }
 
         private void editToolStripMenuItem_DropDownOpening(object sender, EventArgs e)
