@@ -1,6 +1,8 @@
 using System;
 using System.ComponentModel;
 using System.Drawing;
+using System.Linq;
+using System.Runtime.Serialization;
 using System.Windows.Forms;
 using ElbeRix.Flow.Engine.Model.Variables;
 
@@ -85,7 +87,9 @@ namespace ElbeRix.Controls.Variable
 
         private void UpdateTypeLabel()
         {
-            typeLabel.Text = variableType == WorkflowVariable.VariableType.Unknown ? string.Empty : variableType.ToString().ToLowerInvariant();
+            // The type has aliases (File = Record): the label names the meaning, the value's serialized member.
+            typeLabel.Text = variableType == WorkflowVariable.VariableType.Unknown ? string.Empty : typeof(WorkflowVariable.VariableType).GetFields()
+                .First(f => f.IsDefined(typeof(EnumMemberAttribute), false) && Equals(f.GetValue(null), variableType)).Name.ToLowerInvariant();
         }
 
         public void SelectAll()
