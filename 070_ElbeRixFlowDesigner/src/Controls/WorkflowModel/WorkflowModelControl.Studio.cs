@@ -42,16 +42,14 @@ namespace ElbeRix.Flow.Designer.Controls.WorkflowModel
             if (e.Data.GetData(typeof(PasteBucket)) is PasteBucket bucket && ObjectCanvas.InEditMode && ObjectCanvas.IsEditable)
             {
                 System.Windows.Forms.Clipboard.SetData("ElbeRix.WMD.App.PasteBucket", bucket);
+                // One revision holds the paste and the labels, so one undo takes the drop back.
+                ObjectCanvas.RevisionManager.StartRevision("Paste Item");
                 PasteFromClipBoard(ObjectCanvas);
                 // The elements come without a label: each dropped step gets its default one, as steps created on the canvas do.
                 var unlabelled = ObjectCanvas.GetSelectedItemsAndArrows().OfType<ImageItem>()
                     .Where(i => i.TextLabelItem == null && !(i is TerminateTaskItem || i is SplitTaskItem || i is JoinTaskItem)).ToList();
-                if (unlabelled.Any())
-                {
-                    ObjectCanvas.RevisionManager.StartRevision("Add Text Label");
-                    unlabelled.ForEach(i => ObjectCanvas.CreateTextLabel(i, CreateDefaultTextForTextLabel(i)));
-                    ObjectCanvas.RevisionManager.FinishRevision();
-                }
+                unlabelled.ForEach(i => ObjectCanvas.CreateTextLabel(i, CreateDefaultTextForTextLabel(i)));
+                ObjectCanvas.RevisionManager.FinishRevision();
             }
         }
 
