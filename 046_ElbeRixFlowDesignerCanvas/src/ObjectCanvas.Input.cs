@@ -561,7 +561,7 @@ namespace ElbeRix.Flow.Designer.Canvas
                 case CanvasStates.Moving:
                 case CanvasStates.ChangingArrowRoute:
                     var wasRoute = State == CanvasStates.ChangingArrowRoute;
-                    State = _selection.Count > 0 ? CanvasStates.BoundedItemHasFocus : CanvasStates.NoState;
+                    State = CanvasStates.NoState;
                     if (_dragged)
                     {
                         if (AutoAlign && !wasRoute)
@@ -588,6 +588,10 @@ namespace ElbeRix.Flow.Designer.Canvas
                     State = CanvasStates.NoState;
                     Cursor = Cursors.Default;
                     break;
+                // An item is focused only while the button is down: released, the canvas is idle again (Delete acts then).
+                case CanvasStates.BoundedItemHasFocus:
+                    State = CanvasStates.NoState;
+                    break;
             }
             _dragged = false;
         }
@@ -599,7 +603,7 @@ namespace ElbeRix.Flow.Designer.Canvas
             var original = _endDragPoints;
             var eventState = EventState;
             _endDragPoints = null;
-            State = CanvasStates.BoundedItemHasFocus;
+            State = CanvasStates.NoState;
             if (arrow == null)
             {
                 return;
@@ -686,6 +690,21 @@ namespace ElbeRix.Flow.Designer.Canvas
                 ViewTop -= e.Delta / 2f;
             }
             Invalidate();
+        }
+
+        /// <summary>
+        /// The shortcuts of the canvas's context menu (F7 View Code) work while the canvas has the focus; Mono's
+        /// Control asks only an old-style ContextMenu for them, so the menu's items are asked here when the base did not act.
+        /// </summary>
+        protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
+        {
+            if (base.ProcessCmdKey(ref msg, keyData))
+            {
+                return true;
+            }
+            var item = ContextMenuStrip?.Items.OfType<ToolStripMenuItem>().FirstOrDefault(i => i.ShortcutKeys == keyData && i.Enabled);
+            item?.PerformClick();
+            return item != null;
         }
 
         protected override bool IsInputKey(Keys keyData)
