@@ -11,6 +11,7 @@ using ElbeRix.Flow.Communication.DC.ApplicationPackageConfiguration;
 using ElbeRix.Flow.Communication.DC.MenuConfiguration;
 using ElbeRix.Flow.Designer.MessagePassing;
 using ElbeRix.Flow.Designer.Model;
+using ElbeRix.Flow.Designer.Model.Nodes;
 using ElbeRix.Flow.Designer.Presenter;
 using ElbeRix.Flow.Designer.Presenter.Helpers;
 using ElbeRix.Flow.Designer.Presenter.Interfaces;
@@ -31,6 +32,11 @@ namespace ElbeRix.Flow.Designer.Dockables
         public FlowMenuConfigurationDockable()
         {
             items.NodeControls.Add(new NodeTextBox { DataPropertyName = "Text" });
+            // Workflows dragged from the server content are added where they are dropped; the menu's own entries are moved there.
+            items.AllowDrop = true;
+            items.ItemDrag += (s, e) => items.DoDragDrop(e.Item, DragDropEffects.Move);
+            items.DragOver += (s, e) => e.Effect = e.Data.GetDataPresent(typeof(TreeNodeAdv[])) ? DragDropEffects.Move : DragDropEffects.None;
+            items.DragDrop += ItemsDragDrop;
             Controls.Add(items);
             Controls.Add(title);
             SessionHandler.Current.RegisterSessionDependentObject(this);
@@ -68,6 +74,37 @@ namespace ElbeRix.Flow.Designer.Dockables
             {
                 UpdateTexts();
                 UpdateSidePanels?.Invoke(this, EventArgs.Empty);
+            }
+        }
+
+        /// <summary>
+        /// A workflow lands in the category it is dropped on (or in the category of the entry it is dropped on); an entry of the
+        /// menu goes into the category it is dropped on, before or after the entry it is dropped next to, or to the end.
+        /// </summary>
+        private async void ItemsDragDrop(object sender, DragEventArgs e)
+        {
+            var target = items.DropPosition.Node?.Tag as IdentifiableTreeNode;
+            var before = items.DropPosition.Position == NodePosition.Before;
+            var inside = items.DropPosition.Position == NodePosition.Inside;
+            foreach (var node in (e.Data.GetData(typeof(TreeNodeAdv[])) as TreeNodeAdv[] ?? new TreeNodeAdv[0]).Select(n => n.Tag))
+            {
+                if (presenter == null || node == target)
+                {
+                    return;
+                }
+                if (node is ServerObjectTreeNode serverObject)
+                {
+                    await presenter.AddObjectToMenuAsync(serverObject.Identifier, target, false);
+                }
+                else if (node is MenuCategoryNode category && target is MenuCategoryNode nextTo)
+                {
+                    await presenter.MoveCategoryNextToCategory(category, nextTo, before);
+                }
+                else if (node is CategorizedIdentifiableTreeNode entry)
+                {
+                    await (target is MenuCategoryNode into && inside ? presenter.MoveItemToCategory(entry, into)
+                        : target is CategorizedIdentifiableTreeNode ? presenter.MoveItemNextToItem(entry, target, before) : presenter.MoveItemToRootAsync(entry));
+                }
             }
         }
 
