@@ -389,7 +389,12 @@ namespace ElbeRix.Flow.Designer.Debugging
             SetUpDockable(execution, listener);
             try
             {
-                await Task.Run(() => execution.MoveForward(listener, _walkLogger));
+                var moveResult = await Task.Run(() => execution.MoveForward(listener, _walkLogger));
+                // A failed first walk (e.g. a machine step the server refuses) ends here: its message is shown, as a later move's is.
+                if (moveResult.IsFailure)
+                {
+                    MessageBox.Show(moveResult.Failure.DisplayText, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                }
             }
             catch (Exception ex)
             {

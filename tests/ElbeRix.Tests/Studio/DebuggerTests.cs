@@ -75,14 +75,18 @@ namespace ElbeRix.Tests.Studio
             Arrow(c, first, user);
             Arrow(c, user, second);
             Arrow(c, second, end);
-            // CompileForDebug takes the editor for the header; without one its inner compile (debugger: true) is called as it calls it.
+            return (CompileForDebug(start), first);
+        }
+
+        /// <summary>CompileForDebug takes the editor for the header; without one its inner compile (debugger: true) is called as it calls it.</summary>
+        private static WorkflowCompilationResult CompileForDebug(InitialStepItem start)
+        {
             var compile = typeof(WorkflowCompilationResult).Assembly.GetType("ElbeRix.Flow.Designer.Compilation.WorkflowCompiler")
                 .GetMethods(BindingFlags.Static | BindingFlags.NonPublic).Single(m => m.Name == "CompileForRuntime" && m.GetParameters().Length == 10);
             var version = Guid.NewGuid();
             var workflow = Workflow.Create(Guid.NewGuid(), version, new[] { new Lane(LaneMode.Online) });
-            var result = (WorkflowCompilationResult)compile.Invoke(null, new object[] { workflow, start, null, Enumerable.Empty<PublicVariableDefinition>(),
+            return (WorkflowCompilationResult)compile.Invoke(null, new object[] { workflow, start, null, Enumerable.Empty<PublicVariableDefinition>(),
                 false, null, string.Empty, new[] { "res" }, version, true });
-            return (result, first);
         }
 
         private async Task<UserWorkflowExecution> StartDebugging(WorkflowCompilationResult compiled)
@@ -141,6 +145,25 @@ namespace ElbeRix.Tests.Studio
                     view.SetTrinkets(last, null);
                     Assert.Contains(All(view).OfType<TreeView>().Single().Nodes.Cast<TreeNode>(), n => n.Text == "res = Ann42");
                 }
+            }
+        }
+
+        /// <summary>A machine step of a test bench run goes to the server; when the server refuses it, the run ends with the server's message.</summary>
+        [Fact]
+        public async Task AMachineStepTheServerRefusesEndsTheRunWithTheServersMessage()
+        {
+            using (var c = new ObjectCanvas { DefaultSwimlaneMode = SwimlaneMode.Online })
+            {
+                var start = Place(c, new InitialStepItem(), 50, new InitialStepConfiguration());
+                var machine = Place(c, new MachineTaskItem(), 150, new MachineStepConfiguration { TargetVariableName = "res", CommandElement = new System.Xml.Linq.XElement("task", new System.Xml.Linq.XAttribute("connector", "db")) });
+                var end = Place(c, new TerminateTaskItem(), 250, new TerminateConfiguration());
+                Arrow(c, start, machine);
+                Arrow(c, machine, end);
+                // The version was never saved, so the server knows no task of it.
+                var execution = await StartDebugging(CompileForDebug(start));
+                var run = execution.MoveForward(new Listener(), null);
+                Assert.Same(run, await Task.WhenAny(run, Task.Delay(30000)));
+                Assert.Contains("The connector task collection was not found.", (await run).Failure.DisplayText);
             }
         }
 
