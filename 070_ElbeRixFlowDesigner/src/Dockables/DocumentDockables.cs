@@ -177,12 +177,26 @@ namespace ElbeRix.Flow.Designer.Dockables
         {
             ApplicationPackageIdentifier = applicationPackageIdentifier;
             this.messageHandler = messageHandler;
+            grid.PropertyValueChanged += async (s, e) => await SaveContent();
+            // Mono's grid reports no change when a collection is edited in place: the package is saved when the next row is chosen.
+            grid.SelectedGridItemChanged += async (s, e) => await SaveContent();
             Controls.Add(grid);
         }
 
         public Guid ApplicationPackageIdentifier { get; }
 
         public BrandingPresenter BrandingPresenter { get; } = new BrandingPresenter();
+
+        /// <summary>Saves the package's role groups, properties and connectors as the grid holds them after an edit.</summary>
+        private async Task SaveContent()
+        {
+            if (grid.SelectedObject is SharedApplicationPackageConfiguration configuration)
+            {
+                await presenter.SaveApplicationPackageRoleGroups(ApplicationPackageIdentifier, configuration.RoleGroups);
+                await presenter.SaveApplicationPackageProperties(ApplicationPackageIdentifier, configuration.Properties);
+                await presenter.SaveApplicationPackageConnectors(ApplicationPackageIdentifier, configuration.ConnectorConfigurations);
+            }
+        }
 
         /// <summary>Loads the package again and tells the package's listeners (the metadata pane) about it.</summary>
         public async Task ReloadContent()

@@ -213,6 +213,8 @@ namespace ElbeRix.Flow.Designer.Dockables
                 existingTab.Tag = identifier;
                 existingTab.OpenServerObject += TryOpenServerObject;
                 existingTab.Show(_mainDockPanel, DockState.Document);
+                // Shown beside an open document the tab may not become the active one, which would load it.
+                _ = existingTab.UpdateContent();
             }));
         }
 
@@ -240,6 +242,7 @@ namespace ElbeRix.Flow.Designer.Dockables
                         NcDependencyResolver.Instance.Resolve<IMessageHandler<SharedApplicationPackageBasic>>());
                 applicationPackageConfigurationDockable.Tag = identifier;
                 applicationPackageConfigurationDockable.Show(_mainDockPanel, DockState.Document);
+                _ = applicationPackageConfigurationDockable.ReloadContent();
                 FlowApplicationPackageMetadataView.SetBrandingPresenter(applicationPackageConfigurationDockable.BrandingPresenter);
             }));
         }
