@@ -1,10 +1,13 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using ElbeRix.Flow.Client;
 using ElbeRix.Flow.Client.Admin;
 using ElbeRix.Flow.Communication.DC;
+using ElbeRix.Flow.Communication.DC.Administration;
 using ElbeRix.Flow.Communication.DC.Authentication;
+using ElbeRix.Flow.Communication.DC.MenuConfiguration;
 using ElbeRix.Flow.Communication.DC.WorkflowAdministration;
 using ElbeRix.Flow.Communication.Failures;
 using ElbeRix.Framework.Util;
@@ -63,6 +66,48 @@ namespace ElbeRix.Tests.Server
             var user = (await next.BasicAdminSession.GetUserProfilesWithId("ADMIN")).Single();
             Assert.Equal(SharedAccessLevel.Full, user.AccessLevel);
             Assert.True(user.Active);
+        }
+
+        private sealed class MenuView : ElbeRix.Flow.Designer.Presenter.Interfaces.IMenuConfigurationView
+        {
+            public ElbeRix.Flow.Designer.Model.MenuContentModel Items;
+            public void BindConfiguration(SharedFlowMenuConfiguration configuration, IEnumerable<SharedLanguage> languages) { }
+            public void UpdateView(SharedFlowMenuConfiguration configuration, bool bindTitle) { }
+            public void BindWorkflowItems(ElbeRix.Flow.Designer.Model.MenuContentModel model) => Items = model;
+            public void DisableItemsControl() { }
+            public void EnableItemsControl() { }
+            public bool ShowYesNo(string message, string caption) => true;
+        }
+
+        /// <summary>The menu editor's presenter: workflows dropped on a new menu become its entries; an entry dragged before another keeps that place on the server.</summary>
+        [Fact]
+        public async Task MenuEditorAddsWorkflowsAndSavesTheirOrder()
+        {
+            var session = await SignIn(server.Address);
+            var workflows = new[] { "First", "Second" }.Select(n => new SharedFlowServerObject
+            {
+                Identifier = Guid.NewGuid(), CurrentEditor = "ADMIN", MetaData = new SharedFlowServerObjectMetaData { Name = n, Type = ServerObjectType.Workflow }
+            }).ToList();
+            foreach (var workflow in workflows)
+            {
+                Assert.True(await session.WorkflowAdminSession.SaveServerObject(workflow));
+            }
+            var menu = new SharedFlowMenuConfiguration { Identifier = Guid.NewGuid(), Name = "Menu", Title = new SharedMultilanguageString("en", "Menu") };
+            Assert.True(await session.MenuConfigurationSession.SaveConfiguration(menu));
+
+            var view = new MenuView();
+            var presenter = new ElbeRix.Flow.Designer.Presenter.MenuConfigurationMainPresenter(view, session);
+            await presenter.OnLoadConfigurationAsync(menu.Identifier, "en");
+            foreach (var workflow in workflows)
+            {
+                Assert.True(await presenter.AddObjectToMenuAsync(workflow.Identifier, null, false));
+            }
+            var entries = view.Items.GetChildren(new Aga.Controls.Tree.TreePath()).Cast<ElbeRix.Flow.Designer.Model.Nodes.IdentifiableTreeNode>().ToList();
+            Assert.Equal(2, entries.Count);
+            await presenter.MoveItemNextToItem(entries[1], entries[0], true);
+
+            var stored = await (await SignIn(server.Address)).MenuConfigurationSession.GetMenuConfiguration(menu.Identifier);
+            Assert.Equal(new[] { workflows[1].Identifier, workflows[0].Identifier }, stored.RootItems.Select(i => i.WorkflowItemOrNull.ServerObjectIdentifier));
         }
 
         [Fact]
