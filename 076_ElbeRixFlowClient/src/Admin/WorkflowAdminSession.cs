@@ -340,26 +340,24 @@ namespace ElbeRix.Flow.Client.Admin
                 Param("CONNECTOR_ID", connectorId), Param("CONNECTOR_TASK_MIGRATE_FROM_VERSION", fromVersion));
 
         /// <summary>
-        /// Runs one connector task of the workflow version on the server (ExecuteConnectorTask): the arguments are packed
-        /// with the client's formatter; treasures of the result are opened through <paramref name="treasurer"/>.
+        /// Runs one connector task on the server as an ad-hoc task (WorkflowAdminExecuteAdHocConnectorTask): the task
+        /// definition travels with the call, as a test bench version is not saved on the server. The task and the arguments
+        /// are packed with the client's formatter; treasures of the result are opened through <paramref name="treasurer"/>.
         /// </summary>
         public async Task<ITrinketSpace> ExecuteConnectorTaskAsync(Guid workflowIdentity, Guid workflowVersion, string designerLabel, ConnectorTask task,
             TrinketDictionary arguments, ITreasurer treasurer)
         {
             var context = caller.FlowSession.FlowClient.ClientContext;
             var packing = new PackingContext(context.Formatter, context.Writer, context.TypeResolver, context.TypeConverterResolver).Push(treasurer);
-            var taskId = Guid.TryParse(task.Identity, out var id) || task.Identity.TryParseShortGuid(out id) ? id : Guid.Empty;
-            var request = new SharedConnectorTaskExecutionRequest
+            var request = new SharedAdHocConnectorTask
             {
-                WorkflowIdentity = workflowIdentity,
+                WorkflowId = workflowIdentity,
                 WorkflowVersion = workflowVersion,
-                ConnectorTaskId = taskId,
                 DesignerLabel = designerLabel,
-                Arguments = new PackedContent(await packing.PackAndWrite(arguments).ConfigureAwait(false)),
-                ExecutionId = Guid.NewGuid(),
-                UseTreasuresForTables = true
+                PackedConnectorTask = new PackedContent(await packing.PackAndWrite(task).ConfigureAwait(false)),
+                PackedArguments = new PackedContent(await packing.PackAndWrite(arguments).ConfigureAwait(false))
             };
-            var result = await caller.Post<PackedContent>("api/Runtime/ExecuteConnectorTask", request).ConfigureAwait(false);
+            var result = await caller.Post<PackedContent>(Api + "ExecuteAdHocConnectorTask", request).ConfigureAwait(false);
             return result?.Data == null ? new TrinketDictionary() : await packing.ReadAndUnpack<TrinketDictionary>(result.Data).ConfigureAwait(false);
         }
 

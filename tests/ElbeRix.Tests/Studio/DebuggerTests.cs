@@ -159,11 +159,11 @@ namespace ElbeRix.Tests.Studio
                 var end = Place(c, new TerminateTaskItem(), 250, new TerminateConfiguration());
                 Arrow(c, start, machine);
                 Arrow(c, machine, end);
-                // The version was never saved, so the server knows no task of it.
+                // The version was never saved: the task goes with the call, and the server looks for its connector "db", which it does not have.
                 var execution = await StartDebugging(CompileForDebug(start));
                 var run = execution.MoveForward(new Listener(), null);
                 Assert.Same(run, await Task.WhenAny(run, Task.Delay(30000)));
-                Assert.Contains("The connector task collection was not found.", (await run).Failure.DisplayText);
+                Assert.Contains("Unable to load db connector.", (await run).Failure.DisplayText);
             }
         }
 
