@@ -120,7 +120,12 @@ namespace ElbeRix.Controls.Forms
                     close = false;
                 }
             }
-            if (close)
+            if (close && Modal)
+            {
+                // Ends the modal loop as Close() does; Mono ignores Close() while another modal form is the active one.
+                DialogResult = DialogResult.Cancel;
+            }
+            else if (close)
             {
                 Close();
             }
