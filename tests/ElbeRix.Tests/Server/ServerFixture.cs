@@ -5,10 +5,17 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
+using System.Net.Http.Headers;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading.Tasks;
 using System.Xml.Linq;
+using ElbeRix.Flow.Communication.DC.WorkflowAdministration;
+using ElbeRix.Flow.Engine.Model;
+using ElbeRix.Flow.Engine.Model.Variables;
+using ElbeRix.Flow.Engine.Text;
+using ElbeRix.Flow.Server.SharedServices;
+using ElbeRix.Framework.Serialization;
 using ElbeRix.Framework.Util;
 using Newtonsoft.Json.Linq;
 using Xunit;
@@ -155,6 +162,59 @@ namespace ElbeRix.Tests.Server
             var text = await response.Content.ReadAsStringAsync();
             Assert.True(response.IsSuccessStatusCode, $"{pathAndQuery}: {(int)response.StatusCode} {text}");
             return JObject.Parse(text);
+        }
+
+        /// <summary>Asserts that the answer holds no failure (the server's log in the message); the answer.</summary>
+        public JObject Ok(JObject answer)
+        {
+            Assert.True(answer["Failure"]?.Type != JTokenType.Object, answer.ToString() + Log);
+            return answer;
+        }
+
+        /// <summary>The workflow "greeting = Hello {name}": a user entry point, one assignment, the end.</summary>
+        public static Workflow Greeting(Guid id, Guid version)
+        {
+            var workflow = new Workflow("Hello", false, false, null, id, version, null);
+            var assign = new AssignmentStep(workflow, new Assignment("greeting", new TemplateString("Hello {name}")));
+            FluidWorkflowBuilder.Connect(workflow.AddEntryPoint(new UserEntryPoint(workflow)), assign);
+            FluidWorkflowBuilder.Connect(assign, new EndStep(workflow, new[] { "greeting" }, Guid.Empty, Guid.Empty, VariableMappingCollection.Empty()));
+            return workflow;
+        }
+
+        /// <summary>
+        /// Saves, commits (as its first version, data "&lt;Container/&gt;") and publishes the workflow under its identity and
+        /// version as the Studio does, packed by the server's own packing kit; every answer without a failure.
+        /// </summary>
+        public async Task Publish(string sitting, Workflow workflow, string name, ServerObjectType type, Guid folder = default(Guid))
+        {
+            const string api = "api/WorkflowAdmin/WorkflowAdmin";
+            var id = workflow.Identity;
+            var version = workflow.Version;
+            Ok(await Call(api + "SaveServerObject", sitting, JObject.FromObject(new { CurrentEditor = "ADMIN", Identifier = id, MetaData = new { Name = name, Type = type, FolderIdentifier = folder } })));
+            Ok(await Call($"{api}CreateServerObjectVersion?ADMIN_SERVER_OBJECT_ID={id.ToShortGuid()}&ADMIN_SERVER_OBJECT_VERSION_ID={version.ToShortGuid()}"
+                          + $"&ADMIN_SERVER_OBJECT_VERSION_SOURCE_ID={Guid.Empty.ToShortGuid()}&ADMIN_FORCE_CREATE_VERSION=true", sitting));
+            Ok(await Call(api + "SaveServerObjectVersionData", sitting, JObject.FromObject(new { VersionIdentifier = version, Data = "<Container/>" })));
+            var commit = Ok(await Call($"{api}CommitServerObjectVersion?ADMIN_SERVER_OBJECT_VERSION_ID={version.ToShortGuid()}&ADMIN_COMMIT_MESSAGE=first", sitting));
+            Assert.Equal(1, (int)commit["Result"]["VersionNumber"]);
+            var kit = new NoneStatics(null, null).PackingKit;
+            Ok(await Call(api + "PublishServerObject", sitting, JObject.FromObject(new
+            {
+                PublishMessage = "first",
+                WorkflowHeader = new { Identity = id, Version = version, CanBeStartedWithoutParameters = true },
+                SerializedWorkflow = await kit.PackAndWrite(workflow),
+                SerializedConnectorTaskCollection = await kit.PackAndWrite(new ConnectorTaskCollection())
+            })));
+        }
+
+        /// <summary>Runs the published workflow through rpc/json2 as ADMIN with the JSON input; the JSON answer.</summary>
+        public async Task<JObject> RunJson2(Guid id, string input, string password = "admin")
+        {
+            var request = new HttpRequestMessage(HttpMethod.Post, $"{Address}/rpc/json2/{id.ToShortGuid()}")
+            {
+                Content = new StringContent(input, Encoding.UTF8, "application/json")
+            };
+            request.Headers.Authorization = new AuthenticationHeaderValue("Basic", Convert.ToBase64String(Encoding.UTF8.GetBytes("ADMIN:" + password)));
+            return JObject.Parse(await (await Http.SendAsync(request)).Content.ReadAsStringAsync());
         }
 
         public void Dispose()

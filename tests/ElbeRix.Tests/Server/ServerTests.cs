@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Net.Http;
-using System.Net.Http.Headers;
 using System.Text;
 using System.Threading.Tasks;
 using System.Xml.Linq;
@@ -10,10 +9,6 @@ using ElbeRix.Flow.Communication.DC.ApplicationPackageConfiguration;
 using ElbeRix.Flow.Communication.DC.WorkflowAdministration;
 using ElbeRix.Flow.Communication.Failures;
 using ElbeRix.Flow.Engine.Model;
-using ElbeRix.Flow.Engine.Model.Variables;
-using ElbeRix.Flow.Engine.Text;
-using ElbeRix.Flow.Server.SharedServices;
-using ElbeRix.Framework.Serialization;
 using ElbeRix.Framework.Util;
 using Newtonsoft.Json.Linq;
 using Xunit;
@@ -97,43 +92,18 @@ namespace ElbeRix.Tests.Server
             return answer;
         }
 
-        /// <summary>Saves, commits and publishes the workflow "greeting = Hello {name}" as the Studio does; its id and version.</summary>
+        /// <summary>Publishes the workflow "greeting = Hello {name}" as the Studio does; its id and version.</summary>
         private async Task<(Guid Id, Guid Version)> PublishGreeting(string sitting, string name, ServerObjectType type, Guid folder)
         {
-            var id = Guid.NewGuid();
-            var version = Guid.NewGuid();
-            Ok(await server.Call(WorkflowAdmin + "SaveServerObject", sitting, JObject.FromObject(new { CurrentEditor = "ADMIN", Identifier = id, MetaData = new { Name = name, Type = type, FolderIdentifier = folder } })));
-            Ok(await server.Call($"{WorkflowAdmin}CreateServerObjectVersion?ADMIN_SERVER_OBJECT_ID={id.ToShortGuid()}&ADMIN_SERVER_OBJECT_VERSION_ID={version.ToShortGuid()}"
-                                 + $"&ADMIN_SERVER_OBJECT_VERSION_SOURCE_ID={Guid.Empty.ToShortGuid()}&ADMIN_FORCE_CREATE_VERSION=true", sitting));
-            Ok(await server.Call(WorkflowAdmin + "SaveServerObjectVersionData", sitting, JObject.FromObject(new { VersionIdentifier = version, Data = "<Container/>" })));
-            var commit = Ok(await server.Call($"{WorkflowAdmin}CommitServerObjectVersion?ADMIN_SERVER_OBJECT_VERSION_ID={version.ToShortGuid()}&ADMIN_COMMIT_MESSAGE=first", sitting));
-            Assert.Equal(1, (int)commit["Result"]["VersionNumber"]);
-
-            // The workflow is made with the engine's model and packed by the server's own packing kit.
-            var workflow = new Workflow("Hello", false, false, null, id, version, null);
-            var assign = new AssignmentStep(workflow, new Assignment("greeting", new TemplateString("Hello {name}")));
-            FluidWorkflowBuilder.Connect(workflow.AddEntryPoint(new UserEntryPoint(workflow)), assign);
-            FluidWorkflowBuilder.Connect(assign, new EndStep(workflow, new[] { "greeting" }, Guid.Empty, Guid.Empty, VariableMappingCollection.Empty()));
-            var kit = new NoneStatics(null, null).PackingKit;
-            Ok(await server.Call(WorkflowAdmin + "PublishServerObject", sitting, JObject.FromObject(new
-            {
-                PublishMessage = "first",
-                WorkflowHeader = new { Identity = id, Version = version, CanBeStartedWithoutParameters = true },
-                SerializedWorkflow = await kit.PackAndWrite(workflow),
-                SerializedConnectorTaskCollection = await kit.PackAndWrite(new ConnectorTaskCollection())
-            })));
-            return (id, version);
+            var workflow = ServerFixture.Greeting(Guid.NewGuid(), Guid.NewGuid());
+            await server.Publish(sitting, workflow, name, type, folder);
+            return (workflow.Identity, workflow.Version);
         }
 
         /// <summary>Runs the published workflow through rpc/json2 with name=World as ADMIN; the JSON answer.</summary>
-        private async Task<JObject> Run(Guid id, string password = "admin")
+        private Task<JObject> Run(Guid id, string password = "admin")
         {
-            var request = new HttpRequestMessage(HttpMethod.Post, $"{server.Address}/rpc/json2/{id.ToShortGuid()}")
-            {
-                Content = new StringContent("{\"name\":\"World\"}", Encoding.UTF8, "application/json")
-            };
-            request.Headers.Authorization = new AuthenticationHeaderValue("Basic", Convert.ToBase64String(Encoding.UTF8.GetBytes("ADMIN:" + password)));
-            return JObject.Parse(await (await server.Http.SendAsync(request)).Content.ReadAsStringAsync());
+            return server.RunJson2(id, "{\"name\":\"World\"}", password);
         }
 
         private async Task RunsHelloWorld(Guid id)

@@ -1,16 +1,11 @@
 using System;
 using System.Linq;
-using System.Net.Http;
-using System.Net.Http.Headers;
-using System.Text;
 using System.Threading.Tasks;
 using ElbeRix.Flow.Communication.DC.Administration;
 using ElbeRix.Flow.Communication.DC.WorkflowAdministration;
 using ElbeRix.Flow.Engine.Model;
 using ElbeRix.Flow.Engine.Model.Variables;
 using ElbeRix.Flow.Engine.Text;
-using ElbeRix.Flow.Server.SharedServices;
-using ElbeRix.Framework.Serialization;
 using ElbeRix.Framework.Util;
 using Newtonsoft.Json.Linq;
 using Xunit;
@@ -50,22 +45,9 @@ namespace ElbeRix.Tests.Server
             var assign = new AssignmentStep(workflow, new Assignment("codePage", new TemplateString("{encodings.Windows1252}")), new Assignment("site", new TemplateString("{user.site}")));
             FluidWorkflowBuilder.Connect(workflow.AddEntryPoint(new UserEntryPoint(workflow)), assign);
             FluidWorkflowBuilder.Connect(assign, new EndStep(workflow, new[] { "userId", "clientType", "codePage", "site", "roles", "users" }, Guid.Empty, Guid.Empty, VariableMappingCollection.Empty()));
-            var kit = new NoneStatics(null, null).PackingKit;
-            await Ok("api/WorkflowAdmin/WorkflowAdminSaveServerObject", JObject.FromObject(new { CurrentEditor = "ADMIN", Identifier = id, MetaData = new { Name = "SystemVariables", Type = ServerObjectType.Workflow } }));
-            await Ok($"api/WorkflowAdmin/WorkflowAdminCreateServerObjectVersion?ADMIN_SERVER_OBJECT_ID={id.ToShortGuid()}&ADMIN_SERVER_OBJECT_VERSION_ID={version.ToShortGuid()}"
-                     + $"&ADMIN_SERVER_OBJECT_VERSION_SOURCE_ID={Guid.Empty.ToShortGuid()}&ADMIN_FORCE_CREATE_VERSION=true");
-            await Ok($"api/WorkflowAdmin/WorkflowAdminCommitServerObjectVersion?ADMIN_SERVER_OBJECT_VERSION_ID={version.ToShortGuid()}&ADMIN_COMMIT_MESSAGE=first");
-            await Ok("api/WorkflowAdmin/WorkflowAdminPublishServerObject", JObject.FromObject(new
-            {
-                PublishMessage = "first",
-                WorkflowHeader = new { Identity = id, Version = version, CanBeStartedWithoutParameters = true },
-                SerializedWorkflow = await kit.PackAndWrite(workflow),
-                SerializedConnectorTaskCollection = await kit.PackAndWrite(new ConnectorTaskCollection())
-            }));
+            await server.Publish(sitting, workflow, "SystemVariables", ServerObjectType.Workflow);
 
-            var request = new HttpRequestMessage(HttpMethod.Post, $"{server.Address}/rpc/json2/{id.ToShortGuid()}") { Content = new StringContent("{}", Encoding.UTF8, "application/json") };
-            request.Headers.Authorization = new AuthenticationHeaderValue("Basic", Convert.ToBase64String(Encoding.UTF8.GetBytes("ADMIN:admin")));
-            var run = JObject.Parse(await (await server.Http.SendAsync(request)).Content.ReadAsStringAsync());
+            var run = await server.RunJson2(id, "{}");
             Assert.True((bool)run["IsSuccess"], run + server.Log);
 
             var results = run["Results"];
