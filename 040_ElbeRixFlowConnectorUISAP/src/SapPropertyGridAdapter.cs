@@ -99,7 +99,8 @@ namespace ElbeRix.Flow.Connector.UI.SAP
 
             public bool FullWidth { get; }
 
-            public bool CanBeEnabled { get; set; }
+            // The grid disables the editor of a row that cannot be enabled, so the values can be typed only with this set.
+            public bool CanBeEnabled { get; set; } = true;
 
             public string ToolTipText
             {
