@@ -99,12 +99,13 @@ namespace ElbeRix.Flow.Connector.UI.SAP
                 {
                     BapiFullPath = configuration.BapiFullPath ?? "",
                 };
+                // The grid shows each property's Name ("description [name]"); its DisplayName is the BAPI's own name, which is saved.
                 foreach (var item in inputs?.AllItems.OfType<SapPropertyGridAdapter.Item>() ?? Enumerable.Empty<SapPropertyGridAdapter.Item>())
                 {
                     var p = item.Property;
                     if (p.EntityName == configuration.BapiName)
                     {
-                        result.ImportParams[p.Name] = p.Value ?? "";
+                        result.ImportParams[p.DisplayName] = p.Value ?? "";
                     }
                     else if (configuration.ImportStructs.ContainsKey(p.EntityName))
                     {
@@ -112,14 +113,14 @@ namespace ElbeRix.Flow.Connector.UI.SAP
                         {
                             result.ImportStructs[p.EntityName] = fields = new Dictionary<string, string>();
                         }
-                        fields[p.Name] = p.Value ?? "";
+                        fields[p.DisplayName] = p.Value ?? "";
                     }
                 }
                 foreach (var table in configuration.InputTables.Values)
                 {
                     var values = inputs.AllItems.OfType<SapPropertyGridAdapter.Item>().Select(i => i.Property).Where(p => p.EntityName == table.TableName).ToList();
-                    var iterator = values.FirstOrDefault(p => p.Name == table.TableName + IteratorSuffix)?.Value;
-                    var columns = values.Where(p => p.Name != table.TableName + IteratorSuffix && !string.IsNullOrWhiteSpace(p.Value)).ToDictionary(p => p.Name, p => p.Value);
+                    var iterator = values.FirstOrDefault(p => p.DisplayName == table.TableName + IteratorSuffix)?.Value;
+                    var columns = values.Where(p => p.DisplayName != table.TableName + IteratorSuffix && !string.IsNullOrWhiteSpace(p.Value)).ToDictionary(p => p.DisplayName, p => p.Value);
                     if (columns.Count > 0)
                     {
                         result.InputTables[table.TableName] = new SAPConnectorTaskConfiguration.InputTable(connector.Namespace, table.TableName, columns, iterator);
@@ -184,7 +185,7 @@ namespace ElbeRix.Flow.Connector.UI.SAP
                 var parameters = Parameters(client, bapi).Parameters.OfType<BapiParams>().ToList();
                 IList<string> Fields(string tabName) => string.IsNullOrEmpty(tabName)
                     ? new List<string>()
-                    : Parameters(client, new SAPTableDescription(tabName)).Parameters.OfType<SapProperty>().Select(p => p.Name).ToList();
+                    : Parameters(client, new SAPTableDescription(tabName)).Parameters.OfType<SapProperty>().Select(p => p.DisplayName).ToList();
 
                 configuration = new SAPConnectorTaskConfiguration(new XElement(connector.Namespace + bapi.Identifier, new XAttribute("isReversible", reversibleBox.Checked))) { BapiFullPath = path };
                 foreach (var p in parameters.OfType<ImportParams>())

@@ -5,13 +5,18 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
+using System.Windows.Forms;
 using System.Xml.Linq;
 using ElbeRix.Flow.ApiConnector;
 using ElbeRix.Flow.ApiConnector.Contracts;
 using ElbeRix.Flow.ApiConnector.Contracts.MetadataService;
+using ElbeRix.Flow.ApiConnector.WebServiceApi.WcfRuntime;
+using ElbeRix.Controls.PropertyGrid;
 using ElbeRix.Flow.Connector;
 using ElbeRix.Flow.Connector.SAP;
 using ElbeRix.Flow.Connector.TaskAuthorization;
+using ElbeRix.Flow.Connector.UI.SAP;
+using ElbeRix.Flow.Engine.Model.Variables;
 using ElbeRix.Flow.Engine.Runtime.Data;
 using ElbeRix.Framework.Diagnostic;
 using SAP.Middleware.Connector;
@@ -56,14 +61,14 @@ namespace ElbeRix.Tests.Connectors
                         lines.CurrentRow["MATNR"].SetValue(item.GetString("MATNR"));
                         lines.CurrentRow["AMOUNT"].SetValue(item.GetInt("QTY") * item.GetDecimal("PRICE"));
                     }
-                    var orderNo = f.GetStructure("HEADER").GetString("CUSTOMER") + "-" + (SavedOrders.Count + 1);
+                    var orderNo = f["DOC_TYPE"].GetString() + f.GetStructure("HEADER").GetString("CUSTOMER") + "-" + (SavedOrders.Count + 1);
                     var total = lines.Sum(l => l.GetDecimal("AMOUNT"));
                     f["ORDERNO"].SetValue(orderNo);
                     f.GetStructure("RESULT")["ORDERNO"].SetValue(orderNo);
                     f.GetStructure("RESULT")["TOTAL"].SetValue(total);
                     call.InUpdateTask(() => SavedOrders[orderNo] = total);
                 },
-                RfcInMemorySystem.Structure("HEADER", RfcDirection.IMPORT, "ZORDER_HEAD"), RfcInMemorySystem.Table("ITEMS", "ZORDER_ITEM"),
+                RfcInMemorySystem.Import("DOC_TYPE", RfcDataType.CHAR, "Document type"), RfcInMemorySystem.Structure("HEADER", RfcDirection.IMPORT, "ZORDER_HEAD"), RfcInMemorySystem.Table("ITEMS", "ZORDER_ITEM"),
                 RfcInMemorySystem.Export("ORDERNO", RfcDataType.CHAR), RfcInMemorySystem.Structure("RESULT", RfcDirection.EXPORT, "ZORDER_RESULT"),
                 RfcInMemorySystem.Table("LINES", "ZORDER_LINE"));
             bapi.Component = "SD-ORD";
@@ -86,10 +91,10 @@ namespace ElbeRix.Tests.Connectors
             return text.ToString();
         }
 
-        private static Task<Trinket> Run(ISAPConnector connector, TableTrinket items)
+        private static Task<Trinket> Run(ISAPConnector connector, TableTrinket items, XElement task = null)
         {
             XNamespace ns = connector.Namespace;
-            var config = new XElement(ns + "BAPI_ZORDER_CREATE", new XAttribute("isReversible", "false"),
+            var config = task ?? new XElement(ns + "BAPI_ZORDER_CREATE", new XAttribute("isReversible", "false"),
                 new XElement(ns + "importStructure", new XElement(ns + "structure", new XAttribute("name", "HEADER"),
                     new XElement(ns + "attributes", new XElement(ns + "attribute", new XAttribute("name", "CUSTOMER"), new XAttribute("value", "{customer}"))))),
                 new XElement(ns + "exportStructures", new XElement(ns + "exportStructure", new XCData(Table("ORDERNO", "ORDERNO"))),
@@ -102,6 +107,18 @@ namespace ElbeRix.Tests.Connectors
                 TableTrinketFactory.StoreInMemoryFactory(), new TimeMeasurement("test"));
         }
 
+        /// <summary>The Studio's metadata client as the server's ConnectorMetadata handler serves the NCo connector.</summary>
+        private sealed class MetadataThroughServer : IApiConnectorServiceFactory
+        {
+            public IWcfClient<IApiConnectorMetadataService> GetMetadataService(ApiConnectorBase connector) => new LocalClient<IApiConnectorMetadataService>(new ElbeRix.Flow.Connector.SAP.NET.BAPIMetadataService());
+        }
+
+        private static TableTrinket Items() => new TableTrinket(new MemoryTableTrinketDataProvider(new[] { "MATNR", "QTY", "PRICE" }, new[]
+        {
+            new Trinket[] { StringTrinket.Create("BOLT"), NumericTrinket.Create(4), NumericTrinket.Create(2.5m) },
+            new Trinket[] { StringTrinket.Create("NUT"), NumericTrinket.Create(10), NumericTrinket.Create(3) },
+        }));
+
         private static string Number(Trinket value) => decimal.Parse(value.ConvertToStringTrinket().Value).ToString("0.##", CultureInfo.InvariantCulture);
 
         [Theory]
@@ -109,12 +126,7 @@ namespace ElbeRix.Tests.Connectors
         [InlineData("DCOM")]
         public async Task BapiGetsParametersStructuresAndTablesAndReturnsWhatSapComputedAndCommits(string kind)
         {
-            var items = new TableTrinket(new MemoryTableTrinketDataProvider(new[] { "MATNR", "QTY", "PRICE" }, new[]
-            {
-                new Trinket[] { StringTrinket.Create("BOLT"), NumericTrinket.Create(4), NumericTrinket.Create(2.5m) },
-                new Trinket[] { StringTrinket.Create("NUT"), NumericTrinket.Create(10), NumericTrinket.Create(3) },
-            }));
-            var result = (await Run(Connector(kind), items)).AsRecord();
+            var result = (await Run(Connector(kind), Items())).AsRecord();
 
             Assert.Equal("ACME-1", result["ORDERNO"].AsRecord()["ORDERNO"].ConvertToStringTrinket().Value);
             Assert.Equal("40", Number(result["RESULT"].AsRecord()["TOTAL"]));
@@ -148,8 +160,65 @@ namespace ElbeRix.Tests.Connectors
             var bapi = orders.Operations.Single();
             Assert.Equal("BAPI_ZORDER_CREATE", bapi.Identifier);
             var parameters = service.GetParameters(new GetParametersRequest { Configuration = settings, Operation = bapi, NonCachedDataRequired = true }).Parameters;
-            Assert.Equal(new[] { "HEADER:ImportParams", "ITEMS:TableParams", "ORDERNO:ExportParams", "RESULT:ExportParams", "LINES:TableParams" },
+            Assert.Equal(new[] { "DOC_TYPE:ImportParams", "HEADER:ImportParams", "ITEMS:TableParams", "ORDERNO:ExportParams", "RESULT:ExportParams", "LINES:TableParams" },
                 parameters.Select(p => p.Identifier + ":" + p.GetType().Name));
+        }
+    
+        [Fact]
+        public async Task StepEditedInTheStudioKeepsTheBapisNamesWhenReopenedAndSavedAndRuns()
+        {
+            var connector = Connector("NET");
+            // The editor browses through the connector's metadata cache, which outlives the in-memory system: it starts empty.
+            new FlowConnectorPrivateStorage(typeof(ElbeRix.Flow.Connector.SAP.NET.SAPConnector).FullName).Delete("localhost.0.100.flowuser");
+            XElement first, second;
+            using (var form = new Form())
+            {
+                var editor = new SapCommandEditor(connector) { Dock = DockStyle.Fill };
+                form.Controls.Add(editor);
+                form.Show();
+                editor.Bind(null, EmptyVariableSpace.Instance, new MetadataThroughServer());
+                // "Select BAPI..." opens the BAPI tree; once it shows, the order BAPI is chosen in it.
+                IEnumerable<TreeNode> Nodes(TreeNodeCollection nodes) => nodes.Cast<TreeNode>().SelectMany(n => Nodes(n.Nodes).Prepend(n));
+                var timer = new Timer { Interval = 50 };
+                timer.Tick += (s, e) =>
+                {
+                    var dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Text == "Select BAPI");
+                    var tree = dialog?.Controls.OfType<TreeView>().Single();
+                    var node = tree == null ? null : Nodes(tree.Nodes).FirstOrDefault(n => (n.Tag as OperationDescription)?.Identifier == "BAPI_ZORDER_CREATE");
+                    if (node == null)
+                    {
+                        return;
+                    }
+                    timer.Stop();
+                    tree.SelectedNode = node;
+                    dialog.DialogResult = DialogResult.OK;
+                };
+                timer.Start();
+                editor.Controls.OfType<Panel>().SelectMany(p => p.Controls.OfType<Button>()).Single(b => b.Text == "Select BAPI...").PerformClick();
+                // The user types into the rows the grid shows, found by their labels.
+                var values = new Dictionary<string, string>
+                {
+                    { "DOC_TYPE [DOC_TYPE]", "ZOR/" }, { "HEADER-CUSTOMER [CUSTOMER]", "{customer}" }, { "Table variable whose rows fill ITEMS [ITEMS (iterator)]", "items" },
+                    { "ITEMS-MATNR [MATNR]", "{MATNR}" }, { "ITEMS-QTY [QTY]", "{QTY}" }, { "ITEMS-PRICE [PRICE]", "{PRICE}" },
+                };
+                var grid = editor.Controls.OfType<AmazingPropertyGrid>().Single();
+                foreach (var row in grid.Controls.OfType<PropertyGridRowControl>().Where(r => values.ContainsKey(r.Item.Name)))
+                {
+                    Assert.True(row.EditorControl.Enabled, row.Item.Name);
+                    row.EditorControl.Text = values[row.Item.Name];
+                }
+                first = new XElement("command", editor.CommandElementContents);
+                editor.Bind(first, EmptyVariableSpace.Instance, new MetadataThroughServer());
+                second = new XElement("command", editor.CommandElementContents);
+            }
+
+            Assert.Equal(first.ToString(), second.ToString());
+            var bapi = first.Elements().Single();
+            Assert.Equal(new[] { "DOC_TYPE", "HEADER", "CUSTOMER", "ITEMS", "MATNR", "QTY", "PRICE" }, bapi.Descendants().Attributes("name").Select(a => a.Value));
+            Assert.Equal("items", bapi.Descendants(bapi.Name.Namespace + "table").Single().Attribute("iteratorPath")?.Value);
+            var result = (await Run(connector, Items(), bapi)).AsRecord();
+            Assert.Equal("ZOR/ACME-1", result["ORDERNO"].AsRecord()["ORDERNO"].ConvertToStringTrinket().Value);
+            Assert.Equal("40", Number(result["RESULT"].AsRecord()["TOTAL"]));
         }
     }
 }
