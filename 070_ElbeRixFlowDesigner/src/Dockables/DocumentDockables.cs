@@ -1,5 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
+using System.ComponentModel.Design;
+using System.Drawing.Design;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Forms;
@@ -173,14 +176,34 @@ namespace ElbeRix.Flow.Designer.Dockables
         private readonly ApplicationPackageConfigurationPresenter presenter = new ApplicationPackageConfigurationPresenter();
         private readonly IMessageHandler<SharedApplicationPackageBasic> messageHandler;
 
+        static FlowApplicationPackageConfigurationDockable()
+        {
+            // The grid reports a change only when a property gets another value, so the package's lists are edited into new ones.
+            foreach (var list in new[] { typeof(List<SharedRoleTree>), typeof(List<SharedCustomProperty>), typeof(List<SharedApplicationPackageConnector>) })
+            {
+                TypeDescriptor.AddAttributes(list, new EditorAttribute(typeof(NewListCollectionEditor), typeof(UITypeEditor)));
+            }
+        }
+
         public FlowApplicationPackageConfigurationDockable(Guid applicationPackageIdentifier, IMessageHandler<SharedApplicationPackageBasic> messageHandler)
         {
             ApplicationPackageIdentifier = applicationPackageIdentifier;
             this.messageHandler = messageHandler;
             grid.PropertyValueChanged += async (s, e) => await SaveContent();
-            // Mono's grid reports no change when a collection is edited in place: the package is saved when the next row is chosen.
-            grid.SelectedGridItemChanged += async (s, e) => await SaveContent();
             Controls.Add(grid);
+        }
+
+        /// <summary>The collection editor, whose OK puts the items into a new list: the grid sets it and raises PropertyValueChanged.</summary>
+        private class NewListCollectionEditor : CollectionEditor
+        {
+            public NewListCollectionEditor(Type type) : base(type)
+            {
+            }
+
+            protected override object SetItems(object editValue, object[] value)
+            {
+                return base.SetItems(Activator.CreateInstance(CollectionType), value);
+            }
         }
 
         public Guid ApplicationPackageIdentifier { get; }
