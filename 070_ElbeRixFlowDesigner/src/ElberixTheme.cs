@@ -168,6 +168,22 @@ namespace ElbeRix.Flow.Designer
 
             protected override void OnRefreshChanges() => Invalidate();
 
+            // Under Mono a middle press that closes the last document takes the strip away before the release, which the X11
+            // backend then never sees: the button stays held in every later click (the server content opened nothing on a
+            // double-click). There the tab closes on the release.
+            protected override void OnMouseDown(MouseEventArgs e)
+            {
+                if (e.Button != MouseButtons.Middle || Type.GetType("Mono.Runtime") == null)
+                    base.OnMouseDown(e);
+            }
+
+            protected override void OnMouseUp(MouseEventArgs e)
+            {
+                base.OnMouseUp(e);
+                if (e.Button == MouseButtons.Middle && Type.GetType("Mono.Runtime") != null)
+                    TryCloseTab(HitTest());
+            }
+
             protected override void OnPaint(PaintEventArgs e)
             {
                 e.Graphics.Clear(SystemColors.Control);
