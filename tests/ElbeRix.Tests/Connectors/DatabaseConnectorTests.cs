@@ -5,6 +5,7 @@ using System.Threading.Tasks;
 using System.Xml.Linq;
 using ElbeRix.Flow.Connector;
 using ElbeRix.Flow.Connector.TaskAuthorization;
+using ElbeRix.Flow.Engine.Model.Variables;
 using ElbeRix.Flow.Engine.Runtime.Data;
 using ElbeRix.Framework.Diagnostic;
 using Xunit;
@@ -55,6 +56,20 @@ namespace ElbeRix.Tests.Connectors
 
             var records = await result.ToRecords();
             Assert.Equal(new[] { "Bob", "Cy" }, records.Select(r => r["name"].ConvertToStringTrinket().Value));
+        }
+
+        [Fact]
+        public void ConfigurationCheckBlocksAFieldThatIsNoVariableName()
+        {
+            // As the Studio's pre-run check asks the step (DatabaseConnectorTask.FindErrors), with the system variables the query uses.
+            XNamespace ns = connector.Namespace;
+            var variables = new WorkflowVariableCollection(new SimpleVariable("userId"), new RecordVariable("openIdLogin", new[] { "AccessToken", "IdentityToken" }));
+            IEnumerable<TaskConfigurationError> Check(string code) => connector.ParseTask(new XElement(ns + "singleValueQuery", new XElement(ns + "code", code))).FindErrors(variables);
+
+            var error = Assert.Single(Check("select 1"));
+            Assert.Equal("The name is reserved for the field name: 1", error.Text);
+            Assert.True(error.IsBlocker);
+            Assert.Empty(Check("select 1 as \"one\""));
         }
 
         [Fact]

@@ -126,7 +126,7 @@ namespace ElbeRix.Flow.Engine.Model.Variables
         public static bool IsValidName(string name) => !string.IsNullOrEmpty(name) && NamePattern.IsMatch(name);
 
         /// <summary>As <see cref="IsValidName"/>; throws with the reason when <paramref name="throwException"/> is set.</summary>
-        public static bool IsValidVariableName(string name, bool throwException = true)
+        public static bool IsValidVariableName(string name, bool throwException = false)
         {
             if (IsValidName(name))
             {
