@@ -237,11 +237,36 @@ namespace ElbeRix.Flow.Designer.Forms
 
         public void SetItem(ImageItem item) => Item = item;
 
-        public void SetMode(SwimlaneMode mode) => Mode = mode;
+        /// <summary>The lane's mode decides the editor's tabs: online only (a machine lane's named Machine), offline only, or both.</summary>
+        public void SetMode(SwimlaneMode mode)
+        {
+            Mode = mode;
+            switch (mode)
+            {
+                case SwimlaneMode.Machine:
+                    Editor.EnableMachineMode();
+                    break;
+                case SwimlaneMode.Offline:
+                    Editor.EnableOfflineOnlyMode();
+                    break;
+                case SwimlaneMode.Online:
+                    Editor.EnableOnlineOnlyMode();
+                    break;
+            }
+        }
 
+        /// <summary>OK takes the step only when the editor accepts it (the editor tells the user what is missing); the dialog stays open otherwise.</summary>
         protected override void OnFormClosing(FormClosingEventArgs e)
         {
-            Editor.OnClosing();
+            if (DialogResult == DialogResult.OK && !Editor.IsAcceptable())
+            {
+                e.Cancel = true;
+                DialogResult = DialogResult.None;
+            }
+            else
+            {
+                Editor.OnClosing();
+            }
             base.OnFormClosing(e);
         }
 

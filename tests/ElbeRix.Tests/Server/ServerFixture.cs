@@ -10,6 +10,8 @@ using System.Net.Sockets;
 using System.Text;
 using System.Threading.Tasks;
 using System.Xml.Linq;
+using ElbeRix.Flow.Client.Admin;
+using ElbeRix.Flow.Communication.DC.Authentication;
 using ElbeRix.Flow.Communication.DC.WorkflowAdministration;
 using ElbeRix.Flow.Engine.Model;
 using ElbeRix.Flow.Engine.Model.Variables;
@@ -17,6 +19,7 @@ using ElbeRix.Flow.Engine.Text;
 using ElbeRix.Flow.Server.SharedServices;
 using ElbeRix.Framework.Serialization;
 using ElbeRix.Framework.Util;
+using Elberix.Flow.Studio.Common;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -142,6 +145,14 @@ namespace ElbeRix.Tests.Server
         {
             var answer = await LogIn("ADMIN", "admin");
             return Assert.IsType<JObject>(answer["Result"])["SittingKey"].ToObject<Guid>().ToShortGuid();
+        }
+
+        /// <summary>ADMIN signed in as the Studio's login form does it: the admin session of the Studio.</summary>
+        public async Task<AdminSession> StudioSignIn(string client)
+        {
+            var login = new LoginService(new DesignerClientProvider(client, "tests", TimeSpan.FromSeconds(60)));
+            var contact = await login.ConnectToServer(login.ResolveUrl(Address.Substring("http://".Length) + "/"));
+            return new AdminSession(await contact.StartSession("ADMIN", "admin", Enumerable.Empty<SharedExternalCredential>(), ""));
         }
 
         /// <summary>GET, or POST of <paramref name="body"/> as JSON, under the sitting; the JSON answer.</summary>

@@ -6,7 +6,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using ElbeRix.Flow.Client.Admin;
-using ElbeRix.Flow.Communication.DC.Authentication;
 using ElbeRix.Flow.Designer.Canvas;
 using ElbeRix.Flow.Designer.Canvas.Items;
 using ElbeRix.Flow.Designer.Canvas.Swimlanes;
@@ -91,9 +90,7 @@ namespace ElbeRix.Tests.Studio
 
         private async Task<UserWorkflowExecution> StartDebugging(WorkflowCompilationResult compiled)
         {
-            var login = new LoginService(new DesignerClientProvider("debugger-tests", "tests", TimeSpan.FromSeconds(60)));
-            var contact = await login.ConnectToServer(login.ResolveUrl(server.Address.Substring("http://".Length) + "/"));
-            var admin = new AdminSession(await contact.StartSession("ADMIN", "admin", Enumerable.Empty<SharedExternalCredential>(), ""));
+            var admin = await server.StudioSignIn("debugger-tests");
             var entryPoint = compiled.Workflow.EntryPoints.OfType<UserEntryPoint>().First();
             return await UserWorkflowExecution.Create(entryPoint,
                 new DebugContextCreator(admin.WorkflowAdminSession, "en", entryPoint.Workflow, compiled.ConnectorTasks, null, null, null),

@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using ElbeRix.Flow.Client.Admin;
 using ElbeRix.Flow.Communication.DC.Administration;
 using ElbeRix.Flow.Communication.DC.ApplicationPackageConfiguration;
-using ElbeRix.Flow.Communication.DC.Authentication;
 using ElbeRix.Flow.Designer.Dockables;
 using Elberix.Flow.Studio.Common;
 using ElbeRix.Tests.Server;
@@ -34,9 +33,7 @@ namespace ElbeRix.Tests.Studio
         [Fact]
         public async Task APropertyAddedInTheCollectionEditorIsOnTheServerOnceTheEditorIsClosedWithOk()
         {
-            var login = new LoginService(new DesignerClientProvider("package-tests", "tests", TimeSpan.FromSeconds(60)));
-            var contact = await login.ConnectToServer(login.ResolveUrl(server.Address.Substring("http://".Length) + "/"));
-            var admin = new AdminSession(await contact.StartSession("ADMIN", "admin", Enumerable.Empty<SharedExternalCredential>(), ""));
+            var admin = await server.StudioSignIn("package-tests");
             var id = Guid.NewGuid();
             Assert.True(await admin.ApplicationPackageConfigurationSession.SaveConfiguration(new SharedApplicationPackageBasic { Identifier = id, FolderIdentifier = Guid.NewGuid(), Name = "Regions" }));
             // As Program.Main: the container, then the session.

@@ -1,0 +1,112 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Threading.Tasks;
+using System.Windows.Forms;
+using ElbeRix.Controls.Variable;
+using ElbeRix.Flow.Communication.DC;
+using ElbeRix.Flow.Communication.DC.Administration;
+using ElbeRix.Flow.Designer.Canvas.Swimlanes;
+using ElbeRix.Flow.Designer.Forms;
+using ElbeRix.Flow.Designer.StepConfiguration;
+using ElbeRix.Flow.Engine.Model.Variables;
+using ElbeRix.Tests.Server;
+using ScintillaNET;
+using Xunit;
+
+namespace ElbeRix.Tests.Studio
+{
+    /// <summary>The Machine Step dialog (MachineStepEditorForm) as the canvas opens it, on the connectors of the running server.</summary>
+    [Collection("Server")]
+    public class MachineStepDialogTests : IDisposable
+    {
+        private readonly ServerFixture server;
+
+        public MachineStepDialogTests(ServerFixture server)
+        {
+            this.server = server;
+            // A control made on the test's thread would make its awaits wait for a message loop that never runs.
+            WindowsFormsSynchronizationContext.AutoInstall = false;
+        }
+
+        public void Dispose() => WindowsFormsSynchronizationContext.AutoInstall = true;
+
+        private static IEnumerable<Control> All(Control control) => control.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(All(c)));
+
+        [Fact]
+        public async Task OkKeepsTheDialogOpenUntilTheDatabaseStepHasItsSql()
+        {
+            var admin = await server.StudioSignIn("machine-step-tests");
+            var saved = await admin.BasicAdminSession.SaveConnectorConfiguration(new SharedConnectorConfiguration
+            {
+                Name = "steps-db", Species = "database",
+                Configuration = new Dictionary<string, string> { { "serverType", "MySql" }, { "instance", "Server=127.0.0.1;Database=elberix_test" }, { "userName", "elberix" }, { "password", "elberix" } },
+            });
+            Assert.Empty(saved.Errors ?? new string[0]);
+            var errors = new List<string>();
+            using (var dialog = new MachineStepEditorForm())
+            {
+                // As EditMachineTaskItem: a step outside any lane, the connectors of the session.
+                dialog.SetMode(SwimlaneMode.Workflow);
+                // The editor (MachineStepEditorControl) is internal to the Studio.
+                var editor = typeof(MachineStepEditorForm).GetProperty("Editor", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(dialog);
+                await (Task)editor.GetType().GetMethod("Bind").Invoke(editor, new object[] { EmptyVariableSpace.Instance, null, admin.WorkflowAdminSession.ConnectorProvider, admin, false });
+                var ok = All(dialog).OfType<Button>().Single(b => b.Text == "OK");
+                var stage = 0;
+                var clicking = false;
+                var timer = new Timer { Interval = 100 };
+                timer.Tick += (s, e) =>
+                {
+                    var box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f != dialog && f.Text == "Error");
+                    if (box != null)
+                    {
+                        // The editor's own message, shown from OK; the dialog is still there behind it.
+                        errors.Add(dialog.Visible ? "open" : "closed");
+                        box.Close();
+                        return;
+                    }
+                    if (clicking || !dialog.Visible)
+                    {
+                        return;
+                    }
+                    if (stage++ > 1)
+                    {
+                        // Still open after the filled step's OK: given up.
+                        dialog.DialogResult = DialogResult.Cancel;
+                        return;
+                    }
+                    if (stage == 1)
+                    {
+                        // The user picks the connector, "SQL Query (single value)" and a target, but writes no SQL.
+                        var connectors = All(dialog).OfType<ComboBox>().First(c => c.Items.OfType<SharedDesignerConnector>().Any());
+                        connectors.SelectedItem = connectors.Items.OfType<SharedDesignerConnector>().Single(c => c.Name == "steps-db");
+                        var callTypes = All(dialog).OfType<ComboBox>().First(c => c.Items.Cast<object>().Any(i => i.ToString() == "SQL Query (single value)"));
+                        callTypes.SelectedItem = callTypes.Items.Cast<object>().Single(i => i.ToString() == "SQL Query (single value)");
+                        All(dialog).OfType<VariableNameTextBox>().Single().Text = "one";
+                    }
+                    else
+                    {
+                        All(dialog).OfType<Scintilla>().Single().Text = "select 1 as \"one\"";
+                    }
+                    // Clicked from the dialog's loop: a timer does not tick again while its own handler runs.
+                    clicking = true;
+                    dialog.BeginInvoke((Action)(() =>
+                    {
+                        ok.PerformClick();
+                        clicking = false;
+                    }));
+                };
+                timer.Start();
+                var result = dialog.ShowDialog();
+                timer.Dispose();
+
+                Assert.Equal(DialogResult.OK, result);
+                Assert.Equal(new[] { "open" }, errors);
+                var step = (MachineStepConfiguration)editor.GetType().GetProperty("Configuration").GetValue(editor);
+                Assert.Equal("one", step.TargetVariableName);
+                Assert.Equal("select 1 as \"one\"", step.CommandElement.Descendants().Single(d => d.Name.LocalName == "code").Value);
+            }
+        }
+    }
+}
