@@ -86,12 +86,6 @@ namespace ElbeRix.Tests.Server
 
         private const string WorkflowAdmin = "api/WorkflowAdmin/WorkflowAdmin";
 
-        private JObject Ok(JObject answer)
-        {
-            Assert.True(Reason(answer) == null, answer.ToString() + server.Log);
-            return answer;
-        }
-
         /// <summary>Publishes the workflow "greeting = Hello {name}" as the Studio does; its id and version.</summary>
         private async Task<(Guid Id, Guid Version)> PublishGreeting(string sitting, string name, ServerObjectType type, Guid folder)
         {
@@ -119,13 +113,13 @@ namespace ElbeRix.Tests.Server
             var sitting = await server.SignIn();
             var (id, version) = await PublishGreeting(sitting, "Greeting", ServerObjectType.Workflow, Guid.Empty);
 
-            var read = Ok(await server.Call($"{WorkflowAdmin}GetServerObject?ADMIN_SERVER_OBJECT_ID={id.ToShortGuid()}&WITH_ARCHIVE=false", sitting))["Result"];
+            var read = server.Ok(await server.Call($"{WorkflowAdmin}GetServerObject?ADMIN_SERVER_OBJECT_ID={id.ToShortGuid()}&WITH_ARCHIVE=false", sitting))["Result"];
             Assert.Equal("Greeting", (string)read["MetaData"]["Name"]);
             var published = read["Versions"].Single();
             Assert.True((bool)published["IsActiveVersion"]);
             Assert.Equal("first", (string)published["CommittMessageOrNull"]);
             Assert.Equal("first", (string)published["PublishMessageOrNull"]);
-            Assert.Equal("<Container/>", (string)Ok(await server.Call($"{WorkflowAdmin}GetServerObjectVersionData?ADMIN_SERVER_OBJECT_VERSION_ID={version.ToShortGuid()}", sitting))["Result"]);
+            Assert.Equal("<Container/>", (string)server.Ok(await server.Call($"{WorkflowAdmin}GetServerObjectVersionData?ADMIN_SERVER_OBJECT_VERSION_ID={version.ToShortGuid()}", sitting))["Result"]);
 
             Assert.False((bool)(await Run(id, "wrong"))["IsSuccess"]);
             await RunsHelloWorld(id);
@@ -140,12 +134,12 @@ namespace ElbeRix.Tests.Server
             var folder = Guid.NewGuid();
 
             // As the Studio makes a package: its settings first, then its folder.
-            Assert.True((bool)Ok(await server.Call(api + "SaveBasic", sitting, JObject.FromObject(new SharedApplicationPackageBasic
+            Assert.True((bool)server.Ok(await server.Call(api + "SaveBasic", sitting, JObject.FromObject(new SharedApplicationPackageBasic
             {
                 Identifier = package, FolderIdentifier = folder, Name = "Package Settings",
                 MetaData = new SharedApplicationPackageMetaData("ADMIN", DateTime.Now, "tests", "1", "package")
             })))["Result"]);
-            Assert.True((bool)Ok(await server.Call(api + "SaveApplicationPackageFolder", sitting,
+            Assert.True((bool)server.Ok(await server.Call(api + "SaveApplicationPackageFolder", sitting,
                 JObject.FromObject(new SharedApplicationPackageFolder(folder, "Application Package", Guid.Empty, false, package, ""))))["Result"]);
             var (user, userVersion) = await PublishGreeting(sitting, "Greeting", ServerObjectType.Workflow, folder);
             var (machine, machineVersion) = await PublishGreeting(sitting, "Robot", ServerObjectType.Machine, folder);
@@ -163,27 +157,27 @@ namespace ElbeRix.Tests.Server
                     Headers = { { "SITTING_KEY", sitting } }
                 });
                 var answer = JObject.Parse(await response.Content.ReadAsStringAsync());
-                Assert.True((bool?)Ok(answer)["Result"] == true, answer.ToString() + server.Log);
+                Assert.True((bool?)server.Ok(answer)["Result"] == true, answer.ToString() + server.Log);
             }
 
             // As a new package: copies under new ids in a new folder, their versions committed (the Studio publishes them).
             await Import(true);
-            var objects = (JArray)Ok(await server.Call(WorkflowAdmin + "GetServerObjects", sitting))["Result"];
+            var objects = (JArray)server.Ok(await server.Call(WorkflowAdmin + "GetServerObjects", sitting))["Result"];
             var copies = objects.Where(o => new[] { "Greeting", "Robot" }.Contains((string)o["MetaData"]["Name"])
                                             && !new[] { user, machine }.Contains(o["Identifier"].ToObject<Guid>())).ToList();
             Assert.Equal(2, copies.Count);
             foreach (var copy in copies)
             {
                 Assert.NotEqual(folder, copy["MetaData"]["FolderIdentifier"].ToObject<Guid>());
-                var read = Ok(await server.Call($"{WorkflowAdmin}GetServerObject?ADMIN_SERVER_OBJECT_ID={copy["Identifier"].ToObject<Guid>().ToShortGuid()}&WITH_ARCHIVE=false", sitting));
+                var read = server.Ok(await server.Call($"{WorkflowAdmin}GetServerObject?ADMIN_SERVER_OBJECT_ID={copy["Identifier"].ToObject<Guid>().ToShortGuid()}&WITH_ARCHIVE=false", sitting));
                 var version = read["Result"]["Versions"].Single()["VersionIdentifier"].ToObject<Guid>();
-                Assert.Equal("<Container/>", (string)Ok(await server.Call($"{WorkflowAdmin}GetServerObjectVersionData?ADMIN_SERVER_OBJECT_VERSION_ID={version.ToShortGuid()}", sitting))["Result"]);
+                Assert.Equal("<Container/>", (string)server.Ok(await server.Call($"{WorkflowAdmin}GetServerObjectVersionData?ADMIN_SERVER_OBJECT_VERSION_ID={version.ToShortGuid()}", sitting))["Result"]);
             }
 
             // Over itself: the package publishes its workflows again from the file.
             foreach (var version in new[] { userVersion, machineVersion })
             {
-                Ok(await server.Call($"{WorkflowAdmin}UnpublishServerObject?ADMIN_SERVER_OBJECT_VERSION_ID={version.ToShortGuid()}", sitting));
+                server.Ok(await server.Call($"{WorkflowAdmin}UnpublishServerObject?ADMIN_SERVER_OBJECT_VERSION_ID={version.ToShortGuid()}", sitting));
             }
 
             Assert.False((bool)(await Run(user))["IsSuccess"]);

@@ -29,8 +29,7 @@ namespace ElbeRix.Tests.Server
             var sitting = await server.SignIn();
             async Task Ok(string pathAndQuery, JToken body = null)
             {
-                var answer = await server.Call(pathAndQuery, sitting, body);
-                Assert.True(answer["Failure"]?.Type != JTokenType.Object, answer + server.Log);
+                server.Ok(await server.Call(pathAndQuery, sitting, body));
             }
 
             await Ok("api/BasicAdmin/BasicAdminSaveCustomProperty", JObject.FromObject(new SharedCustomProperty("site", SharedCustomPropertyType.Text, null, SharedCustomPropertyScope.User, "none")));
