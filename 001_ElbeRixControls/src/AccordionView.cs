@@ -161,6 +161,7 @@ namespace ElbeRix.Controls
 
             containerPanel.Height = newTop;
             containerPanel.Width = this.ClientSize.Width;
+            this.CalculateItemHeight();
 
             return;
         }

@@ -25,5 +25,19 @@ namespace ElbeRix.Tests.Controls
                 Assert.True(view[1].Top >= view[0].Top + view[0].Height);
             }
         }
+
+        [Fact]
+        public void AnItemAddedAfterCollapsingGoesRightBelowTheLastItem()
+        {
+            using (var view = new AccordionView())
+            {
+                view.Add("first", new Panel { Height = 80 });
+                view.Add("second", new Panel { Height = 40 });
+                view.CollapseAll();
+
+                view.Add("third", new Panel { Height = 40 });
+                Assert.Equal(view[1].Top + view[1].Height, view[2].Top);
+            }
+        }
     }
 }
