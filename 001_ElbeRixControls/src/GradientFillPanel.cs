@@ -41,7 +41,7 @@ namespace ElbeRix.Controls
             using (Pen borderPen = new Pen(this.BorderColor, 1))
             {
                 var brush = new LinearGradientBrush(new RectangleF(0, 0, this.Width, this.Height), this.StartColor, this.EndColor, GradientAngle);
-                e.Graphics.FillRectangle(brush, this.Bounds);
+                e.Graphics.FillRectangle(brush, this.ClientRectangle);
                 e.Graphics.DrawLine(borderPen, 0, 0, this.Width - 1, 0);
                 // Drawn at Height-1 so the bottom line falls inside the client area.
                 e.Graphics.DrawLine(borderPen, 0, this.Height - 1, this.Width - 1, this.Height - 1);
