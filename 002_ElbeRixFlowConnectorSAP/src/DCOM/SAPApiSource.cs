@@ -17,11 +17,13 @@ namespace ElbeRix.Flow.Connector.SAP.DCOM
     /// <summary>
     /// Wraps one signed-in ERP session for a connector configuration. The session is opened on
     /// demand and reused while loggedIn stays true. Design-time reads and task runs share the same
-    /// logon and function controls.
+    /// logon and function controls; a task run reuses the session only when its credentials match.
     /// </summary>
     internal class SAPApiSource : ISAPApiSource, IApiSource
     {
         private bool loggedIn;
+        private string sessionUser;
+        private string sessionPassword;
         private SAPLogonCtrl.SAPLogonControlClass logonControl;
         private SAPFunctionsOCX.SAPFunctionsClass functionControl;
         private SAPLogonCtrl.Connection connection;
@@ -110,6 +112,8 @@ namespace ElbeRix.Flow.Connector.SAP.DCOM
                 user = sapConfiguration.UserName;
                 pwd = sapConfiguration.Password;
             }
+            sessionUser = user;
+            sessionPassword = pwd;
             // Every call builds a fresh logon control and function control. Any functions added to
             // the previous control are dropped with it.
             logonControl = new SAPLogonCtrl.SAPLogonControlClass();
@@ -347,6 +351,12 @@ namespace ElbeRix.Flow.Connector.SAP.DCOM
             IDictionary<string, Trinket> input, ITreasurer treasurer, IPackingKit packingKit, string userName, string password)
         {
             Log(";NC00;Connector Start");
+            if(loggedIn && (string.IsNullOrEmpty(userName)
+                ? (sessionUser != sapConfiguration.UserName || sessionPassword != sapConfiguration.Password)
+                : (sessionUser != userName || sessionPassword != password)))
+            {
+                Disconnect();
+            }
             if(!loggedIn)
             {
                 InitConnection(userName, password, true);
@@ -620,13 +630,15 @@ namespace ElbeRix.Flow.Connector.SAP.DCOM
                 throw new AuthenticationFailedException();
             try
             {
-                // With an existing session no new logon is attempted, so the supplied credentials
-                // are not checked. The session is then logged off, while loggedIn stays true.
+                // Any existing session is closed first, so the supplied credentials are always
+                // checked by a new logon. The session is then logged off and loggedIn reset.
+                Disconnect();
                 if (!loggedIn)
                 {
                     InitConnection(user, pwd);
                 }
                 connection.Logoff();
+                loggedIn = false;
             }
             catch
             {

@@ -147,6 +147,14 @@ namespace ElbeRix.Tests.Connectors
         }
 
         [Fact]
+        public void GuiCredentialsAreTestedByALogonEachTime()
+        {
+            var connector = (ApiConnectorBase)Connector("DCOM");
+            Assert.True(connector.TestCredentials("flowuser", "secret"));
+            Assert.False(connector.TestCredentials("flowuser", "wrong"));
+        }
+
+        [Fact]
         public void CredentialsAreTestedAndTheBapiTreeIsBrowsed()
         {
             var connector = (ApiConnectorBase)Connector("NET");
