@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Data;
 using System.Linq;
+using System.Runtime.ExceptionServices;
 using System.Runtime.Serialization;
 using System.Threading;
 using ElbeRix.Flow.ApiConnector;
@@ -36,10 +37,12 @@ namespace ElbeRix.Flow.Connector.SAP.Metadata
             // read below.
             if (api.MustRunOnSingleThreadedApartmentThread)
             {
-                var thread = new Thread(() => results = BuildBapiList(api, request.NonCachedDataRequired, api.Storage, out anyDataLoadedFromCache));
+                Exception threadException = null;
+                var thread = new Thread(() => { try { results = BuildBapiList(api, request.NonCachedDataRequired, api.Storage, out anyDataLoadedFromCache); } catch (Exception e) { threadException = e; } });
                 thread.SetApartmentState(ApartmentState.STA);
                 thread.Start();
                 thread.Join();
+                if (threadException != null) ExceptionDispatchInfo.Capture(threadException).Throw();
             }
             else
             {
@@ -87,7 +90,8 @@ namespace ElbeRix.Flow.Connector.SAP.Metadata
             // the thread they run on differs.
             if (api.MustRunOnSingleThreadedApartmentThread)
             {
-                var thread = new Thread(() =>
+                Exception threadException = null;
+                Action readParameters = () =>
                 {
                     if (request.Operation is BapiMethodDescription)
                     {
@@ -131,10 +135,12 @@ namespace ElbeRix.Flow.Connector.SAP.Metadata
                         // listed FIELDNAME values are kept, compared case-sensitively.
                         retList.AddRange(GetTableStructure(request.Operation.Identifier, api, request.NonCachedDataRequired, api.Storage, out anyDataLoadedFromCache).Rows.Cast<DataRow>().Where(dr => tableOperation.Fields == null || !tableOperation.Fields.Any() || tableOperation.Fields.Contains(dr["FIELDNAME"].ToString())).Select(dr => GetSapProperty(dr["FIELDNAME"].ToString(), dr["SCRTEXT_M"].ToString(), dr["DATATYPE"].ToString())));
                     }
-                });
+                };
+                var thread = new Thread(() => { try { readParameters(); } catch (Exception e) { threadException = e; } });
                 thread.SetApartmentState(ApartmentState.STA);
                 thread.Start();
                 thread.Join();
+                if (threadException != null) ExceptionDispatchInfo.Capture(threadException).Throw();
             }
             else
             {
