@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -554,15 +555,17 @@ namespace ElbeRix.Flow.Connector.SAP.DCOM
                             trinket = new DateTimeTrinket((DateTime)parameter.Value);
                             break;
                         case SAPFunctionsOCX.CRFCType.CRFCTYPE_NUM:
+                            // NUM is kept as text, so long values and leading zeros are kept.
+                            trinket = StringTrinket.Create(parameter.Value.ToString());
+                            break;
                         case SAPFunctionsOCX.CRFCType.CRFCTYPE_INT2:
                         case SAPFunctionsOCX.CRFCType.CRFCTYPE_INT1:
-                            // NUM, INT2 and INT1 values are parsed from their text. A value that
-                            // does not parse as an int throws. INT is not listed here, so it falls
-                            // through to a string.
+                            // INT2 and INT1 values are parsed from their text. INT is not listed
+                            // here, so it falls through to a string.
                             trinket = NumericTrinket.Create(int.Parse(parameter.Value.ToString()));
                             break;
                         case SAPFunctionsOCX.CRFCType.CRFCTYPE_FLOAT:
-                            trinket = NumericTrinket.Create(decimal.Parse(parameter.Value.ToString()));
+                            trinket = NumericTrinket.Create(decimal.Parse(parameter.Value.ToString(), NumberStyles.Float));
                             break;
                         default:
                             trinket = StringTrinket.Create(parameter.Value.ToString());

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -234,11 +235,9 @@ namespace ElbeRix.Flow.Connector.SAP.NET
         public async IAsyncEnumerable<KeyValuePair<string, Trinket>> ExecuteBAPI(SAPConnectorTaskConfiguration configuration, IDictionary<string, Trinket> input, ITreasurer treasurer, IPackingKit packingKit, string userName, string password)
         {
             Log($";NC00;Connector Start");
-            // The parameters are built only once per instance. The userName and password passed on
-            // a later call are ignored, and so are credentials from an earlier design-time call,
-            // because the first set built stays in use.
-            if (this.rfcConfigParameters == null)
-                this.CreateRfcConfigParameters(false, userName, password);
+            // The parameters are rebuilt on every call, so the userName and password passed here,
+            // or the configured runtime credentials, are used instead of any earlier set.
+            this.CreateRfcConfigParameters(false, userName, password);
             
             RfcDestination destination = RfcDestinationManager.GetDestination(this.rfcConfigParameters);
             {
@@ -655,13 +654,14 @@ namespace ElbeRix.Flow.Connector.SAP.NET
                     }
                 case RfcDataType.NUM:
                 case RfcDataType.BYTE:
-                // NUM and BYTE are read with GetInt, so a value that is not an integer throws.
+                    // NUM and BYTE are read as text, so long values and leading zeros are kept.
+                    return StringTrinket.Create(field.GetString());
                 case RfcDataType.INT4: return NumericTrinket.Create(field.GetInt());
                 case RfcDataType.FLOAT:
                     {
                         // decimal.Parse uses the current culture, so the number's string form must
                         // match the culture's decimal separator.
-                        return NumericTrinket.Create(decimal.Parse(field.GetValue().ToString()));
+                        return NumericTrinket.Create(decimal.Parse(field.GetValue().ToString(), NumberStyles.Float));
                     }
                 case RfcDataType.STRUCTURE:
                     {
@@ -687,10 +687,11 @@ namespace ElbeRix.Flow.Connector.SAP.NET
                     }
                 case RfcDataType.NUM:
                 case RfcDataType.BYTE:
+                    return StringTrinket.Create(parameter.GetString());
                 case RfcDataType.INT4: return NumericTrinket.Create(parameter.GetInt());
                 case RfcDataType.FLOAT:
                     {
-                        return NumericTrinket.Create(decimal.Parse(parameter.GetValue().ToString()));
+                        return NumericTrinket.Create(decimal.Parse(parameter.GetValue().ToString(), NumberStyles.Float));
                     }
                 case RfcDataType.STRUCTURE:
                     {

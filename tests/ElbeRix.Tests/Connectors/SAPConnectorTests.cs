@@ -91,7 +91,7 @@ namespace ElbeRix.Tests.Connectors
             return text.ToString();
         }
 
-        private static Task<Trinket> Run(ISAPConnector connector, TableTrinket items, XElement task = null)
+        private static Task<Trinket> Run(ISAPConnector connector, TableTrinket items, XElement task = null, string user = "", string password = "")
         {
             XNamespace ns = connector.Namespace;
             var config = task ?? new XElement(ns + "BAPI_ZORDER_CREATE", new XAttribute("isReversible", "false"),
@@ -103,7 +103,7 @@ namespace ElbeRix.Tests.Connectors
                     new XElement(ns + "columns", new[] { "MATNR", "QTY", "PRICE" }.Select(c => new XElement(ns + "column", new XAttribute("name", c), new XAttribute("value", "{" + c + "}")))))),
                 new XElement(ns + "outputTables", new XElement(ns + "outputTable", new XCData(Table("LINES", "MATNR", "AMOUNT")))));
             var input = new Dictionary<string, Trinket> { { "customer", StringTrinket.Create("ACME") }, { "items", items } };
-            return connector.ParseTask(config).Execute(input, "", "", Enumerable.Empty<ITaskAuthorization>(), new InMemoryTreasurer(), null,
+            return connector.ParseTask(config).Execute(input, user, password, Enumerable.Empty<ITaskAuthorization>(), new InMemoryTreasurer(), null,
                 TableTrinketFactory.StoreInMemoryFactory(), new TimeMeasurement("test"));
         }
 
@@ -144,6 +144,20 @@ namespace ElbeRix.Tests.Connectors
             var error = await Assert.ThrowsAnyAsync<Exception>(() => Run(Connector(kind), empty));
             Assert.Contains(kind == "NET" ? "Order has no items" : "BAPI_ZORDER_CREATE", error.Message);
             Assert.Empty(SavedOrders);
+        }
+
+        [Theory]
+        [InlineData("NET")]
+        [InlineData("DCOM")]
+        public async Task EachRunSignsOnWithTheCredentialsItIsGiven(string kind)
+        {
+            settings.Remove("User");
+            settings.Remove("Password");
+            var connector = Connector(kind);
+
+            await Run(connector, Items(), user: "flowuser", password: "secret");
+            await Assert.ThrowsAnyAsync<Exception>(() => Run(connector, Items(), user: "flowuser", password: "wrong"));
+            Assert.Single(SavedOrders);
         }
 
         [Fact]
