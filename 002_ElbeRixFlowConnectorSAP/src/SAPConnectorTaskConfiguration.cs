@@ -249,7 +249,7 @@ namespace ElbeRix.Flow.Connector.SAP
                         s.Value.Select(a => new XElement(Namespace + ATTRIBUTE_EL, new XAttribute(NAME_ATTR, a.Key), new XAttribute(VALUE_ATTR, a.Value))))))),
                 exportStructuresEl,
                 new XElement(Namespace + INPUT_TABLES_EL, InputTables.Select(s => s.Value.ToXElement())), outputTablesEl,
-                new XElement(Namespace + NODE_FULL_PATH_EL, new XAttribute(PATH_ATTR, BapiFullPath))
+                null != BapiFullPath ? new XElement(Namespace + NODE_FULL_PATH_EL, new XAttribute(PATH_ATTR, BapiFullPath)) : null
                 );
         }
 
