@@ -27,7 +27,7 @@ namespace ElbeRix.Flow.Connector.Flow
     {
         private readonly FlowCredentials credentials;
 
-        private static readonly IDictionary<string, CachedState> _cachedStates = new Dictionary<string, CachedState>();
+        private static readonly IDictionary<string, CachedState> _cachedStates = new System.Collections.Concurrent.ConcurrentDictionary<string, CachedState>();
         private static readonly SemaphoreSlim _semaphoreSlim = new SemaphoreSlim(1, 1);
 
         protected FlowOperations(FlowCredentials credentials)
@@ -1059,6 +1059,11 @@ namespace ElbeRix.Flow.Connector.Flow
                     var roleTrees = await adminSession.BasicAdminSession.GetRoleTrees();
 
                     var roleTree = roleTrees.FirstOrDefault(f => f.Name == name);
+
+                    if (roleTree == null)
+                    {
+                        return null;
+                    }
 
                     // Roles are flattened parent-first, so the paths can be passed back to
                     // AddRolesToGroup in the same order.
