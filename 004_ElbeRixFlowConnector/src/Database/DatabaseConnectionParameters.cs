@@ -252,7 +252,8 @@ namespace ElbeRix.Flow.Connector.Database
             if (string.IsNullOrEmpty(userPassword)) throw new AuthenticationFailedException();
             try
             {
-                var connection = CreateConnection(userName, userPassword);
+                // With RunAsFlowUser the checked user is also the user the session runs as.
+                var connection = CreateConnection(userName, userPassword, runAs: RunAsFlowUser ? (string.IsNullOrEmpty(userName) ? DefaultUserId : userName) : null);
                 connection.Open();
                 // Some languages need a real query to prove the login, because opening the
                 // connection alone is not enough.
