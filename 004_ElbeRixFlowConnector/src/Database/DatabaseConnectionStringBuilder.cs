@@ -78,11 +78,10 @@ namespace ElbeRix.Flow.Connector.Database
                                             break;
                                     }
                                 }
-                                else
+                                else if (!string.IsNullOrWhiteSpace(param))
                                 {
                                     // A segment without '=' is taken as the data source; an empty
-                                    // segment from a trailing ';' also lands here and adds a
-                                    // second "Data Source" key.
+                                    // segment from a trailing ';' is skipped.
                                     settings.Add("Data Source", param);
                                 }
                             }
@@ -164,7 +163,7 @@ namespace ElbeRix.Flow.Connector.Database
                                             break;
                                     }
                                 }
-                                else
+                                else if (!string.IsNullOrWhiteSpace(param))
                                 {
                                     builder.DataSource = param;
                                 }
@@ -263,7 +262,7 @@ namespace ElbeRix.Flow.Connector.Database
                                         throw new Exception(string.Format("SQL Server connection parameter '{0}' is not supported.", splitted[0]));
                                     }
                                 }
-                                else
+                                else if (!string.IsNullOrWhiteSpace(parameter))
                                 {
                                     builder.DataSource = parameter;
                                 }
