@@ -433,9 +433,9 @@ namespace ElbeRix.Flow.Connector.Database
                     var varName = $"out_{variable}";
                     var newVarName = $"out_o{i}";
 
-                    // The lookahead requires a character after the name, so a variable at the very
-                    // end of the text is not renamed.
-                    var pattern = "(:" + varName + ")(?=[^a-zA-Z0-9])";
+                    // The lookahead rejects a following word character, so a longer name that
+                    // starts with this one is left alone, and a name at the end of the text is renamed.
+                    var pattern = "(:" + varName + @")(?!\w)";
 
                     if (System.Text.RegularExpressions.Regex.IsMatch(commandText, pattern))
                     {
