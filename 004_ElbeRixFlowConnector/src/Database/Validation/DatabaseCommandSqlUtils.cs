@@ -42,8 +42,8 @@ namespace ElbeRix.Flow.Connector.Database.Validation
 		}
 
 		/// <summary>
-		/// Each entry is used once, in order, and removed by ForceParserToAcceptToken, so one
-		/// instance can rewrite at most this many tokens over its lifetime.
+		/// Entries are used in order by each ForceParserToAcceptToken call, so one call can
+		/// rewrite at most this many tokens.
 		/// </summary>
 		public List<string> AcceptedTokens { get; } = new List<string>
 		{
@@ -81,11 +81,17 @@ namespace ElbeRix.Flow.Connector.Database.Validation
 		/// </summary>
 		private readonly Regex flowVariableRegex = new Regex(@"(?:\{)(?<variableName>[a-zA-Z_][_a-zA-Z0-9]*)(?:\})");
 		protected List<string> valuesToIgnoreValidationErrorsOn = new List<string>();
+		private List<DataBaseCommandSqlValidationError> tableTokenErrors;
 
 		public DatabaseCommandSqlUtils(TGSqlParser parser)
 		{
 			this.parser = parser;
 			valuesToIgnoreValidationErrorsOn = new List<string>();
+
+			parser.OnTableToken += (sender, token, psqlstatement) =>
+			{
+				tableTokenErrors?.AddRange(CheckForErrorsOnTableToken(token));
+			};
 
 			// An empty handler is attached to token errors, so nothing is reported from this
 			// event; errors come only from SyntaxErrors after Parse.
@@ -115,15 +121,12 @@ namespace ElbeRix.Flow.Connector.Database.Validation
 				parser.SqlText.Text = sqlToValidate;
 
 				var validationErrors = new List<DataBaseCommandSqlValidationError>();
-				// A new handler is added on every call and none is ever removed, so earlier
-				// handlers on this parser also run during later parses.
-				parser.OnTableToken += (sender, token, psqlstatement) =>
-				{
-					IEnumerable<DataBaseCommandSqlValidationError> errors = CheckForErrorsOnTableToken(token);
-					validationErrors.AddRange(errors);
-				};
+				// The handler attached in the constructor adds table-token errors to this list
+				// during the parse.
+				tableTokenErrors = validationErrors;
 
 				ParseStatementGetErrors(ref validationErrors, checkAliases);
+				tableTokenErrors = null;
 
 				valuesToIgnoreValidationErrorsOn.Clear();
 
@@ -493,18 +496,19 @@ namespace ElbeRix.Flow.Connector.Database.Validation
 
 		/// <summary>
 		/// Replaces matches of the token one at a time until no match is left or AcceptedTokens
-		/// runs out. The search ignores case, and the word-boundary test is made on the whole text,
-		/// not on the match that is found.
+		/// runs out. The search ignores case and matches the token only as a whole word.
 		/// </summary>
 		protected string ForceParserToAcceptToken(string sqlToValidate, string token)
 		{
+			int acceptedTokenIndex = 0;
 			do
 			{
 				string sqlTemp = sqlToValidate.ToUpper();
 
 				// Upper-casing can change string length for some characters, which would shift
 				// this index against the original text.
-				int tokenIndex = sqlTemp.IndexOf(token.ToUpper(), StringComparison.InvariantCulture);
+				Match tokenMatch = Regex.Match(sqlTemp, @"\b" + token.ToUpper() + @"\b");
+				int tokenIndex = tokenMatch.Success ? tokenMatch.Index : -1;
 				if (tokenIndex < 0)
 				{
 					return sqlToValidate;
@@ -515,14 +519,14 @@ namespace ElbeRix.Flow.Connector.Database.Validation
 					return sqlToValidate;
 				}
 
-				string tokenFromAcceptedTokens = AcceptedTokens.FirstOrDefault();
+				string tokenFromAcceptedTokens = AcceptedTokens.ElementAtOrDefault(acceptedTokenIndex);
 				if (tokenFromAcceptedTokens == null)
 				{
 					return sqlToValidate;
 				}
 
 				sqlToValidate = sqlToValidate.Remove(tokenIndex, token.Length).Insert(tokenIndex, tokenFromAcceptedTokens);
-				AcceptedTokens.RemoveAt(0);
+				acceptedTokenIndex++;
 
 			} while (true);
 		}

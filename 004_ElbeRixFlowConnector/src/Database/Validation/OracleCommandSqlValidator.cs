@@ -33,8 +33,8 @@ namespace ElbeRix.Flow.Connector.Database.Validation
 				yield break;
 			}
 
-			// Reports an unqualified table unless it is DUAL or a substituted placeholder, and it
-			// only runs when ValidateSql attaches the table-token handler.
+			// Reports an unqualified table unless it is DUAL or a substituted placeholder; the
+			// table-token handler collects these errors only while ValidateSql parses.
 			if (string.IsNullOrEmpty(sourceToken.PrefixText) 
 				&& sourceToken.AsText.ToUpper() != "DUAL" 
 				&& !valuesToIgnoreValidationErrorsOn.Contains(sourceToken.AsText))
