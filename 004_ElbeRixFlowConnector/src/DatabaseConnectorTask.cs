@@ -77,6 +77,7 @@ namespace ElbeRix.Flow.Connector
                     assemblyPaths = ifsConfig.GetAssemblyPathsFromConfig(connectionParameters.DatabaseType == DatabaseType.IFS ? IFSConfiguration.IFSVersion.IFS9 : IFSConfiguration.IFSVersion.IFS10);
 
                     AppDomain.CurrentDomain.AssemblyResolve += CurrentDomain_AssemblyResolve;
+                    cleanupAction = () => AppDomain.CurrentDomain.AssemblyResolve -= CurrentDomain_AssemblyResolve;
                 }
 
                 return ExecuteAdHocQueryInternal(query, connectionParameters, queryParameters, flowUser, accessToken);
@@ -119,6 +120,7 @@ namespace ElbeRix.Flow.Connector
                     assemblyPaths = ifsConfig.GetAssemblyPathsFromConfig(connectionParameters.DatabaseType == DatabaseType.IFS ? IFSConfiguration.IFSVersion.IFS9 : IFSConfiguration.IFSVersion.IFS10);
 
                     AppDomain.CurrentDomain.AssemblyResolve += CurrentDomain_AssemblyResolve;
+                    cleanupAction = () => AppDomain.CurrentDomain.AssemblyResolve -= CurrentDomain_AssemblyResolve;
                 }
 
                 return ExecuteAdHocSingleValueQueryInternal(query, connectionParameters, queryParameters, flowUser, accessToken);
@@ -524,6 +526,7 @@ namespace ElbeRix.Flow.Connector
                         assemblyPaths = ifsConfig.GetAssemblyPathsFromConfig(databaseConnectionParameters.DatabaseType == DatabaseType.IFS ? IFSConfiguration.IFSVersion.IFS9 : IFSConfiguration.IFSVersion.IFS10);
 
                         AppDomain.CurrentDomain.AssemblyResolve += CurrentDomain_AssemblyResolve;
+                        cleanupAction = () => AppDomain.CurrentDomain.AssemblyResolve -= CurrentDomain_AssemblyResolve;
                     }
 
                     return await this.InternalExecute(input, userName, password, treasurer, tableFactory, executeTimeMeasurement);

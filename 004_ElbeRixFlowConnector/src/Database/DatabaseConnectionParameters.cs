@@ -220,9 +220,6 @@ namespace ElbeRix.Flow.Connector.Database
                         ResolveEventHandler resolveHandler = null;
                         resolveHandler = (sender, args) =>
                         {
-                            // The unhook action is only set once the handler has fired; if no
-                            // resolve happened, the handler stays attached after the finally
-                            // block.
                             cleanupAction = () => AppDomain.CurrentDomain.AssemblyResolve -= resolveHandler;
                             // Matches on the simple assembly name before the first comma; unknown
                             // names return null so other resolvers can try.
@@ -230,6 +227,7 @@ namespace ElbeRix.Flow.Connector.Database
                             return Assembly.LoadFile(assemblyPaths[args.Name.Split(',')[0]] ?? throw new Exception("Failed to locate IFS assembly"));
                         };
                         AppDomain.CurrentDomain.AssemblyResolve += resolveHandler;
+                        cleanupAction = () => AppDomain.CurrentDomain.AssemblyResolve -= resolveHandler;
 
                         InternalAuthenticate(userName, userPassword);
                     }
