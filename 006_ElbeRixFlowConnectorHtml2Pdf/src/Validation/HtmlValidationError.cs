@@ -19,10 +19,10 @@ namespace ElbeRix.Flow.Connector.Html2Pdf.Validation
 
         public static HtmlValidationError FromHtmlParseError(HtmlParseError htmlParseError)
         {
-            // The code is cast by number, so HtmlValidationErrorCode members must keep their order
-            // to match the parser's codes.
+            // The code is cast by number past the four leading HtmlValidationErrorCode members, so the
+            // members after them must keep their order to match the parser's codes.
             return new HtmlValidationError(
-                (HtmlValidationErrorCode)htmlParseError.Code,
+                (HtmlValidationErrorCode)((int)htmlParseError.Code + 4),
                 htmlParseError.Line - 1,
                 htmlParseError.LinePosition,
                 htmlParseError.StreamPosition,
