@@ -76,7 +76,7 @@ namespace ElbeRix.Flow.Connector.Siox
                     WriteToLog(string.Format("Bus init, {0}", busH), SourceLevels.Information);
 
                     if (busH <= 0)
-                        return default(T);
+                        throw new Exception(string.Format("Couldn't open the Siox bus, {0}", busH));
 
                     return operation(busH);
                 }
@@ -175,10 +175,22 @@ namespace ElbeRix.Flow.Connector.Siox
             [DisplayName("InitSioxBusErrorMsg - Get error message on open error")]
             public string InitSioxBusErrorMsg() {
                 StringBuilder Buffer1 = new StringBuilder(256);
-                ExecuteSioxOperation((BusH) =>
+                lock (SioxLock)
                 {
-                    SXWIN32.InitSioxBusErrorMsg(BusH, Buffer1);
-                }, "InitSioxBusErrorMsg");
+                    ApplyConfiguration();
+                    var BusH = configuration.NetworkConnection.NetworkConnection
+                        ? SioxInitialize.InitSioxNet(IPAddress, Port, Timeout, ComPort, BaudRate)
+                        : SioxInitialize.InitSioxBus(ComPort, BaudRate, -1);
+                    try
+                    {
+                        SXWIN32.InitSioxBusErrorMsg(BusH, Buffer1);
+                    }
+                    finally
+                    {
+                        if (BusH > 0)
+                            SioxInitialize.ExitSioxBus(BusH);
+                    }
+                }
 
                 return Buffer1.ToString();
             }
@@ -204,7 +216,14 @@ namespace ElbeRix.Flow.Connector.Siox
             [ApiMethod]
             [DisplayName("Check if BusH is valid ")]
             public bool Valid() {
-                return ExecuteSioxOperation((BusH) => BusH > 0, "Valid");
+                try
+                {
+                    return ExecuteSioxOperation((BusH) => BusH > 0, "Valid");
+                }
+                catch
+                {
+                    return false;
+                }
             }
 
             [ApiMethod]

@@ -1,3 +1,4 @@
+using System;
 using System.Threading.Tasks;
 using ElbeRix.Flow.Connector.Siox;
 using ElbeRix.Flow.Engine.Runtime.Data;
@@ -20,6 +21,16 @@ namespace ElbeRix.Tests.Connectors
 
             var silent = (RecordTrinket)await ApiStep.Run(siox, "ReadOperations", "SioxRamReadEx", ("GroupAddress", 0), ("StationAddress", 99), ("ParameterNr", 10));
             Assert.Equal("True", silent["Silent"].ToString());
+        }
+
+        [Fact]
+        public async Task ABusThatDoesNotOpenFailsTheReadAndItsErrorMessageIsGiven()
+        {
+            var siox = ApiStep.Connector<SioxConnector>(new SioxConnectorConfiguration { ComPort = "", BaudRate = 4800 });
+
+            await Assert.ThrowsAnyAsync<Exception>(() => ApiStep.Run(siox, "ReadOperations", "SioxRamReadEx", ("GroupAddress", 0), ("StationAddress", 3), ("ParameterNr", 10)));
+            var message = await ApiStep.Run(siox, "SystemOperations", "InitSioxBusErrorMsg");
+            Assert.Contains("Cannot open port", message.ToString());
         }
     }
 }
