@@ -224,9 +224,9 @@ namespace ElbeRix.Flow.Connector.M3.Interface
                         if (string.IsNullOrEmpty(str))
                             return null;
 
-                        // Length picks the pattern family. Dashed forms fit only by length:
-                        // "2024-03-05" is 10 characters, so it falls to the error.
-                        if (str.Length == 12)
+                        // Length picks the pattern family, with each compact form paired with its
+                        // dashed form, e.g. "20240305" (8) and "2024-03-05" (10).
+                        if (str.Length == 12 || str.Length == 16)
                         {
                             if (DateTime.TryParseExact(str, "yyyyMMddHHmm", System.Globalization.CultureInfo.CurrentCulture, DateTimeStyles.AssumeLocal, out DateTime dt))
                                 return dt;
@@ -234,7 +234,7 @@ namespace ElbeRix.Flow.Connector.M3.Interface
                             if (DateTime.TryParseExact(str, "yyyy-MM-dd HH:mm", System.Globalization.CultureInfo.CurrentCulture, DateTimeStyles.AssumeLocal, out dt))
                                 return dt;
                         }
-                        else if (str.Length == 8)
+                        else if (str.Length == 8 || str.Length == 10)
                         {
                             if (DateTime.TryParseExact(str, "yyyyMMdd", System.Globalization.CultureInfo.CurrentCulture, DateTimeStyles.AssumeLocal, out DateTime dt))
                                 return dt;
@@ -242,7 +242,7 @@ namespace ElbeRix.Flow.Connector.M3.Interface
                             if (DateTime.TryParseExact(str, "yyyy-MM-dd", System.Globalization.CultureInfo.CurrentCulture, DateTimeStyles.AssumeLocal, out dt))
                                 return dt;
                         }
-                        else if (str.Length == 14)
+                        else if (str.Length == 14 || str.Length == 19)
                         {
                             if (DateTime.TryParseExact(str, "yyyyMMddHHmmss", System.Globalization.CultureInfo.CurrentCulture, DateTimeStyles.AssumeLocal, out DateTime dt))
                                 return dt;
@@ -257,9 +257,8 @@ namespace ElbeRix.Flow.Connector.M3.Interface
                     if (String.IsNullOrWhiteSpace(value.ToString()))
                         return 0;
                     decimal dec = Convert.ToDecimal(value.ToString(), cultureInfo);
-                    // Whole values come back as int and others as decimal. The int cast throws
-                    // OverflowException above int.MaxValue.
-                    return IsInteger(dec) ? (int)dec : dec;
+                    // Whole values come back without decimals and others as they are.
+                    return IsInteger(dec) ? decimal.Truncate(dec) : dec;
                 default:
                     throw new Exception(string.Format("Unknown type: {0}", Type));
             }
@@ -267,9 +266,8 @@ namespace ElbeRix.Flow.Connector.M3.Interface
 
         private static bool IsInteger(decimal value)
         {
-            // The tolerance treats values within 1e-7 of a whole number as integers. The int cast
-            // limits this to the int range.
-            return Math.Abs(value - (int)value) < 0.0000001M;
+            // The tolerance treats values within 1e-7 of a whole number as integers.
+            return Math.Abs(value - decimal.Truncate(value)) < 0.0000001M;
         }
 
         public object GetNativeValue(object value)
