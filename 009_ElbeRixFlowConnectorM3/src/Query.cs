@@ -191,7 +191,10 @@ namespace ElbeRix.Flow.Connector.M3
             var outputField = OutputFields.First();
             using (var reader = connection.Query(Transaction.Name, parameters, OutputFields, !HandleErrorsManually))
             {
-                // The raw value is parsed to its native type here, before it is wrapped.
+                // An empty value gives the default value when one is set. Otherwise the raw value
+                // is parsed to its native type here, before it is wrapped.
+                if (defaultValueOrNull != null && string.IsNullOrEmpty(Convert.ToString(reader[outputField.Name])))
+                    return ElbeRix.Flow.Engine.Runtime.Data.SimpleTrinket.ConvertToTrinket(defaultValueOrNull);
                 return ElbeRix.Flow.Engine.Runtime.Data.SimpleTrinket.ConvertToTrinket(outputField.GetNativeValue(reader[outputField.Name]));
             }
         }
@@ -204,9 +207,9 @@ namespace ElbeRix.Flow.Connector.M3
                 using (var reader = connection.Query(Transaction.Name, BuildParameters(input), OutputFields, !HandleErrorsManually))
                 {
                     // Unlike Execute, the looped form returns the raw reader value without native
-                    // parsing.
+                    // parsing, or the default value when the reader value is empty.
                     yield return new System.Collections.Generic.Dictionary<string, object> {
-                        { outputField.Name, reader[outputField.Name] }
+                        { outputField.Name, defaultValueOrNull != null && string.IsNullOrEmpty(Convert.ToString(reader[outputField.Name])) ? defaultValueOrNull : reader[outputField.Name] }
                     };
                 }
             }
