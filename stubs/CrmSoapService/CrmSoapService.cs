@@ -1,5 +1,5 @@
 // Stands in for the Dynamics CRM 4.0 web services of one organization: POST {base}crmservice.asmx
-// answers Create, Update, Delete and Execute(ExecuteFetchRequest) (FetchXML with attributes, nested
+// answers Create, Update, Delete, Execute(WhoAmIRequest) and Execute(ExecuteFetchRequest) (FetchXML with attributes, nested
 // and/or filters, conditions and orders), POST {base}MetadataService.asmx answers
 // Execute(RetrieveAllEntitiesRequest / RetrieveAttributeRequest). Records of the entities account and
 // contact live in memory. Calls need the configured user (HTTP Basic) and organization name (the
@@ -40,6 +40,7 @@ namespace CrmSoapService
         private readonly Dictionary<string, Entity> entities = new Dictionary<string, Entity>();
         private readonly HttpListener listener = new HttpListener();
         private readonly string organization, user, password;
+        private readonly Guid userId = Guid.NewGuid(), businessUnitId = Guid.NewGuid(), organizationId = Guid.NewGuid();
 
         private CrmSoapService(string baseAddress, string organization, string user, string password)
         {
@@ -190,6 +191,11 @@ namespace CrmSoapService
                 case "Execute":
                 {
                     var request = Child(call, "Request");
+                    if (TypeOf(request) == "WhoAmIRequest")
+                    {
+                        return new XElement(Ws + "ExecuteResponse", Typed("Response", "WhoAmIResponse", new XElement(Ws + "UserId", userId), new XElement(Ws + "BusinessUnitId", businessUnitId),
+                            new XElement(Ws + "OrganizationId", organizationId)));
+                    }
                     if (TypeOf(request) != "ExecuteFetchRequest")
                     {
                         throw new InvalidOperationException("The stand-in does not serve the request " + TypeOf(request));

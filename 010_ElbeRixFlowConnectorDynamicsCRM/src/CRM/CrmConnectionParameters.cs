@@ -74,9 +74,11 @@ namespace ElbeRix.Flow.Connector.Dynamics.CRM.CRM {
             }
 
             try {
-                if (TestCrmService(userName, userPassword) == null) {
+                CrmService.CrmService service = TestCrmService(userName, userPassword);
+                if (service == null) {
                     throw new AuthenticationFailedException();
                 }
+                service.Execute(new CrmService.WhoAmIRequest());
 
             } catch {
                 throw new AuthenticationFailedException();

@@ -294,6 +294,7 @@ namespace ElbeRix.Flow.Connector.Dynamics.CRM.CrmService {
     [XmlIncludeAttribute(typeof(ExecuteFetchRequest))]
     [XmlIncludeAttribute(typeof(QueryExpressionToFetchXmlRequest))]
     [XmlIncludeAttribute(typeof(RetrieveMultipleRequest))]
+    [XmlIncludeAttribute(typeof(WhoAmIRequest))]
     public abstract partial class Request {
     }
 
@@ -302,6 +303,7 @@ namespace ElbeRix.Flow.Connector.Dynamics.CRM.CrmService {
     [XmlIncludeAttribute(typeof(ExecuteFetchResponse))]
     [XmlIncludeAttribute(typeof(QueryExpressionToFetchXmlResponse))]
     [XmlIncludeAttribute(typeof(RetrieveMultipleResponse))]
+    [XmlIncludeAttribute(typeof(WhoAmIResponse))]
     public abstract partial class Response {
     }
 
@@ -311,6 +313,8 @@ namespace ElbeRix.Flow.Connector.Dynamics.CRM.CrmService {
     public partial class QueryExpressionToFetchXmlResponse : Response { public string FetchXml { get; set; } }
     public partial class RetrieveMultipleRequest : Request { public QueryBase Query { get; set; } }
     public partial class RetrieveMultipleResponse : Response { public BusinessEntityCollection BusinessEntityCollection { get; set; } }
+    public partial class WhoAmIRequest : Request { }
+    public partial class WhoAmIResponse : Response { public Guid UserId { get; set; } public Guid BusinessUnitId { get; set; } public Guid OrganizationId { get; set; } }
 
     /// <remarks/>
     [XmlIncludeAttribute(typeof(QueryExpression))]

@@ -75,5 +75,18 @@ namespace ElbeRix.Tests.Connectors
                 Assert.Contains("Does Not Exist", error.Message);
             }
         }
+
+        [Fact]
+        public void CredentialsAreTestedAgainstTheServer()
+        {
+            var url = $"http://127.0.0.1:{ConnectorRun.FreePort()}/mscrmservices/2007/";
+            using (CrmSoapService.CrmSoapService.Start(url, "ElbeRix", "crmadmin", "pw"))
+            {
+                var connector = new CrmConnector();
+                connector.Initialize(new Dictionary<string, string> { { "organizationName", "ElbeRix" }, { "url", url }, { "userName", "" }, { "password", "" }, { "domain", "" } }, null, "test", null);
+                Assert.True(connector.TestCredentials("crmadmin", "pw"));
+                Assert.False(connector.TestCredentials("crmadmin", "wrong"));
+            }
+        }
     }
 }
