@@ -552,7 +552,7 @@ namespace ElbeRix.Flow.Connector.BarTender
             }
 
             if (bool.TryParse(
-                    textDbInput.InputParameterDescriptions.GetByIdentifierOrNull("FileName")
+                    textDbInput.InputParameterDescriptions.GetByIdentifierOrNull("UseFieldNamesFromFirstRecord")
                         .GetRuntimeValueOrEmptyString(trinkets), out var useFieldNamesFromFirstRecord)) {
                 textFile.UseFieldNamesFromFirstRecord = useFieldNamesFromFirstRecord;
             }

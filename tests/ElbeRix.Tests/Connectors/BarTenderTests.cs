@@ -78,5 +78,37 @@ namespace ElbeRix.Tests.Connectors
                 Directory.Delete(folder, true);
             }
         }
+
+        [Fact]
+        public async Task WritesTheFieldNamesLineTheStepAsksFor()
+        {
+            var folder = Path.Combine(Path.GetTempPath(), "bt-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            File.WriteAllText(Path.Combine(folder, "orders.btw"), "<Document Printer=\"Label Printer\"><SubString Name=\"Orders.Customer\" Type=\"Database\" />"
+                + "<Database Name=\"Orders\" Type=\"TextFile\" FileName=\"orders.txt\" FieldDelimiter=\";\" NumberOfFields=\"1\" UseFieldNamesFromFirstRecord=\"false\" /></Document>");
+            try
+            {
+                var configuration = new BarTenderConnectorConfiguration { PathToBtws = folder }.ToDictionary();
+                var metadata = new BarTenderMetadataService();
+                var root = metadata.GetRootNodes(new GetRootNodesRequest { Configuration = configuration }).ApiTreeNodes.Single();
+                var document = (PrintBarTenderDocument)root.ChildNodes.Single().Operations.Single(o => o.DisplayName == "orders.btw");
+                document.Inputs = metadata.GetParameters(new GetParametersRequest { Operation = document, Configuration = configuration })
+                    .Parameters.OfType<InputParameterDescription>().ToList();
+                var jobName = "job-" + Guid.NewGuid().ToString("N");
+                Set(document.Inputs.GetByIdentifier(PrintBarTenderDocument.PrintJobInputIdentifier), jobName);
+                var textFile = document.Inputs.Single(i => i.DisplayName == "Text file database (Orders)");
+                Set(textFile.InputParameterDescriptions.GetByIdentifier("UseFieldNamesFromFirstRecord"), true);
+                var table = textFile.InputParameterDescriptions.GetByIdentifier(PrintBarTenderDocument.FlowTableIdentifier);
+                table.RuntimeValue = RuntimeConfigurationBuilder.Constant;
+                Set(table.InputParameterDescriptions.Single(), "Ada");
+
+                Assert.Equal("True", ((RecordTrinket)await Print(configuration, document))["Successful"].ToString());
+                Assert.Equal(new[] { "Customer", "Ada" }, Seagull.BarTender.Print.Engine.PrintedJobs.Single(j => j.JobName == jobName).DatabaseRecords);
+            }
+            finally
+            {
+                Directory.Delete(folder, true);
+            }
+        }
     }
 }
