@@ -32,7 +32,11 @@ namespace ElbeRix.Flow.Connector.BarTender
                             .GetManifestResourceStream(iconResourceName)
                     )
                     {
-                        Image img = Image.FromStream(icon);
+                        Image img;
+                        using (Image loaded = Image.FromStream(icon))
+                        {
+                            img = new Bitmap(loaded);
+                        }
                         ImageCache[imageKey] = img;
                         return img;
                     }
