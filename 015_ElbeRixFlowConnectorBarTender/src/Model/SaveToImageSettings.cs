@@ -38,10 +38,10 @@ namespace ElbeRix.Flow.Connector.BarTender.Model
 
         [DisplayName("Include margins")]
         [DefaultValue(true)]
-        public bool IncludeMargins { get; set; }
+        public bool IncludeMargins { get; set; } = true;
 
         [DisplayName("Include border")]
         [DefaultValue(true)]
-        public bool IncludeBorder { get; set; }
+        public bool IncludeBorder { get; set; } = true;
     }
 }
