@@ -17,10 +17,10 @@ namespace ElbeRix.Flow.Connector.Maximo.Maximo
         /// </summary>
         protected bool CheckOptional(int minOccurs)
         {
-            // This returns true when minOccurs is above zero, so a required element reports true
+            // This returns false when minOccurs is above zero, so a required element reports false
             // here.
-            if (minOccurs > 0) return true;
-            return false;
+            if (minOccurs > 0) return false;
+            return true;
         }
 
         /// <summary>
