@@ -36,8 +36,8 @@ namespace ElbeRix.Flow.Connector.MaximoGeneric
             TaskConfig = new MaximoGenericTaskConfig();
             TaskConfig.ReadXElement(element);
             ConnectorConfig = connectorConfig;
-            // Throws if the XML held no method, since ServiceMethod.Name is read unguarded.
-            DesignerDescription = "Maximo connector for service " + TaskConfig.ServiceName + " and method " + TaskConfig.ServiceMethod.Name;
+            // The method name is left blank if the XML held no method.
+            DesignerDescription = "Maximo connector for service " + TaskConfig.ServiceName + " and method " + TaskConfig.ServiceMethod?.Name;
             IsReversible = false;
         }
 
