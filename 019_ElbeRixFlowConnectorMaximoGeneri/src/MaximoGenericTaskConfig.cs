@@ -14,7 +14,18 @@ namespace ElbeRix.Flow.Connector.MaximoGeneric
         private const string XmlTagServiceName = "ServiceName";
 
         public string ServiceName { get; set; }
-        public WsMethod ServiceMethod { get; set; }
+        private WsMethod serviceMethod;
+        private WsMethod storedServiceMethod;
+
+        public WsMethod ServiceMethod
+        {
+            get => serviceMethod;
+            set
+            {
+                serviceMethod = value;
+                storedServiceMethod = value;
+            }
+        }
 
         /// <summary>
         /// Empty when either the service name or method is missing; both are needed to locate the
@@ -46,11 +57,11 @@ namespace ElbeRix.Flow.Connector.MaximoGeneric
 
             // Stored input values and response column choices are copied onto the live method so
             // the server's current definition is used with the saved settings.
-            resultWsMethod.Input.WriteValues(ServiceMethod.ClassValues);
-            resultWsMethod.UserResponseColumns = ServiceMethod.UserResponseColumns;
-            resultWsMethod.ServiceResponseColumns = ServiceMethod.ServiceResponseColumns;
+            resultWsMethod.Input.WriteValues(storedServiceMethod.ClassValues);
+            resultWsMethod.UserResponseColumns = storedServiceMethod.UserResponseColumns;
+            resultWsMethod.ServiceResponseColumns = storedServiceMethod.ServiceResponseColumns;
 
-            ServiceMethod = resultWsMethod;
+            serviceMethod = resultWsMethod;
 
             return resultWsWrapper;
         }
