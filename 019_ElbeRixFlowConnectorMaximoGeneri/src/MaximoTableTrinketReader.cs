@@ -73,7 +73,8 @@ namespace ElbeRix.Flow.Connector.MaximoGeneric
 
         private int GetOrdinal(string fieldName)
         {
-            return reader.GetOrdinal(fieldName);
+            var index = Array.IndexOf(fieldOrder, fieldName);
+            return index >= 0 ? index : Array.FindIndex(fieldOrder, f => string.Equals(f, fieldName, StringComparison.OrdinalIgnoreCase));
         }
     }
 }
