@@ -15,7 +15,7 @@ namespace ElbeRix.Flow.Connector.OPCUA.Contracts
         public Int32 DataTypeId { get; set; }
 
         public WriteValueOperation(string identifier, ReferenceDescription opcNodeReferenceDescription, Type inputType, Int32 dataTypeId)
-            : base(identifier + "_wd", "Write detailed", false)
+            : base(identifier + "_wd", "Write detailed", true)
         {
             ReferenceDescription = opcNodeReferenceDescription;
 
