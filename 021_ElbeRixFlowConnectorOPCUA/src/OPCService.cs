@@ -373,8 +373,8 @@ namespace ElbeRix.Flow.Connector.OPCUA
             List<OPCAttribute> propertyValues = new List<OPCAttribute>();
             // Absolute (server-qualified) NodeIds cannot be read in this session and are left out
             // of the read request.
-            ReadValueIdCollection nodesToRead = new ReadValueIdCollection((from r in references
-                                                                           where !r.NodeId.IsAbsolute
+            var readableReferences = references.Where(r => !r.NodeId.IsAbsolute).ToList();
+            ReadValueIdCollection nodesToRead = new ReadValueIdCollection((from r in readableReferences
                                                                            select new ReadValueId
                                                                            {
                                                                                NodeId = (NodeId)r.NodeId,
@@ -391,7 +391,7 @@ namespace ElbeRix.Flow.Connector.OPCUA
                     continue;
                 }
 
-                var name = Opc.Ua.Utils.Format("{0}", references[i]);
+                var name = Opc.Ua.Utils.Format("{0}", readableReferences[i]);
                 var value = "";
                 var dataType = "";
                 // For a bad status, the status code text replaces the value and DataType is left
