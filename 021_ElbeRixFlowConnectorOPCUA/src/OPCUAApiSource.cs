@@ -51,9 +51,10 @@ namespace ElbeRix.Flow.Connector.OPCUA
                 case VariableOperation variableOperation: {
                     // The service factory, node reference and data type are passed as constructor
                     // arguments for the assembly-backed variable operation.
-                    this.assemblyApiSource.CtorArguments = new object[] { this.serviceFactory, variableOperation.ReferenceDescription, variableOperation.DataType };
-                    this.assemblyApiSource.ReferencedObject = this.configuration;
-                    return this.assemblyApiSource.Execute(operation, username, password, taskAuthorization, trinkets, treasurer, packingKit, tableTrinketFactory);
+                    var variableApiSource = new AssemblyApiSource(Assembly.GetAssembly(typeof(StaticContent)));
+                    variableApiSource.CtorArguments = new object[] { this.serviceFactory, variableOperation.ReferenceDescription, variableOperation.DataType };
+                    variableApiSource.ReferencedObject = this.configuration;
+                    return variableApiSource.Execute(operation, username, password, taskAuthorization, trinkets, treasurer, packingKit, tableTrinketFactory);
                 }
                 case AssemblyMethodDescription generalOperation: {
                     this.assemblyApiSource.ReferencedObject = this.configuration;
