@@ -421,7 +421,7 @@ namespace ElbeRix.Flow.ApiConnector.UI
 						{
 						}
 					}
-					parameterPropertyGrid.PropertyGridAdapter = new RuntimeValueGridAdapter(selectedMethod.Inputs.ToList(), variableSpace, task?.Iterator)
+					parameterPropertyGrid.PropertyGridAdapter = new RuntimeValueGridAdapter(selectedMethod.Inputs.ToList(), variableSpace, iteratorSelector.VariableUsage)
 					{
 						allowLeadingZero = _allowLeadingZero
 					};
