@@ -288,16 +288,16 @@ namespace ElbeRix.Flow.ApiConnector.UI
                 case RuntimeMode.Iterator:
                     // Without a scope there is no iterator browser, so the empty editor is shown.
                     // The label then reports the iterator as invalid.
-                    if (this.Scope != null)
+                    if (this.Scope != null && this.iteratorBrowserControl != null)
                     {
                         // In iterator mode the expression is also loaded into the plain variable
                         // browser, so switching to Variable mode starts from it.
                         if (!string.IsNullOrEmpty(this.InputParameter.RuntimeValue.MappingExpression))
                         {
                             this.browserControl.SetValue(this.InputParameter.RuntimeValue.MappingExpression, true);
+                            this.iteratorBrowserControl.SetValue(this.InputParameter.RuntimeValue.MappingExpression, true);
                         }
 
-                        this.iteratorBrowserControl.SetValue(this.InputParameter.RuntimeValue.MappingExpression, true);
                         this.ShowControl(this.iteratorBrowserControl);
                     }
                     else
