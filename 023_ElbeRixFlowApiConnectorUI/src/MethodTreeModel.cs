@@ -140,7 +140,7 @@ namespace ElbeRix.Flow.ApiConnector.UI
 							yield return new TagNode(childNode.DisplayName, iconServiceOrNull, childNode.Description) { Tag = childNode };
 					}
 
-					if (node.Operations == null)
+					if (node.Operations == null && Debugger.IsAttached)
 						Debugger.Break();
 
 					if (node.Operations != null)
