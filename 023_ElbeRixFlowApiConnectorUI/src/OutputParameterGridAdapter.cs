@@ -46,6 +46,7 @@ namespace ElbeRix.Flow.ApiConnector.UI
 						// top adapter sees changes at every depth.
 						recordParamItem.OmitStatusChanged += (sender, args) => OmitStatusChanged?.Invoke(sender, EventArgs.Empty);
 						var adapter = new OutputParameterGridAdapter(outputParameter.OutputParamterDescriptions.ToList());
+						adapter.OmitStatusChanged += (sender, args) => OmitStatusChanged?.Invoke(sender, EventArgs.Empty);
 						recordParamItem.SubAdapter = adapter;
 						result.Add(recordParamItem);
 						break;
