@@ -94,6 +94,8 @@ namespace ElbeRix.Flow.ApiConnector.UI {
       // Nodes are added with fireEvents false so building the tree does not raise selection
       // changes before the mode-based selection below.
       comboTreeBox.Nodes.Clear(fireEvents);
+      tablesWithMatchingColumns.Clear();
+      tablesWithNoMatchingColumns.Clear();
       this.variableSpace = variableSpace;
       TargetTypes = targetTypes.ToArray();
       nodeToSelect = null;
@@ -187,8 +189,9 @@ namespace ElbeRix.Flow.ApiConnector.UI {
           }
         }
       }
-      // The table lists are fields and are never cleared here, so each recursive call and each
-      // Bind adds the tables again to the collection in hand.
+      // The table lists are fields filled across the recursion; only the top-level call adds the
+      // tables, to the root collection.
+      if (current.Count > 0) return;
       foreach (var comboTreeNode in tablesWithMatchingColumns) {
         collection.Add(comboTreeNode, false);
       }
