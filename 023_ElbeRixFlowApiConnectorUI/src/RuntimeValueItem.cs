@@ -103,7 +103,6 @@ namespace ElbeRix.Flow.ApiConnector.UI
     var ctrl = new ApiConnectorTypeOrScriptControl();
     ctrl.Bind(inputParameter, variableSpace, scope);
     control = ctrl;
-    return control;
    }
 
    control.Enabled = !ReadOnly;
