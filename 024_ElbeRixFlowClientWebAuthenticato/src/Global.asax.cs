@@ -26,12 +26,14 @@ namespace ElbeRix.Flow.Client.Web.Authenticator
         /// </summary>
         protected void Application_AuthenticateRequest(object sender, EventArgs e)
         {
-            // The origin header is added only when the setting exists and lists the request's own
-            // origin exactly.
+            // The origin header is added only when the setting exists and lists the caller's
+            // Origin header exactly.
+            Uri requestOrigin;
             if (ConfigurationManager.AppSettings.AllKeys.Contains(ALLOWED_ORIGINS) &&
-                !string.IsNullOrEmpty(GetAllowedOriginOrEmpty(ConfigurationManager.AppSettings[ALLOWED_ORIGINS], Request.Url)))
+                Uri.TryCreate(Request.Headers["Origin"], UriKind.Absolute, out requestOrigin) &&
+                !string.IsNullOrEmpty(GetAllowedOriginOrEmpty(ConfigurationManager.AppSettings[ALLOWED_ORIGINS], requestOrigin)))
             {
-                Response.AddHeader("Access-Control-Allow-Origin", GetAllowedOriginOrEmpty(ConfigurationManager.AppSettings[ALLOWED_ORIGINS], Request.Url));
+                Response.AddHeader("Access-Control-Allow-Origin", GetAllowedOriginOrEmpty(ConfigurationManager.AppSettings[ALLOWED_ORIGINS], requestOrigin));
                 Response.AddHeader("Access-Control-Allow-Credentials", "true");
             }
 
