@@ -210,7 +210,14 @@ namespace ElbeRix.Flow.Connector.AD
                 // through the AccountExpiry setter, which stores the marker.
                 if (!string.IsNullOrEmpty(details.AccountExpiry))
                 {
-                    ADProperties.SetProperty(directoryUser, "accountExpires", details.AccountExpiry);
+                    // An object read from the directory holds a short date; write its file time.
+                    string expiry = details.AccountExpiry;
+                    DateTime expiryDate;
+                    if (DateTime.TryParse(expiry, out expiryDate))
+                    {
+                        expiry = expiryDate.ToFileTime().ToString();
+                    }
+                    ADProperties.SetProperty(directoryUser, "accountExpires", expiry);
                 }
                 // An empty manager name clears manager. Otherwise the name is resolved to a user
                 // and its distinguished name stored; if no user is found, manager keeps its old
