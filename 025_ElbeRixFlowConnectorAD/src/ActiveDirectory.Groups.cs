@@ -166,7 +166,7 @@ namespace ElbeRix.Flow.Connector.AD
 				{
 					searcher.Filter = "(&(objectClass=group))";
 
-					var results = searcher.FindAll();
+					using (var results = searcher.FindAll())
 					if (results != null)
 					{
 						foreach (SearchResult result in results)
@@ -198,7 +198,7 @@ namespace ElbeRix.Flow.Connector.AD
 				{
 					searcher.Filter = "(&(objectClass=group))";
 
-					var results = searcher.FindAll();
+					using (var results = searcher.FindAll())
 					if (results != null)
 					{
 						foreach (SearchResult result in results)
@@ -241,7 +241,7 @@ namespace ElbeRix.Flow.Connector.AD
 						searcher.Filter = "(&(objectClass=group)(sAMAccountName=*" + EscapeLdapFilterValue(criteria) + "*))";
 					}
 
-					var resultsFound = searcher.FindAll();
+					using (var resultsFound = searcher.FindAll())
 					if (resultsFound != null)
 					{
 						foreach (SearchResult result in resultsFound)
@@ -293,8 +293,8 @@ namespace ElbeRix.Flow.Connector.AD
 			#region "[Delete]"
 
 			/// <summary>
-			/// Returns "" on success or a message. The membership count runs even when the group is
-			/// missing, and in that case its message overwrites the first.
+			/// Returns "" on success or a message. The membership count runs only when the group
+			/// exists.
 			/// </summary>
 			[ApiMethod()]
 			[DisplayName("Remove group")]
@@ -303,15 +303,16 @@ namespace ElbeRix.Flow.Connector.AD
 			public string RemoveGroup([ParameterDisplayName("Group name")] string groupName)
 			{
 				string retVal = string.Empty;
-				if (GetGroup(groupName) == null) retVal = "Group with given name does not exist";
+				if (GetGroup(groupName, false) == null) retVal = "Group with given name does not exist";
 				// A group that still has members is refused. GroupMembersCount can throw here,
 				// outside the try block.
-				if (GroupMembersCount(groupName) > 0) retVal = "Group cannot be deleted because it has members.";
+				else if (GroupMembersCount(groupName) > 0) retVal = "Group cannot be deleted because it has members.";
 				if (!string.IsNullOrEmpty(retVal)) return retVal;
 
 				try
 				{
-					using (var grp = GetGroup(groupName))
+					using (var context = new PrincipalContext(ContextType.Domain, Credentials.DomainName, Credentials.LDAPUser, Credentials.LDAPPassword))
+					using (var grp = PrincipalGroupe(context, groupName))
 					{
 						if (grp != null) grp.Delete();
 					}

@@ -125,6 +125,7 @@ namespace ElbeRix.Tests.Connectors
             Assert.Equal("False", (await Call(typeof(ActiveDirectoryMethods.Users), "UserExistsExt", ("userName", login))).ToString());
             Assert.Equal("", (await Call(typeof(ActiveDirectoryMethods.Groups), "RemoveGroup", ("groupName", group))).ToString());
             Assert.Equal("False", (await Call(typeof(ActiveDirectoryMethods.Groups), "GroupExists", ("groupName", group))).ToString());
+            Assert.Equal("Group with given name does not exist", (await Call(typeof(ActiveDirectoryMethods.Groups), "RemoveGroup", ("groupName", group))).ToString());
         }
     }
 }
