@@ -66,7 +66,7 @@ namespace ElbeRix.Flow.Connector.AD
 							// the single {0} placeholder.
 							searcher.Filter = string.Format("(&(objectClass=user)(|(mail=*{0}*)(sn=*{0}*)(givenName=*{0}*)(sAMAccountName=*{0}*)))", EscapeLdapFilterValue(criteria));
 						}
-						var results = searcher.FindAll();
+						using (var results = searcher.FindAll())
 						if (results != null)
 						{
 							foreach (SearchResult result in results)
@@ -957,7 +957,7 @@ namespace ElbeRix.Flow.Connector.AD
 				using (DirectorySearcher searcher = new DirectorySearcher(SearchRoot))
 				{
 					searcher.Filter = GetExpirationFilter(DateTime.Today, DateTime.Today.AddDays(daysToExpire), maxPwdAge);
-					SearchResultCollection results = searcher.FindAll();
+					using (SearchResultCollection results = searcher.FindAll())
 					if (results != null)
 					{
 						foreach (SearchResult result in results)
@@ -1055,7 +1055,7 @@ namespace ElbeRix.Flow.Connector.AD
 					searcher.SearchScope = SearchScope.Subtree;
 					searcher.Filter = "(&(objectCategory=person)(objectClass=user))";
 
-					var results = searcher.FindAll();
+					using (var results = searcher.FindAll())
 					if (results != null)
 					{
 						foreach (SearchResult result in results)

@@ -153,7 +153,7 @@ namespace ElbeRix.Flow.Connector.AD
 			DirectorySearcher searcher = new DirectorySearcher(SearchRoot);
 			searcher.Filter = "(&(objectClass=organizationalUnit))";
 
-			SearchResultCollection results = searcher.FindAll();
+			using (SearchResultCollection results = searcher.FindAll())
 			if (results != null)
 			{
 				foreach (SearchResult tmp in results)
@@ -233,7 +233,7 @@ namespace ElbeRix.Flow.Connector.AD
 
 			DirectorySearcher searcher = new DirectorySearcher(SearchRoot);
 
-			SearchResultCollection results = searcher.FindAll();
+			using (SearchResultCollection results = searcher.FindAll())
 			if (results != null)
 			{
 				foreach (SearchResult tmp in results)
@@ -263,7 +263,7 @@ namespace ElbeRix.Flow.Connector.AD
 			DirectorySearcher searcher = new DirectorySearcher(SearchRoot);
 			searcher.Filter = "(&(|(objectClass=organizationalUnit)(objectClass=container)))";
 
-			SearchResultCollection results = searcher.FindAll();
+			using (SearchResultCollection results = searcher.FindAll())
 			if (results != null)
 			{
 				foreach (SearchResult tmp in results)
