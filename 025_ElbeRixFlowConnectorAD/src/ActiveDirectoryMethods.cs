@@ -351,11 +351,12 @@ namespace ElbeRix.Flow.Connector.AD
 				FileSystemAccessRule accessrule2 = new FileSystemAccessRule(userSecurityIdentifier, rights, iFlagsSub, PropagationFlags.InheritOnly, AccessControlType.Allow);
 				dSecurity.ModifyAccessRule(AccessControlModification.Add, accessrule2, out accessAdded);
 
-				// Only this call writes the ACL to disk, so both rules must be built before it.
+				// This call writes the ACL to disk, so both rules must be built before it.
 				dInfo.SetAccessControl(dSecurity);
 
 				//Change Ownership
 				dSecurity.SetOwner(userSecurityIdentifier);
+				dInfo.SetAccessControl(dSecurity);
 			}
 			catch
 			{
@@ -521,7 +522,7 @@ namespace ElbeRix.Flow.Connector.AD
 
 							if (!string.IsNullOrEmpty(props.Container))
 							{
-								DirectoryEntry de = GetDirectoryEntryByName(props.Container);
+								DirectoryEntry de = GetDirectoryEntryByDistinguishedName(props.Container) ?? GetDirectoryEntryByName(props.Container);
 								if (de != null)
 								{
 									// The move happens after Save, because the entry's path
@@ -538,7 +539,7 @@ namespace ElbeRix.Flow.Connector.AD
 						// An empty Container resolves to the root entry. If a non-empty name
 						// matches nothing, de is null and no user is created, yet "" is still
 						// returned.
-						using (DirectoryEntry de = GetDirectoryEntryByName(props.Container))
+						using (DirectoryEntry de = GetDirectoryEntryByDistinguishedName(props.Container) ?? GetDirectoryEntryByName(props.Container))
 						{
 							if (de != null)
 							{
