@@ -148,6 +148,8 @@ namespace ElbeRix.Flow.Connector.Dynamics.AX
                 try
                 {
                     var ret = getNext().Invoke(input, getNext);
+                    if (ret.Exception != null)
+                        return input.CreateMethodReturn(null, new object[0]);
                     return ret;
                 }
                 catch
