@@ -55,9 +55,13 @@ namespace ElbeRix.Flow.Connector.Dynamics.AX.DynamicsAX
             foreach(var input in operation.Inputs.Where(inp => inp.RuntimeValue.Mode != RuntimeMode.NotSet))
             {
                 // Matches on field name only; an input with no matching field leaves field null
-                // and the next statement throws.
+                // and adds no range.
                 var field = dataSource.Fields.Cast<QueryDataFieldMetadata>()
                                             .FirstOrDefault(f => f.FieldName == input.Identifier);
+                if (field == null)
+                {
+                    continue;
+                }
 
                 // Ranges are added to the query object passed in, so reusing it for another call
                 // keeps these filters as well.
