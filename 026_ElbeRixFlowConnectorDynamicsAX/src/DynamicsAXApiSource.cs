@@ -63,9 +63,14 @@ namespace ElbeRix.Flow.Connector.Dynamics.AX
             ITableTrinketFactory tableTrinketFactory)
         {
             // Keeps the query service's configuration object so it can be put back in the finally
-            // block. The user and password are written onto that same object, so the restore
-            // brings back the reference, not the old values.
+            // block. The user and password are written onto that same object, so their old values
+            // are kept as well and restored along with the reference.
             var tCfg = this.queryService.Configuration;
+            var tUser = tCfg?.DynamicsAXUser;
+            var tPwd = tCfg?.DynamicsAXPwd;
+            var cCfg = this.connectorService.Configuration;
+            var cUser = cCfg?.DynamicsAXUser;
+            var cPwd = cCfg?.DynamicsAXPwd;
 
             try
             {
@@ -96,8 +101,7 @@ namespace ElbeRix.Flow.Connector.Dynamics.AX
                 else
                 {
 
-                    // The connector service configuration is never restored, so credentials set
-                    // here stay in effect for later runs on this singleton.
+                    // The connector service credentials set here are restored in the finally block.
                     if (!string.IsNullOrWhiteSpace(username))
                     {
                         this.connectorService.Configuration.DynamicsAXUser = username;
@@ -130,6 +134,16 @@ namespace ElbeRix.Flow.Connector.Dynamics.AX
             finally
             {
                 this.queryService.Configuration = tCfg;
+                if (tCfg != null)
+                {
+                    tCfg.DynamicsAXUser = tUser;
+                    tCfg.DynamicsAXPwd = tPwd;
+                }
+                if (cCfg != null)
+                {
+                    cCfg.DynamicsAXUser = cUser;
+                    cCfg.DynamicsAXPwd = cPwd;
+                }
             }
         }
     }

@@ -52,7 +52,7 @@ namespace ElbeRix.Tests.Connectors
         }
 
         /// <summary>Maps the named inputs to variables of the same name; the others are left out of the call.</summary>
-        private Task<Trinket> Run(OperationDescription operation, Dictionary<string, Trinket> input, RuntimeMode unused = RuntimeMode.Ignore)
+        private Task<Trinket> Run(OperationDescription operation, Dictionary<string, Trinket> input, RuntimeMode unused = RuntimeMode.Ignore, string user = "", string password = "")
         {
             foreach (var parameter in operation.Inputs)
             {
@@ -61,7 +61,7 @@ namespace ElbeRix.Tests.Connectors
                     : new RuntimeConfiguration { Mode = unused };
             }
             var step = connector.ParseTask(new MethodCallTask(operation, null, null).ToXml());
-            return step.Execute(input, "", "", Enumerable.Empty<ITaskAuthorization>(), new InMemoryTreasurer(), null, TableTrinketFactory.StoreInMemoryFactory(), new TimeMeasurement("test"));
+            return step.Execute(input, user, password, Enumerable.Empty<ITaskAuthorization>(), new InMemoryTreasurer(), null, TableTrinketFactory.StoreInMemoryFactory(), new TimeMeasurement("test"));
         }
 
         private static Dictionary<string, Trinket> Values(params string[] pairs) =>
@@ -94,6 +94,14 @@ namespace ElbeRix.Tests.Connectors
             Assert.Contains("record does not exist", error.Message);
             Assert.False(connector.TestCredentials("axuser", "wrong"));
             Assert.True(connector.TestCredentials("axuser", "secret"));
+        }
+
+        [Fact]
+        public async Task AStepRunUnderItsOwnAccountLeavesTheConfiguredAccountToTheNextStep()
+        {
+            var create = Operations("Tables", "CustTable").Single(o => o.Identifier == "CreateCustTable");
+            await Assert.ThrowsAnyAsync<Exception>(() => Run(create, Values("AccountNum", "C-3", "Name", "Crane"), user: "axuser", password: "wrong"));
+            Assert.Equal(BooleanTrinket.True, await Run(create, Values("AccountNum", "C-3", "Name", "Crane")));
         }
     }
 }
