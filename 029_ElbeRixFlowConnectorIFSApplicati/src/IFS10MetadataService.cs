@@ -134,8 +134,8 @@ namespace ElbeRix.Flow.Connector.IFSApplications10
                 var assemblyPaths = config.GetAssemblyPathsFromConfig(IFSConfiguration.IFSVersion.IFSApplications10);
                 ResolveEventHandler resolveHandler = null;
                 // The handler refers to itself so it can detach itself. The detaching action is
-                // only recorded once the handler has run, so the finally block removes it only if
-                // a resolve happened during this call.
+                // recorded as soon as the handler is attached, so the finally block always removes
+                // it at the end of this call.
                 resolveHandler = (sender, args) =>
                 {
                     cleanupAction = () => { AppDomain.CurrentDomain.AssemblyResolve -= resolveHandler; };
@@ -153,6 +153,7 @@ namespace ElbeRix.Flow.Connector.IFSApplications10
                     return Assembly.LoadFile(assemblyPaths[args.Name.Split(',')[0]] ?? throw new Exception("Failed to locate IFS assembly"));
                 };
                 AppDomain.CurrentDomain.AssemblyResolve += resolveHandler;
+                cleanupAction = () => { AppDomain.CurrentDomain.AssemblyResolve -= resolveHandler; };
                 // The resolver must be attached before this call, because the IFS types are first
                 // touched while it runs.
                 return InternalGetRootNodes(request);
@@ -215,6 +216,7 @@ namespace ElbeRix.Flow.Connector.IFSApplications10
                     return Assembly.LoadFile(assemblyPaths[args.Name.Split(',')[0]] ?? throw new Exception("Failed to locate IFS assembly"));
                 };
                 AppDomain.CurrentDomain.AssemblyResolve += resolveHandler;
+                cleanupAction = () => { AppDomain.CurrentDomain.AssemblyResolve -= resolveHandler; };
                 return InternalGetChildNodes(request);
             }
             finally
@@ -274,6 +276,7 @@ namespace ElbeRix.Flow.Connector.IFSApplications10
                     return Assembly.LoadFile(assemblyPaths[args.Name.Split(',')[0]] ?? throw new Exception("Failed to locate IFS assembly"));
                 };
                 AppDomain.CurrentDomain.AssemblyResolve += resolveHandler;
+                cleanupAction = () => { AppDomain.CurrentDomain.AssemblyResolve -= resolveHandler; };
                 return InternalGetOperations(request);
             }
             finally
@@ -333,6 +336,7 @@ namespace ElbeRix.Flow.Connector.IFSApplications10
                     return Assembly.LoadFile(assemblyPaths[args.Name.Split(',')[0]] ?? throw new Exception("Failed to locate IFS assembly"));
                 };
                 AppDomain.CurrentDomain.AssemblyResolve += resolveHandler;
+                cleanupAction = () => { AppDomain.CurrentDomain.AssemblyResolve -= resolveHandler; };
                 return InternalGetParameters(request);
             }
             finally
