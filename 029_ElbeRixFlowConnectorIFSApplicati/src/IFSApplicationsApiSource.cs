@@ -103,6 +103,7 @@ namespace ElbeRix.Flow.Connector.IFSApplications10
 					return GetAssemblyFromPath(assemblyPaths, args);
 				};
 				AppDomain.CurrentDomain.AssemblyResolve += resolveHandler;
+				cleanupAction = () => AppDomain.CurrentDomain.AssemblyResolve -= resolveHandler;
 				var task = new IFSOperationTask(config);
 				return task.ExecuteOperation(operation, trinkets, username, password);
 			}
@@ -142,6 +143,7 @@ namespace ElbeRix.Flow.Connector.IFSApplications10
 					return GetAssemblyFromPath(assemblyPaths, args);
 				};
 				AppDomain.CurrentDomain.AssemblyResolve += resolveHandler;
+				cleanupAction = () => AppDomain.CurrentDomain.AssemblyResolve -= resolveHandler;
 				var task = new IFSOperationTask();
 				return task.TestCredentials(config.Server, user, password);
 			}
@@ -651,7 +653,7 @@ namespace ElbeRix.Flow.Connector.IFSApplications10
 					{
 						attr.Parse(convVal);
 					}
-					else if (attr.TryParse(convVal, out object convertedVal))
+					else if (attr?.TryParse(convVal, out object convertedVal) == true)
 					{
 						attr.Parse(convVal);
 					}
