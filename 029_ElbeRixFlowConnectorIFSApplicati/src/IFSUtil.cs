@@ -217,7 +217,7 @@ namespace ElbeRix.Flow.Connector.IFSApplications10
             return new ColumnInfo
             {
                 IsKey = columnInfoString[0] == 'K' || columnInfoString[0] == 'P',
-                IsMandatory = false,
+                IsMandatory = columnInfoString[1] == 'M',
                 IsInsertable = columnInfoString[2] == 'I',
                 IsUpdateable = columnInfoString[3] == 'U'
             };
