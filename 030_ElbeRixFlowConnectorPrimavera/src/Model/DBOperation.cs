@@ -122,7 +122,7 @@ namespace ElbeRix.Flow.Connector.Primavera.Model
                             {      //there is not any PENDING transaction task being sent earlier
                                    // Create head object then task object and persist
                                 int maxTransactionId = dbContext.CHGHEADs.Any() ? dbContext.CHGHEADs.Max(h => h.transaction_id) : 0;
-                                if (maxTransactionId > 0)
+                                if (maxTransactionId >= 0)
                                 {
                                     // The new transaction id is one above the current maximum. The
                                     // head and the task rows share it, and both are inserted in a
@@ -221,7 +221,7 @@ namespace ElbeRix.Flow.Connector.Primavera.Model
                             {      //there is not any PENDING transaction task being sent earlier
                                    // Create head object then task object and persist
                                 int maxTransactionId = dbContext.CHGHEADs.Any() ? dbContext.CHGHEADs.Max(h => h.transaction_id) : 0;
-                                if (maxTransactionId > 0)
+                                if (maxTransactionId >= 0)
                                 {
                                     var headObject = new CHGHEAD()
                                     {
@@ -307,10 +307,9 @@ namespace ElbeRix.Flow.Connector.Primavera.Model
                                     udfDate = updValue.StartDate;
                                 else if (udfTypeObjectId == 130)
                                     udfDate = updValue.FinishDate;
-                                // This Parse receives udfValue directly, so an empty date
-                                // submission throws here while a stored value exists. The message
-                                // is then returned.
-                                udfValueChanged = Helper.IsValueChanged(udfDate, DateTime.Parse(udfValue));
+                                // An empty date submission is compared as null against the
+                                // stored date.
+                                udfValueChanged = Helper.IsValueChanged(udfDate, udfValue == null ? (DateTime?)null : DateTime.Parse(udfValue));
                             }
                         }
                         else if (udfValue != null)
@@ -514,8 +513,8 @@ namespace ElbeRix.Flow.Connector.Primavera.Model
 
         #region CHGHEAD
         /// <summary>
-        /// Creates and saves a head row on its own and returns it, or returns null when no row is
-        /// created. The date and progress parameters are not stored on the head.
+        /// Creates and saves a head row on its own and returns it. The date and progress parameters
+        /// are not stored on the head.
         /// </summary>
         CHGHEAD CreateEntryInCHGHEAD(int activityObjectId, decimal? percentComplete, decimal? remainingDuration, DateTime actualStartDate, DateTime actualEndDate, DateTime expectedFinishDate, string userName, int userId)
         {
@@ -526,7 +525,7 @@ namespace ElbeRix.Flow.Connector.Primavera.Model
                 // The new id is the current maximum plus one, read and written in separate round
                 // trips on this context.
                 int maxTransactionId = dbContext.CHGHEADs.Any() ? dbContext.CHGHEADs.Max(h => h.transaction_id) : 0;
-                if (maxTransactionId > 0)
+                if (maxTransactionId >= 0)
                 {
                     headObject = new CHGHEAD()
                     {
