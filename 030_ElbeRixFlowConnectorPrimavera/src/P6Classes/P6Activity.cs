@@ -241,10 +241,10 @@ namespace ElbeRix.Flow.Connector.Primavera.P6Classes
         public int? RemainingHours { get; set; }
 
         /// <summary>
-        /// This assumes 8 hours per day. It throws InvalidOperationException when RemainingDuration
+        /// This assumes 8 hours per day. It returns null when RemainingDuration
         /// is null. Math.Round rounds halves to even, so 20 hours gives 2.5 and then 2.
         /// </summary>
-        public double? RemainingDurationInDays { get { return Math.Round(RemainingDuration.Value / 8); } }
+        public double? RemainingDurationInDays { get { return RemainingDuration.HasValue ? Math.Round(RemainingDuration.Value / 8) : (double?)null; } }
 
         /// <summary>
         /// Remaining labor units
