@@ -86,6 +86,10 @@ namespace ElbeRix.Flow.Connector.Primavera
                 {
                     var read = ReadBasicItems<P6WSStubs.Ws.P6.NotebookTopic.ReadNotebookTopics>.Instance;
                     read.OrderBy = "Name asc";
+                    if (filter != "")
+                    {
+                        read.Filter = filter;
+                    }
                     foreach (var item in service.ReadNotebookTopics(read))
                     {
                         list.Add(new P6Classes.P6NotebookTopic(item));
@@ -363,6 +367,22 @@ namespace ElbeRix.Flow.Connector.Primavera
                     {
                         filter += String.Format(" and Name like '%{0}%'", activityName);
                     }
+                }
+
+                if (dateFrom != "")
+                {
+                    if (filter == "")
+                        filter += String.Format(" CreateDate >= CONVERT(datetime,'{0}',120)", dateFrom);
+                    else
+                        filter += String.Format(" and CreateDate >= CONVERT(datetime,'{0}',120)", dateFrom);
+                }
+
+                if (dateTo != "")
+                {
+                    if (filter == "")
+                        filter += String.Format(" CreateDate <= CONVERT(datetime,'{0}',120)", dateTo);
+                    else
+                        filter += String.Format(" and CreateDate <= CONVERT(datetime,'{0}',120)", dateTo);
                 }
 
                 return this.GetActivitiesByFilter(filter, getAdditionalInformation);
@@ -941,6 +961,7 @@ namespace ElbeRix.Flow.Connector.Primavera
                             var list = new P6WSStubs.Ws.P6.ActivityCodeAssignment.ActivityCodeAssignment[1];
                             list[0]=codeAssignment ;
                             service.CreateActivityCodeAssignments(list);
+                            result = true;
                         }
                     }
                 }
@@ -1395,7 +1416,7 @@ namespace ElbeRix.Flow.Connector.Primavera
                 try
                 {
                     var codesAssignmentsOwnersSteps = new P6Helper.CodesAssignmentsOwnersSteps(Credentials);
-                    codesAssignmentsOwnersSteps.CreateActivityStep(activityObjectId, stepName, (double)percentComplete);
+                    result = codesAssignmentsOwnersSteps.CreateActivityStep(activityObjectId, stepName, (double)percentComplete);
                 }
                 catch (System.Exception ex)
                 {

@@ -41,6 +41,7 @@ namespace ElbeRix.Tests.Connectors
                 var notes = await Records(ApiStep.Run(connector, "ActivityNotes", "GetActivityNotesByActivityObjectId", ("activityObjectId", "102")));
                 Assert.Equal("Steel delivered", notes.Single()["Note"]);
                 Assert.Equal("31", notes.Single()["NotebookTopicObjectId"]);
+                Assert.Empty(await Records(ApiStep.Run(connector, "P6Helper", "GetNotebookTopic", ("filter", "Name='Schedule'"))));
 
                 var refused = await ApiStep.Run(Connector(url, "wrong"), "Activities", "UpdateActivityStatus", ("activityObjectId", "102"), ("statusValue", "Completed"));
                 Assert.Contains("Authentication failed", refused.ToString());
