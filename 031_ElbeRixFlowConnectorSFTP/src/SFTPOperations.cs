@@ -309,9 +309,8 @@ namespace ElbeRix.Flow.Connector.SFTP
 				sftpClient.KeyStorage = new TElSSHMemoryKeyStorage();
 				sftpClient.KeyStorage.Add(pk);
 			}
-			// Throws if InteractiveLogon is null, although the keyboard handler treats null as
-			// possible.
-			if (configuration.Authentication.InteractiveLogon.Any())
+			// A null InteractiveLogon is treated like an empty one, as in the keyboard handler.
+			if (configuration.Authentication.InteractiveLogon != null && configuration.Authentication.InteractiveLogon.Any())
 			{
 				sftpClient.AuthenticationTypes |= AuthTypeKeyboard;
 			}
@@ -666,12 +665,13 @@ namespace ElbeRix.Flow.Connector.SFTP
 			{
 				ExecuteSftpOperation(() =>
 				{
-					// New directories get only user read and write in the attributes sent.
+					// New directories get user read, write and execute in the attributes sent.
 					sftpClient.MakeDirectory(path,
                         new TElSftpFileAttributes()
 						{
 							UserRead = true,
-							UserWrite = true
+							UserWrite = true,
+							UserExecute = true
 						});
 				});
 			}

@@ -64,6 +64,8 @@ namespace SBSftpCommon
         public bool UserRead { get; set; }
 
         public bool UserWrite { get; set; }
+
+        public bool UserExecute { get; set; }
     }
 
     /// <summary>An entry of a remote directory listing.</summary>
@@ -459,12 +461,13 @@ namespace SBSimpleSftp
             Run(() =>
             {
                 client.CreateDirectory(path);
-                if (attributes != null && (attributes.UserRead || attributes.UserWrite))
+                if (attributes != null && (attributes.UserRead || attributes.UserWrite || attributes.UserExecute))
                 {
                     // The given owner rights are granted on top of the server's default mode.
                     var current = client.GetAttributes(path);
                     current.OwnerCanRead |= attributes.UserRead;
                     current.OwnerCanWrite |= attributes.UserWrite;
+                    current.OwnerCanExecute |= attributes.UserExecute;
                     client.SetAttributes(path, current);
                 }
             });
