@@ -395,8 +395,7 @@ namespace ElbeRix.Flow.Connector.SharePoint.Apps
 						// at position 0, so the whole array is uploaded. A null array throws here
 						// and is reported as a failure.
 						var ms = new MemoryStream(byteArray);
-						UploadFileFromStream(ms, listName, filename, overwriteIfExists);
-						return OperationResult.Success;
+						return UploadFileFromStream(ms, listName, filename, overwriteIfExists);
 					}
 					catch (Exception ex)
 					{
@@ -473,11 +472,12 @@ namespace ElbeRix.Flow.Connector.SharePoint.Apps
 						// The file stays open only for the duration of the upload and is released
 						// even if the upload throws. The path is resolved on the server that runs
 						// this code, not on the client's machine.
+						OperationResult result;
 						using (var stream = System.IO.File.OpenRead(localFilename))
 						{
-							UploadFileFromStream(stream, listName, filename, overwriteIfExists);
+							result = UploadFileFromStream(stream, listName, filename, overwriteIfExists);
 						}
-						return OperationResult.Success;
+						return result;
 					}
 					catch (Exception ex)
 					{

@@ -51,6 +51,30 @@ namespace ElbeRix.Tests.Connectors
         }
 
         [Fact]
+        public async Task UploadOntoAnExistingFileWithoutOverwriteReportsAFailure()
+        {
+            var url = $"http://127.0.0.1:{ConnectorRun.FreePort()}";
+            using (var site = InMemorySite.Register(url, "spadmin", "pw"))
+            {
+                var connector = ApiStep.Connector<SharePointConnector>(new SharePointConnectorConfiguration { URL = url, User = "spadmin", Password = "pw" });
+                var local = Path.GetTempFileName();
+                try
+                {
+                    System.IO.File.WriteAllText(local, "first");
+                    await ApiStep.Run(connector, "UploadAndDownload", "UploadFileFromPath", ("localFilename", local), ("listName", "Documents"), ("filename", "memo.txt"));
+                    System.IO.File.WriteAllText(local, "second");
+                    var kept = (RecordTrinket)await ApiStep.Run(connector, "UploadAndDownload", "UploadFileFromPath", ("localFilename", local), ("listName", "Documents"), ("filename", "memo.txt"), ("overwriteIfExists", false));
+                    Assert.Equal("False", kept["Successful"].ToString());
+                    Assert.Contains("already exists", kept["ErrorMessage"].ToString());
+                }
+                finally
+                {
+                    System.IO.File.Delete(local);
+                }
+            }
+        }
+
+        [Fact]
         public async Task AddsListItemsAndFindsThemWithCaml()
         {
             var url = $"http://127.0.0.1:{ConnectorRun.FreePort()}";
