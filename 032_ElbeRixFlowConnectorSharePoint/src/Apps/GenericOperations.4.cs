@@ -58,6 +58,11 @@ namespace ElbeRix.Flow.Connector.SharePoint.Apps
                             return OperationResult.Success;
                         }
                     }
+                    catch (ServerException x) when (x.ServerErrorCode == -2147024894)
+                    {
+                        // A missing file counts as success, as the description says.
+                        return OperationResult.Success;
+                    }
                     catch (UnauthorizedAccessException x)
                     {
                         // This catch must stay before the general Exception catch. Otherwise

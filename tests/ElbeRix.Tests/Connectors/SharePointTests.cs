@@ -75,6 +75,18 @@ namespace ElbeRix.Tests.Connectors
         }
 
         [Fact]
+        public async Task DeletingAMissingFileSucceeds()
+        {
+            var url = $"http://127.0.0.1:{ConnectorRun.FreePort()}";
+            using (var site = InMemorySite.Register(url, "spadmin", "pw"))
+            {
+                var connector = ApiStep.Connector<SharePointConnector>(new SharePointConnectorConfiguration { URL = url, User = "spadmin", Password = "pw" });
+                var deleted = (RecordTrinket)await ApiStep.Run(connector, "FileManagement", "DeleteFile", ("listName", "Documents"), ("filename", "nope.txt"));
+                Assert.Equal("True", deleted["Successful"].ToString());
+            }
+        }
+
+        [Fact]
         public async Task AddsListItemsAndFindsThemWithCaml()
         {
             var url = $"http://127.0.0.1:{ConnectorRun.FreePort()}";
