@@ -266,7 +266,7 @@ namespace ElbeRix.Flow.Connector.SharePoint.Apps
                               "<Where>" +
                                (!includeFinishedTasks ? "<And>" : "") +
                                  (!includeFinishedTasks ? "<Lt><FieldRef Name='PercentComplete'/><Value Type='Number'>1.00</Value></Lt>" : "") +
-                                 "<In><FieldRef Name='AssignedTo' LookupId='TRUE' /><Values><Value Type='Integer'>" + (userid > -1 ? userid.ToString() : "<UserID />") + "<UserID /></Value></Values></In>" +
+                                 "<In><FieldRef Name='AssignedTo' LookupId='TRUE' /><Values><Value Type='Integer'>" + (userid > -1 ? userid.ToString() : "<UserID />") + "</Value></Values></In>" +
                                (!includeFinishedTasks ? "</And>" : "") +
                               "</Where>" +
                            "</Query>" +
