@@ -152,6 +152,10 @@ namespace ElbeRix.Flow.Connector.SharePoint.Apps
                                 task.AssignedTo = task.AssignedTo.Union(new UserLookup[] { new UserLookup() { UserID = userId } }).ToArray();
                             }
 
+                            item["AssignedTo"] = task.AssignedTo.Select(u => new FieldUserValue() { LookupId = u.UserID }).ToArray();
+                            item.Update();
+                            ctx.ExecuteQuery();
+
                             return OperationResult.Success;
                         }
                     }

@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using ElbeRix.Flow.Connector.SharePoint;
+using ElbeRix.Flow.Connector.SharePoint.Apps;
 using ElbeRix.Flow.Engine.Runtime.Data;
 using Microsoft.SharePoint.Client;
 using Xunit;
@@ -83,6 +84,27 @@ namespace ElbeRix.Tests.Connectors
                 var connector = ApiStep.Connector<SharePointConnector>(new SharePointConnectorConfiguration { URL = url, User = "spadmin", Password = "pw" });
                 var deleted = (RecordTrinket)await ApiStep.Run(connector, "FileManagement", "DeleteFile", ("listName", "Documents"), ("filename", "nope.txt"));
                 Assert.Equal("True", deleted["Successful"].ToString());
+            }
+        }
+
+        [Fact]
+        public void ATaskAssignedToAUserIsListedForThatUser()
+        {
+            var url = $"http://127.0.0.1:{ConnectorRun.FreePort()}";
+            using (var site = InMemorySite.Register(url, "spadmin", "pw"))
+            {
+                site.Web.SiteUsers.AddUser(new User { Id = 2, LoginName = "jane", Title = "Jane" });
+                var task = site.Web.Lists.Create("Tasks", BaseType.GenericList).AddItem(new ListItemCreationInformation());
+                task["Title"] = "Review";
+                task["PercentComplete"] = 0.5;
+                var id = task.Id;
+                var credentials = new SharePointCredentials { Url = url, User = "spadmin", Password = "pw" };
+
+                var assigned = new GenericOperations.Tasks.UpdateTask(credentials).AssignUserToTask("Tasks", id, 2);
+                Assert.True(assigned.Successful, assigned.ErrorMessage);
+                var listed = new GenericOperations.Tasks.ListTasks(credentials).ListTasksByUser("Tasks", 2);
+                Assert.True(listed.Successful, listed.ErrorMessage);
+                Assert.Equal(id, Assert.Single(listed.Result).ID);
             }
         }
 
