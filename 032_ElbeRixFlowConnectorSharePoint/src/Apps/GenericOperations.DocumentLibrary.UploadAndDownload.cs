@@ -80,6 +80,7 @@ namespace ElbeRix.Flow.Connector.SharePoint.Apps
                         // TrimStart keeps a single slash at the join. For example, root
                         // "/site/Docs" and "/a/f.txt" give "/site/Docs/a/f.txt".
                         var fi = Microsoft.SharePoint.Client.File.OpenBinaryDirect(ctx, doclib.RootFolder.ServerRelativeUrl + '/' + remoteFilename.TrimStart('/'));
+                        using Stream remoteStream = fi.Stream;
 
                         // The existing file is deleted first because OpenWrite does not truncate.
                         // Writing a shorter download over a longer file would otherwise leave the
@@ -126,6 +127,7 @@ namespace ElbeRix.Flow.Connector.SharePoint.Apps
                         // The url is used as given, with no slash normalization, unlike the
                         // library-relative overloads.
                         var fi = Microsoft.SharePoint.Client.File.OpenBinaryDirect(ctx, serverRelativeUrl);
+                        using Stream remoteStream = fi.Stream;
 
                         // The file is deleted before writing for the same reason: OpenWrite keeps
                         // any tail beyond the bytes it writes.
