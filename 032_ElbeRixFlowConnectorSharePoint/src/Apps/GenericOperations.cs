@@ -155,14 +155,14 @@ namespace ElbeRix.Flow.Connector.SharePoint.Apps
             {
                 // The file stream stays open until the upload call returns and is then closed by
                 // the using block.
+                OperationResult result;
                 using (var stream = System.IO.File.OpenRead(localFilename))
                 {
-                    // The result of the stream overload is not checked. Its failures come back as
-                    // a failed result, so this method still returns Success unless that call
-                    // throws.
-                    AddAttchedFileFromStreamInternal(listName, itemId, filename, stream);
+                    // The result of the stream overload, including a failed result, is returned
+                    // to the caller.
+                    result = AddAttchedFileFromStreamInternal(listName, itemId, filename, stream);
                 }
-                return OperationResult.Success;
+                return result;
             }
             catch (Exception ex)
             {
@@ -178,10 +178,10 @@ namespace ElbeRix.Flow.Connector.SharePoint.Apps
             try
             {
                 Stream stream = new MemoryStream(byteArray);
-                // Same as the path overload: the stream overload's result is discarded, and only
-                // an exception it throws changes the outcome.
-                AddAttchedFileFromStreamInternal(listName, itemId, filename, stream);
-                return OperationResult.Success;
+                // Same as the path overload: the stream overload's result is returned to the
+                // caller.
+                var result = AddAttchedFileFromStreamInternal(listName, itemId, filename, stream);
+                return result;
             }
             catch (Exception ex)
             {
