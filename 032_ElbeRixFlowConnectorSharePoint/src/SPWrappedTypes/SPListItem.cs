@@ -52,8 +52,8 @@ namespace ElbeRix.Flow.Connector.SharePoint.SPWrappedTypes
         {
             this.listItem = item;
             // Falls back to an empty string when Title was not loaded. A loaded but null Title
-            // would throw here.
-            this.Title = !item.IsPropertyAvailable("Title") ? "" : item.FieldValues["Title"].ToString();
+            // also becomes an empty string.
+            this.Title = !item.IsPropertyAvailable("Title") || item.FieldValues["Title"] == null ? "" : item.FieldValues["Title"].ToString();
 
             this.FileSystemObjectType = item.FileSystemObjectType;
             if (item.IsPropertyAvailable("Created"))
