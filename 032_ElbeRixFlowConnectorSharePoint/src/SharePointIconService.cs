@@ -47,10 +47,14 @@ namespace ElbeRix.Flow.Connector.SharePoint
 					string resourceLocation = "ElbeRix.Flow.Connector.SharePoint.Icons." + imageName + ".png";
 					using (var stream = Assembly.GetExecutingAssembly().GetManifestResourceStream(resourceLocation))
 					{
-						// The stream is disposed after loading while the image stays cached.
-						var result = Image.FromStream(stream);
-						ImageCache[key] = result;
-						return result;
+						// The cached image is a copy, so it does not need the stream, which is disposed
+						// after loading.
+						using (var loaded = Image.FromStream(stream))
+						{
+							var result = new Bitmap(loaded);
+							ImageCache[key] = result;
+							return result;
+						}
 					}
 				}
 			}
