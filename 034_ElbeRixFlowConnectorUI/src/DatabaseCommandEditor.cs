@@ -624,7 +624,7 @@ namespace ElbeRix.Flow.Connector.UI
 
             if (commandTypeComboBox.SelectedIndex == -1)
             {
-                ValidateSql(scriptText, false);
+                return;
             }
 
             switch (((CommandType)commandTypeComboBox.SelectedItem).LocalName)
