@@ -148,6 +148,10 @@ namespace ElbeRix.Flow.Connector.UI.Dynamics.CRM.EditorControls
         private void LoadKeyAttribute(CrmTaskConfig taskConfig)
         {
             var keyMetaAtribute = CrmUtil.GetKeyMetaAttribute(taskConfig.EntityName);
+            if (keyMetaAtribute == null)
+            {
+                return;
+            }
 
             var keyAttribute = taskConfig.OparationAttributes
                 .FirstOrDefault(a => a.Name == keyMetaAtribute.Name);
@@ -185,6 +189,10 @@ namespace ElbeRix.Flow.Connector.UI.Dynamics.CRM.EditorControls
             }
 
             var keyMetaAttribute = CrmUtil.GetKeyMetaAttribute(taskConfig.EntityName);
+            if (keyMetaAttribute == null)
+            {
+                return;
+            }
 
             taskConfig.OparationAttributes.Add(new CrmAttributeInfo()
             {
