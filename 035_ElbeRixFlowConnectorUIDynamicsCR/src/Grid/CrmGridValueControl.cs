@@ -34,8 +34,8 @@ namespace ElbeRix.Flow.Connector.UI.Dynamics.CRM.Grid
 		#region Methods
 		/// <summary>
 		/// The editor stays hidden until Enter. The option descriptions are passed in metadata
-		/// order as the enum choices. The text box is refreshed only when the editor reports a
-		/// change.
+		/// order as the enum choices. The text box is refreshed on bind and whenever the editor
+		/// reports a change.
 		/// </summary>
 		public void Bind(TypeOrScriptValue currentValue, CrmMetaAttribute metaAttribute)
 		{
@@ -44,6 +44,7 @@ namespace ElbeRix.Flow.Connector.UI.Dynamics.CRM.Grid
 
 			typeOrScriptControl.Visible = false;
 			valueTextBox.BackColor = Color.Beige;
+			UpdateValueTextBox();
 
 			typeOrScriptControl.Bind(
 				new TypeOrScriptInfo
@@ -90,7 +91,7 @@ namespace ElbeRix.Flow.Connector.UI.Dynamics.CRM.Grid
 		private void UpdateValueTextBox()
 		{
 			// A null value shows as empty text, so GetDisplayValue is never called for it.
-			valueTextBox.Text = CurrentValue.IsNull ? string.Empty : CurrentValue.GetDisplayValue();
+			valueTextBox.Text = CurrentValue == null || CurrentValue.IsNull ? string.Empty : CurrentValue.GetDisplayValue();
 		}
 
 		#endregion
