@@ -887,7 +887,7 @@ public partial class HtmlEditorPopUpForm : Form
                     if (currentPos >= innerStartIndex && currentPos <= innerEndIndex)
                     {
                         //show autocomplete for iterate contents
-                        if (!string.IsNullOrWhiteSpace(table))
+                        if (!string.IsNullOrWhiteSpace(table) && Html2PdfCurrent.VariableSpace.ContainsTableVariable(table))
                         {
                             var tableVariable = Html2PdfCurrent.VariableSpace.GetTableVariable(table);
                             var columnNames = tableVariable.Members.Values.Select(workflowVariable => workflowVariable.Name).ToList();
@@ -1346,7 +1346,7 @@ public partial class HtmlEditorPopUpForm : Form
                 if (currentPos >= innerStartIndex && currentPos <= innerEndIndex)
                 {
                     var table = iterateNode.Attributes["table"]?.Value;
-                    if (!string.IsNullOrWhiteSpace(table))
+                    if (!string.IsNullOrWhiteSpace(table) && Html2PdfCurrent.VariableSpace.ContainsTableVariable(table))
                     {
                         var tableVariable = Html2PdfCurrent.VariableSpace.GetTableVariable(table);
                         var columnNames = tableVariable.Members.Values.Select(workflowVariable => workflowVariable.Name).ToList();
