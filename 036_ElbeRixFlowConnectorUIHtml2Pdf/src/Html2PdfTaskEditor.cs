@@ -590,12 +590,12 @@ namespace ElbeRix.Flow.Connector.UI.Html2Pdf
             {
                 return;
             }
-            // A text that is not an int keeps only its digits. For example "12.5pt" becomes "125",
-            // and "1 0" already became "10" through the space removal above. "-5" parses as an
-            // int, so it is kept as it is.
+            // A text that is not an int keeps only its digits before any decimal separator. For
+            // example "12.5pt" becomes "12", and "1 0" already became "10" through the space
+            // removal above. "-5" parses as an int, so it is kept as it is.
             if (!int.TryParse(text, out _))
             {
-                text = new string(text.Where(char.IsDigit).ToArray());
+                text = new string(text.TakeWhile(c => c != '.' && c != ',').Where(char.IsDigit).ToArray());
             }
             // If nothing is left after cleaning, the connector default is used. When the editor
             // was built without a connector, the value already in TaskConfig is kept instead.
@@ -619,7 +619,7 @@ namespace ElbeRix.Flow.Connector.UI.Html2Pdf
             }
             if (!int.TryParse(text, out _))
             {
-                text = new string(text.Where(char.IsDigit).ToArray());
+                text = new string(text.TakeWhile(c => c != '.' && c != ',').Where(char.IsDigit).ToArray());
             }
             if (text == "")
             {
@@ -640,7 +640,7 @@ namespace ElbeRix.Flow.Connector.UI.Html2Pdf
             }
             if (!int.TryParse(text, out _))
             {
-                text = new string(text.Where(char.IsDigit).ToArray());
+                text = new string(text.TakeWhile(c => c != '.' && c != ',').Where(char.IsDigit).ToArray());
             }
             if (text == "")
             {
@@ -661,7 +661,7 @@ namespace ElbeRix.Flow.Connector.UI.Html2Pdf
             }
             if (!int.TryParse(text, out _))
             {
-                text = new string(text.Where(char.IsDigit).ToArray());
+                text = new string(text.TakeWhile(c => c != '.' && c != ',').Where(char.IsDigit).ToArray());
             }
             if (text == "")
             {
@@ -684,7 +684,7 @@ namespace ElbeRix.Flow.Connector.UI.Html2Pdf
             // empty.
             if (!int.TryParse(text, out _))
             {
-                text = new string(text.Where(char.IsDigit).ToArray());
+                text = new string(text.TakeWhile(c => c != '.' && c != ',').Where(char.IsDigit).ToArray());
             }
 
             ((ScriptControl)sender).CodeEditor.Text = text;
@@ -700,7 +700,7 @@ namespace ElbeRix.Flow.Connector.UI.Html2Pdf
             }
             if (!int.TryParse(text, out _))
             {
-                text = new string(text.Where(char.IsDigit).ToArray());
+                text = new string(text.TakeWhile(c => c != '.' && c != ',').Where(char.IsDigit).ToArray());
             }
 
             ((ScriptControl)sender).CodeEditor.Text = text;
