@@ -66,9 +66,10 @@ public partial class ServiceSelectorDialog : Form
         if (serviceListView.SelectedItems.Count == 0)
             throw new InvalidOperationException("No service selected");
 
+        string selectedText = serviceListView.SelectedItems[0].Text;
         return Task.Run(() =>
         {
-            return maximoInput!.GetService(serviceListView.SelectedItems[0].Text);
+            return maximoInput!.GetService(selectedText);
         });
     }
 }
