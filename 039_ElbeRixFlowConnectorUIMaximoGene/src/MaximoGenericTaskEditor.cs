@@ -177,10 +177,15 @@ namespace ElbeRix.Flow.Connector.UI.MaximoGenericConnector
         actionForm.SetExecuteLabel("...load " + taskConfig.ServiceName + " service");
         actionForm.SetFunction(() =>
                                  {
-                                    // No failure handler is attached here, so a failed load leaves
-                                    // wrapper as it was before.
+                                    // A failed load leaves wrapper empty, so no methods of the
+                                    // previous service are offered.
+                                    wrapper = null;
                                     wrapper = MaximoCurrent.Instance.GetWsWrapper(taskConfig.ServiceName);
                                  });
+        actionForm.ExecuteActionFinishException += exc =>
+                                                     {
+                                                       ShowMaximoExecuteResult(exc.AllMessages());
+                                                     };
         actionForm.ShowDialog();
       }
       methodNameComboBox.Reload(wsTreeGrid, wrapper, taskConfig);
