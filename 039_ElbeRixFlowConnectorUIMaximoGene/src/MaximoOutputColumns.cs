@@ -62,7 +62,10 @@ namespace ElbeRix.Flow.Connector.UI.MaximoGenericConnector {
 		/// value once.
 		/// </summary>
 		private void outputColumnsGrid_MouseClick(object sender, MouseEventArgs e) {
-			if (outputColumnsGrid.CurrentCell == null) {
+			DataGridView.HitTestInfo hit = outputColumnsGrid.HitTest(e.X, e.Y);
+			if (outputColumnsGrid.CurrentCell == null || hit.Type != DataGridViewHitTestType.Cell
+				|| hit.RowIndex != outputColumnsGrid.CurrentCell.RowIndex
+				|| hit.ColumnIndex != outputColumnsGrid.CurrentCell.ColumnIndex) {
 				return;
 			}
 			
