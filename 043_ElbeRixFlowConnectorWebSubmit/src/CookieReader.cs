@@ -48,7 +48,7 @@ namespace ElbeRix.Flow.Connector.WebSubmit
                  currentCookie = new RecordTrinket(new Dictionary<string, Trinket>
                 {
                     { "Comment",    StringTrinket.Create(c.Comment) },
-                    { "CommentUri", StringTrinket.Create(c.CommentUri == null ? string.Empty : c.CommentUri.AbsolutePath)},
+                    { "CommentUri", StringTrinket.Create(c.CommentUri == null ? string.Empty : c.CommentUri.AbsoluteUri)},
                     { "Discard",    BooleanTrinket.Get(c.Discard) },
                     { "Domain",     StringTrinket.Create(c.Domain) },
                     { "Expired",    BooleanTrinket.Get(c.Expired) },
