@@ -70,7 +70,7 @@ namespace ElbeRix.Flow.Connector.WebSubmit.Extensions
             {
                 retVal.Add(new XElement("Cookie",
                     new XElement("Comment", cookie.Comment),
-                    new XElement("CommentUri", cookie.CommentUri is null ? String.Empty : cookie.CommentUri.AbsolutePath),
+                    new XElement("CommentUri", cookie.CommentUri is null ? String.Empty : cookie.CommentUri.AbsoluteUri),
                     new XElement("Discard", cookie.Discard),
                     new XElement("Domain", cookie.Domain),
                     new XElement("Expired", cookie.Expired),
@@ -134,6 +134,11 @@ namespace ElbeRix.Flow.Connector.WebSubmit.Extensions
                 if (cookieEl.Element("Expired") != null)
                 {
                     cookie.Expired = Boolean.Parse(cookieEl.Element("Expired").Value);
+                }
+
+                if (cookieEl.Element("Expires") != null)
+                {
+                    cookie.Expires = (DateTime)cookieEl.Element("Expires");
                 }
 
                 if (cookieEl.Element("HttpOnly") != null)
