@@ -45,7 +45,10 @@ namespace ElbeRix.Flow.Connector.WebSubmit
                 if (ex.Response == null)
                     throw;
                 // DIRTY: A WebException may indeed indicate an error, but still carry response
-                return BuildResponse((HttpWebResponse)ex.Response, StringTrinket.Create(""));
+                using (HttpWebResponse errorResponse = (HttpWebResponse)ex.Response)
+                {
+                    return BuildResponse(errorResponse, StringTrinket.Create(""));
+                }
             }
         }
 
@@ -69,7 +72,10 @@ namespace ElbeRix.Flow.Connector.WebSubmit
                 if (ex.Response == null)
                     throw;
                 // DIRTY: A WebException may indeed indicate an error, but still carry response
-                return BuildResponse((HttpWebResponse)ex.Response, StringTrinket.Create(""));
+                using (HttpWebResponse errorResponse = (HttpWebResponse)ex.Response)
+                {
+                    return BuildResponse(errorResponse, StringTrinket.Create(""));
+                }
             }
         }
 
@@ -97,10 +103,12 @@ namespace ElbeRix.Flow.Connector.WebSubmit
 							{
 								HttpRequestHeader httpHeader;
 								// A name that is no HttpRequestHeader member, once dashes are
-								// removed, leaves httpHeader at the enum default, so that entry is
-								// then read and added under that default header instead of its own
-								// name.
-								Enum.TryParse<HttpRequestHeader>(header.Replace("-", ""), out httpHeader);
+								// removed, is added under its own name.
+								if (!Enum.TryParse<HttpRequestHeader>(header.Replace("-", ""), true, out httpHeader))
+								{
+									request.Headers.Add(header, headers[header]);
+									continue;
+								}
 								switch (httpHeader)
 								{
 									case HttpRequestHeader.Connection:
@@ -108,6 +116,12 @@ namespace ElbeRix.Flow.Connector.WebSubmit
 										continue;
 									case HttpRequestHeader.Cookie:
 										// The Cookie request header cannot be set using the Headers property. Use the CookieContainer property to add cookies to the request.
+										continue;
+									case HttpRequestHeader.Accept:
+										request.Accept = headers[httpHeader];
+										continue;
+									case HttpRequestHeader.ContentType:
+										request.ContentType = headers[httpHeader];
 										continue;
 									default:
 										break;
@@ -191,7 +205,11 @@ namespace ElbeRix.Flow.Connector.WebSubmit
 							foreach (String header in headers.AllKeys)
 							{
 								HttpRequestHeader httpHeader;
-								Enum.TryParse<HttpRequestHeader>(header.Replace("-", ""), out httpHeader);
+								if (!Enum.TryParse<HttpRequestHeader>(header.Replace("-", ""), true, out httpHeader))
+								{
+									request.Headers.Add(header, headers[header]);
+									continue;
+								}
 								switch (httpHeader)
 								{
 									case HttpRequestHeader.Connection:
@@ -199,6 +217,12 @@ namespace ElbeRix.Flow.Connector.WebSubmit
 										continue;
 									case HttpRequestHeader.Cookie:
 										// The Cookie request header cannot be set using the Headers property. Use the CookieContainer property to add cookies to the request.
+										continue;
+									case HttpRequestHeader.Accept:
+										request.Accept = headers[httpHeader];
+										continue;
+									case HttpRequestHeader.ContentType:
+										request.ContentType = headers[httpHeader];
 										continue;
 									default:
 										break;
@@ -310,7 +334,10 @@ namespace ElbeRix.Flow.Connector.WebSubmit
 				if (ex.Response == null)
 					throw;
 				// DIRTY: A WebException may indeed indicate an error, but still carry response
-				return BuildResponse((HttpWebResponse)ex.Response, StringTrinket.Empty);
+				using (HttpWebResponse errorResponse = (HttpWebResponse)ex.Response)
+				{
+					return BuildResponse(errorResponse, StringTrinket.Empty);
+				}
 			}
 		}
 		#endregion
@@ -401,10 +428,10 @@ namespace ElbeRix.Flow.Connector.WebSubmit
 			// Quoted text is blanked first so a ';' inside quotes does not split an entry; the
 			// match positions are then used on the original string to keep the quoted text.
 			foreach (string[] keyValue in from Match match in Regex.Matches(ClearStringLiterals(headers + (headers.EndsWith(";") ? "" : ";")), "(.*?);")
-										  select headers.Substring(match.Groups[1].Index, match.Groups[1].Length).Split('='))
+										  select headers.Substring(match.Groups[1].Index, match.Groups[1].Length).Split(new[] { '=' }, 2))
 			{
-				// An entry with no '=' throws IndexOutOfRange, and text after a second '=' is
-				// dropped.
+				// An entry with no '=' throws IndexOutOfRange; text after the first '=' is kept
+				// as the value.
 				result.Add(keyValue[0], keyValue[1].Trim('"'));
 			}
 			return result;

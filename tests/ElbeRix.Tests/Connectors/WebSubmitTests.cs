@@ -62,5 +62,27 @@ namespace ElbeRix.Tests.Connectors
             var result = await Submit("get", Input(), new Dictionary<string, string> { { "userName", "svc" }, { "password", "secret" } }, "", "");
             Assert.Equal("svc:secret ?who=Ada+L&item=pen&item=ink", result["Contents"].ToString());
         }
+
+        [Fact]
+        public async Task ConfiguredHeadersAreSentWithTheirValues()
+        {
+            var url = $"http://127.0.0.1:{ConnectorRun.FreePort()}/form/";
+            using (var listener = new HttpListener { Prefixes = { url } })
+            {
+                listener.Start();
+                var server = Task.Run(async () =>
+                {
+                    var context = await listener.GetContextAsync();
+                    var reply = Encoding.UTF8.GetBytes(context.Request.Headers["X-Token"] + " " + context.Request.Headers["Accept"]);
+                    context.Response.OutputStream.Write(reply, 0, reply.Length);
+                    context.Response.Close();
+                });
+                var task = new XElement(Ns + "get", new XElement(Ns + "url", url), new XElement(Ns + "inputMappings"));
+                var result = (RecordTrinket)await ConnectorRun.Run(new WebSubmitConnector(), task, Input(),
+                    new Dictionary<string, string> { { "headers", "X-Token=a=b;Accept=text/plain" } });
+                await server;
+                Assert.Equal("a=b text/plain", result["Contents"].ToString());
+            }
+        }
     }
 }
