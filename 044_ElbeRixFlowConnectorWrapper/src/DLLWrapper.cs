@@ -266,9 +266,9 @@ namespace ElbeRix.Flow.Connector.Wrapper
 
             // Compile
             var results = codeProvider.CompileAssemblyFromDom(options, sourceUnit);
-            // Any entry in Errors, warnings included, aborts generation; each message is printed
+            // Any error aborts generation; each message, warnings included, is printed
             // and also stored in the exception's Data keyed by its text.
-            if (results.Errors.Count > 0)
+            if (results.Errors.HasErrors)
             {
                 var ex = new ApplicationException("Error building assembly");
                 foreach (CompilerError e in results.Errors)
