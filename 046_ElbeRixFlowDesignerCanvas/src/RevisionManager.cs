@@ -33,9 +33,11 @@ namespace ElbeRix.Flow.Designer.Canvas {
                 Monitor.Reset();
             }
             RevisionEventLog(text);
-            // Every nested start overwrites the view-before state and text, so the recorded step
-            // carries the innermost start's values, not the outer one's.
-            _initialViewState = _objectOwner.GetViewState();
+            // The view-before state is captured only on the outermost start; nested starts
+            // overwrite the text, so the recorded step carries the innermost start's text.
+            if (!IsActive) {
+                _initialViewState = _objectOwner.GetViewState();
+            }
             _revisionDepth++;
             _currentRevisionText = text;
             _currentRevisionIdentifier = revisionIdentifier;

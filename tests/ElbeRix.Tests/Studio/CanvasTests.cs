@@ -92,5 +92,32 @@ namespace ElbeRix.Tests.Studio
                 Assert.Empty(c.Swimlanes);
             }
         }
+
+        /// <summary>A step made of nested revisions undoes to the view the outermost start saw, not the one an inner start saw.</summary>
+        [Fact]
+        public void UndoOfNestedRevisionsRestoresTheSelectionBeforeTheOuterStart()
+        {
+            using (var c = new ObjectCanvas())
+            {
+                c.IsRevisionAware = false;
+                var first = new UserTaskItem { Center = new PointF(100, 100), Tag = new UserInstructionCollection() };
+                var second = new UserTaskItem { Center = new PointF(250, 100), Tag = new UserInstructionCollection() };
+                c.Add(first, false);
+                c.Add(second, false);
+                c.IsRevisionAware = true;
+                c.SelectItem(first, false);
+
+                c.RevisionManager.StartRevision("Move Item");
+                c.SelectItem(second, false);
+                c.RevisionManager.StartRevision("Move Item");
+                second.Center = new PointF(260, 180);
+                c.RevisionManager.FinishRevision();
+                c.RevisionManager.FinishRevision();
+
+                c.RevisionManager.UndoLastRevision();
+                Assert.Equal(new PointF(250, 100), second.Center);
+                Assert.Equal(new CanvasItem[] { first }, c.GetSelectedItemsAndArrows());
+            }
+        }
     }
 }
