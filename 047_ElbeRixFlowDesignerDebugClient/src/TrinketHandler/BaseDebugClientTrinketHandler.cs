@@ -128,13 +128,14 @@ namespace ElbeRix.Flow.Designer.DebugClient.TrinketHandler
                 {
                     // Flatten object to CSV with one row
                     var headers = rootElement.EnumerateObject().Select(p => p.Name);
-                    // The object branch does not quote or escape its cells, unlike ProcessArray.
-                    csv.AppendLine(string.Join(",", headers));
+                    // Cells are quoted and escaped the same way as in ProcessArray.
+                    csv.AppendLine(string.Join(",", headers.Select(header => $"\"{header}\"")));
 
                     var values = headers.Select(header =>
                     {
                         rootElement.TryGetProperty(header, out var val);
-                        return FlattenJsonValue(val);
+                        var escaped = FlattenJsonValue(val).Replace("\"", "\"\"");
+                        return $"\"{escaped}\"";
                     });
                     csv.AppendLine(string.Join(",", values));
                 }
@@ -144,13 +145,23 @@ namespace ElbeRix.Flow.Designer.DebugClient.TrinketHandler
 
         /// <summary>
         /// Headers come from the first element only. Keys that appear only in later elements are
-        /// dropped, and a missing key gives an empty cell. An empty array makes First throw.
+        /// dropped, and a missing key gives an empty cell. An empty array gives no output, and an
+        /// array whose first element is not an object gives one quoted cell per element.
         /// </summary>
         private static void ProcessArray(JsonElement array, StringBuilder csv)
         {
+            var first = array.EnumerateArray().FirstOrDefault();
+            if (first.ValueKind != JsonValueKind.Object)
+            {
+                foreach (var item in array.EnumerateArray())
+                {
+                    csv.AppendLine($"\"{FlattenJsonValue(item).Replace("\"", "\"\"")}\"");
+                }
+                return;
+            }
+
             // Assume the array contains objects
-            var headers = array.EnumerateArray()
-                .First().EnumerateObject()
+            var headers = first.EnumerateObject()
                 .Select(p => p.Name);
             csv.AppendLine(string.Join(",", headers.Select(header => $"\"{header}\"")));
 

@@ -12,6 +12,7 @@ using ElbeRix.Flow.Designer.Canvas.Swimlanes;
 using ElbeRix.Flow.Designer.CanvasItems;
 using ElbeRix.Flow.Designer.Compilation;
 using ElbeRix.Flow.Designer.DebugClient;
+using ElbeRix.Flow.Designer.DebugClient.TrinketHandler;
 using ElbeRix.Flow.Designer.DebugClient.UI.Controls;
 using ElbeRix.Flow.Designer.Services.Breakpoints;
 using ElbeRix.Flow.Designer.StepConfiguration;
@@ -143,6 +144,14 @@ namespace ElbeRix.Tests.Studio
                     Assert.Contains(All(view).OfType<TreeView>().Single().Nodes.Cast<TreeNode>(), n => n.Text == "res = Ann42");
                 }
             }
+        }
+
+        /// <summary>The CSV copy of a text variable whose value holds a comma keeps the value in one quoted cell.</summary>
+        [Fact]
+        public async Task CsvOfATextWithACommaKeepsTheValueInOneCell()
+        {
+            var handler = DebugClientTrinketHandlerFactory.GetHandler(new NamedTrinket("name", StringTrinket.Create("Smith, John")), null, null, null);
+            Assert.Equal("\"name\"" + Environment.NewLine + "\"Smith, John\"" + Environment.NewLine, await handler.GetValueAsCsv());
         }
 
         /// <summary>A machine step of a test bench run goes to the server; when the server refuses it, the run ends with the server's message.</summary>
