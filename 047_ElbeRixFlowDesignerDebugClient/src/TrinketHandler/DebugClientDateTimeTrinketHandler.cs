@@ -52,9 +52,10 @@ public class DebugClientDateTimeTrinketHandler : BaseDebugClientTrinketHandler<D
 
     public override Trinket? ParseNewTrinketFromString(string stringValue)
     {
-        // TryParse uses the current culture here, so the same text can parse to different dates on
-        // different machines.
-        if (DateTime.TryParse(stringValue, out DateTime parsedDateTime))
+        // Invariant culture is tried first so that text shown by GetValue parses back to the same
+        // date; the current culture is tried only when that fails.
+        if (DateTime.TryParse(stringValue, CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime parsedDateTime)
+            || DateTime.TryParse(stringValue, out parsedDateTime))
         {
             return new DateTimeTrinket(parsedDateTime);
         }
