@@ -39,7 +39,7 @@ public class DebugClientNumericTrinketHandler : BaseDebugClientTrinketHandler<Nu
     public override async ValueTask<string> GetValue()
     {
         var value = Anonymize ? await GetAnonymizedValue() : Trinket;
-        return value.ToString();
+        return (value ?? Trinket).ToString();
     }
 
     public override async ValueTask<string> GetValueAsFlowScript(string indent = "    ")
