@@ -84,9 +84,9 @@ namespace ElbeRix.Flow.Designer.DebugClient.TrinketHandler
         {
             cancellationToken.ThrowIfCancellationRequested();
 
-            // Only the variable name is searched, since the binary content has no text form. The
-            // name is lowercased but searchText is not, so the caller has to pass lowercase text.
-            if (searchTrinketName && TrinketName.ToLower().Contains(searchText))
+            // Only the variable name is searched, ignoring case, since the binary content has no
+            // text form.
+            if (searchTrinketName && TrinketName.IndexOf(searchText, System.StringComparison.OrdinalIgnoreCase) >= 0)
                 return new ValueTask<bool>(true);
 
             return new ValueTask<bool>(false);

@@ -56,11 +56,11 @@ namespace ElbeRix.Flow.Designer.DebugClient.TrinketHandler
         {
             cancellationToken.ThrowIfCancellationRequested();
 
-            if (searchTrinketName && TrinketName.ToLower().Contains(searchText))
+            if (searchTrinketName && TrinketName.IndexOf(searchText, System.StringComparison.OrdinalIgnoreCase) >= 0)
                 return new ValueTask<bool>(true);
 
-            // The value matches as lowercase text, so searchText has to be lowercase as well.
-            return new ValueTask<bool>(Trinket.ToString().ToLower().Contains(searchText));
+            // The value text is matched ignoring case.
+            return new ValueTask<bool>(Trinket.ToString().IndexOf(searchText, System.StringComparison.OrdinalIgnoreCase) >= 0);
         }
 
         public override ValueTask<object> GetAnonymizedValue()

@@ -54,9 +54,8 @@ public class DebugClientNilRecordTrinketHandler : BaseDebugClientTrinketHandler<
     {
         cancellationToken.ThrowIfCancellationRequested();
 
-        // Only the lowered name is compared, so the search text must already be lowercase to
-        // match.
-        if (searchTrinketName && TrinketName.ToLower().Contains(searchText))
+        // Only the name is compared, ignoring case.
+        if (searchTrinketName && TrinketName.IndexOf(searchText, System.StringComparison.OrdinalIgnoreCase) >= 0)
         {
             return new(true);
         }

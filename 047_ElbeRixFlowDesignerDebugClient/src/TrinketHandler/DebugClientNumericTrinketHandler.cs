@@ -73,7 +73,7 @@ public class DebugClientNumericTrinketHandler : BaseDebugClientTrinketHandler<Nu
     {
         cancellationToken.ThrowIfCancellationRequested();
 
-        if (searchTrinketName && TrinketName.ToLower().Contains(searchText))
+        if (searchTrinketName && TrinketName.IndexOf(searchText, StringComparison.OrdinalIgnoreCase) >= 0)
         {
             return new(true);
         }

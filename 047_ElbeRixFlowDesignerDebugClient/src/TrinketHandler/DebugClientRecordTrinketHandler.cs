@@ -235,7 +235,7 @@ public class DebugClientRecordTrinketHandler : BaseDebugClientTrinketHandler<Rec
     {
         cancellationToken.ThrowIfCancellationRequested();
 
-        if (searchTrinketName && TrinketName.ToLower().Contains(searchText))
+        if (searchTrinketName && TrinketName.IndexOf(searchText, System.StringComparison.OrdinalIgnoreCase) >= 0)
         {
             return true;
         }
@@ -245,7 +245,7 @@ public class DebugClientRecordTrinketHandler : BaseDebugClientTrinketHandler<Rec
         var recordSpace = DebugTrinketSpace.CreateFromSpace(Trinket.ToTrinketDictionary());
 
         // check inner record names
-        if (recordSpace.Names.Any(name => name.ToLower().Contains(searchText)))
+        if (recordSpace.Names.Any(name => name.IndexOf(searchText, System.StringComparison.OrdinalIgnoreCase) >= 0))
         {
             return true;
         }

@@ -45,9 +45,8 @@ public class DebugClientStringTrinketHandler : BaseDebugClientTrinketHandler<Str
     {
         var sb = new StringBuilder();
         sb.Append("\"");
-        // Quotes inside the value are not escaped, so text containing a double quote produces
-        // broken script.
-        sb.Append(await GetValue());
+        // Backslashes and quotes inside the value are escaped so the literal stays intact.
+        sb.Append((await GetValue()).Replace("\\", "\\\\").Replace("\"", "\\\""));
         sb.Append("\"");
         return sb.ToString();
     }
@@ -71,9 +70,8 @@ public class DebugClientStringTrinketHandler : BaseDebugClientTrinketHandler<Str
     {
         cancellationToken.ThrowIfCancellationRequested();
 
-        // Names are matched case-sensitively against the raw search text, while the value match
-        // below ignores case.
-        if (searchTrinketName && TrinketName.ToLower().Contains(searchText))
+        // Names are matched ignoring case, like the value match below.
+        if (searchTrinketName && TrinketName.IndexOf(searchText, StringComparison.OrdinalIgnoreCase) >= 0)
         {
             return true;
         }

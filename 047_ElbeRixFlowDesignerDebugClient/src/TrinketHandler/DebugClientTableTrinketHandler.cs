@@ -389,9 +389,8 @@ namespace ElbeRix.Flow.Designer.DebugClient.TrinketHandler
         public override async ValueTask<bool> ContainsText(string searchText, CancellationToken cancellationToken, bool searchTrinketName = true)
         {  
             cancellationToken.ThrowIfCancellationRequested();
-            // Only the name is lowered before the search, so matching is case-insensitive only
-            // when searchText is already lower case.
-            if (searchTrinketName && TrinketName.ToLower().Contains(searchText))
+            // The name is matched ignoring case.
+            if (searchTrinketName && TrinketName.IndexOf(searchText, StringComparison.OrdinalIgnoreCase) >= 0)
             {
                 return true;
             }
@@ -411,7 +410,7 @@ namespace ElbeRix.Flow.Designer.DebugClient.TrinketHandler
 
                 var recordSpace = DebugTrinketSpace.CreateFromSpace(record.ToTrinketDictionary());
                 // Field names of each row are matched as well as their values.
-                if (recordSpace.Names.Any(name => name.ToLower().Contains(searchText))) { return true; }
+                if (recordSpace.Names.Any(name => name.IndexOf(searchText, StringComparison.OrdinalIgnoreCase) >= 0)) { return true; }
 
                 foreach (var trinket in recordSpace.Names)
                 {
