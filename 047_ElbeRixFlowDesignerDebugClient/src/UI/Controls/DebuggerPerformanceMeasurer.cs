@@ -170,7 +170,7 @@ namespace ElbeRix.Flow.Designer.DebugClient.UI.Controls
             // Only the Time column drives row highlighting. Rows are restyled on every format
             // pass, so a row that gets reused or re-sorted always gets either the warning style or
             // the reset style.
-            if (measurementsView != null && e.ColumnIndex == measurementsView.Columns[TimeColumnName].Index)
+            if (measurementsView != null && e.RowIndex >= 0 && e.ColumnIndex == measurementsView.Columns[TimeColumnName].Index)
             {
                 // Retrieve the step type from "Info"
                 string stepType = ParseStepType(measurementsView.Rows[e.RowIndex].Cells[InfoColumnName].Value?.ToString() ?? string.Empty);
