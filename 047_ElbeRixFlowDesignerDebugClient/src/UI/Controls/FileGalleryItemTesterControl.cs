@@ -74,7 +74,7 @@ namespace ElbeRix.Flow.Designer.DebugClient.UI.Controls
                     {
                         // The temp path is passed to the shell to open. Any failure, such as no
                         // associated program, is reported to the user instead of being thrown.
-                        Process.Start(_tmpFile);
+                        Process.Start(new ProcessStartInfo(_tmpFile) { UseShellExecute = true });
                     }
                     catch (Exception)
                     {
