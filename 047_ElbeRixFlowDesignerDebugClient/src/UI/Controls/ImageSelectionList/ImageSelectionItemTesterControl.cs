@@ -43,10 +43,13 @@ public partial class ImageSelectionItemTesterControl : UserControl, IWantASepara
 
     private void OnCellSelected(object sender, ImageSelectionItemCell item)
     {
-        // In multi-select mode, or when a cell was deselected, nothing else is cleared and no
-        // recheck is triggered here.
+        // In multi-select mode, or when a cell was deselected, nothing else is cleared and only
+        // the recheck is triggered here.
         if (imageSelectionItem.Template.MultiSelect || !item.IsSelected)
+        {
+            updateInputAcceptable();
             return;
+        }
 
         // Single selection is kept by clearing every other selected cell, matched by Index.
         foreach (var cell in this.cellsControls.Where(c => c.IsSelected && c.Index != item.Index))
