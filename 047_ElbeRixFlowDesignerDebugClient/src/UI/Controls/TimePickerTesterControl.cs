@@ -48,13 +48,14 @@ public class TimePickerTesterControl : UserControl, IWantASeparatePrompt
 
     private void OnDateTimePickerOnValueChanged(object sender, EventArgs e)
     {
-        // Any value change, including the placeholder, is stored as "HH:mm" text.
-        this.timePickerItem.Value = this.dateTimePicker.Value.ToString("HH:mm", CultureInfo.InvariantCulture);
+        // Any value change is stored as "HH:mm" text; the blank placeholder is stored as empty.
+        this.timePickerItem.Value = this.dateTimePicker.CustomFormat == " " ? string.Empty : this.dateTimePicker.Value.ToString("HH:mm", CultureInfo.InvariantCulture);
         updateInputAcceptable();
     }
 
     /// <summary>
-    /// Left click restores the visible time format; right click blanks the field again.
+    /// Left click restores the visible time format; right click blanks the field again. Either
+    /// way the item is updated to what the field now shows.
     /// </summary>
     private void OnMouseDownClick(object sender, MouseEventArgs e)
     {
@@ -65,6 +66,7 @@ public class TimePickerTesterControl : UserControl, IWantASeparatePrompt
             this.dateTimePicker.CustomFormat = " ";
             this.dateTimePicker.Value = DateTime.FromOADate(0);
         }
+        this.OnDateTimePickerOnValueChanged(sender, e);
     }
 
     public string Prompt => this.timePickerItem.Prompt;
