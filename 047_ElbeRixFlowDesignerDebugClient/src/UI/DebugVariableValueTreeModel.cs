@@ -241,7 +241,7 @@ namespace ElbeRix.Flow.Designer.DebugClient.UI
         private void HandleSingleTrinketUpdate(DebugNamedTrinket newTrinket)
         {
             var tempTrinkets = this.Trinkets;
-            var newList = new List<DebugNamedTrinket>(tempTrinkets);
+            var newList = new List<DebugNamedTrinket>(tempTrinkets ?? new List<DebugNamedTrinket>());
 
             var existing = tempTrinkets?.FirstOrDefault(t => t.TreePath == newTrinket.TreePath);
 
