@@ -58,48 +58,54 @@ public class FlowEnvironmentViewModel : ITreeModel
 		// same single-thread scheduler. Releasing it from whichever thread resumes after the
 		// awaits would throw.
 		await Task.Factory.StartNew(() => serverContentReloadingMutex.WaitOne(), default(CancellationToken), Task.Factory.CreationOptions, _scheduler);
-		// The five reloads run at the same time, and all must finish before the tree is rebuilt
-		// from the session collections.
-		await Task.WhenAll(session.WorkflowAdminSession.ReloadServerFolders(silent), session.WorkflowAdminSession.ReloadOnlyServerObjects(silent), session.MenuConfigurationSession.ReloadMenuConfigurations(silent), session.ApplicationPackageConfigurationSession.ReloadApplicationPackageConfigurations(silent), session.ApplicationPackageConfigurationSession.ReloadApplicationPackageFolders());
-		// Guid.Empty is the root folder. MapObjectsToFolders rebuilds _currentNodes and fills each
-		// folder's child dictionary as it goes.
-		IEnumerable<Tuple<IdentifiableTreeNode, TreeViewAction>> changed = MapObjectsToFolders(showServerObjects, showMenuConfigs, showApplicationPackageConfigs, Guid.Empty, _currentNodes);
-		// Parents are set only after the whole tree is rebuilt, because a node's folder may have
-		// been created later in the same pass.
-		SetParents(_currentNodes);
-		foreach (Tuple<IdentifiableTreeNode, TreeViewAction> changedItem in changed.Where((Tuple<IdentifiableTreeNode, TreeViewAction> t) => t.Item1 != null))
+		try
 		{
-			// FullParentPath lists the nearest folder first. It is reversed so the TreePath runs
-			// from the root down to the direct parent.
-			IdentifiableTreeNode[] fullParentPath = (from x in FullParentPath(changedItem.Item1).Where((IdentifiableTreeNode x) => x != null).Reverse()
-				where x != null
-				select x).ToArray();
-			// For Update the deepest folder is dropped, so the view reloads one level higher. For
-			// example, [A, B] becomes [A], and [A] becomes the empty root path.
-			if (changedItem.Item2 == TreeViewAction.Update && fullParentPath.Any())
+			// The five reloads run at the same time, and all must finish before the tree is rebuilt
+			// from the session collections.
+			await Task.WhenAll(session.WorkflowAdminSession.ReloadServerFolders(silent), session.WorkflowAdminSession.ReloadOnlyServerObjects(silent), session.MenuConfigurationSession.ReloadMenuConfigurations(silent), session.ApplicationPackageConfigurationSession.ReloadApplicationPackageConfigurations(silent), session.ApplicationPackageConfigurationSession.ReloadApplicationPackageFolders());
+			// Guid.Empty is the root folder. MapObjectsToFolders rebuilds _currentNodes and fills each
+			// folder's child dictionary as it goes.
+			IEnumerable<Tuple<IdentifiableTreeNode, TreeViewAction>> changed = MapObjectsToFolders(showServerObjects, showMenuConfigs, showApplicationPackageConfigs, Guid.Empty, _currentNodes);
+			// Parents are set only after the whole tree is rebuilt, because a node's folder may have
+			// been created later in the same pass.
+			SetParents(_currentNodes);
+			foreach (Tuple<IdentifiableTreeNode, TreeViewAction> changedItem in changed.Where((Tuple<IdentifiableTreeNode, TreeViewAction> t) => t.Item1 != null))
 			{
-				fullParentPath = ((fullParentPath.Length > 1) ? fullParentPath.Take(fullParentPath.Length - 1).ToArray() : Array.Empty<IdentifiableTreeNode>());
+				// FullParentPath lists the nearest folder first. It is reversed so the TreePath runs
+				// from the root down to the direct parent.
+				IdentifiableTreeNode[] fullParentPath = (from x in FullParentPath(changedItem.Item1).Where((IdentifiableTreeNode x) => x != null).Reverse()
+					where x != null
+					select x).ToArray();
+				// For Update the deepest folder is dropped, so the view reloads one level higher. For
+				// example, [A, B] becomes [A], and [A] becomes the empty root path.
+				if (changedItem.Item2 == TreeViewAction.Update && fullParentPath.Any())
+				{
+					fullParentPath = ((fullParentPath.Length > 1) ? fullParentPath.Take(fullParentPath.Length - 1).ToArray() : Array.Empty<IdentifiableTreeNode>());
+				}
+				// An in-place change only repaints the row at its index under the parent. Every other
+				// action reloads the whole parent path.
+				if (changedItem.Item2 == TreeViewAction.UpdateNode)
+				{
+					TreePath parentPath = new TreePath(fullParentPath);
+					int indexForNode = GetIndexForNode(changedItem.Item1, parentPath);
+					this.NodesChanged?.Invoke(this, new TreeModelEventArgs(parentPath, new int[1] { indexForNode }, new object[1] { changedItem.Item1 }));
+				}
+				else
+				{
+					this.StructureChanged?.Invoke(this, new TreePathEventArgs(new TreePath(fullParentPath)));
+				}
 			}
-			// An in-place change only repaints the row at its index under the parent. Every other
-			// action reloads the whole parent path.
-			if (changedItem.Item2 == TreeViewAction.UpdateNode)
-			{
-				TreePath parentPath = new TreePath(fullParentPath);
-				int indexForNode = GetIndexForNode(changedItem.Item1, parentPath);
-				this.NodesChanged?.Invoke(this, new TreeModelEventArgs(parentPath, new int[1] { indexForNode }, new object[1] { changedItem.Item1 }));
-			}
-			else
-			{
-				this.StructureChanged?.Invoke(this, new TreePathEventArgs(new TreePath(fullParentPath)));
-			}
+			this.ContentUpdated?.Invoke(this, EventArgs.Empty);
 		}
-		this.ContentUpdated?.Invoke(this, EventArgs.Empty);
-		// This must run on _scheduler, the thread that called WaitOne at the start; the release is
-		// not valid from any other thread.
-		await Task.Factory.StartNew(delegate
+		finally
 		{
-			serverContentReloadingMutex.ReleaseMutex();
-		}, default(CancellationToken), Task.Factory.CreationOptions, _scheduler);
+			// This must run on _scheduler, the thread that called WaitOne at the start; the release is
+			// not valid from any other thread.
+			await Task.Factory.StartNew(delegate
+			{
+				serverContentReloadingMutex.ReleaseMutex();
+			}, default(CancellationToken), Task.Factory.CreationOptions, _scheduler);
+		}
 	}
 
 	private int GetIndexForNode(IdentifiableTreeNode node, TreePath parentPath)
