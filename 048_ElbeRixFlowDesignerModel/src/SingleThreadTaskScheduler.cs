@@ -30,10 +30,8 @@ namespace ElbeRix.Flow.Designer.Model
 
         public void Stop()
         {
-            // The flag is set before aborting so that, if the loop is still running, it leaves
-            // before running another task.
-            _stopped = true;
-            _mainThread.Abort();
+            // Adding is completed so the loop runs the tasks already queued and then ends.
+            _tasksCollection.CompleteAdding();
         }
 
         /// <summary>
@@ -42,7 +40,7 @@ namespace ElbeRix.Flow.Designer.Model
         private void Execute()
         {
             // GetConsumingEnumerable blocks while the queue is empty and ends only after
-            // CompleteAdding is called in Dispose.
+            // CompleteAdding is called in Stop or Dispose.
             foreach (var task in _tasksCollection.GetConsumingEnumerable())
             {
                 if(_stopped)
@@ -97,7 +95,11 @@ namespace ElbeRix.Flow.Designer.Model
             // CompleteAdding comes before Dispose so the consuming loop can finish and later Add
             // calls throw instead of blocking.
             _tasksCollection.CompleteAdding();
-            _tasksCollection.Dispose();
+            if (Thread.CurrentThread != _mainThread)
+            {
+                _mainThread.Join();
+                _tasksCollection.Dispose();
+            }
         }
 
         public void Dispose()
