@@ -181,14 +181,13 @@ namespace ElbeRix.Flow.Designer.Presenter.ApplicationPackage
                 // inspected.
                 foreach (var menuItem in menu.RootItems.Where(x =>x.WorkflowItemOrNull != null).Select(x =>x.WorkflowItemOrNull))
                 {
-                    // GetServerObjectOrNull may add null entries, and the check below dereferences
-                    // each entry without a null test.
+                    // GetServerObjectOrNull may add null entries; the check below tolerates them.
                     sharedFSOs.Add(AdminSession.WorkflowAdminSession.GetServerObjectOrNull(menuItem.ServerObjectIdentifier));
                 }
                 // Menus outside any application package folder can always be moved.
                 if (AdminSession.ApplicationPackageConfigurationSession.ApplicationPackageFolders.FirstOrDefault(f => f.FolderIdentifier == menu.FolderIdentifier) != null)
                 {
-                    return !sharedFSOs.Any(fso => fso.MetaData?.FolderIdentifier == menu.FolderIdentifier);                    
+                    return !sharedFSOs.Any(fso => fso?.MetaData?.FolderIdentifier == menu.FolderIdentifier);                    
                 }
                 return true;
             }
