@@ -539,9 +539,11 @@ namespace ElbeRix.Flow.Designer.Presenter
       foreach(var exportInformation in objects)
       {
         var folderIdentifier = folders.FirstOrDefault(f => f.ChildObjects.Contains(exportInformation.Key))?.Identifier ?? defaultFolderIdentifier;
-        // If object creation fails, StartUploadImportedObject can return null, and
-        // identifiers.Item1 below would then throw.
+        // If object creation fails, StartUploadImportedObject returns null and the object is
+        // skipped.
         var identifiers = await StartUploadImportedObject(exportInformation.Value, folderIdentifier, targetNodeOrNull.ApplicationPackageIdOrEmpty());
+        if (identifiers == null)
+          continue;
         
         newMappings.Add(new Tuple<ExportInformation, Tuple<Guid, Guid>>(exportInformation.Value, identifiers));
         serverObjectIdentifierMappings.Add(new IdentifierMapping
@@ -1267,7 +1269,7 @@ namespace ElbeRix.Flow.Designer.Presenter
       // with an uncommitted version.
       var identifiers = await StartUploadImportedObject(exportObject,GetTargetIdentifierFromNode(targetNodeOrNull), applicationPackageId);
 
-      if (environmentRemap == null)
+      if (identifiers == null || environmentRemap == null)
       {
         return false;
       }
@@ -1594,8 +1596,8 @@ namespace ElbeRix.Flow.Designer.Presenter
     }
 
     /// <summary>
-    /// Returns null when the server refuses the object. StartUploadImportedObject reads Item1
-    /// without checking for null.
+    /// Returns null when the server refuses the object. StartUploadImportedObject then returns null
+    /// as well.
     /// </summary>
     protected async Task<Tuple<Guid, Guid>> CreateServerObjectAndFirstVersion(SharedFlowServerObjectMetaData metaData, bool reloadAfter, Guid appPackageId = default(Guid))
     {
@@ -1816,7 +1818,7 @@ namespace ElbeRix.Flow.Designer.Presenter
       var metaData = CreateMetadataForExportInformation(exportObject, folderIdentifier);
 
       var identifiers = await CreateServerObjectAndFirstVersion(metaData, false, appPackageId);
-      if (identifiers.Item1 == Guid.Empty || identifiers.Item2 == Guid.Empty)
+      if (identifiers == null || identifiers.Item1 == Guid.Empty || identifiers.Item2 == Guid.Empty)
         return null;
 
       return identifiers;
