@@ -50,9 +50,9 @@ namespace ElbeRix.Flow.Designer.Presenter
                 return null;
 
             var foundVersion = serverObject.Versions.First(v => v.VersionIdentifier == versionIdentifier);
-            // Returns true when the version is not in the Committed state, the inverse of what the
-            // name suggests; null means the version was not found.
-            return foundVersion.State != ServerObjectVersionState.Committed;
+            // Returns true when the version is in the Committed state; null means the version was
+            // not found.
+            return foundVersion.State == ServerObjectVersionState.Committed;
         }
 
         public Guid GetServerObjectIdentifierFromVersionFast(Guid versionIdentifier)
