@@ -40,6 +40,10 @@ namespace ElbeRix.Flow.Designer.Presenter
                 }
 
                 var serverVersion = await AdminSession.WorkflowAdminSession.GetServerVersionFromObject(serverObject, versionIdentifier);
+                if (serverVersion == null)
+                {
+                    return serverObject.MetaData.Name;
+                }
                 // Builds "name, check-in user, day month", e.g. "Order flow, jdoe, 3 Mar", with
                 // the check-in time converted to local time first.
                 return serverObject.MetaData.Name + ", " + serverVersion.CheckInUser + ", " + serverVersion.CheckInTimeAsLocal().ToString("d MMM");
