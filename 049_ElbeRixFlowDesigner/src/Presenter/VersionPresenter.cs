@@ -363,9 +363,9 @@ namespace ElbeRix.Flow.Designer.Presenter
         {
             // Only newly created distributed versions mark a node as shared. Other change types
             // are ignored.
-            if (messageChangeType == MessageChangeType.Created)
+            if (messageChangeType == MessageChangeType.Created && model != null)
             {
-                model!.SetNodeAsShared(messageObject.VersionIdentifier);
+                model.SetNodeAsShared(messageObject.VersionIdentifier);
                 view.Redraw();
             }
         }
@@ -459,9 +459,9 @@ namespace ElbeRix.Flow.Designer.Presenter
                 return dateTime.ToString("dd MMM, H:mm" + showSeconds, CultureInfo.InvariantCulture);
             }
 
-            // Versions under ten days old show only the time, because the group header already
+            // Versions from yesterday on show only the time, because the group header already
             // names the day.
-            if (DateTime.Today.Subtract(dateTime).Ticks < 10 * TimeSpan.TicksPerDay)
+            if (dateTime.Date >= DateTime.Today.AddDays(-1))
             {
                 return dateTime.ToString("H:mm" + showSeconds, CultureInfo.InvariantCulture);
             }
