@@ -87,49 +87,55 @@ namespace ElbeRix.Flow.Designer.Presenter
             // One timer per version identifier; repeated calls within the delay restart the same
             // timer, so a burst of edits produces a single save once edits pause for
             // delayBeforeSave milliseconds.
-            if (!saveTimerSource.ContainsKey(versionIdentifier))
+            lock (saveTimerSource)
             {
-                var saveTimer = new Timer();
-                saveTimer.Interval = delayBeforeSave;
-                // AutoReset off so the timer fires once per burst; the Stop/Start below re-arms it
-                // for the next edit.
-                saveTimer.AutoReset = false;
-                // The handler runs on a thread-pool thread, not the UI thread, so dataFunc is
-                // marshalled through taskScheduler, which lets callers pass a UI-bound scheduler
-                // when the data must be read there.
-                saveTimer.Elapsed += (s, args) =>
+                if (!saveTimerSource.ContainsKey(versionIdentifier))
                 {
-                    var cts = new CancellationTokenSource();
-                    // cts is never cancelled in the shown code, so the cancellation checks inside
-                    // SaveDataToLocalDrive only matter if the source is wired up elsewhere.
-                    var saveLocalTask = Task.Factory.StartNew(() => SaveDataToLocalDrive(versionIdentifier, dataFunc, cts), cts.Token, TaskCreationOptions.PreferFairness, taskScheduler);
-                    // NotOnCanceled skips the upload when the local save task was cancelled; a
-                    // faulted local task still reaches UploadSavedFileToServer, where awaiting it
-                    // rethrows inside this async continuation.
-                    saveLocalTask.ContinueWith(async localTask =>
-                        {
-                            var success = await UploadSavedFileToServer(versionIdentifier, localTask);
-                            // Guid.Empty means nothing was uploaded (no data, or the server
-                            // refused), so no saved event is raised.
-                            if (success != Guid.Empty)
+                    var saveTimer = new Timer();
+                    saveTimer.Interval = delayBeforeSave;
+                    // AutoReset off so the timer fires once per burst; the Stop/Start below re-arms it
+                    // for the next edit.
+                    saveTimer.AutoReset = false;
+                    // The handler runs on a thread-pool thread, not the UI thread, so dataFunc is
+                    // marshalled through taskScheduler, which lets callers pass a UI-bound scheduler
+                    // when the data must be read there.
+                    saveTimer.Elapsed += (s, args) =>
+                    {
+                        var cts = new CancellationTokenSource();
+                        // cts is never cancelled in the shown code, so the cancellation checks inside
+                        // SaveDataToLocalDrive only matter if the source is wired up elsewhere.
+                        var saveLocalTask = Task.Factory.StartNew(() => SaveDataToLocalDrive(versionIdentifier, dataFunc, cts), cts.Token, TaskCreationOptions.PreferFairness, taskScheduler);
+                        // NotOnCanceled skips the upload when the local save task was cancelled; a
+                        // faulted local task still reaches UploadSavedFileToServer, where awaiting it
+                        // rethrows inside this async continuation.
+                        saveLocalTask.ContinueWith(async localTask =>
                             {
-                                ObjectVersionSaved?.Invoke(this, new OpenObjectEventArgs(success));
-                            }
-                        },
-                        TaskContinuationOptions.NotOnCanceled);
+                                var success = await UploadSavedFileToServer(versionIdentifier, localTask);
+                                // Guid.Empty means nothing was uploaded (no data, or the server
+                                // refused), so no saved event is raised.
+                                if (success != Guid.Empty)
+                                {
+                                    ObjectVersionSaved?.Invoke(this, new OpenObjectEventArgs(success));
+                                }
+                            },
+                            TaskContinuationOptions.NotOnCanceled);
 
-                    // Removing the entry lets the next ScheduleSave create a fresh timer; the
-                    // elapsed timer itself is dropped, not reused.
-                    saveTimerSource.Remove(versionIdentifier);
-                };
+                        // Removing the entry lets the next ScheduleSave create a fresh timer; the
+                        // elapsed timer itself is dropped, not reused.
+                        lock (saveTimerSource)
+                        {
+                            saveTimerSource.Remove(versionIdentifier);
+                        }
+                    };
 
-                saveTimerSource.Add(versionIdentifier, saveTimer);
+                    saveTimerSource.Add(versionIdentifier, saveTimer);
+                }
+
+                // Stop then Start restarts the countdown from zero, so the save always follows the
+                // last edit by the full delay.
+                saveTimerSource[versionIdentifier].Stop();
+                saveTimerSource[versionIdentifier].Start();
             }
-
-            // Stop then Start restarts the countdown from zero, so the save always follows the
-            // last edit by the full delay.
-            saveTimerSource[versionIdentifier].Stop();
-            saveTimerSource[versionIdentifier].Start();
         }
 
         public override void RemoveFileIfExists(SharedFlowServerVersionData versionData)
