@@ -43,6 +43,7 @@ namespace ElbeRix.Flow.Server.DataSource.Caches
             // The key is the name followed by the id text. It must be built the same way as in
             // GetConnectorOrNull and DeleteConnector.
             _serverConnectorCache.Put(connector.Name + connector.Id.ToString(), _serializer.Serialize(connector));
+            _serverConnectorCache.Remove(connector.Name);
         }
 
         public ServerConnector GetConnectorOrNull(string name, Guid? id = null)
@@ -58,6 +59,7 @@ namespace ElbeRix.Flow.Server.DataSource.Caches
             // The store is updated before eviction, so a failed delete leaves the cache unchanged.
             _connectorSource.DeleteConnector(name, id);
             _serverConnectorCache.Remove(name + id.ToString());
+            _serverConnectorCache.Remove(name);
         }
 
         public List<SharedConnectorConfiguration> GetConnectorConfigurations()
@@ -68,8 +70,9 @@ namespace ElbeRix.Flow.Server.DataSource.Caches
         public void SaveConnectorConfiguration(SharedConnectorConfiguration connectorConfiguration)
         {
             _connectorSource.SaveConnectorConfiguration(connectorConfiguration);
-            // Only the entry keyed by the bare configuration name is removed. This matches
-            // GetConnectorOrNull calls made without an id.
+            // Both the entry keyed by name and id and the one keyed by the bare name (GetConnectorOrNull
+            // calls made without an id) are removed.
+            _serverConnectorCache.Remove(connectorConfiguration.Name + connectorConfiguration.Id.ToString());
             _serverConnectorCache.Remove(connectorConfiguration.Name);
         }
 
