@@ -102,8 +102,9 @@ namespace ElbeRix.Flow.Server.DataSource.Caches
 
         public void Reset()
         {
-            // Resets the store only. The caches keep their entries until ResetCache is called.
+            // Resets the store and then clears the caches, so no entry read before the reset stays in use.
             serverDataSource.Reset();
+            ResetCache();
         }
 
         public void Archive()
