@@ -126,6 +126,19 @@ namespace ElbeRix.Tests.Server
         }
 
         [Fact]
+        public async Task UnpublishedVersionNoLongerHasAHeader()
+        {
+            var sitting = await server.SignIn();
+            var (_, version) = await PublishGreeting(sitting, "Unpublished", ServerObjectType.Workflow, Guid.Empty);
+            var header = $"api/WorkflowAdmin/WorkFlowAdminGetSharedDesignerWorkflowHeader?WORKFLOW_VERSION={version.ToShortGuid()}";
+            Assert.Equal(version, server.Ok(await server.Call(header, sitting))["Result"]["Version"].ToObject<Guid>());
+
+            server.Ok(await server.Call($"{WorkflowAdmin}UnpublishServerObject?ADMIN_SERVER_OBJECT_VERSION_ID={version.ToShortGuid()}", sitting));
+
+            Assert.Equal(JTokenType.Null, server.Ok(await server.Call(header, sitting))["Result"].Type);
+        }
+
+        [Fact]
         public async Task PackageWithPublishedUserAndMachineWorkflowsExportsAndImportsAsNewAndOverItself()
         {
             var sitting = await server.SignIn();

@@ -73,14 +73,14 @@ public class WorkflowSourceCache : IWorkflowSource
     {
         try
         {
-            // The caches are filled before the source write, so if the source throws, the cached
-            // header stays in place anyway.
+            // The caches are filled after the source write, so if the source throws, nothing
+            // is cached.
             _doubleLock.EnterWriteLock();
+            _workflowSource.InsertOrReplaceWorkflowHeader(sharedWorkflowHeader);
             _workflowHeaderByVersionCache.Put(sharedWorkflowHeader.Version.ToString(),
                 _serializer.Serialize(sharedWorkflowHeader));
             _workflowHeaderByIdentityCache.Put(sharedWorkflowHeader.Identity.ToString(),
                 _serializer.Serialize(sharedWorkflowHeader));
-            _workflowSource.InsertOrReplaceWorkflowHeader(sharedWorkflowHeader);
         }
         finally
         {
@@ -95,10 +95,10 @@ public class WorkflowSourceCache : IWorkflowSource
             // An upgradeable read lock lets the lookup run without excluding readers, then
             // upgrades to a write lock without releasing it in between.
             _doubleLock.EnterUpgradeableReadLock();
-            // The argument is looked up as an identity key. Both entries are removed using the
-            // keys stored in the cached header, so the by-version entry goes too.
+            // The argument is looked up as a version key. Both entries are removed using the
+            // keys stored in the cached header, so the by-identity entry goes too.
             var workflow = _serializer.Deserialize<SharedDesignerWorkflowHeader>(
-                _workflowHeaderByIdentityCache.Get(versionIdentifier.ToString()));
+                _workflowHeaderByVersionCache.Get(versionIdentifier.ToString()));
             _doubleLock.EnterWriteLock();
             if(workflow != null)
             {
