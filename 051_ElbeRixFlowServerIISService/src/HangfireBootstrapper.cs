@@ -81,6 +81,7 @@ namespace ElbeRix.Flow.Server.IISService
                             .LiteDbStorage(_databasePath);
                     }
 
+                    _backgroundJobServer?.Dispose();
                     _backgroundJobServer = new BackgroundJobServer();
                     UpdateConfigurableRecurringJobs();
                 }
@@ -110,6 +111,7 @@ namespace ElbeRix.Flow.Server.IISService
                 // Disposing the server stops processing before the recurring job definitions are
                 // deleted from storage.
                 _backgroundJobServer?.Dispose();
+                _backgroundJobServer = null;
                 foreach (IRecurringJob job in _jobFactory.GetRecurringJobs())
                 {
                     RecurringJob.RemoveIfExists(job.GetJobId());
