@@ -57,9 +57,8 @@ namespace ElbeRix.Flow.Server.IISService.Jobs
       catch( Exception exception )
       {
         Logger.LogError( exception, $"{jobId} \t {exception.Message}" );
-        // RefireImmediately makes Quartz run the job again at once, so a lasting failure keeps
-        // refiring.
-        throw new JobExecutionException( exception ) { RefireImmediately = true };
+        // RefireImmediately is off, so a failed job waits for its next scheduled run.
+        throw new JobExecutionException( exception ) { RefireImmediately = false };
       }
     }
 
