@@ -27,6 +27,7 @@ namespace ElbeRix.Flow.Server.IISService.Jobs
       : base( NcILogger.Logger )
     {
       _upgradeService = NcDependencyResolver.Instance.Resolve<IUpgradeCompanionService>();
+      _configurationManager = NcDependencyResolver.Instance.Resolve<IConfigurationManager>();
     }
 
     public UpgradeCompanionJob( IUpgradeCompanionService upgradeCompanionUpgradeService, IConfigurationManager configurationManager, ILogger logger )
