@@ -15,8 +15,8 @@ namespace ElbeRix.Flow.Server.IISService
         }
         public string GetCronExpression()
         {
-            string quartzSeconds = this.Seconds > 0 ? "*/" + this.Seconds.ToString() : "*";
-            string quartzMinute = this.Minute > 0 ? "*/" + this.Minute.ToString() : "*";
+            string quartzSeconds = this.Seconds > 0 ? "*/" + this.Seconds.ToString() : (this.Minute > 0 || this.Hour > 0 ? "0" : "*");
+            string quartzMinute = this.Minute > 0 ? "*/" + this.Minute.ToString() : (this.Hour > 0 ? "0" : "*");
             string quartzHour = this.Hour > 0 ? "*/" + this.Hour.ToString() : "*";
             return quartzSeconds + " " + quartzMinute + " " + quartzHour + " ? * *";
         }
