@@ -89,6 +89,7 @@ namespace ElbeRix.Flow.Server.SharedServices.ADSync
             // Breadth-first walk over group names: nested groups found among the members are
             // queued and resolved in turn.
             Queue<string> groupsQueue = new Queue<string>();
+            HashSet<string> visitedGroups = new HashSet<string>();
             groupsQueue.Enqueue(groupName);
             // These fields are always selected; extra configured keys are appended as a
             // comma-separated list.
@@ -102,7 +103,12 @@ namespace ElbeRix.Flow.Server.SharedServices.ADSync
             {
                 // Single quotes are doubled for the OData string literal before the name is
                 // URL-encoded.
-                var graphGroup = System.Web.HttpUtility.UrlEncode(groupsQueue.Dequeue()?.Replace("'", "''"));
+                var currentGroupName = groupsQueue.Dequeue();
+                if (!visitedGroups.Add(currentGroupName))
+                {
+                    continue;
+                }
+                var graphGroup = System.Web.HttpUtility.UrlEncode(currentGroupName?.Replace("'", "''"));
                 // The filter is a prefix match, so only the first returned group is used, even if
                 // several names share that prefix.
                 var groups = await GraphServiceClient.Groups.Request().Filter($"startswith(displayName, '{graphGroup}')").GetAsync();
@@ -123,8 +129,8 @@ namespace ElbeRix.Flow.Server.SharedServices.ADSync
                         if (directoryObject is Microsoft.Graph.Group group)
                         {
                             // Nested groups are followed for every option except
-                            // direct-members-only. No record of visited groups is kept, so a group
-                            // reached twice is read twice.
+                            // direct-members-only. Visited groups are recorded, so a group
+                            // reached twice is read once.
                             if (adSyncOptions != SharedAdSyncOptions.OnlyDirectMembers)
                             {
                                 groupsQueue.Enqueue(group.DisplayName);
