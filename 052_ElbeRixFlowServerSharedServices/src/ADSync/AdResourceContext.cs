@@ -70,8 +70,7 @@ namespace ElbeRix.Flow.Server.SharedServices.ADSync
                 // Only the distinguished name is loaded, to keep each result small.
                 search.PropertiesToLoad.Add(DistinguishgedName);
 
-                var result = search.FindAll();
-
+                using (var result = search.FindAll())
                 foreach (var entryItem in result.OfType<System.DirectoryServices.SearchResult>())
                 {
                     var wrapper = new SearchResultWrapper(entryItem);

@@ -64,7 +64,8 @@ namespace ElbeRix.Flow.Server.SharedServices.ADSync
                    }
                   ) //Pagesize 250 is security wall, can always increase if there are complaints
             {
-                foreach (SearchResult result in searcher.FindAll())
+                using (var results = searcher.FindAll())
+                foreach (SearchResult result in results)
                 {
                     resultUsers.Add(new UserSearchResult(new SearchResultWrapper(result)).ToAdSyncUser());
                 }
@@ -92,7 +93,8 @@ namespace ElbeRix.Flow.Server.SharedServices.ADSync
                    }
                   ) //Pagesize 250 is security wall, can always increase if there are complaints
             {
-                foreach (SearchResult result in searcher.FindAll())
+                using (var results = searcher.FindAll())
+                foreach (SearchResult result in results)
                 {
                     resultUsers.Add(new UserSearchResult(new SearchResultWrapper(result)).ToAdSyncUser());
                 }
@@ -139,7 +141,8 @@ namespace ElbeRix.Flow.Server.SharedServices.ADSync
                 searcher.PageSize = 1000;
                 searcher.SizeLimit = 0;
 
-                foreach (SearchResult result in searcher.FindAll())
+                using (var results = searcher.FindAll())
+                foreach (SearchResult result in results)
                 {
                     yield return result;
                 }
