@@ -274,9 +274,10 @@ namespace ElbeRix.Flow.Server.SharedServices.ApplicationPackage
                     return false;
                 }
 
-                // This check applies the state rule to every object regardless of the
-                // serialized-data exception above.
-                if (!IsWorkflowInCorrectStateForExport(w.Metadata.Type, createdWorkflowVersion.State))
+                // Connector services have no serialized-data exception, so the state rule
+                // applies to them here.
+                if (w.Metadata.Type == ServerObjectType.ConnectorService &&
+                    !IsWorkflowInCorrectStateForExport(w.Metadata.Type, createdWorkflowVersion.State))
                 {
                     return false;
                 }
