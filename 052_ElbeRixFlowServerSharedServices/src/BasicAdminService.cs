@@ -193,9 +193,9 @@ namespace ElbeRix.Flow.Server.SharedServices
       // trace.
       _licenseValidator.ValidateUserChanges(profile, existingUser);
 
-      // This blocks demoting the last full-access user. Only other active users count, so demoting
-      // the only remaining admin throws a user-facing error.
-      if (existingUser != null && existingUser.AccessLevel == SharedAccessLevel.Full && profile.AccessLevel != SharedAccessLevel.Full)
+      // This blocks demoting or deactivating the last full-access user. Only other active users
+      // count, so demoting or deactivating the only remaining admin throws a user-facing error.
+      if (existingUser != null && existingUser.AccessLevel == SharedAccessLevel.Full && (profile.AccessLevel != SharedAccessLevel.Full || (!profile.Active && existingUser.Active)))
       {
         if (!_userSource.GetUserProfiles().Any(p => p.Active && p.AccessLevel == SharedAccessLevel.Full && !p.Login.Equals(profile.Login)))
         {
