@@ -56,8 +56,15 @@ namespace ElbeRix.Flow.Server.SharedServices.ConnectorService {
             };
             var endPointAddress = new EndpointAddress($"net.pipe://localhost/{this.ConnectorService.IPCNamedPipe}");
             var client = new ConnectorRelayIPCClient(binding, endPointAddress);
-            // A reply that is not a TResponse becomes null rather than throwing.
-            ResponseMessage = (await client.SendRelayMessage(this.RequestMessage as RelayMessage)) as TResponse;
+            try {
+                // A reply that is not a TResponse becomes null rather than throwing.
+                ResponseMessage = (await client.SendRelayMessage(this.RequestMessage as RelayMessage)) as TResponse;
+                client.Close();
+            } catch {
+                // A faulted channel can't be closed; aborting releases it and keeps the original error.
+                client.Abort();
+                throw;
+            }
         }
 
         /// <summary>
