@@ -378,12 +378,14 @@ namespace ElbeRix.Flow.Server.SharedServices
                 Guid treasureId;
                 if (Guid.TryParse(match.Value, out treasureId))
                 {
+                    if (retVal.ContainsKey(treasureId))
+                        continue;
                     using (var stream = await treasurer.OpenTreasure(treasureId))
                     {
                         using (var ms = new MemoryStream())
                         {
                             await stream.CopyToAsync(ms);
-                            // Add throws if the same guid is referenced twice in the parameters.
+                            // A guid referenced more than once in the parameters is loaded only once.
                             retVal.Add(treasureId, ms.ToArray());
                         }
                     }
