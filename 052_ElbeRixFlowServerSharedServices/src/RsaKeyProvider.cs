@@ -62,7 +62,7 @@ namespace ElbeRix.Flow.Server.SharedServices
 		{
 			// Creating the provider loads the named container, or creates it with a new key if it
 			// does not exist, so the key persists across calls.
-			return new RSACryptoServiceProvider(new CspParameters { KeyContainerName = _keyContainerName });
+			return new RSACryptoServiceProvider(new CspParameters { KeyContainerName = _keyContainerName, Flags = CspProviderFlags.UseMachineKeyStore });
 		}
 	}
 }
