@@ -89,11 +89,12 @@ namespace ElbeRix.Flow.Server.SharedServices
                     .Distinct();
             foreach (var version in suitcaseVersionIdentifiers)
             {
-                // The version and the object it points to are dereferenced without a null check,
-                // so an identifier with no stored version or object ends the enumeration with an
-                // exception.
+                // An identifier with no stored version or object is skipped, so the other
+                // suitcases are still listed.
                 SharedFlowServerObjectVersion soVersion = _flowServerObjectSource.GetFlowServerObjectVersionOrNull(version);
+                if (soVersion == null) continue;
                 var workflow = _flowServerObjectSource.GetFlowServerObjectOrNull(soVersion.ServerObjectIdentifier);
+                if (workflow == null) continue;
                 // The header may be missing. In that case the suitcase is still listed, with an
                 // empty list of authentication definitions.
                 SharedDesignerWorkflowHeader header = _workflowSource.GetSharedWorkflowHeaderByVersionOrNull(version);
