@@ -139,7 +139,7 @@ namespace ElbeRix.Flow.Server.SharedServices
 			IAdSyncer adSyncer,
 			UserContextLicenseValidatorWrapper userContextLicenseValidator)
 		{
-			var userContexts = new Dictionary<string, AdSyncUserContext>();
+			var userContexts = new Dictionary<string, AdSyncUserContext>(StringComparer.InvariantCultureIgnoreCase);
 			foreach (var config in adUsers)
 			{
 				GetSyncedUsers(config.Value, storedUnSyncedUsers)
@@ -154,11 +154,10 @@ namespace ElbeRix.Flow.Server.SharedServices
 
 						_logger.LogDebug("Prepare sync of user: {UserFlowLogin}", user.FlowLogin);
 						var storedUser = storedAdUsers.FirstOrDefault(u =>
-							u.Login == user.FlowLogin
+							u.Login.Equals(user.FlowLogin, StringComparison.InvariantCultureIgnoreCase)
 						);
-						// A stored AD user is matched with an exact, case-sensitive login
-						// comparison. Removal and unsynced checks ignore case, so a login that
-						// differs only in case gets a new profile here.
+						// A stored AD user is matched ignoring case, like the removal and
+						// unsynced checks.
 						var serverUser = storedUser ?? new ServerUser(user.FlowLogin) { CreationDate = DateTime.Now };
 						serverUser.SyncSource = adSyncer.GetSyncSource();
 						userContexts.Add(
@@ -241,10 +240,10 @@ namespace ElbeRix.Flow.Server.SharedServices
 
 				_logger.LogDebug("Get old props and conns of users - count: {Count}", users.Select(x => x.FlowLogin).Count());
 				var oldprops = _userSource.GetCustomUsersProperties(
-					users.Select(x => x.FlowLogin)
+					userContexts.Select(x => x.Profile.Login)
 				);
 				var oldconns = _userSource.GetConnectorUsersSettings(
-					users.Select(x => x.FlowLogin)
+					userContexts.Select(x => x.Profile.Login)
 				);
 
 				List <SharedCustomUserProperty> newprops = new List<SharedCustomUserProperty>();
@@ -279,7 +278,7 @@ namespace ElbeRix.Flow.Server.SharedServices
 		)
 		{
 			// Add default role to all known AD users
-			var rolesToAdd = new Dictionary<string, List<SharedRole>>();
+			var rolesToAdd = new Dictionary<string, List<SharedRole>>(StringComparer.InvariantCultureIgnoreCase);
 			foreach (var storedUser in storedAdUsersExceptRemoved)
 				rolesToAdd[storedUser.Login] = new List<SharedRole>();
 
@@ -420,7 +419,7 @@ namespace ElbeRix.Flow.Server.SharedServices
 			// Only this method returns the decrypted password, for use by the sync code itself.
 			if (!string.IsNullOrEmpty(serverAdLdapConfig.Password))
 			{
-				var encryptionKey = ((Crypto.SharedSecret)Crypto.SharedSecret.ServiceCenter).ToString();
+				var encryptionKey = Crypto.GetSharedSecret(Crypto.SharedSecret.ServiceCenter);
 				serverAdLdapConfig.Password = Crypto.DecryptStringAES(serverAdLdapConfig.Password, encryptionKey);
 			}
 			return serverAdLdapConfig;
