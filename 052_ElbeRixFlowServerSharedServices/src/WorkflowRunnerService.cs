@@ -145,8 +145,8 @@ namespace ElbeRix.Flow.Server.SharedServices
 
             Engine.Model.Workflow workflow = await _noneStatics.PackingKit.ReadAndUnpack<Engine.Model.Workflow>(serializedWorkflow);
 
-            // The header may be null here. It is read without a check only after a successful run,
-            // when WorkflowOutputType is taken for the result.
+            // The header may be null here. It is read only after a successful run, when
+            // WorkflowOutputType is taken for the result, and a missing header gives the default.
             var header = _workflowService.GetPublishedWorkflowHeaderOrNull(workflow.MainIdentity);
 
             // The process has to exist before the treasurer and the forwarder are built, because
@@ -230,7 +230,7 @@ namespace ElbeRix.Flow.Server.SharedServices
                     });
 
                 return new WorkflowRunnerResultWithTreasurer<ITrinketSpace>(treasurer, processIdentity.HasValue, resultSpace,
-                    header.WorkflowOutputType, _ncLogger);
+                    header?.WorkflowOutputType ?? default, _ncLogger);
             }
             catch
             {
