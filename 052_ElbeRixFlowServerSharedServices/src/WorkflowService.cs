@@ -579,11 +579,15 @@ namespace ElbeRix.Flow.Server.SharedServices
                     };
                 migrationResponse = responseOfExpectedType.Response as TaskMigrationResponse;
             }
-            catch
+            catch (Exception ex)
             {
                 // Any exception while waiting or reading the response, including cancellation,
-                // gives a default results object instead of propagating.
-                return new SharedConnectorTaskMigrationResults();
+                // gives a failed results object with the exception message instead of propagating.
+                return new SharedConnectorTaskMigrationResults()
+                {
+                    MigrationFailed = true,
+                    ErrorMessage = ex.Message
+                };
             }
             // A response of the wrong type and one marked as failed are both reported as failed.
             // "Invalid response" is used when there is no message.
