@@ -150,9 +150,13 @@ namespace ElbeRix.Flow.Storage.Services.Services
                 }
             }
 
-            if (document.Content != null)
+            if (document.Title != null)
             {
                 editDoc.Title = document.Title;
+            }
+
+            if (document.Content != null)
+            {
                 this.fileProvider.DeleteFile(editDoc.Id, Path.Combine(Paths.DocumentStorageFilesPath, editDoc.HierarchyPath));
                 this.fileProvider.Save(editDoc.Id, document.Content, Path.Combine(Paths.DocumentStorageFilesPath, editDoc.HierarchyPath));
             }
