@@ -187,12 +187,14 @@ namespace ElbeRix.Flow.Storage.Services.Services
 
             if (postUpdate.Document != null && postUpdate.Document.Content != null && postUpdate.Document.Content.Length > 0)
             {
-                post.Documents = new List<Base.Entities.Document>();
+                post.Documents.Clear();
                 // save document
                 var doc = new Base.Entities.Document();
                 doc.Title = postUpdate.Document.Title;
                 doc.HierarchyPath = DateTime.UtcNow.Year + "\\" + DateTime.UtcNow.Month + "\\" + DateTime.UtcNow.Day;
                 post.Documents.Add(doc);
+
+                postUnitOfWork.Flush();
 
                 fileProvider.Save(doc.Id, postUpdate.Document.Content, Path.Combine(Paths.PostStorageFilesPath, doc.HierarchyPath));
             }

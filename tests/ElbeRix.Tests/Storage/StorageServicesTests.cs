@@ -153,5 +153,16 @@ namespace ElbeRix.Tests.Storage
             var again = Call("POST", "/api/posts", "{\"StartIndex\":0,\"PageSize\":10}").FromJson<PostsResponse>().Posts.Single(p => p.Id == post.Id);
             Assert.Equal("jane", Assert.Single(again.Comments).UserName);
         }
+
+        [Fact]
+        public void KeepsTheImageGivenToAPostOnUpdate()
+        {
+            Call("PUT", "/api/post", "{\"Title\":\"Picnic\",\"BodyTitle\":\"Friday\",\"Description\":\"In the park\"}");
+            var post = Call("POST", "/api/posts", "{\"StartIndex\":0,\"PageSize\":10}").FromJson<PostsResponse>().Posts.Single(p => p.Title == "Picnic");
+            var image = Encoding.UTF8.GetBytes("a map of the park");
+            Call("PUT", "/api/updatepost", $"{{\"Id\":{post.Id},\"Document\":{{\"Title\":\"map.png\",\"Content\":\"{Convert.ToBase64String(image)}\"}}}}");
+            var updated = Call("POST", "/api/posts", "{\"StartIndex\":0,\"PageSize\":10}").FromJson<PostsResponse>().Posts.Single(p => p.Id == post.Id);
+            Assert.Equal(image, updated.Image);
+        }
     }
 }
