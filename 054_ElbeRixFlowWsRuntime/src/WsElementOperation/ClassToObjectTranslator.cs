@@ -73,7 +73,7 @@ namespace ElbeRix.Flow.WsRuntime.WsElementOperation
                 }
 
                 hasNonNullProperties = true;
-                property.SetValue(newObject, ConvertObject(propertyValue, property.PropertyType), null);
+                property.SetValue(newObject, ConvertObject(propertyValue, Nullable.GetUnderlyingType(property.PropertyType) ?? property.PropertyType), null);
             }
 
             if (wsFieldClass.MinOccur == 0 && !hasNonNullProperties)
