@@ -126,7 +126,7 @@ namespace ElbeRix.Flow.WsRuntime.WsElementOperation
                 }
                 else
                 {
-                    SetValue(columnName, propertyValue);
+                    SetValue(columnName, propertyValue ?? DBNull.Value);
                 }
                
                 return;
@@ -166,7 +166,7 @@ namespace ElbeRix.Flow.WsRuntime.WsElementOperation
                     else
                     {
                         object simpleValue = GetSimplePropertyValue(propertyValue);
-                        SetValue(columnName, simpleValue);
+                        SetValue(columnName, simpleValue ?? DBNull.Value);
                     }
                 }
                 else
