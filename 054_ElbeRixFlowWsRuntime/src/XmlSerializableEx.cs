@@ -150,7 +150,7 @@ namespace ElbeRix.Flow.WsRuntime
 			}
 
 			writer.WriteStartElement(typeof(T).Name);
-			string derivedTypeAttributeValue = typeof(T).Assembly.FullName + DerivedTypeAttributeInfoSeparator + element.GetType().FullName;
+			string derivedTypeAttributeValue = element.GetType().Assembly.FullName + DerivedTypeAttributeInfoSeparator + element.GetType().FullName;
 			writer.WriteAttributeString(DerivedTypeAttribute, derivedTypeAttributeValue);
 			serializer.Serialize(writer, element);
 			writer.WriteEndElement();
@@ -177,7 +177,7 @@ namespace ElbeRix.Flow.WsRuntime
 			}
 
 			TypeInfo runtimeType = assembly.DefinedTypes.FirstOrDefault(p => p.FullName == atributeValues[1]);
-			if (runtimeType == null)
+			if (runtimeType == null || !typeof(T).IsAssignableFrom(runtimeType.AsType()))
 			{
 				throw new NotSupportedException("Type " + derivedTypeAttributeValue + " can not be created.");
 			}
