@@ -23,13 +23,16 @@ namespace ElbeRix.Flow.WsRuntime
             using (XmlWriter writer = xdoc.CreateWriter())                                  
             {
                 // Объект source сериализуется в XmlWriter
+                writer.WriteStartElement(source.GetType().Name);
                 source.WriteXml(writer);
+                writer.WriteEndElement();
             }
 
             using (XmlReader reader = xdoc.CreateReader())
             {
                 // объект sourceClond десериализуется из XmlReader
                 // Так мы получаем клон объекта source
+                reader.MoveToContent();
                 sourceClone.ReadXml(reader);
             }
 
