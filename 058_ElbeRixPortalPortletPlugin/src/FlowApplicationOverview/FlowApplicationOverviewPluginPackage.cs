@@ -130,13 +130,15 @@ namespace ElbeRix.Portal.PortletPlugin.FlowApplicationOverview
                     serializer
                         .Deserialize<List<dynamic>>(
                             propty.PropertyValue);
+                if (objects == null)
+                    continue;
 
                 foreach (var componentConfig in objects)
                 {
                     // CustomFlow may be a plain string or missing. Only a JSON object, which
                     // JavaScriptSerializer turns into a Dictionary<string, object>, carries an Id
                     // to remap; anything else is left as it is.
-                    if (componentConfig["CustomFlow"] != null && !(componentConfig["CustomFlow"] is string))
+                    if (componentConfig.ContainsKey("CustomFlow") && componentConfig["CustomFlow"] != null && !(componentConfig["CustomFlow"] is string))
                     {
                         var config = (Dictionary<string, object>)componentConfig["CustomFlow"];
                         Guid customFlowId = Guid.Parse((dynamic)config["Id"]);
@@ -150,8 +152,8 @@ namespace ElbeRix.Portal.PortletPlugin.FlowApplicationOverview
                     }
                 }
 
-                // Every flowConfigurations property is serialized and saved again, even when no
-                // CustomFlow matched a mapping.
+                // Every flowConfigurations property with a value is serialized and saved again,
+                // even when no CustomFlow matched a mapping.
                 var modifiedProperty2 = serializer.Serialize(objects);
                 portletPropertyService.Set(propty.Id, modifiedProperty2);
             }
@@ -196,6 +198,8 @@ namespace ElbeRix.Portal.PortletPlugin.FlowApplicationOverview
                     JsonSerializer
                         .DeserializeFromString<List<ElbeRix.Portal.PortletPlugin.Models.Mappers.FlowConfiguration>>(
                             propty.PropertyValue);
+                if (objects == null)
+                    continue;
                 // Configurations without a CustomFlow name no workflow and add nothing to the
                 // export.
                 foreach (var componentConfig in objects.Where(conf => conf.CustomFlow != null))
