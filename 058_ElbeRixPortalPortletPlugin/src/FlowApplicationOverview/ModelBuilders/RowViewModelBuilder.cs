@@ -27,16 +27,16 @@ namespace ElbeRix.Portal.PortletPlugin.FlowApplicationOverview.ModelBuilders
             {
                 var rowViewModel = new RowViewModel();
                 // Public properties come first, so a property named like one of the fixed keys
-                // below meets those keys when they are added.
+                // below is replaced by that fixed key's value.
                 foreach (var key in instance.PublicProperties.Keys)
                 {
                     rowViewModel.Add(key,instance.PublicProperties[key]);
                 }
 
-                rowViewModel.Add("__startTime", instance.StartTime);
-                rowViewModel.Add("__endTime", instance.EndTimeOrNull);
-                rowViewModel.Add("__id", instance.InstanceIdenfier);
-                rowViewModel.Add("id", ++id);
+                rowViewModel["__startTime"] = instance.StartTime;
+                rowViewModel["__endTime"] = instance.EndTimeOrNull;
+                rowViewModel["__id"] = instance.InstanceIdenfier;
+                rowViewModel["id"] = ++id;
                 rowCollection.Add(rowViewModel);
             }
             return rowCollection;
