@@ -97,12 +97,17 @@ namespace ElbeRix.Portal.PortletPlugin.FlowApplicationTasks
             foreach (var property in portletProperty)
             {
                 var flowConfigurations = serializer.Deserialize<List<dynamic>>(property.PropertyValue);
+                if (flowConfigurations == null)
+                {
+                    continue;
+                }
 
                 foreach (var flowConfiguration in flowConfigurations)
                 {
 
-                    // A CustomFlow stored as a plain string has no Id to remap and is passed over.
-                    if (flowConfiguration["CustomFlow"] is string) { continue; }
+                    // A CustomFlow that is missing or stored as a plain string has no Id to remap and
+                    // is passed over.
+                    if (!flowConfiguration.ContainsKey("CustomFlow") || flowConfiguration["CustomFlow"] is string || flowConfiguration["CustomFlow"] == null) { continue; }
 
                     var customFlowObject = (Dictionary<string, dynamic>)flowConfiguration["CustomFlow"];
 
@@ -117,8 +122,8 @@ namespace ElbeRix.Portal.PortletPlugin.FlowApplicationTasks
 
                 }
 
-                // Every flowConfigurations property is re-serialized and saved, even when no entry
-                // changed.
+                // Every flowConfigurations property with a value is re-serialized and saved, even
+                // when no entry changed.
                 var flowConfigurationJson = serializer.Serialize(flowConfigurations);
                 portletPropertyService.Set(property.Id, flowConfigurationJson);
             }
@@ -175,6 +180,10 @@ namespace ElbeRix.Portal.PortletPlugin.FlowApplicationTasks
             foreach (var property in customWorkflowProperty)
             {
                 var flowConfigurations = JsonSerializer.DeserializeFromString<List<FlowConfiguration>>(property.PropertyValue);
+                if (flowConfigurations == null)
+                {
+                    continue;
+                }
 
                 foreach (var flowConfiguration in flowConfigurations)
                 {
