@@ -285,8 +285,8 @@ namespace ElbeRix.Portal.PortletPlugin.Gantt
                     this.portletConfigurationService.Get(portletId));
 
             // The early returns match GetTranslatableObjectsById: with no custom flows nothing is
-            // renewed or saved, and with no columns the tooltip keeps its code and nothing is
-            // saved.
+            // renewed or saved, and with no columns the tooltip keeps its code and only the custom
+            // flow codes are saved.
             if (config.FlowConfiguration?.CustomFlows == null)
             {
                 return result;
@@ -301,6 +301,7 @@ namespace ElbeRix.Portal.PortletPlugin.Gantt
 
             if (config.ColumnsConfiguration?.Columns == null)
             {
+                this.portletConfigurationService.Set(portletId, JsonSerializer.SerializeToString(config));
                 return result;
             }
 
