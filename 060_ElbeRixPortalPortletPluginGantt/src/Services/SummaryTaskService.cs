@@ -74,7 +74,7 @@ namespace ElbeRix.Portal.PortletPlugin.Gantt.Services
                             // Only missing dates are filled. Dates a parent already has are kept
                             // even if children fall outside them. Min and Max skip null children
                             // and return null when no child has a date.
-                            task.Start = tasks.Where(x => x.ParentId == task.Id).Min(x => x.Start);
+                            task.Start = tasks.Where(x => x.ParentId == task.Id && x.Start != DateTime.MinValue).Min(x => x.Start);
                         }
 
                         if (!task.End.HasValue || task.End.Value == DateTime.MinValue)
