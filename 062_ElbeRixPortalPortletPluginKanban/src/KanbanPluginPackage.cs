@@ -230,25 +230,26 @@ namespace ElbeRix.Portal.PortletPlugin.Kanban
             var mapping = new Dictionary<string, string>();
             var cnf = JsonSerializer.DeserializeFromString<KanbanConfiguration>(portletConfigurationService.Get(portletId));
             
-            // With no custom flow list, nothing is renamed at all, not even the columns or card
-            // rows, and nothing is saved.
-            if (cnf.FlowConfiguration?.CustomFlows == null)
+            // With no custom flow list, only the custom flows are skipped; columns and card rows
+            // are still renamed and saved.
+            if (cnf.FlowConfiguration?.CustomFlows != null)
             {
-                return mapping;
+                foreach (var detail in cnf.FlowConfiguration?.CustomFlows)
+                {
+                    var oldId = detail.Code.ToString();
+                    detail.Code = Guid.NewGuid();
+                    mapping.Add(oldId, detail.Code.ToString());
+                }
             }
 
-            foreach (var detail in cnf.FlowConfiguration?.CustomFlows)
+            if (cnf.ColumnsConfigurations != null)
             {
-                var oldId = detail.Code.ToString();
-                detail.Code = Guid.NewGuid();
-                mapping.Add(oldId, detail.Code.ToString());
-            }
-
-            foreach (var column in cnf.ColumnsConfigurations)
-            {
-                var oldId = column.Code.ToString();
-                column.Code = Guid.NewGuid();
-                mapping.Add(oldId, column.Code.ToString());
+                foreach (var column in cnf.ColumnsConfigurations)
+                {
+                    var oldId = column.Code.ToString();
+                    column.Code = Guid.NewGuid();
+                    mapping.Add(oldId, column.Code.ToString());
+                }
             }
 
             if (cnf.CardConfiguration?.DataRowHeader != null)
