@@ -43,9 +43,9 @@ namespace ElbeRix.Portal.PortletPlugin.Kanban.Migrations
                 {
                     return;
                 }
-                // The indexer throws when the "CardConfiguration" key is missing; a non-object
+                // A missing "CardConfiguration" key or a non-object
                 // value just skips this board.
-                if (!(oldCfg["CardConfiguration"] is System.Collections.Generic.Dictionary<string, object> oldCardConfiguration))
+                if (!oldCfg.TryGetValue("CardConfiguration", out var oldCardConfigurationValue) || !(oldCardConfigurationValue is System.Collections.Generic.Dictionary<string, object> oldCardConfiguration))
                 {
                     return;
                 }
