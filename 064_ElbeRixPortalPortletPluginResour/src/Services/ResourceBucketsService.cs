@@ -123,7 +123,8 @@ namespace ElbeRix.Portal.PortletPlugin.ResourceBuckets.Services
 
                 case SINGLE_WEEK_MODE:
                     int currentWeek = this.CurrentCulture.Calendar.GetWeekOfYear(input, this.WeekRule, this.FirstDayOfWeek);                    
-                    DateTime firstDayOfWeek = this.resourceBucketsHelper.FirstDateOfWeek(input.Year, currentWeek, this.CurrentCulture);                    
+                    int currentWeekYear = (input.Month == 1 && currentWeek >= 52) ? input.Year - 1 : input.Year;
+                    DateTime firstDayOfWeek = this.resourceBucketsHelper.FirstDateOfWeek(currentWeekYear, currentWeek, this.CurrentCulture);                    
                     return BuildDaysBuckets(filteredTasks, firstDayOfWeek, 7, customConfiguration.ScopeConfiguration.DayVolume);
 
                 case SINGLE_DAY_MODE:
@@ -186,6 +187,7 @@ namespace ElbeRix.Portal.PortletPlugin.ResourceBuckets.Services
         {
             int weekNoFirst;
             int weekNoLast;
+            DateTime firstWeekStart;
 
             if (input.Day == 1)
             {
@@ -194,6 +196,10 @@ namespace ElbeRix.Portal.PortletPlugin.ResourceBuckets.Services
                 weekNoFirst = this.CurrentCulture.Calendar.GetWeekOfYear(firstDayOfMonth, this.WeekRule, this.FirstDayOfWeek);
                 weekNoLast = this.CurrentCulture.Calendar.GetWeekOfYear(lastDayOfMonth, this.WeekRule, this.FirstDayOfWeek);
                 weekNoLast+= scopeExtension;
+                int weekYear = (input.Month == 1 && weekNoFirst >= 52) ? input.Year - 1 : input.Year;
+                firstWeekStart = this.resourceBucketsHelper.FirstDateOfWeek(weekYear, weekNoFirst, this.CurrentCulture);
+                // A 1 January in the last week of the year before starts the week before week 1.
+                weekNoFirst = weekYear < input.Year ? 0 : weekNoFirst;
             }
             else
             {
@@ -203,16 +209,18 @@ namespace ElbeRix.Portal.PortletPlugin.ResourceBuckets.Services
 
                 weekNoFirst = this.CurrentCulture.Calendar.GetWeekOfYear(firstDayExtended, this.WeekRule, this.FirstDayOfWeek);
                 weekNoLast = weekNoFirst + noOfWeeksToShow + scopeExtension;
+                int weekYear = (firstDayExtended.Month == 1 && weekNoFirst >= 52) ? firstDayExtended.Year - 1 : firstDayExtended.Year;
+                firstWeekStart = this.resourceBucketsHelper.FirstDateOfWeek(weekYear, weekNoFirst, this.CurrentCulture);
             }
 
 
 
             for (int weekNo = weekNoFirst; weekNo <= weekNoLast; weekNo++)
             {
-                DateTime firstDay = this.resourceBucketsHelper.FirstDateOfWeek(input.Year, weekNo, this.CurrentCulture);
-                DateTime lastDay = this.resourceBucketsHelper.FirstDateOfWeek(input.Year, weekNo, this.CurrentCulture).AddDays(6);
+                DateTime firstDay = firstWeekStart.AddDays(7 * (weekNo - weekNoFirst));
+                DateTime lastDay = firstDay.AddDays(6);
                 int weekNoForLabel = this.CurrentCulture.Calendar.GetWeekOfYear(firstDay, this.WeekRule, this.FirstDayOfWeek);
-                List<TaskViewModel> filteredTasks = tasks.Where(x => x.End.Value.DayOfYear <= lastDay.DayOfYear && x.End.Value.DayOfYear >= firstDay.DayOfYear && x.End.Value.Year == lastDay.Year).ToList();
+                List<TaskViewModel> filteredTasks = tasks.Where(x => x.End.Value.Date <= lastDay.Date && x.End.Value.Date >= firstDay.Date).ToList();
                 decimal weekTotalWeight = filteredTasks.Sum(t => t.weight);
                 this.resourceBucketsHelper.AddEmptyTask(bucketVolume, lastDay, filteredTasks, weekTotalWeight);
 

@@ -121,6 +121,21 @@ namespace ElbeRix.Tests.Portal
         }
 
         [Fact]
+        public async Task ResourceBucketsWeeksReachBackIntoTheYearBefore()
+        {
+            // Two weeks back from 2 January 2027: the buckets start with week 51 of 2026, where T1 and T2 end.
+            var resource = Assert.Single(await Plugin("resourceBuckets", new
+            {
+                PortletId = portal.Portlets["ResourceBuckets"], DataSourceType = "Workflow", BucketsMode = "Weeks", BasicFilter = "2027-01-02", CurrentUiCulture = "en-US", RefreshWorkflowCache = true,
+                TasksWorkflowId = portal.Workflow, TasksOutputVariable = "Tasks", ResourcesWorkflowId = portal.Workflow, ResourcesOutputVariable = "Resources",
+                AssignmentsWorkflowId = portal.Workflow, AssignmentsOutputVariable = "Assignments"
+            }));
+            var buckets = resource["BucketsAndTasks"];
+            Assert.Equal(new[] { "51: 12/13/2026   12/19/2026", "52: 12/20/2026   12/26/2026", "53: 12/27/2026   1/2/2027" }, buckets.Take(3).Select(b => (string)b["BucketTitle"]));
+            Assert.Equal(new[] { ("T1", 6m), ("T2", 4m), ("Unassigned", 30m) }, buckets[0]["Tasks"].Select(t => ((string)t["Id"], (decimal)t["weight"])));
+        }
+
+        [Fact]
         public async Task DataVisualizerListsCardsAndOverviewShowsTheServersApplicationsAndInstances()
         {
             Assert.Contains(await Plugin("dvcList"), c => (int)c["Id"] == portal.Portlets["DataVisualizerCard"] && (string)c["Title"] == "DataVisualizerCard");
