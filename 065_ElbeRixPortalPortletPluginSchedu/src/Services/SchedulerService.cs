@@ -41,15 +41,14 @@ namespace ElbeRix.Portal.PortletPlugin.Scheduler.Services
 
 		/// <summary>
 		/// Builds the assignment query from the same request, switching the output variable, query
-		/// and workflow to the assignment ones. Unlike the task query, it keeps the request's page
-		/// number.
+		/// and workflow to the assignment ones. Like the task query, it reads page 1.
 		/// </summary>
 		public PaginableDataSourceExecutionDto BuildAssignmentsDto(SchedulerTasksAndAssignmentsRequest schedulerTasksRequest,
 			IWebSession session)
 		{
 			var assignmentExecution = Mapper.Map<PaginableDataSourceExecutionDto>(schedulerTasksRequest);
 			assignmentExecution.OutputVariable = schedulerTasksRequest.AssignmentsOutputVariable;
-			assignmentExecution.PageNumber = schedulerTasksRequest.PageNumber;
+			assignmentExecution.PageNumber = 1;
 			assignmentExecution.PageSize = 100000;
 			assignmentExecution.SkipTotal = true;
 			assignmentExecution.QueryId = schedulerTasksRequest.AssignmentsQueryId;
