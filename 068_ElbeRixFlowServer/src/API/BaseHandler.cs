@@ -145,7 +145,7 @@ namespace ElbeRix.Flow.Server.API
                 throw new ArgumentException("T must be an enumerated type");
             }
 
-            var value = requestParameters["SHARED_SYNC_SOURCE"];
+            var value = requestParameters[key];
             return string.IsNullOrEmpty(value) ? fallbackValue : (T)Enum.Parse(typeof(T), value);
         }
 
