@@ -58,6 +58,12 @@ namespace ElbeRix.Flow.Server.API.Connector
                 // decides whether this is a new or a known service.
                 service = connectorSource.GetConnectorServiceOrNull(request.Id);
 
+                // A known service may only be updated through the id whose key read the payload.
+                if (service != null && request.Id != serviceId)
+                {
+                    throw new System.Security.Cryptography.CryptographicException();
+                }
+
                 if (service == null)
                 {
                     // A new service gets a fresh RSA key pair. The private half is stored
