@@ -98,7 +98,7 @@ namespace ElbeRix.Flow.Server.API.RPC
                 // hash to check.
                 if (actingUser.AdAuthenticate)
                 {
-                    throw new InvalidOperationException("AD authenticated users cannot run machine workflows.");
+                    throw new InvalidOperationException("Invalid user or password.");
                 }
 
                 // An empty stored hash is rejected before verifying, so such an account never
