@@ -63,10 +63,10 @@ namespace ElbeRix.Flow.Server.ApiImplementation
         }
 
         /// <summary>
-        /// Not virtual, unlike the other members: subclasses cannot intercept this call, and it
-        /// always goes to the inner server.
+        /// Virtual, like the other members: subclasses may intercept this call, otherwise it
+        /// goes to the inner server.
         /// </summary>
-        public Task<FlowServerResponse<SharedSession>> LogInWithOpenidWithExternalCredentials(string deviceId,
+        public virtual Task<FlowServerResponse<SharedSession>> LogInWithOpenidWithExternalCredentials(string deviceId,
             string deviceName,
             SharedClientType operatingSystem, SharedOpenIdFlowCredential openIdFlowCredential)
         {
