@@ -139,11 +139,13 @@ namespace ElbeRix.Flow.Server.ApiImplementation
 
         public async Task<FlowServerResponse<SharedConnectorValidationResults>> SaveConnectorConfiguration(ServerSitting sittingKey, SharedConnectorConfiguration connectorConfiguration)
         {
-            // Clear the cached connector tasks before saving, so later lookups do not serve tasks
+            // Clear the cached connector tasks before and after saving, so later lookups do not serve tasks
             // built from the configuration being replaced. The clear runs even if the save fails,
             // in which case the cache is only rebuilt.
             _flowConnectorTaskCache.Clear();
-            return new FlowServerResponse<SharedConnectorValidationResults>(await _basicAdminService.SaveConnectorConfiguration(sittingKey.Session.Login, connectorConfiguration).ConfigureAwait(false));
+            var result = await _basicAdminService.SaveConnectorConfiguration(sittingKey.Session.Login, connectorConfiguration).ConfigureAwait(false);
+            _flowConnectorTaskCache.Clear();
+            return new FlowServerResponse<SharedConnectorValidationResults>(result);
         }
 
         public async Task<FlowServerResponse<bool?>> DeleteConnectorConfiguration(ServerSitting sittingKey, SharedConnectorConfiguration sharedConnectorConfiguration)
