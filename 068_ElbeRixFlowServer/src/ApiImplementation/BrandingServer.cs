@@ -91,7 +91,19 @@ namespace ElbeRix.Flow.Server.ApiImplementation
                 {
                     return Task.FromResult(new FlowServerResponse<bool?>(BrandingFailure.UnableToChangeDefaultTheme()));
                 }
+                // The active theme keeps its flag until another theme is activated, so one theme
+                // always stays active.
+                if (actual != null && actual.IsActive && !sharedTheme.IsActive)
+                {
+                    sharedTheme.IsActive = true;
+                }
                 _environmentConfigurationSource.SaveTheme(sharedTheme);
+                // A new theme saved as active goes through activation so that the others are
+                // cleared.
+                if (actual == null && sharedTheme.IsActive)
+                {
+                    ActivateTheme(sitting, sharedTheme.Identifier);
+                }
                 return Task.FromResult<FlowServerResponse<bool?>>(true);
             }
         }

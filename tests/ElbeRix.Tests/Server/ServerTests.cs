@@ -84,6 +84,24 @@ namespace ElbeRix.Tests.Server
             Assert.Equal("Company/Sales/North", (string)read["Roles"].Single()["Children"].Single()["Path"]);
         }
 
+        [Fact]
+        public async Task ExactlyOneThemeStaysActiveWhenThemesAreSavedAsActiveAndAgain()
+        {
+            var sitting = await server.SignIn();
+            JObject Theme(Guid id, string name, bool active) => JObject.FromObject(new { Identifier = id, Name = name, IsActive = active, IsDefault = false, ColorHexCodes = new[] { "#1E88E5" } });
+            async Task<JArray> Active() => new JArray(((JArray)server.Ok(await server.Call("api/Branding/BrandingGetThemes", sitting))["Result"]).Where(t => (bool)t["IsActive"]));
+
+            var first = Guid.NewGuid();
+            var second = Guid.NewGuid();
+            Assert.True((bool)server.Ok(await server.Call("api/Branding/BrandingSaveTheme", sitting, Theme(first, "First", true)))["Result"]);
+            Assert.True((bool)server.Ok(await server.Call("api/Branding/BrandingSaveTheme", sitting, Theme(second, "Second", true)))["Result"]);
+            Assert.Equal(second, Assert.Single(await Active())["Identifier"].ToObject<Guid>());
+
+            // The Studio saves an edited theme with the flag it read before the theme was activated.
+            Assert.True((bool)server.Ok(await server.Call("api/Branding/BrandingSaveTheme", sitting, Theme(second, "Second renamed", false)))["Result"]);
+            Assert.Equal(second, Assert.Single(await Active())["Identifier"].ToObject<Guid>());
+        }
+
         private const string WorkflowAdmin = "api/WorkflowAdmin/WorkflowAdmin";
 
         /// <summary>Publishes the workflow "greeting = Hello {name}" as the Studio does; its id and version.</summary>
