@@ -71,6 +71,14 @@ namespace ElbeRix.Flow.Server.ApiImplementation
             }
 
             var serverObject = _flowServerObjectSource.GetFlowServerObjectOrNull(serverExecutionInfo.WorkflowIdentity);
+            if (serverObject == null)
+            {
+                return new FlowServerResponse<SharedMonitoringTaskDetails>(new FlowServerFailure
+                {
+                    Reason = FlowServerFailureReason.ObjectNotFound,
+                    DetailText = "Workflow has been removed."
+                });
+            }
             var unpackedPublicProps = await _packingKit.ReadAndUnpack<TrinketDictionary>(serverExecutionInfo.PackedPublicProperties);
 
             // Each property declared in the workflow metadata is listed, not each stored value; a
