@@ -22,13 +22,13 @@ public class CheckpointService
     {
         lock (_cache)
         {
-            // The query is lazy, so it runs after the lock is released and can race with
-            // SaveCheckpoint. With no "from", only the last entry in enumeration order is
+            // The result is copied while the lock is held, so callers enumerate a snapshot.
+            // With no "from", only the last entry in enumeration order is
             // returned.
             return from.HasValue
-                ? _cache.Where(x => x.Value > from.Value).Select(x => x.Key)
+                ? _cache.Where(x => x.Value > from.Value).Select(x => x.Key).ToList()
                 : _cache.Any()
-                    ? _cache.Skip(_cache.Count - 1).Select(x => x.Key)
+                    ? _cache.Skip(_cache.Count - 1).Select(x => x.Key).ToList()
                     : Enumerable.Empty<ServerCheckpoint>();
         }
     }
