@@ -190,11 +190,18 @@ namespace ElbeRix.Flow.Server.Services.Portal
         {
             var workflowResult = await this.ExecuteWorkflowAsync(sittingKey, dataSourceRequest).ConfigureAwait(false);
 
-            return new SharedDataSourceWorkflowResponse
+            try
             {
-                Output = await (await GetDataFromWorkflowOutput(workflowResult.Output, dataSourceRequest.OutputVariableName)).ToSharedTable(),
-                TotalCount = GetTotalCountFromWorkflowOutput(workflowResult.Output)
-            };
+                return new SharedDataSourceWorkflowResponse
+                {
+                    Output = await (await GetDataFromWorkflowOutput(workflowResult.Output, dataSourceRequest.OutputVariableName)).ToSharedTable(),
+                    TotalCount = GetTotalCountFromWorkflowOutput(workflowResult.Output)
+                };
+            }
+            finally
+            {
+                await workflowResult.ObservableTreasurer.TryRemoveWrittenTreasures();
+            }
         }
 
         /// <summary>
@@ -376,7 +383,14 @@ namespace ElbeRix.Flow.Server.Services.Portal
         {
             var workflowResult = await ExecuteWorkflowAsync(sittingKey, dataSourceRequest).ConfigureAwait(false);
 
-            return await GetDataFromWorkflowOutput(workflowResult.Output, dataSourceRequest.OutputVariableName);
+            try
+            {
+                return await GetDataFromWorkflowOutput(workflowResult.Output, dataSourceRequest.OutputVariableName);
+            }
+            finally
+            {
+                await workflowResult.ObservableTreasurer.TryRemoveWrittenTreasures();
+            }
         }
 
         private async Task<WorkflowRunnerResultWithObservableTreasurer<RecordTrinket>> ExecuteWorkflowAsync(Guid sittingKey, SharedDataSourceWorkflowRequest dataSourceRequest)
