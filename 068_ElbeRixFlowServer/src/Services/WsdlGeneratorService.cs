@@ -171,8 +171,8 @@ namespace ElbeRix.Flow.Server.Services
 				typesElement.Add(schemaElement);
 
 				var importElement = new XElement(_namespaces.xs + "import");
-				// The schema imports its own target namespace.
-				importElement.Add(new XAttribute("namespace", _contractNameSpace));
+				// The schema imports the serialization namespace defined by the sibling schema.
+				importElement.Add(new XAttribute("namespace", "http://schemas.microsoft.com/2003/10/Serialization/"));
 				schemaElement.Add(importElement);
 
 				var executeFlowElement = new XElement(_namespaces.xs + "element");
