@@ -230,11 +230,13 @@ namespace Seagull.Services.PrintScheduler
                     // until the background run ends.
                     return _tplTask == null ? new T() : _tplTask.Result;
                 }
-                catch (AggregateException)
+                catch (AggregateException ex)
                 {
-                    // Any AggregateException, including a real fault and not only a cancel, is
-                    // reported as Cancelled.
-                    var result = new T {Status = ActionStatus.Cancelled};
+                    // Only a cancelled run is reported as Cancelled; a real fault is reported as
+                    // Failure with its cause.
+                    var result = _tplTask.IsCanceled
+                        ? new T {Status = ActionStatus.Cancelled}
+                        : new T {Status = ActionStatus.Failure, Exception = ex.InnerException};
                     return result;
                 }
             }

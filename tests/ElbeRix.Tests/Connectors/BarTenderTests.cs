@@ -110,5 +110,15 @@ namespace ElbeRix.Tests.Connectors
                 Directory.Delete(folder, true);
             }
         }
+
+        [Fact]
+        public void ReportsTheFaultOfAnActionRunInTheBackgroundAsAFailure()
+        {
+            // No XML string: the run fails before it reaches the print scheduler; the cause comes with the result.
+            var script = new BtXmlAction { PortNumber = ConnectorRun.FreePort() };
+            script.Run();
+            Assert.Equal(ActionStatus.Failure, script.Result.Status);
+            Assert.IsType<ArgumentException>(script.Result.Exception);
+        }
     }
 }
