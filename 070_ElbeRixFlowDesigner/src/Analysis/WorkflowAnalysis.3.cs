@@ -305,7 +305,7 @@ namespace ElbeRix.Flow.Designer.Analysis
                                         select p.Name;
 
                 var missingInputParams = from p in allSubInputParams
-                                         where inputMappings.All(m => m.Source != p.TrimStart('@'))
+                                         where inputMappings.All(m => m.Target != p)
                                          select p;
 
                 // Reports all missing input names in one blocker per subworkflow step.
