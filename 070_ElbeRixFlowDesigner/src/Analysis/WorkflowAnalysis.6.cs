@@ -118,8 +118,6 @@ namespace ElbeRix.Flow.Designer.Analysis
         private async IAsyncEnumerable<WorkflowProblem> CheckForMissingStepVariables(WorkflowCompilationResult workflowCompilationResult)
         {
             IDictionary<Variable, ICollection<UsedStepVariable>> usedVariables = await CollectUsedStepVariables(workflowCompilationResult);
-            // Deferred query; it is re-evaluated for every read in the loop below.
-            var allAssignedVariables = usedVariables.Values.SelectMany(v => v.Where(sv => sv.IsAssignment));
             var relevantItems = usedVariables.Values
                 .SelectMany(v => v)
                 .Distinct()
@@ -130,7 +128,8 @@ namespace ElbeRix.Flow.Designer.Analysis
                 // some group of assignments per image item, together with this read, contains an
                 // assignment that cancels it by distance and array index. Anything else is
                 // reported as a blocker.
-                if (allAssignedVariables.Any(uv => uv.ImageItem == readVariable.ImageItem) || allAssignedVariables.Concat(new[] { readVariable }).GroupBy(x => x.ImageItem).Any(g => DetermineCancellingAssignments(g.ToList()).Any()))
+                var assignedVariables = usedVariables[readVariable.Variable].Where(sv => sv.IsAssignment);
+                if (assignedVariables.Any(uv => uv.ImageItem == readVariable.ImageItem) || assignedVariables.Concat(new[] { readVariable }).GroupBy(x => x.ImageItem).Any(g => DetermineCancellingAssignments(g.ToList()).Any()))
                     continue;
                 if (readVariable.ArrayIndex > 0)
                     yield return WorkflowProblem.Blocker(string.Format(Strings.StepVariableMissingAssignmentArrayIndex, readVariable.Name, readVariable.ArrayIndex), readVariable.ImageItem);
@@ -152,13 +151,13 @@ namespace ElbeRix.Flow.Designer.Analysis
                 {
                     if (assignedVariable.ArrayIndex != readVariable.ArrayIndex)
                         continue;
+                    // If this step assigns a value to the variable before we access with read access, we have found enough assignments with matching array index and can return as long as this covers enough read accesses.
+                    available = available || assignedVariable.Distance < readVariable.Distance;
                     // For an array index above zero, the first matching read must already be
                     // covered; otherwise the whole sequence stops and no later assignment is
                     // considered.
                     if (assignedVariable.ArrayIndex > 0 && !available)
                         yield break;
-                    // If this step assigns a value to the variable before we access with read access, we have found enough assignments with matching array index and can return as long as this covers enough read accesses.
-                    available = available || assignedVariable.Distance < readVariable.Distance;
                     if (!available)
                         continue;
                     yield return assignedVariable;
@@ -229,9 +228,9 @@ namespace ElbeRix.Flow.Designer.Analysis
 
             // Distances are offsets: the start item's step position is added to stepDistance and
             // the largest end position among the end items to endDistance. For example, start
-            // position 3 and end positions 4 and 7 give stepDistance + 3 and endDistance + 7. Max
-            // throws if CompiledEndItems is empty.
-            await CollectStepsVariablesStartEnd(workflowCompilationResult, usedStepVariables, stepDistance + workflowCompilationResult.CompiledStartItem.StepInfo.Position, endDistance + workflowCompilationResult.CompiledEndItems.Max(i => i.EndInfo.Position), includedDistance);
+            // position 3 and end positions 4 and 7 give stepDistance + 3 and endDistance + 7. An
+            // empty CompiledEndItems adds nothing to endDistance.
+            await CollectStepsVariablesStartEnd(workflowCompilationResult, usedStepVariables, stepDistance + workflowCompilationResult.CompiledStartItem.StepInfo.Position, endDistance + workflowCompilationResult.CompiledEndItems.Select(i => i.EndInfo.Position).DefaultIfEmpty().Max(), includedDistance);
 
             // After the first workflow's own items are collected, the window narrows so later
             // collection through the shared collector does not revisit master workflow steps or
