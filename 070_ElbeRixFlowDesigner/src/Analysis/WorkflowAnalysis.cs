@@ -346,14 +346,14 @@ namespace ElbeRix.Flow.Designer.Analysis
                 // type in the group is flagged, not only the extra ones.
                 if (group.Count(e => e.Configuration?.Type == EventConfigurationType.Btle) > 1)
                 {
-                    foreach (var i in group.Where(e => e.Configuration.Type == EventConfigurationType.Btle))
+                    foreach (var i in group.Where(e => e.Configuration?.Type == EventConfigurationType.Btle))
                     {
                         yield return WorkflowProblem.Blocker($"One user step cannot have two different bluetooth configurations connected at the same time.", i);
                     }
                 }
                 if (group.Count(e => e.Configuration?.Type == EventConfigurationType.Scanner) > 1)
                 {
-                    foreach (var i in group.Where(e => e.Configuration.Type == EventConfigurationType.Scanner))
+                    foreach (var i in group.Where(e => e.Configuration?.Type == EventConfigurationType.Scanner))
                     {
                         yield return WorkflowProblem.Blocker($"One user step cannot have two different scanner configurations connected at the same time.", i);
                     }
