@@ -12,8 +12,8 @@ namespace ElbeRix.Flow.Designer.Communication {
 		}
 
 		public void LauncherOpened(StartParameters parameters) {
-			// The parameters argument is not forwarded; the launcher always receives null.
-			service.LauncherOpened(null);
+			// The parameters argument is forwarded to the launcher.
+			service.LauncherOpened(parameters);
 		}
 	}
 }
