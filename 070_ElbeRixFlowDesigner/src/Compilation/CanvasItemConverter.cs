@@ -221,14 +221,13 @@ namespace ElbeRix.Flow.Designer.Compilation
                 if (iit[i] is SubTaskListItemTemplate)
                 {
                     var subTaskTemplates = iit.Skip(i).TakeWhile(x => x is SubTaskListItemTemplate).Cast<SubTaskListItemTemplate>().SelectMany(x => x.SubTaskTemplates).ToList();
+                    var listItemCount = iit.Skip(i).TakeWhile(x => x is SubTaskListItemTemplate).Count();
                     iitNew.Add(new SubTaskListItemTemplate(subTaskTemplates) { LayoutRow = i - removed });
 
-                    // The skip and the row shift both use the count of merged sub-task templates
-                    // rather than the number of list items consumed. They agree only when each
-                    // list item holds exactly one sub-task template. For example, three adjacent
-                    // list items with one template each give removed += 2 and i += 2.
-                    removed = removed + subTaskTemplates.Count - 1;
-                    i = i + subTaskTemplates.Count - 1;
+                    // The skip and the row shift both use the number of list items consumed.
+                    // For example, three adjacent list items give removed += 2 and i += 2.
+                    removed = removed + listItemCount - 1;
+                    i = i + listItemCount - 1;
                 }
                 else
                 {
