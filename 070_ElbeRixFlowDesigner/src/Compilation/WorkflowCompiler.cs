@@ -570,7 +570,7 @@ namespace ElbeRix.Flow.Designer.Compilation
                             foreach (q<ConnectableItem.Connection, WorkflowStep> workflowStepPrototype in ((IEnumerable<q<ConnectableItem.Connection, WorkflowStep>>)targets).OrderBy<q<ConnectableItem.Connection, WorkflowStep>, int>((Func<q<ConnectableItem.Connection, WorkflowStep>, int>)(t => (((CanvasItem)t.Connection.Arrow).Tag as UserStepExitConfiguration)?.Priority ?? 1)))
                             {
                                 UserStepExitConfiguration tag = ((CanvasItem)workflowStepPrototype.Connection.Arrow).Tag as UserStepExitConfiguration;
-                                FluidWorkflowBuilder.Connect<WorkflowStep>(userStep, workflowStepPrototype.Compiled, DesignerLocalizedStringExtensions.ToLocalizedTemplateString(tag?.Text), (TemplateString)tag.Condition, tag.IsDefault, tag.IsAlwaysEnabled);
+                                FluidWorkflowBuilder.Connect<WorkflowStep>(userStep, workflowStepPrototype.Compiled, DesignerLocalizedStringExtensions.ToLocalizedTemplateString(tag?.Text), tag != null ? (TemplateString)tag.Condition : (TemplateString)null, tag?.IsDefault ?? false, tag?.IsAlwaysEnabled ?? false);
                             }
                             break;
                         case SplitStep splitStep:
