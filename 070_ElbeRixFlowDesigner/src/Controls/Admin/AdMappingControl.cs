@@ -34,7 +34,9 @@ namespace ElbeRix.Flow.Designer.Controls.Admin {
             btnScript.Image = ScriptEditorIcons.FlowScriptIcon;
             btnScript.Click += (a, b) => {
                 using (AdSyncScriptForm form = new AdSyncScriptForm()) {
-                    form.Bind(Config.Script, new WorkflowVariableCollection(new WorkflowVariable[] { DLLConverter.Convert(typeof(SharedUserProfile), "Profile"), DLLConverter.Convert(typeof(SharedUserProfile), "Role") }));
+                    // A role's children are roles again, which DLLConverter would nest without end, so
+                    // Role is a record of the role's own fields.
+                    form.Bind(Config.Script, new WorkflowVariableCollection(new WorkflowVariable[] { DLLConverter.Convert(typeof(SharedUserProfile), "Profile"), new RecordVariable("Role", nameof(SharedRole.DisplayName), nameof(SharedRole.Path)) }));
                     if (form.ShowDialog() == DialogResult.OK) {
                         Config.Script = form.Script;
                         Changed?.Invoke(this, new EventArgs());
