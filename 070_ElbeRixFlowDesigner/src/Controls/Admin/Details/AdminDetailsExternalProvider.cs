@@ -55,8 +55,9 @@ namespace ElbeRix.Flow.Designer.Controls.Admin.Details
                         break;
                 }
             };
-            // The editor receives the original argument rather than ExternalProvider. When null
-            // was passed, it is not editing the object that gets saved.
+            // The editor receives ExternalProvider through the argument variable, so it edits the
+            // object that gets saved.
+            externalProvider = this.ExternalProvider;
             var rolesForm = new ScopesEditorForm(ref externalProvider) { StartPosition = FormStartPosition.CenterParent, Text = "Scopes" };
             // Tags are built lazily from the current Scopes, which must not be null here.
             var tagInstances = ExternalProvider.Scopes.Select(r => new TagControl() { Text = r.Name, BackColor = Color.FromArgb(150, 0, 170, 229), ForeColor = Color.White });
