@@ -131,9 +131,9 @@ namespace ElbeRix.Flow.Designer.Controls.Admin.Details
                 {
                     MessageBox.Show("Role group with name " + RoleTree.Name + " already exists!", "Role already exists", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                     // The clashing name is cleared and pushed into the role paths, then the grid
-                    // is rebuilt. Since the name is now empty, Reload treats the group as new
+                    // is rebuilt. Since the name is now null, Reload treats the group as new
                     // again and unlocks the name field.
-                    RoleTree.Name = string.Empty;
+                    RoleTree.Name = null;
                     UpdateRolePaths(RoleTree.Name, RoleTree.Roles);
                     Reload(RoleTree);
                     return false;
