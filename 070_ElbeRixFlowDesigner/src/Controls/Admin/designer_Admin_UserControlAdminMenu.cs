@@ -57,9 +57,13 @@ namespace ElbeRix.Flow.Designer.Controls.Admin
                 TransparentColor = BackColor
             };
 
-            // activeDesign is the same object as design, so setting its ForeColor changes the
-            // colour of every button that uses design.
-            activeDesign = design;
+            // activeDesign is a separate object, so setting its ForeColor changes only the
+            // highlighted button.
+            activeDesign = new ControlDesign {
+                Font = new Font("Segoe UI", 10),
+                ForeColor = Color.Black,
+                TransparentColor = BackColor
+            };
             activeDesign.ForeColor = Color.FromArgb(0, 170, 229);
 
             var btnUsers = new MenuButton { Text = "Users", Design = design, Width = Width, Anchor = AnchorStyles.Left, Height = 40 };
