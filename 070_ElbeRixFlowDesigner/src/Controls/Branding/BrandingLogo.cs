@@ -140,7 +140,7 @@ namespace ElbeRix.Flow.Designer.Controls.Branding
             await ShowLogo().ConfigureAwait(false);
         }
 
-        private void UploadLogoClick(object sender, EventArgs e)
+        private async void UploadLogoClick(object sender, EventArgs e)
         {
             try
             {
@@ -157,8 +157,8 @@ namespace ElbeRix.Flow.Designer.Controls.Branding
                     {
                         throw new Exception("The file format you've uploaded is not supported.\n\nSupported file format is .png");
                     }
-                    // The upload is not awaited, so its exceptions do not reach the catch below.
-                    UploadLogo(openFileDialog).ConfigureAwait(false); ;
+                    // The upload is awaited, so its exceptions reach the catch below.
+                    await UploadLogo(openFileDialog);
                 }
             }
             catch (Exception ex)
@@ -186,7 +186,15 @@ namespace ElbeRix.Flow.Designer.Controls.Branding
 
             if (_basicAdminPresenter != null)
             {
-                await _progressService.ExecuteWithProgress(_basicAdminPresenter?.SaveLogo(sharedLogo));
+                try
+                {
+                    await _progressService.ExecuteWithProgress(_basicAdminPresenter?.SaveLogo(sharedLogo));
+                }
+                catch (Exception ex)
+                {
+                    MessageBox.Show(ex.Message, "Default logo error", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                    return;
+                }
             }
 
             await ShowLogo().ConfigureAwait(false);
@@ -216,7 +224,15 @@ namespace ElbeRix.Flow.Designer.Controls.Branding
 
             if (_basicAdminPresenter != null)
             {
-                await _progressService.ExecuteWithProgress(_basicAdminPresenter?.DeleteLogo(identifier));
+                try
+                {
+                    await _progressService.ExecuteWithProgress(_basicAdminPresenter?.DeleteLogo(identifier));
+                }
+                catch (Exception ex)
+                {
+                    MessageBox.Show(ex.Message, "Delete logo error", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                    return;
+                }
             }
             await ShowLogo();
         }
