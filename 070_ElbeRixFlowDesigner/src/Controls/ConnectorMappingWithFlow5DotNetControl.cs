@@ -89,12 +89,12 @@ namespace ElbeRix.Flow.Designer.Controls
 
                 var methodName = origConfigurationElement.Descendants("MethodName").First().Value;
 
-                // Nested types use '+', so "A.B+C+D" splits to A, B, C, D; the first two parts
-                // always form the top-level identifier "A.B".
-                var parts = classname.Split('.', '+');
+                // Nested types use '+', so "A.B+C+D" splits to "A.B", C, D; the first part
+                // always forms the top-level identifier "A.B".
+                var parts = classname.Split('+');
 
                 var classNode = WrappedConnectorsMetadataOrNull[selectedConnector.AssemblyName]
-                    .FirstOrDefault(n => n.Identifier == string.Join(".", parts.Take(2)));
+                    .FirstOrDefault(n => n.Identifier == parts[0]);
 
                 if (classNode == null)
                 {
@@ -103,9 +103,9 @@ namespace ElbeRix.Flow.Designer.Controls
 
                 // Walks one nesting level per part: for "A.B+C+D" it looks for "A.B+C" under
                 // "A.B", then "A.B+C+D" under that.
-                for (int i = 2; i < parts.Length; i++)
+                for (int i = 1; i < parts.Length; i++)
                 {
-                    var innerclassname = $"{string.Join(".", parts.Take(2))}+{string.Join("+", parts.Skip(2).Take(i - 1))}";
+                    var innerclassname = $"{parts[0]}+{string.Join("+", parts.Skip(1).Take(i))}";
 
                     classNode = classNode.ChildNodes.FirstOrDefault(n => n.Identifier == innerclassname);
                     if (classNode == null)
