@@ -261,11 +261,14 @@ namespace ElbeRix.Flow.Designer.Controls
                         // first configuration with the same name that has an ID.
                         if (!connectorService.HasValue)
                         {
-                            connectorService = provider.Configurations.FirstOrDefault(x => x.Name == configuration.ConnectorInstanceName && x.ConnectorId.HasValue).ConnectorService;
+                            connectorService = provider.Configurations.FirstOrDefault(x => x.Name == configuration.ConnectorInstanceName && x.ConnectorId.HasValue)?.ConnectorService;
                         }
 
-                        var connectorVersion = await this._adminSession.BasicAdminSession.GetConnectorService(connectorService.Value);
-                        this._connectorServiceVersion = connectorVersion.Version;
+                        if (connectorService.HasValue)
+                        {
+                            var connectorVersion = await this._adminSession.BasicAdminSession.GetConnectorService(connectorService.Value);
+                            this._connectorServiceVersion = connectorVersion.Version;
+                        }
                         connector = new ConnectorServiceConnector();
                         connector.Initialize(new Dictionary<string, string>(), new FlowConnectorPrivateStorage(connector), configuration.ConnectorInstanceName, configuration.ConnectorId);
                     }
@@ -405,6 +408,11 @@ namespace ElbeRix.Flow.Designer.Controls
             catch (Exception e)
             {
                 MessageBox.Show(e.Message, "Error", MessageBoxButtons.OK);
+                return false;
+            }
+
+            if (userInterface == null)
+            {
                 return false;
             }
 
@@ -703,6 +711,8 @@ namespace ElbeRix.Flow.Designer.Controls
             if (this.connectorTypeComboBox.SelectedIndex == 0)
             {
                 _taskEditor = null;
+                _connectorSpecies = null;
+                _selectedConnectorId = null;
                 commandEditorPanel.Controls.Clear();
                 targetVariableTextBox.Text = string.Empty;
                 iterateCheckBox.Checked = false;

@@ -35,6 +35,35 @@ namespace ElbeRix.Tests.Studio
         private static IEnumerable<Control> All(Control control) => control.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(All(c)));
 
         [Fact]
+        public async Task PickingTheConnectorAgainAfterTheEmptyEntryBringsBackItsTaskEditor()
+        {
+            var admin = await server.StudioSignIn("machine-step-tests");
+            var saved = await admin.BasicAdminSession.SaveConnectorConfiguration(new SharedConnectorConfiguration
+            {
+                Name = "reselect-db", Species = "database",
+                Configuration = new Dictionary<string, string> { { "serverType", "MySql" }, { "instance", "Server=127.0.0.1;Database=elberix_test" }, { "userName", "elberix" }, { "password", "elberix" } },
+            });
+            Assert.Empty(saved.Errors ?? new string[0]);
+            using (var dialog = new MachineStepEditorForm())
+            {
+                dialog.SetMode(SwimlaneMode.Workflow);
+                var editor = typeof(MachineStepEditorForm).GetProperty("Editor", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(dialog);
+                await (Task)editor.GetType().GetMethod("Bind").Invoke(editor, new object[] { EmptyVariableSpace.Instance, null, admin.WorkflowAdminSession.ConnectorProvider, admin, false });
+                var connectors = All(dialog).OfType<ComboBox>().First(c => c.Items.OfType<SharedDesignerConnector>().Any());
+                var database = connectors.Items.OfType<SharedDesignerConnector>().Single(c => c.Name == "reselect-db");
+                bool HasTaskEditor() => All(dialog).OfType<ComboBox>().Any(c => c.Items.Cast<object>().Any(i => i.ToString() == "SQL Query (single value)"));
+
+                // The user picks the connector, then the empty entry, then the same connector again.
+                connectors.SelectedItem = database;
+                Assert.True(HasTaskEditor());
+                connectors.SelectedIndex = 0;
+                Assert.False(HasTaskEditor());
+                connectors.SelectedItem = database;
+                Assert.True(HasTaskEditor());
+            }
+        }
+
+        [Fact]
         public async Task OkKeepsTheDialogOpenUntilTheDatabaseStepHasItsSql()
         {
             var admin = await server.StudioSignIn("machine-step-tests");
