@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -17,11 +18,13 @@ namespace ElbeRix.Flow.Connector.SAP.DCOM
     /// <summary>
     /// Wraps one signed-in ERP session for a connector configuration. The session is opened on
     /// demand and reused while loggedIn stays true. Design-time reads and task runs share the same
-    /// logon and function controls.
+    /// logon and function controls; a task run reuses the session only when its credentials match.
     /// </summary>
     internal class SAPApiSource : ISAPApiSource, IApiSource
     {
         private bool loggedIn;
+        private string sessionUser;
+        private string sessionPassword;
         private SAPLogonCtrl.SAPLogonControlClass logonControl;
         private SAPFunctionsOCX.SAPFunctionsClass functionControl;
         private SAPLogonCtrl.Connection connection;
@@ -110,6 +113,8 @@ namespace ElbeRix.Flow.Connector.SAP.DCOM
                 user = sapConfiguration.UserName;
                 pwd = sapConfiguration.Password;
             }
+            sessionUser = user;
+            sessionPassword = pwd;
             // Every call builds a fresh logon control and function control. Any functions added to
             // the previous control are dropped with it.
             logonControl = new SAPLogonCtrl.SAPLogonControlClass();
@@ -347,6 +352,12 @@ namespace ElbeRix.Flow.Connector.SAP.DCOM
             IDictionary<string, Trinket> input, ITreasurer treasurer, IPackingKit packingKit, string userName, string password)
         {
             Log(";NC00;Connector Start");
+            if(loggedIn && (string.IsNullOrEmpty(userName)
+                ? (sessionUser != sapConfiguration.UserName || sessionPassword != sapConfiguration.Password)
+                : (sessionUser != userName || sessionPassword != password)))
+            {
+                Disconnect();
+            }
             if(!loggedIn)
             {
                 InitConnection(userName, password, true);
@@ -544,15 +555,17 @@ namespace ElbeRix.Flow.Connector.SAP.DCOM
                             trinket = new DateTimeTrinket((DateTime)parameter.Value);
                             break;
                         case SAPFunctionsOCX.CRFCType.CRFCTYPE_NUM:
+                            // NUM is kept as text, so long values and leading zeros are kept.
+                            trinket = StringTrinket.Create(parameter.Value.ToString());
+                            break;
                         case SAPFunctionsOCX.CRFCType.CRFCTYPE_INT2:
                         case SAPFunctionsOCX.CRFCType.CRFCTYPE_INT1:
-                            // NUM, INT2 and INT1 values are parsed from their text. A value that
-                            // does not parse as an int throws. INT is not listed here, so it falls
-                            // through to a string.
+                            // INT2 and INT1 values are parsed from their text. INT is not listed
+                            // here, so it falls through to a string.
                             trinket = NumericTrinket.Create(int.Parse(parameter.Value.ToString()));
                             break;
                         case SAPFunctionsOCX.CRFCType.CRFCTYPE_FLOAT:
-                            trinket = NumericTrinket.Create(decimal.Parse(parameter.Value.ToString()));
+                            trinket = NumericTrinket.Create(decimal.Parse(parameter.Value.ToString(), NumberStyles.Float));
                             break;
                         default:
                             trinket = StringTrinket.Create(parameter.Value.ToString());
@@ -620,13 +633,15 @@ namespace ElbeRix.Flow.Connector.SAP.DCOM
                 throw new AuthenticationFailedException();
             try
             {
-                // With an existing session no new logon is attempted, so the supplied credentials
-                // are not checked. The session is then logged off, while loggedIn stays true.
+                // Any existing session is closed first, so the supplied credentials are always
+                // checked by a new logon. The session is then logged off and loggedIn reset.
+                Disconnect();
                 if (!loggedIn)
                 {
                     InitConnection(user, pwd);
                 }
                 connection.Logoff();
+                loggedIn = false;
             }
             catch
             {

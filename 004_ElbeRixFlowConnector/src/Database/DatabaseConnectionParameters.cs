@@ -220,9 +220,6 @@ namespace ElbeRix.Flow.Connector.Database
                         ResolveEventHandler resolveHandler = null;
                         resolveHandler = (sender, args) =>
                         {
-                            // The unhook action is only set once the handler has fired; if no
-                            // resolve happened, the handler stays attached after the finally
-                            // block.
                             cleanupAction = () => AppDomain.CurrentDomain.AssemblyResolve -= resolveHandler;
                             // Matches on the simple assembly name before the first comma; unknown
                             // names return null so other resolvers can try.
@@ -230,6 +227,7 @@ namespace ElbeRix.Flow.Connector.Database
                             return Assembly.LoadFile(assemblyPaths[args.Name.Split(',')[0]] ?? throw new Exception("Failed to locate IFS assembly"));
                         };
                         AppDomain.CurrentDomain.AssemblyResolve += resolveHandler;
+                        cleanupAction = () => AppDomain.CurrentDomain.AssemblyResolve -= resolveHandler;
 
                         InternalAuthenticate(userName, userPassword);
                     }
@@ -252,7 +250,8 @@ namespace ElbeRix.Flow.Connector.Database
             if (string.IsNullOrEmpty(userPassword)) throw new AuthenticationFailedException();
             try
             {
-                var connection = CreateConnection(userName, userPassword);
+                // With RunAsFlowUser the checked user is also the user the session runs as.
+                var connection = CreateConnection(userName, userPassword, runAs: RunAsFlowUser ? (string.IsNullOrEmpty(userName) ? DefaultUserId : userName) : null);
                 connection.Open();
                 // Some languages need a real query to prove the login, because opening the
                 // connection alone is not enough.

@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using ElbeRix.Flow.Connector.SharePoint;
+using ElbeRix.Flow.Connector.SharePoint.Apps;
 using ElbeRix.Flow.Engine.Runtime.Data;
 using Microsoft.SharePoint.Client;
 using Xunit;
@@ -47,6 +48,63 @@ namespace ElbeRix.Tests.Connectors
                 {
                     System.IO.File.Delete(local);
                 }
+            }
+        }
+
+        [Fact]
+        public async Task UploadOntoAnExistingFileWithoutOverwriteReportsAFailure()
+        {
+            var url = $"http://127.0.0.1:{ConnectorRun.FreePort()}";
+            using (var site = InMemorySite.Register(url, "spadmin", "pw"))
+            {
+                var connector = ApiStep.Connector<SharePointConnector>(new SharePointConnectorConfiguration { URL = url, User = "spadmin", Password = "pw" });
+                var local = Path.GetTempFileName();
+                try
+                {
+                    System.IO.File.WriteAllText(local, "first");
+                    await ApiStep.Run(connector, "UploadAndDownload", "UploadFileFromPath", ("localFilename", local), ("listName", "Documents"), ("filename", "memo.txt"));
+                    System.IO.File.WriteAllText(local, "second");
+                    var kept = (RecordTrinket)await ApiStep.Run(connector, "UploadAndDownload", "UploadFileFromPath", ("localFilename", local), ("listName", "Documents"), ("filename", "memo.txt"), ("overwriteIfExists", false));
+                    Assert.Equal("False", kept["Successful"].ToString());
+                    Assert.Contains("already exists", kept["ErrorMessage"].ToString());
+                }
+                finally
+                {
+                    System.IO.File.Delete(local);
+                }
+            }
+        }
+
+        [Fact]
+        public async Task DeletingAMissingFileSucceeds()
+        {
+            var url = $"http://127.0.0.1:{ConnectorRun.FreePort()}";
+            using (var site = InMemorySite.Register(url, "spadmin", "pw"))
+            {
+                var connector = ApiStep.Connector<SharePointConnector>(new SharePointConnectorConfiguration { URL = url, User = "spadmin", Password = "pw" });
+                var deleted = (RecordTrinket)await ApiStep.Run(connector, "FileManagement", "DeleteFile", ("listName", "Documents"), ("filename", "nope.txt"));
+                Assert.Equal("True", deleted["Successful"].ToString());
+            }
+        }
+
+        [Fact]
+        public void ATaskAssignedToAUserIsListedForThatUser()
+        {
+            var url = $"http://127.0.0.1:{ConnectorRun.FreePort()}";
+            using (var site = InMemorySite.Register(url, "spadmin", "pw"))
+            {
+                site.Web.SiteUsers.AddUser(new User { Id = 2, LoginName = "jane", Title = "Jane" });
+                var task = site.Web.Lists.Create("Tasks", BaseType.GenericList).AddItem(new ListItemCreationInformation());
+                task["Title"] = "Review";
+                task["PercentComplete"] = 0.5;
+                var id = task.Id;
+                var credentials = new SharePointCredentials { Url = url, User = "spadmin", Password = "pw" };
+
+                var assigned = new GenericOperations.Tasks.UpdateTask(credentials).AssignUserToTask("Tasks", id, 2);
+                Assert.True(assigned.Successful, assigned.ErrorMessage);
+                var listed = new GenericOperations.Tasks.ListTasks(credentials).ListTasksByUser("Tasks", 2);
+                Assert.True(listed.Successful, listed.ErrorMessage);
+                Assert.Equal(id, Assert.Single(listed.Result).ID);
             }
         }
 
