@@ -40,7 +40,6 @@ namespace CrmSoapService
         private readonly Dictionary<string, Entity> entities = new Dictionary<string, Entity>();
         private readonly HttpListener listener = new HttpListener();
         private readonly string organization, user, password;
-        private readonly Guid userId = Guid.NewGuid(), businessUnitId = Guid.NewGuid(), organizationId = Guid.NewGuid();
 
         private CrmSoapService(string baseAddress, string organization, string user, string password)
         {
@@ -193,8 +192,7 @@ namespace CrmSoapService
                     var request = Child(call, "Request");
                     if (TypeOf(request) == "WhoAmIRequest")
                     {
-                        return new XElement(Ws + "ExecuteResponse", Typed("Response", "WhoAmIResponse", new XElement(Ws + "UserId", userId), new XElement(Ws + "BusinessUnitId", businessUnitId),
-                            new XElement(Ws + "OrganizationId", organizationId)));
+                        return new XElement(Ws + "ExecuteResponse", Typed("Response", "WhoAmIResponse"));
                     }
                     if (TypeOf(request) != "ExecuteFetchRequest")
                     {

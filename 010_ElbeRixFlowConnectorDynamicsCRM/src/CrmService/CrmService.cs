@@ -314,7 +314,7 @@ namespace ElbeRix.Flow.Connector.Dynamics.CRM.CrmService {
     public partial class RetrieveMultipleRequest : Request { public QueryBase Query { get; set; } }
     public partial class RetrieveMultipleResponse : Response { public BusinessEntityCollection BusinessEntityCollection { get; set; } }
     public partial class WhoAmIRequest : Request { }
-    public partial class WhoAmIResponse : Response { public Guid UserId { get; set; } public Guid BusinessUnitId { get; set; } public Guid OrganizationId { get; set; } }
+    public partial class WhoAmIResponse : Response { }
 
     /// <remarks/>
     [XmlIncludeAttribute(typeof(QueryExpression))]
