@@ -58,6 +58,7 @@ namespace ElbeRix.Flow.Designer.Controls
         private Node[] dragNodes;
         private bool renaming;
         private bool allowRename;
+        private bool dragInProgress;
         private Guid activeVersion;
         private EventHandler onServerContentLoaded;
         private ExportImportHelper exportImportService;
@@ -375,10 +376,11 @@ namespace ElbeRix.Flow.Designer.Controls
         {
             // The handler removes itself after its first run, so the action fires once, on the
             // next completed load.
-            onServerContentLoaded = (_, _) =>
+            EventHandler handler = null;
+            onServerContentLoaded = handler = (_, _) =>
             {
                 action();
-                ServerContentLoaded -= onServerContentLoaded;
+                ServerContentLoaded -= handler;
             };
 
             ServerContentLoaded += onServerContentLoaded;
@@ -1123,7 +1125,7 @@ namespace ElbeRix.Flow.Designer.Controls
 
         private void ServerObjectTreeView_DragOver(object sender, DragEventArgs e)
         {
-            if (dragNodes == null)
+            if (dragNodes == null || !dragInProgress)
             {
                 return;
             }
@@ -1182,6 +1184,7 @@ namespace ElbeRix.Flow.Designer.Controls
                 // dragNodes is kept for DragOver and DragDrop. It is not cleared after the drop.
                 dragNodes = new List<TreeNodeAdv>(selectedNodes).Select(n => n.Tag as Node).ToArray();
                 var dragNode = dragNodes.Any() ? dragNodes.First() as ServerObjectTreeNode : null;
+                dragInProgress = true;
 
                 // If we drag a fragment we want to add an entire workflow, not the fragment
                 if (dragNode != null && presenter.IsFragment(dragNode.Identifier))
@@ -1202,6 +1205,7 @@ namespace ElbeRix.Flow.Designer.Controls
                 {
                     serverObjectTreeView.DoDragDrop(selectedNodes, DragDropEffects.Move);
                 }
+                dragInProgress = false;
             }
         }
 
