@@ -200,7 +200,8 @@ namespace ElbeRix.Flow.Designer.Controls.UserStepProperties
 								.Select(this.VariableSpace.GetVariableOrNull)
 								.Where(v => v != null) ?? Enumerable.Empty<WorkflowVariable>()));
 
-						editor.ColumnNames = outputVariables.WorkflowVariableCollection.Select(w => w.Name).ToArray();
+						outputVariableMappings = outputVariables.WorkflowVariableCollection.Select(w => w.Name).ToArray();
+						editor.ColumnNames = outputVariableMappings;
 						e.PropertyInfo.SetValue(e.Owner, outputVariables);
 					}
 				}
