@@ -99,12 +99,12 @@ namespace ElbeRix.Flow.Designer.Controls.UserStepProperties
         {
             adapter.RegisterForPropertyChangeNotification("Columns", async _ =>
                             {
-                                // The captured variableSpace is replaced by its outer space before
-                                // rebuilding, so repeated Columns changes do not wrap row spaces
-                                // around earlier ones.
-                                if (variableSpace is ChainedVariableSpace chainedVariableSpace)
+                                // A grid row space built by the caller is replaced by its outer space
+                                // before rebuilding, so repeated Columns changes do not wrap row spaces
+                                // around earlier ones; the caller's own layers stay.
+                                if (variableSpace is GridRowVariableSpace gridRowVariableSpace)
                                 {
-                                    variableSpace = chainedVariableSpace.Outer;
+                                    variableSpace = gridRowVariableSpace.Outer;
                                 }
 
                                 var tablevariableSpace = await UserStepPropertyEditorBinder.GetGridRowVariableSpace(grid, variableSpace);
