@@ -1,13 +1,18 @@
 using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
+using System.Threading.Tasks;
+using System.Windows.Forms;
+using Aga.Controls.Tree;
 using ElbeRix.Flow.Designer;
 using ElbeRix.Flow.Designer.Canvas;
 using ElbeRix.Flow.Designer.Canvas.Items;
 using ElbeRix.Flow.Designer.CanvasItems;
+using ElbeRix.Flow.Designer.Controls.VariableTreeEditor;
 using ElbeRix.Flow.Designer.Data;
 using ElbeRix.Flow.Designer.StepConfiguration;
 using ElbeRix.Flow.Designer.StepConfiguration.User;
+using ElbeRix.Flow.Engine.Model.Variables;
 using Xunit;
 
 namespace ElbeRix.Tests.Studio
@@ -117,6 +122,25 @@ namespace ElbeRix.Tests.Studio
                 c.RevisionManager.UndoLastRevision();
                 Assert.Equal(new PointF(250, 100), second.Center);
                 Assert.Equal(new CanvasItem[] { first }, c.GetSelectedItemsAndArrows());
+            }
+        }
+
+        /// <summary>A record of the variable tree dropped on its own member record stays where it was, members and all.</summary>
+        [Fact]
+        public void ARecordDroppedOnItsOwnMemberStaysWhereItWas()
+        {
+            using (var editor = new VariableTreeEditorControl())
+            {
+                editor.Bind(new WorkflowVariableCollection(new RecordVariable("Outer", new[] { new RecordVariable("Inner", new[] { new SimpleVariable("Value") }) })), true);
+                var tree = editor.Controls.OfType<TreeViewAdv>().Single();
+                TreeNodeAdv Row(string text) => tree.AllNodes.Single(n => ((Node)n.Tag).Text == text);
+                var at = tree.PointToScreen(tree.GetNodeBounds(Row("Inner")).Location + new Size(1, 1));
+                var drop = new DragEventArgs(new DataObject(new[] { Row("Outer") }), 0, at.X, at.Y, DragDropEffects.Move, DragDropEffects.Move);
+                var onDragDrop = typeof(Control).GetMethod("OnDragDrop", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+                Assert.True(Task.Run(() => onDragDrop.Invoke(tree, new object[] { drop })).Wait(5000));
+                var outer = (RecordVariable)editor.GetCollection().Single();
+                Assert.Equal("Outer", outer.Name);
+                Assert.Equal(new[] { "Inner" }, outer.Members.Keys);
             }
         }
     }

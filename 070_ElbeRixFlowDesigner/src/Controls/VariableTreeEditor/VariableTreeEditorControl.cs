@@ -268,6 +268,14 @@ namespace ElbeRix.Flow.Designer.Controls.VariableTreeEditor
       this.ResumeLayout(false);
     }
 
+    private static bool IsAncestorOf(TreeNodeAdv ancestor, TreeNodeAdv node)
+    {
+      for (var p = node.Parent; p != null; p = p.Parent)
+        if (p == ancestor)
+          return true;
+      return false;
+    }
+
     private void TreeViewAdv_DragDrop(object s, DragEventArgs e)
     {
       if (!e.Data.GetDataPresent(typeof(TreeNodeAdv[])))
@@ -280,18 +288,19 @@ namespace ElbeRix.Flow.Designer.Controls.VariableTreeEditor
       if (nodes == null || destinationNode == null)
         return;
     
-      // Dropped nodes are inserted at Count - 1, just before the trailing add-row, so it stays
-      // last.
+      // Dropped nodes are inserted just before the trailing add-row, so it stays last, or at the
+      // end when there is no add-row.
       if ((destinationNode.Tag as TagNode)?.Tag is RecordVariable || (destinationNode.Tag as TagNode)?.Tag is TableVariable)
       {
         foreach (var nod in nodes)
         {
-          // Skipping the destination itself avoids removing a node and inserting it into its own
-          // children.
-          if (nod != destinationNode)
+          // Skipping the destination itself and any node that holds it avoids removing a node and
+          // inserting it into its own children.
+          if (nod != destinationNode && !IsAncestorOf(nod, destinationNode))
           {
             (nod.Tag as Node)?.Parent.Nodes.Remove((Node) nod.Tag);
-            (destinationNode.Tag as Node).Nodes.Insert((destinationNode.Tag as Node).Nodes.Count - 1, nod.Tag as Node);
+            var destNodes = (destinationNode.Tag as Node).Nodes;
+            destNodes.Insert(destNodes.Count - (destNodes.OfType<TagNode>().Any(n => n.Tag == null) ? 1 : 0), nod.Tag as Node);
             this.Changed?.Invoke(this, EventArgs.Empty);
           }
         }
