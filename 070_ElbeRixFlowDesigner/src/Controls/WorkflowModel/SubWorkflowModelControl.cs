@@ -93,9 +93,12 @@ internal class SubWorkflowModelControl : WorkflowModelControl
         this.WorkflowHeader.OutputVariableNames = subTaskItem.WorkflowOutputVariables;
 
         this.ObjectCanvas.ParentSwimlaneMode = subworkflowItem.ParentSwimlane?.SwimlaneMode ?? (this.IsWorkflowType(Flow.Communication.DC.WorkflowAdministration.ServerObjectType.Flow) ? SwimlaneMode.Simple : SwimlaneMode.None);
-        // This assignment replaces the swimlane mode computed on the previous line, so the parent
-        // canvas's mode is the one that stays.
-        this.ObjectCanvas.ParentSwimlaneMode = this.ParentModelControl.ObjectCanvas.ParentSwimlaneMode;
+        // When the item lies outside any swimlane, this assignment replaces the swimlane mode
+        // computed on the previous line, so the parent canvas's mode is the one that stays.
+        if (subworkflowItem.ParentSwimlane is null)
+        {
+            this.ObjectCanvas.ParentSwimlaneMode = this.ParentModelControl.ObjectCanvas.ParentSwimlaneMode;
+        }
 
         this.ParentModelControl.ObjectCanvas.Enabled = false;
 
