@@ -116,7 +116,7 @@ namespace ElbeRix.Flow.Designer.Controls.WorkflowModel
                             if (!(nextItem.X < target.X) || !(nextItem.Y < target.Y))
                                 return target;
                         return nextItem;
-                    }).Center;
+                    })?.Center ?? objectCanvas.CurrentWorkspaceMousePosition;
 
                     PointF newCenter = objectCanvas.CurrentWorkspaceMousePosition;
 
@@ -244,7 +244,10 @@ namespace ElbeRix.Flow.Designer.Controls.WorkflowModel
                 selectedItems.Add(missingTextLabel);
             }
             
-            selectedItems.Add(missingSubworkflowItem.Connections.Select(c => c.Arrow).OfType<AssociationArrow>().FirstOrDefault());
+            if (missingSubworkflowItem.Connections.Select(c => c.Arrow).OfType<AssociationArrow>().FirstOrDefault() is { } associationArrow)
+            {
+                selectedItems.Add(associationArrow);
+            }
         }
         
         private IEnumerable<BoundedItemAdornment> SetAdornmentsForBoundedItem(BoundedItem item)
