@@ -74,7 +74,7 @@ namespace ElbeRix.Flow.Designer.Controls.WorkflowModel
                     Container newContainer = ModelSerializer.DeserializeContainer(sourceCode);
                     // Each result is assigned only after DeserializeContainer succeeds. If a step
                     // throws an InvalidOperationException partway through, the catch below resets
-                    // items and lanes, but modifiedHeaderData may already hold the new header.
+                    // items, header and lanes.
                     items = ModelSerializer.DeserializeItems(newContainer).ToList();
                     modifiedHeaderData = ModelSerializer.GetHeaderFromContainer(newContainer);
                     swimlanes = ModelSerializer.DeserializeSwimlanes(newContainer);
@@ -86,6 +86,7 @@ namespace ElbeRix.Flow.Designer.Controls.WorkflowModel
                     // Error info is given when errors are checked.
                     // Restore original items
                     items = ObjectCanvas.Items.ToList();
+                    modifiedHeaderData = WorkflowHeader;
                     // The catch reads ObjectCanvas from the worker thread. This means the canvas
                     // can still be read while the task runs.
                     swimlanes = ObjectCanvas.SwimlaneContainer.Swimlanes.ToList();
@@ -118,17 +119,17 @@ namespace ElbeRix.Flow.Designer.Controls.WorkflowModel
                 modifiedHeaderData = originalHeaderData;
             }
 
-            // Set the workflow header data and register potential change to it
-            WorkflowHeader = modifiedHeaderData;
-
-            // The check runs after the header has been assigned, so a header without language
-            // codes has already been applied before false is returned. The canvas itself is not
+            // The check runs before the header is assigned, so a header without language
+            // codes is not applied when false is returned. The canvas itself is not
             // rebuilt in that case.
             if (modifiedHeaderData.LanguageCodes == null)
             {
                 MessageBox.Show("The workflow header is missing language codes?", "Corrupt workflow header", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 return false;
             }
+
+            // Set the workflow header data and register potential change to it
+            WorkflowHeader = modifiedHeaderData;
             SuspendLayout();
             SetupSwimlanes(swimlanes);
             // A new phase container replaces the old one, so phases from the previous load never
