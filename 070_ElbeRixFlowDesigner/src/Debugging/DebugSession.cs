@@ -154,6 +154,8 @@ namespace ElbeRix.Flow.Designer.Debugging
                     "Error",
                     MessageBoxButtons.OK,
                     MessageBoxIcon.Error);
+                DebuggerDockable.CloseTabs(tracks);
+                editor.IsEditable = editableBeforeDebugSessionStarted;
                 return;
             }
 
@@ -211,6 +213,8 @@ namespace ElbeRix.Flow.Designer.Debugging
                 // Null means the login dialog was aborted, so no execution is started.
                 if (session == null)
                 {
+                    DebuggerDockable.CloseTabs(tracks);
+                    editor.IsEditable = editableBeforeDebugSessionStarted;
                     return;
                 }
 
@@ -265,7 +269,7 @@ namespace ElbeRix.Flow.Designer.Debugging
                 if (pickupStep == null) continue;
 
                 var mappedStep = Compiled.GetReverseSourceMappingOrNull(pickupStep.Connection.Target);
-                var swimlaneName = mappedStep != null ? mappedStep.ParentSwimlane.Name : "";
+                var swimlaneName = mappedStep?.ParentSwimlane?.Name ?? "";
                 // Handovers to a machine keep the invoking user. Handovers to a person ask which
                 // user takes the target lane.
                 var session = deliverableWorkflowExecution.HandoverStepInstance.HandoverStep.HandoverToMachine ? invokerSession : GetImpersonatedSession(swimlaneName);
