@@ -52,6 +52,8 @@ namespace ElbeRix.Flow.Designer.Debugging {
 		internal async Task<DebugSession> StartNewSession(Guid rootWorkflowIdentifier, WorkflowDocumentPresenter presenter,
 			FlowCanvasDockable tab, bool impersonate, HashSet<string> pinnedDebugVariables) {
 
+			EndCurrentSession(false);
+
 			// The start notice goes out before the theme color is fetched or the tab is built.
 			await this.PublishAsync(new PubSubTestBenchSessionStarted(tab.Key));
 
@@ -65,8 +67,7 @@ namespace ElbeRix.Flow.Designer.Debugging {
 
 			var debugDockable = new FlowDebuggerDockable();
 			var session = new DebugSession(adminSession, rootThemeColor, mainDockPanel, debugDockable, tab, impersonate, pinnedDebugVariables);
-			// Only one session is tracked, so starting another overwrites the previous session and
-			// tab without ending them.
+			// Only one session is tracked; any previous session and tab were ended at the start.
 			CurrentDebugSession = session;
 			CurrentDebuggerDockable = debugDockable;
 			debugDockable.Show(tab.DockPanel);
