@@ -161,11 +161,15 @@ namespace ElbeRix.Flow.Designer.Dockables
         }
 
         /// <summary>
-        /// This shows the error for every removed item, even when the removed object is not the one
-        /// in this tab; only the close is limited to a matching identifier.
+        /// This shows the error and closes the tab only when the removed object is the one in this
+        /// tab.
         /// </summary>
         private void PresenterOnItemRemoved(object sender, OpenObjectEventArgs openObjectEventArgs)
         {
+            if (openObjectEventArgs.ObjectIdentifier != EditorTag.Identifier)
+            {
+                return;
+            }
             MessageBox.Show("Unable to revert to the previous workflow version. Workflow was previously modified/removed or the connection to Flow server is lost. ", "Version not found", MessageBoxButtons.OK, MessageBoxIcon.Error);
             // Invoke needs a live handle, so once the tab is disposed the error is shown but
             // nothing is closed.
