@@ -115,6 +115,7 @@ namespace ElbeRix.Flow.Designer.Dockables
 			if (tabData != null)
 			{
 				tabControl1.TabPages.Remove(tabData.Tab);
+				tabs.Remove(listener.ListenerGuid);
 			}
 
 			// The panel closes once the map is empty.

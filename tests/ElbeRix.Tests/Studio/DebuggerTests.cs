@@ -14,6 +14,8 @@ using ElbeRix.Flow.Designer.Compilation;
 using ElbeRix.Flow.Designer.DebugClient;
 using ElbeRix.Flow.Designer.DebugClient.TrinketHandler;
 using ElbeRix.Flow.Designer.DebugClient.UI.Controls;
+using ElbeRix.Flow.Designer.Debugging;
+using ElbeRix.Flow.Designer.Dockables;
 using ElbeRix.Flow.Designer.Services.Breakpoints;
 using ElbeRix.Flow.Designer.StepConfiguration;
 using ElbeRix.Flow.Designer.StepConfiguration.User;
@@ -152,6 +154,19 @@ namespace ElbeRix.Tests.Studio
         {
             var handler = DebugClientTrinketHandlerFactory.GetHandler(new NamedTrinket("name", StringTrinket.Create("Smith, John")), null, null, null);
             Assert.Equal("\"name\"" + Environment.NewLine + "\"Smith, John\"" + Environment.NewLine, await handler.GetValueAsCsv());
+        }
+
+        /// <summary>The test bench panel (FlowDebuggerDockable): removing the tab of its last run drops that run and closes the panel.</summary>
+        [Fact]
+        public void RemovingTheLastRunsTabClosesTheTestBench()
+        {
+            var bench = new FlowDebuggerDockable();
+            var listener = (DebugExecutionListener)Activator.CreateInstance(typeof(DebugExecutionListener), BindingFlags.Instance | BindingFlags.NonPublic, null,
+                new object[] { null, bench, new DebuggerControl(new DebugExecutionHandlers(), null, new HashSet<string>()), null, null, null, null, null, false, new DebugExecutionHandlers(), null, new HashSet<string>(), null }, null);
+            bench.AddTab(listener);
+            bench.RemoveTab(listener);
+            Assert.Null(bench.GetDebugListenerOrNull());
+            Assert.True(bench.IsDisposed);
         }
 
         /// <summary>A machine step of a test bench run goes to the server; when the server refuses it, the run ends with the server's message.</summary>
