@@ -369,7 +369,7 @@ namespace ElbeRix.Flow.Designer.Dockables
             if (_mainDockPanel.Contents.Contains(FlowApplicationPackageMetadataView))
                 FlowApplicationPackageMetadataView.DockPanel = null;
 
-            _debuggingService.EndCurrentSession(true);
+            _debuggingService?.EndCurrentSession(true);
 
             Show();
             MainDockPanelOnActiveDocumentChanged(null, null);
@@ -407,26 +407,34 @@ namespace ElbeRix.Flow.Designer.Dockables
                 if (currentObjectIdentifier == e.ObjectIdentifier && currentVersionIdentifier == e.VersionIdentifier)
                     return;
 
-                // The lambda is async, so Invoke returns at its first await; a failure after that
-                // point is not caught by the surrounding try and does not clear the current
-                // identifiers.
-                _mainForm.Invoke((Action)(async () =>
-                {
-                    WorkflowModelControl existingEditor = await OpenServerObject(e);
-                    if (existingEditor != null)
-                    {
-                        await existingEditor.ServerObjectVersionChanged();
-                        return;
-                    }
-
-                    Logger.Log("BEGIN OpenServerObject");
-                    await CreateTabToServerObject(e);
-                    Logger.Log("END OpenServerObject");
-                }));
-                // The identifiers are recorded right after the open is dispatched, not after it
-                // completes.
+                // The identifiers are recorded before the open is dispatched. The lambda is async,
+                // so Invoke returns at its first await; a failure anywhere in it is handled inside
+                // the lambda, which clears the current identifiers.
                 currentObjectIdentifier = e.ObjectIdentifier;
                 currentVersionIdentifier = e.VersionIdentifier;
+                _mainForm.Invoke((Action)(async () =>
+                {
+                    try
+                    {
+                        WorkflowModelControl existingEditor = await OpenServerObject(e);
+                        if (existingEditor != null)
+                        {
+                            await existingEditor.ServerObjectVersionChanged();
+                            return;
+                        }
+
+                        Logger.Log("BEGIN OpenServerObject");
+                        await CreateTabToServerObject(e);
+                        Logger.Log("END OpenServerObject");
+                    }
+                    catch (Exception ex)
+                    {
+                        Logger.Log("[WorkflowArea] Failed to open server object: {0}", ex.Message);
+                        currentObjectIdentifier = Guid.Empty;
+                        currentVersionIdentifier = Guid.Empty;
+                        EnableMain();
+                    }
+                }));
             }
             catch 
             {
@@ -502,7 +510,7 @@ namespace ElbeRix.Flow.Designer.Dockables
                     var tag = t.WorkflowEditor.Tag as WorkflowEditorTag;
                     return tag != null && tag.Identifier == objectItemEventArgs.ObjectIdentifier;
                 });
-            while (tabs.Any()) tabs.First().Close();
+            foreach (var tab in tabs.ToList()) tab.Close();
 
             var menus = _mainDockPanel.Contents.OfType<FlowMenuConfigurationDockable>().Where(
                 x => (Guid)(x).Tag == objectItemEventArgs.ObjectIdentifier);
@@ -735,7 +743,8 @@ namespace ElbeRix.Flow.Designer.Dockables
         #region Private dockable helpers
 
         /// <summary>
-        /// The closing tab is saved before it may close; a failed save cancels the close.
+        /// The closing tab is saved before it may close; a failed save cancels the close unless
+        /// the user chooses to close the tab anyway.
         /// </summary>
         private async void TabOnClosing(object sender, System.ComponentModel.CancelEventArgs e)
         {
@@ -760,9 +769,15 @@ namespace ElbeRix.Flow.Designer.Dockables
             // object is not skipped.
             currentObjectIdentifier = Guid.Empty;
             currentVersionIdentifier = Guid.Empty;
-            // The close is cancelled only after the awaited save, so WinForms may already have
-            // acted on the unset flag by the time it is written.
-            e.Cancel = !await SaveServerObject(tab.WorkflowEditor);
+            // The close is cancelled at once and the tab is closed again after a successful save,
+            // or after a failed one when the user agrees to lose the edits.
+            e.Cancel = true;
+            if (await SaveServerObject(tab.WorkflowEditor) ||
+                MessageBox.Show("The workflow could not be saved. Close it anyway?", "Warning", MessageBoxButtons.YesNo, MessageBoxIcon.Warning) == DialogResult.Yes)
+            {
+                tab.Closing -= TabOnClosing;
+                tab.Close();
+            }
         }
 
         private WorkflowModelControl CreateNewWorkflowEditor(bool isMachineWorkflow, OpenObjectEventArgs e)
@@ -1095,8 +1110,8 @@ namespace ElbeRix.Flow.Designer.Dockables
         }
 
         /// <summary>
-        /// Blocks the calling thread until the dependency lookup finishes. This is used when the
-        /// session is unloaded.
+        /// Blocks the calling thread until the dependency lookup and the chained save finish. This
+        /// is used when the session is unloaded.
         /// </summary>
         internal bool SaveServerObjectOnCallingThread(WorkflowModelControl editor)
         {
@@ -1116,15 +1131,14 @@ namespace ElbeRix.Flow.Designer.Dockables
             // The save is chained onto the dependency lookup, and its prerequisites are the union
             // of the server's and the ones gathered from the canvas, or only the canvas ones when
             // the server returns none.
-            dependenciesTask.ContinueWith(
-                t => _presenter.SaveVersionContentAsync(tag.Identifier, tag.VersionIdentifier, data, t.Result.Dependencies, firstLevelVersions.ToList(), t.Result.Prerequisites != null ? t.Result.Prerequisites.Union(prerequisites) : prerequisites));
+            var saveTask = dependenciesTask.ContinueWith(
+                t => _presenter.SaveVersionContentAsync(tag.Identifier, tag.VersionIdentifier, data, t.Result.Dependencies, firstLevelVersions.ToList(), t.Result.Prerequisites != null ? t.Result.Prerequisites.Union(prerequisites) : prerequisites)).Unwrap();
 
             // Yes, this is bad, but only the editor is calling this method and in a special thread
             dependenciesTask.Wait();
 
-            // This returns true whenever the lookup finishes, whatever the chained save returns,
-            // so TryUnloadSessionDependencies never gets false from here.
-            return true;
+            // This returns whether the chained save succeeded.
+            return saveTask.Result != Guid.Empty;
         }
 
         #endregion
@@ -1241,16 +1255,15 @@ namespace ElbeRix.Flow.Designer.Dockables
         public void SessionEnded(bool hard)
         {
             // On a hard end the closing handler is removed first, so tabs close without saving and
-            // without the debug-session check. Otherwise a cancelled close would keep the tab open
-            // and this loop would not end.
-            while (_mainDockPanel.Documents.OfType<FlowCanvasDockable>().Any())
+            // without the debug-session check. Otherwise a cancelled close keeps the tab open.
+            foreach (var openTab in _mainDockPanel.Documents.OfType<FlowCanvasDockable>().ToList())
             {
                 if (hard)
                 {
-                    _mainDockPanel.Documents.OfType<FlowCanvasDockable>().First().Closing -= TabOnClosing;
+                    openTab.Closing -= TabOnClosing;
                 }
 
-                _mainDockPanel.Documents.OfType<FlowCanvasDockable>().First().Close();
+                openTab.Close();
             }
 
             if (_presenter != null)
