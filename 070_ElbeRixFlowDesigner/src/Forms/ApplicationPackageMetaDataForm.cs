@@ -432,7 +432,7 @@ namespace ElbeRix.Flow.Designer.Forms
         /// </summary>
         public void MessageReceived(SharedApplicationPackageBasic messageObject, MessageChangeType messageChangeType)
         {
-            if (messageObject.Identifier == SharedApplicationPackageBasic.Identifier)
+            if (SharedApplicationPackageBasic != null && messageObject.Identifier == SharedApplicationPackageBasic.Identifier)
             {
                 applicationPackageNameLabel.Text = messageObject.Name;
                 SharedApplicationPackageBasic.Name = messageObject.Name;
