@@ -142,7 +142,7 @@ namespace ElbeRix.Flow.Designer.Forms
     public void SetEditable(bool isEditable)
     {
       editor.Enabled = isEditable;
-      okButton.Enabled = isEditable;
+      okButton.Enabled = isEditable && editor.IsAcceptable;
       editButton.Visible = !isEditable;
     }
 
