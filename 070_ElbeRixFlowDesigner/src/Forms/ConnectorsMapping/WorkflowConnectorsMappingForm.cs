@@ -66,10 +66,9 @@ namespace ElbeRix.Flow.Designer.Forms.ConnectorsMapping {
 			// Steps are grouped before the run starts because renaming later changes
 			// ConnectorInstanceName. Add throws if two rows share a source name.
 			foreach(ConnectorMappingControl mappingControl in mappingLayoutPanel.Controls.Cast<ConnectorMappingControl>()) {
-				// This query is lazy and runs inside the loop below, so each group must be read
-				// before any step in it is renamed.
+				// Each group is read here, before any step in it is renamed.
 				machineStepsByOriginalConnector.Add(mappingControl.FromConnectorInstanceName, MachineTasks.Where(t => t.Configuration != null)
-					.Select(t => t.Configuration).Where(c => c.ConnectorInstanceName == mappingControl.FromConnectorInstanceName));
+					.Select(t => t.Configuration).Where(c => c.ConnectorInstanceName == mappingControl.FromConnectorInstanceName).ToList());
 			}
 
 			// Go
@@ -84,8 +83,8 @@ namespace ElbeRix.Flow.Designer.Forms.ConnectorsMapping {
 				// Go through mappings
 				var csCache = new Dictionary<Guid, SharedConnectorService>();
 				foreach(ConnectorMappingControl mappingControl in mappingLayoutPanel.Controls.Cast<ConnectorMappingControl>()) {
-					// Materialise the lazy group here: renaming a step inside the loop changes the
-					// filter this query depends on.
+					// The group was read up front, so renaming a step inside the loop does not
+					// change its contents.
 					var machineStepConfigurations = machineStepsByOriginalConnector[mappingControl.FromConnectorInstanceName];
 					foreach(MachineStepConfiguration config in machineStepConfigurations) {
 						// Update the progress
