@@ -110,7 +110,7 @@ namespace ElbeRix.Flow.Designer.Forms
             {
                 // With a seed table chosen, the tree shows the table's members read-only instead
                 // of the parsed editor text.
-                if (config.SeedTableSourceOrNull == null)
+                if (seedTableVariableBrowserControl.VariableUsage == null)
                 {
                     // Leaving the editor tab with text that does not parse reverts the selection
                     // and keeps the user on the editor, so edits are never silently dropped.
@@ -125,7 +125,7 @@ namespace ElbeRix.Flow.Designer.Forms
                 }
                 else
                 {
-                    BindAutoVariableCollection(config.SeedTableSourceOrNull);
+                    BindAutoVariableCollection(seedTableVariableBrowserControl.VariableUsage);
                 }
             }
             else if (e.TabPage == editorPage)
