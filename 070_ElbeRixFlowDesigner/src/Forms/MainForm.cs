@@ -720,7 +720,7 @@ namespace ElbeRix.Flow.Designer.Forms
 
         private void redoToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            FrontmostWorkflowEditor.ObjectCanvas.Redo();
+            FrontmostWorkflowEditor?.ObjectCanvas.Redo();
         }
 
         private void copyToolStripMenuItem_Click(object sender, EventArgs e)
