@@ -20,6 +20,12 @@ public class SerializableStringDictionary : StringDictionary, IXmlSerializable
     {
         // Reads until the end element whose name matches the runtime type name. For a subclass,
         // the enclosing element must therefore use that subclass name.
+        if (reader.IsEmptyElement)
+        {
+            reader.Read();
+            return;
+        }
+
         while (reader.Read() && 
                 (reader.NodeType != System.Xml.XmlNodeType.EndElement || reader.LocalName != GetType().Name))
         {
@@ -35,6 +41,8 @@ public class SerializableStringDictionary : StringDictionary, IXmlSerializable
             // A duplicate name overwrites the earlier value.
             this[key] = value;
         }
+
+        reader.Read();
     }
 
     public void WriteXml(System.Xml.XmlWriter writer)
