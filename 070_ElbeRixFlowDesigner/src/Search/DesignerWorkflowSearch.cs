@@ -41,7 +41,7 @@ namespace ElbeRix.Flow.Designer.Search
         {
             // Newlines become spaces so the snippet stays on one line and word boundaries can be
             // found with a single space search.
-            script = script?.Replace('\n', ' ');
+            script = script?.Replace('\r', ' ').Replace('\n', ' ');
 
             if (!String.IsNullOrEmpty(script) && script.IndexOf(searchCond.SearchTerm, StringComparison.CurrentCultureIgnoreCase) > -1)
             {
