@@ -362,6 +362,7 @@ namespace ElbeRix.Flow.Designer.Services
                     .ToList();
 
                 var result = new Dictionary<string, string>();
+                Exception mappingException = null;
 
                 // Starts at zero so WaitAsync blocks until one Release: either the dialog
                 // callback's finally or the else branch when no tasks need mapping. Exactly one
@@ -373,8 +374,8 @@ namespace ElbeRix.Flow.Designer.Services
                 {
                     // The async lambda is passed as an Action, so Invoke returns at its first
                     // await and the dialog runs later; completion is signalled only through the
-                    // semaphore, and an exception thrown inside it does not reach this method's
-                    // catch.
+                    // semaphore, and an exception raised inside it is stored and rethrown here
+                    // after the wait.
                     ProgressService.Executor.Invoke(new Action(async () =>
                     {
                         try
@@ -395,7 +396,7 @@ namespace ElbeRix.Flow.Designer.Services
                         }
                         catch (Exception exception)
                         {
-                            throw new Exception($"Connectors mapping failed: {exception.Message}");
+                            mappingException = new Exception($"Connectors mapping failed: {exception.Message}");
                         }
                         finally
                         {
@@ -413,6 +414,10 @@ namespace ElbeRix.Flow.Designer.Services
                 // Waits for the mapping dialog, or for the immediate Release when nothing needed
                 // mapping.
                 await semaphoreSlim.WaitAsync();
+                if (mappingException != null)
+                {
+                    throw mappingException;
+                }
                 return result;
             }
             catch (Exception exception)
