@@ -114,9 +114,9 @@ namespace ElbeRix.Flow.Designer.Startup
             }
             catch (AggregateException e1)
             {
-                // Handle rethrows the innermost exception, so it leaves this catch and the unlock
-                // below is not reached.
-                e1.Handle((x) => throw LoginPresenter.GetMostInnerException(x));
+                // The innermost exception carries the message that is shown to the user.
+                Exception inner = LoginPresenter.GetMostInnerException(e1);
+                MessageBox.Show(inner.Message, caption: "Error occurred", buttons: MessageBoxButtons.OK, icon: MessageBoxIcon.Hand);
 
                 this.LockForm(locked: false);
             }
@@ -126,8 +126,10 @@ namespace ElbeRix.Flow.Designer.Startup
 
                 this.LockForm(locked: false);
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                MessageBox.Show(ex.Message, caption: "Error occurred", buttons: MessageBoxButtons.OK, icon: MessageBoxIcon.Hand);
+
                 this.LockForm(locked: false);
             }
         }
