@@ -69,7 +69,7 @@ namespace ElbeRix.Flow.Designer.StepConfiguration
         {
             // Each assignment is checked on its own and all problems are joined in assignment
             // order.
-            return Assignments
+            return (Assignments ?? Array.Empty<Assignment>())
                 .ToAsyncEnumerable()
                 .SelectMany(a => FindProblemsAsync(a, step, variableSpace));
         }
@@ -161,7 +161,7 @@ namespace ElbeRix.Flow.Designer.StepConfiguration
 
         public bool SearchForText(SearchCondition searchTerm, out SearchMatch? matchingText)
         {
-            foreach (var a in Assignments)
+            foreach (var a in Assignments ?? Array.Empty<Assignment>())
             {
                 // Target names are matched as symbol names; expressions are matched as plain text.
                 if (WorkflowSearch.TryMatchString(a.TargetVariable, searchTerm, symbolName: true, out matchingText)) return true;
