@@ -60,7 +60,7 @@ namespace ElbeRix.Flow.Designer.StepConfiguration
             this.configuration = configuration;
 
             // Registering hands this object the current session through ProvideSession; until that
-            // happens presenter is null and building the buttons would throw.
+            // happens presenter is null and the menu is built empty.
             SessionHandler.Current.RegisterSessionDependentObject(this);
         }
 
@@ -71,7 +71,7 @@ namespace ElbeRix.Flow.Designer.StepConfiguration
         override protected IEnumerable<ActionMenuButton> MenuButtons()
         {
             // A missing dependency yields an empty menu rather than buttons bound to no version.
-            if (configuration == null)
+            if (configuration == null || presenter == null)
             {
                 yield break;
             }
