@@ -678,7 +678,7 @@ namespace ElbeRix.Flow.Designer.Compilation
             // Pop steps without an output record name are the include's exits; they receive the
             // include's output record and become its end steps.
             PopStep[] array = list.OfType<PopStep>().Where<PopStep>((Func<PopStep, bool>)(p => string.IsNullOrEmpty(p.OutputRecordName))).ToArray<PopStep>();
-            pushStep.StartVariableMappings = item.Configuration.VariableMappings.VariableMappingCollection;
+            pushStep.StartVariableMappings = item.Configuration.VariableMappings?.VariableMappingCollection ?? VariableMappingCollection.Empty();
             ((IEnumerable<PopStep>)array).ForEach((Action<PopStep>)(p => p.OutputRecordName = item.Configuration.OutputRecord));
             return new WorkflowCompiler.IncludedWorkflowSubgraph()
             {

@@ -86,7 +86,7 @@ namespace ElbeRix.Flow.Designer.StepConfiguration
 
             // Each mapping is checked on its own, so problems from every mapping are yielded in
             // mapping order after the connection warning.
-            await foreach(var problem in this.VariableMappings.VariableMappingCollection.Mappings.ToAsyncEnumerable().SelectMany(m => FindProblemsInMapping(m, step, variableSpace)))
+            await foreach(var problem in (this.VariableMappings?.VariableMappingCollection.Mappings ?? Enumerable.Empty<VariableMapping>()).ToAsyncEnumerable().SelectMany(m => FindProblemsInMapping(m, step, variableSpace)))
             {
                 yield return problem;
             }

@@ -187,6 +187,33 @@ namespace ElbeRix.Tests.Studio
             }
         }
 
+        [Fact]
+        public async Task AnIncludedWorkflowDroppedWithoutMappingsIsAnalysedAndCompiles()
+        {
+            using (var inner = new ObjectCanvas { DefaultSwimlaneMode = SwimlaneMode.Machine })
+            using (var c = new ObjectCanvas { DefaultSwimlaneMode = SwimlaneMode.Machine })
+            {
+                var innerStart = Place(inner, new InitialStepItem(), 50, new InitialStepConfiguration());
+                Arrow(inner, innerStart, Place(inner, new TerminateTaskItem(), 150, new TerminateConfiguration()));
+                var version = Guid.NewGuid();
+                var provider = Activator.CreateInstance(typeof(WorkflowCompilationResult).Assembly.GetType("ElbeRix.Flow.Designer.Compilation.WorkflowItemsProvider"), true);
+                provider.GetType().GetMethod("AddWorkflowItems").Invoke(provider, new object[] { version, new List<Swimlane>(), new List<CanvasItem> { innerStart }, new List<SuitcaseItem>() });
+                // As a fragment dragged from the server tree makes it: a version and no variable mappings.
+                var start = Place(c, new InitialStepItem(), 50, new InitialStepConfiguration());
+                var include = Place(c, new IncludedWorkflowItem(), 150, new DependentVersionConfiguration { VersionIdentifier = version });
+                Arrow(c, start, include);
+
+                var problems = await ((DependentVersionConfiguration)include.Tag).FindProblemsAsync(include, new WorkflowVariableCollection("x"), null, new Dictionary<Guid, VersionDependencyAnalysisContext>()).ToListAsync();
+                Assert.Equal("Included workflow step must be followed by End step or other step type.", Assert.Single(problems).Text);
+                Arrow(c, include, Place(c, new TerminateTaskItem(), 250, new TerminateConfiguration()));
+                var compile = typeof(WorkflowCompilationResult).Assembly.GetType("ElbeRix.Flow.Designer.Compilation.WorkflowCompiler")
+                    .GetMethods(BindingFlags.Static | BindingFlags.Public).Single(m => m.Name == "CompileForRuntime" && m.GetParameters().Length == 9);
+                var result = (WorkflowCompilationResult)compile.Invoke(null, new object[] { Guid.NewGuid(), Guid.NewGuid(), Guid.Empty, Guid.Empty, start, provider,
+                    Enumerable.Empty<PublicVariableDefinition>(), new string[0], string.Empty });
+                Assert.Empty(Assert.Single(((Workflow)result.Workflow).AllSteps.OfType<PushStep>()).StartVariableMappings);
+            }
+        }
+
         /// <summary>The Studio's error list: WorkflowAnalysis.MakeAnalysis(...).FindProblemsAsync() (internal, reached by reflection).</summary>
         [Fact]
         public async Task StudioAnalysisBlocksAnArrowThatLeadsNowhere()
