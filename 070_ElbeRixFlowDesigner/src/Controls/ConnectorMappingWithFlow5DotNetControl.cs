@@ -171,12 +171,12 @@ namespace ElbeRix.Flow.Designer.Controls
                 // The step is changed only after every lookup and conversion has succeeded, so a
                 // throw above leaves it untouched.
                 Configuration.ConnectorTypeName = selectedConnector.Species;
-                // A package session connector provider needs the connector's new name rather than
-                // its current name.
-                Configuration.ConnectorInstanceName = ConnectorProvider is global::ElbeRix.Flow.Client.Admin.Providers.ApplicationPackageSessionConnectorProvider ? selectedConnector.NewConnectorName : selectedConnector.Name;
-
                 Configuration.CommandElement.RemoveNodes();
                 Configuration.CommandElement.Add(newConfigurationElement);
+
+                // A package session connector provider needs the connector's new name rather than
+                // its current name. Set after the new task, so the stored command holds both.
+                Configuration.ConnectorInstanceName = ConnectorProvider is global::ElbeRix.Flow.Client.Admin.Providers.ApplicationPackageSessionConnectorProvider ? selectedConnector.NewConnectorName : selectedConnector.Name;
 
                 flow5DotnetConnectorMappedOk = true;
             }

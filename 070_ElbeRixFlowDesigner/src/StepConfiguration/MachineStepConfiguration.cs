@@ -124,6 +124,7 @@ namespace ElbeRix.Flow.Designer.StepConfiguration
 				if ( CommandElement?.Attribute ( "connector" ) != null )
 				{
 					CommandElement.Attribute ( "connector" ).Value = value;
+					commandElementString = CommandElement.ToString ();
 				}
 			}
 		}
@@ -163,6 +164,8 @@ namespace ElbeRix.Flow.Designer.StepConfiguration
 				{
 					this.commandElement.Add ( new XAttribute ( "connectorId", value.ToString () ) );
 				}
+
+				this.commandElementString = this.CommandElement.ToString ();
 			}
 		}
 
@@ -192,6 +195,8 @@ namespace ElbeRix.Flow.Designer.StepConfiguration
 					{
 						this.commandElement.Add ( new XAttribute ( "connectorVersion", value ) );
 					}
+
+					commandElementString = CommandElement.ToString ();
 				}
 			}
 		}

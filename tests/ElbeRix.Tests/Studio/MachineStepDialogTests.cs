@@ -1,9 +1,12 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.Serialization.Formatters.Binary;
 using System.Threading.Tasks;
 using System.Windows.Forms;
+using System.Xml.Linq;
 using ElbeRix.Controls.Variable;
 using ElbeRix.Flow.Communication.DC;
 using ElbeRix.Flow.Communication.DC.Administration;
@@ -135,6 +138,24 @@ namespace ElbeRix.Tests.Studio
                 var step = (MachineStepConfiguration)editor.GetType().GetProperty("Configuration").GetValue(editor);
                 Assert.Equal("one", step.TargetVariableName);
                 Assert.Equal("select 1 as \"one\"", step.CommandElement.Descendants().Single(d => d.Name.LocalName == "code").Value);
+            }
+        }
+
+        [Fact]
+        public void AStepMappedToAnotherConnectorKeepsItThroughSerialization()
+        {
+            // As the editor writes a step, then as the connectors mapping form moves it to another connector.
+            var step = new MachineStepConfiguration { CommandElement = new XElement("command", new XAttribute("connector", "old-db"), new XAttribute("connectorId", ""), new XAttribute("connectorVersion", "")) };
+            var id = Guid.NewGuid();
+            step.ConnectorInstanceName = "new-db";
+            step.ConnectorId = id;
+            step.ConnectorServiceVersion = "2";
+            using (var stream = new MemoryStream())
+            {
+                new BinaryFormatter().Serialize(stream, step);
+                stream.Position = 0;
+                var copy = (MachineStepConfiguration)new BinaryFormatter().Deserialize(stream);
+                Assert.Equal(("new-db", (Guid?)id, "2"), (copy.ConnectorInstanceName, copy.ConnectorId, copy.ConnectorServiceVersion));
             }
         }
     }
