@@ -191,7 +191,7 @@ namespace ElbeRix.Flow.Designer.StepConfiguration.User.CalendarView
 
             // Each blurb is checked separately, but every problem is filed under Blurbs and not
             // under the single blurb.
-            foreach (var blurb in Blurbs)
+            foreach (var blurb in Blurbs ?? Enumerable.Empty<SubTaskItemBlurb>())
             {
                 await foreach (var problem in TemplateStringAnalysis.FindProblemsAsync(blurb.Value,
                                    calendarConfigVariableSpace, parent))
@@ -256,7 +256,7 @@ namespace ElbeRix.Flow.Designer.StepConfiguration.User.CalendarView
                 
                 // Blurbs use the calendar space and not the row space, matching how
                 // FindProblemsAsync checks them. Both Title and Value are scanned.
-                foreach (var blurb in Blurbs)
+                foreach (var blurb in Blurbs ?? Enumerable.Empty<SubTaskItemBlurb>())
                 {
                     calendarConfigVariables.AddRange(
                         await GetVariableNamesForProperty("Blurbs", calendarConfigVariableSpace, blurb.Title));
@@ -306,7 +306,7 @@ namespace ElbeRix.Flow.Designer.StepConfiguration.User.CalendarView
                     GetVariableNamesForTemplateString(s.Text, variableSpace));
             }
 
-            return GetVariableNamesForTemplateString((string)valueObject, variableSpace);
+            return GetVariableNamesForTemplateString(valueObject as string, variableSpace);
         }
         
         private async Task<IEnumerable<string>> GetVariableNamesForTemplateString(string templateString,
