@@ -134,9 +134,7 @@ namespace ElbeRix.Flow.Designer.StepConfiguration.User
                 return true;
             }
 						    
-            // PreBlurbs is enumerated without a null check, so it must hold a list before
-            // searching.
-            foreach (var b in PreBlurbs)
+            foreach (var b in PreBlurbs ?? Enumerable.Empty<SubTaskItemBlurb>())
             {
                 if (DesignerWorkflowSearch.TryMatchString(b.Title, searchTerm, out matchingText))
                 {
@@ -188,7 +186,7 @@ namespace ElbeRix.Flow.Designer.StepConfiguration.User
             // Pre-blurbs are analysed in a variable space built for them, not the outer one, so
             // references valid only before each item (such as the row variable) resolve; each
             // blurb yields its Title problems before its Value problems.
-            await foreach (var problem in PreBlurbs.ToAsyncEnumerable().SelectMany(p =>
+            await foreach (var problem in (PreBlurbs ?? Enumerable.Empty<SubTaskItemBlurb>()).ToAsyncEnumerable().SelectMany(p =>
                 {
 					return TemplateStringAnalysis.FindProblemsAsync(p.Title, preBlurbsVariableSpace, parent)
                         .Concat(TemplateStringAnalysis.FindProblemsAsync(p.Value, preBlurbsVariableSpace, parent));
