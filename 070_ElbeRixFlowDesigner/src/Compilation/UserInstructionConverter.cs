@@ -420,7 +420,7 @@ namespace ElbeRix.Flow.Designer.Compilation
                 columnChart.XAxisLabel.ToLocalizedTemplateString(),
                 columnChart.YAxisLabel.ToLocalizedTemplateString(),
                 columnChart.Title.ToLocalizedTemplateString(),
-                serieTemplates: columnChart.Series.Select(ConvertChartDataSerie).ToList());
+                serieTemplates: (columnChart.Series ?? Enumerable.Empty<ChartDataSerieModel>()).Select(ConvertChartDataSerie).ToList());
         }
 
         private static ChartDataSerieTemplate ConvertChartDataSerie(ChartDataSerieModel serieModel)

@@ -143,7 +143,7 @@ namespace ElbeRix.Flow.Designer.StepConfiguration.User
 
                     // Every series is checked even when the category column itself failed a check
                     // above, so one pass reports problems with both the category and the series.
-                    foreach (var serie in Series)
+                    foreach (var serie in Series ?? new List<ChartDataSerieModel>())
                     {
                         // A series that plots the category column is reported once, and the
                         // membership and type checks below are skipped for it.
