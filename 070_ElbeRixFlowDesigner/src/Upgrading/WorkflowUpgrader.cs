@@ -67,7 +67,7 @@ namespace ElbeRix.Flow.Designer.Upgrading {
 				Target = grid.Target,
 				SourceOrNull = grid.Source,
 				UseChangeTracking = grid.UseChangeTracking,
-				Columns = grid.ColumnDefinitions
+				Columns = (grid.ColumnDefinitions ?? Enumerable.Empty<GridColumnDefinition>())
 					.Select(c => ConvertOldColumnOrNull(c, sourceSpace))
 					.Where(c => c != null)
 					.ToList(),

@@ -111,6 +111,10 @@ namespace ElbeRix.Flow.Designer.StepConfiguration.User
             get
             {
                 yield return Prompt;
+                if (ColumnDefinitions == null)
+                {
+                    yield break;
+                }
                 foreach (ColumnListInstructionBase.GridColumnDefinition definition in ColumnDefinitions)
                 {
                     yield return definition.Title;
