@@ -62,7 +62,7 @@ namespace ElbeRix.Flow.Designer.StepConfiguration.User.DataGrid
 						// Key-only mode needs a key expression; without one the whole row is
 						// emitted as a table-valued variable instead.
 						if (valueList.SelectKeyOnly && !string.IsNullOrEmpty(valueList.KeyExpression))
-							return (await TemplateString.Parse(valueList.KeyExpression).TryGetReturnVariableOrNull(table.ToVariableSubspace())).CloneAndRename(OutputName);
+							return (await TemplateString.Parse(valueList.KeyExpression).TryGetReturnVariableOrNull(table.ToVariableSubspace()))?.CloneAndRename(OutputName);
 						return table.ToRowVariable(OutputName);
 					}
 					return null;
