@@ -146,7 +146,7 @@ namespace ElbeRix.Flow.Designer.StepConfiguration.User
                 else
                 {
                     var resolved = variableSpace.Resolve<ComplexVariable>(Source);
-                    var sourceTable = variableSpace.Resolve<TableVariable>(Source);
+                    var sourceTable = resolved;
 
                     // Both the data and the filename members must be present. A missing one is
                     // reported once against Source.
