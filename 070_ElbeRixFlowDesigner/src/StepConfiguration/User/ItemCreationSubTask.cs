@@ -95,14 +95,13 @@ public class ItemCreationSubTask : OutputSubTaskItem
     }
 
     /// <summary>
-    /// Both localized texts are checked against the output variable collection, or against an empty
-    /// collection when there is none. The passed variableSpace is used only by the base checks,
-    /// which come last.
+    /// NewText is checked against the passed variableSpace. SubTaskText is checked against the output
+    /// variable collection, or against an empty collection when there is none. The base checks also
+    /// use variableSpace and come last.
     /// </summary>
     public override async IAsyncEnumerable<WorkflowProblem> FindProblemsAsync(IVariableSpace variableSpace, ImageItem parent)
     {
-        var title = OutputVariableCollection?.WorkflowVariableCollection ?? WorkflowVariableCollection.Empty();
-        await foreach (var problem in TemplateStringAnalysis.FindProblemsAsync(NewText, title, parent))
+        await foreach (var problem in TemplateStringAnalysis.FindProblemsAsync(NewText, variableSpace, parent))
             yield return problem;
 
         var outputTitle = OutputVariableCollection?.WorkflowVariableCollection ?? WorkflowVariableCollection.Empty();
