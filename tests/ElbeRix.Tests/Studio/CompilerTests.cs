@@ -21,6 +21,8 @@ using ElbeRix.Flow.Designer.Compilation;
 using ElbeRix.Flow.Designer.Data;
 using ElbeRix.Flow.Designer.Rules;
 using ElbeRix.Flow.Designer.StepConfiguration;
+using ElbeRix.Flow.Designer.StepConfiguration.User;
+using ElbeRix.Flow.Designer.Util;
 using ElbeRix.Flow.Designer.WorkflowConfiguration;
 using ElbeRix.Flow.Engine;
 using ElbeRix.Flow.Engine.Context;
@@ -212,6 +214,14 @@ namespace ElbeRix.Tests.Studio
                     Enumerable.Empty<PublicVariableDefinition>(), new string[0], string.Empty });
                 Assert.Empty(Assert.Single(((Workflow)result.Workflow).AllSteps.OfType<PushStep>()).StartVariableMappings);
             }
+        }
+
+        /// <summary>A sub-task just added to a user step (no post-blurbs yet) whose "new" text names a variable of the step.</summary>
+        [Fact]
+        public async Task AnalysisOfANewItemCreationSubTaskFindsTheStepsVariables()
+        {
+            var subTask = new ItemCreationSubTask { Target = "items", NewText = new DesignerLocalizedString(new[] { "en" }, _ => "New {x}") };
+            Assert.Empty(await subTask.FindProblemsAsync(new WorkflowVariableCollection("x"), null).ToListAsync());
         }
 
         /// <summary>The Studio's error list: WorkflowAnalysis.MakeAnalysis(...).FindProblemsAsync() (internal, reached by reflection).</summary>

@@ -99,7 +99,7 @@ namespace ElbeRix.Flow.Designer.StepConfiguration.User
                 if (DesignerWorkflowSearch.TryMatchString(item, searchTerm, out matchingText))
                     return true;
 
-            foreach (var postBlurb in PostBlurbs)
+            foreach (var postBlurb in PostBlurbs ?? Enumerable.Empty<SubTaskItemBlurb>())
                 if (DesignerWorkflowSearch.TryMatchString(postBlurb.Title, searchTerm, out matchingText))
                     return true;
                 else if (DesignerWorkflowSearch.TryMatchString(postBlurb.Value, searchTerm, out matchingText))
@@ -125,7 +125,7 @@ namespace ElbeRix.Flow.Designer.StepConfiguration.User
             // The post-blurb scope is built once and shared by each blurb's Title and Value,
             // rather than being rebuilt for every blurb.
             var postBlurbsVariableSpace = this.PostBlurbsVariableSpace(variableSpace);
-            await foreach (var _ in PostBlurbs.ToAsyncEnumerable().SelectMany(_ => TemplateStringAnalysis.FindProblemsAsync(_.Title, postBlurbsVariableSpace, parent).Concat(TemplateStringAnalysis.FindProblemsAsync(_.Value, postBlurbsVariableSpace, parent))))
+            await foreach (var _ in (PostBlurbs ?? Enumerable.Empty<SubTaskItemBlurb>()).ToAsyncEnumerable().SelectMany(_ => TemplateStringAnalysis.FindProblemsAsync(_.Title, postBlurbsVariableSpace, parent).Concat(TemplateStringAnalysis.FindProblemsAsync(_.Value, postBlurbsVariableSpace, parent))))
                 yield return _;
 
             await foreach (var _ in base.FindProblemsAsync(variableSpace, parent))
