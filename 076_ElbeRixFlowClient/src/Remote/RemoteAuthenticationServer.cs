@@ -12,7 +12,7 @@ using ElbeRix.Framework.Serialization;
 namespace ElbeRix.Flow.Client.Remote
 {
     /// <summary>
-    /// The server's Authentication handlers (068 src/API/Authentication) over a channel.
+    /// The server's Authentication handlers (ElbeRix.Flow.Server, src/API/Authentication) over a channel.
     /// </summary>
     public class RemoteAuthenticationServer : RemoteServerBase, IAuthenticationServer
     {

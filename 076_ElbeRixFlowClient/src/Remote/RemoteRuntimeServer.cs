@@ -15,7 +15,7 @@ using ElbeRix.Framework.Serialization;
 namespace ElbeRix.Flow.Client.Remote
 {
     /// <summary>
-    /// The server's Runtime handlers (068 src/API/Runtime) over a channel; the sitting is the sitting key.
+    /// The server's Runtime handlers (ElbeRix.Flow.Server, src/API/Runtime) over a channel; the sitting is the sitting key.
     /// </summary>
     public class RemoteRuntimeServer : RemoteServerBase, IRuntimeServer<Guid>
     {

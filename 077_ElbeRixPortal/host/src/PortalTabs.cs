@@ -1,7 +1,7 @@
-// Stand-in for the Portal's own tab API (the Portal is not in the code base): the calls 055's PortalCaller makes for the
-// Flow server's application packages - isAlive, the list of tabs (all or by codes), export and import of tabs with their
-// portlets. Tabs live in the example host's portal database ([Tab], [Portlet].TabId); the caller's SITTING_KEY must be
-// a session of the Flow server.
+// Stand-in for the Portal's own tab API (the Portal is not in the code base): the calls ElbeRix.Portal.Interop's
+// PortalCaller makes for the Flow server's application packages - isAlive, the list of tabs (all or by codes), export
+// and import of tabs with their portlets. Tabs live in the example host's portal database ([Tab], [Portlet].TabId); the
+// caller's SITTING_KEY must be a session of the Flow server.
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,4 +1,3 @@
-// Built once 034 (ElbeRix.Flow.Connector.UI, with 004) builds: see the csproj (Compile Remove until then).
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
