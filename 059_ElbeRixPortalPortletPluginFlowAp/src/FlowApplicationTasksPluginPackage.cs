@@ -71,7 +71,7 @@ namespace ElbeRix.Portal.PortletPlugin.FlowApplicationTasks
                 var dblClickWorkflowObject = serializer.Deserialize<dynamic>(dblWorkflowProperty.Value);
 
                 // Throws if the stored Id is missing or not a valid Guid.
-                Guid dblWrkId = (Guid)Guid.Parse(dblClickWorkflowObject["Id"]);
+                Guid dblWrkId = Guid.Parse(dblClickWorkflowObject["Id"]);
                 // Mappings whose new Id is empty are skipped, so the old reference is kept as is.
                 if (mappings.ContainsKey(dblWrkId) && mappings[dblWrkId].Id != Guid.Empty)
                 {
@@ -111,7 +111,7 @@ namespace ElbeRix.Portal.PortletPlugin.FlowApplicationTasks
 
                     var customFlowObject = (Dictionary<string, dynamic>)flowConfiguration["CustomFlow"];
 
-                    Guid wrkId = (Guid)Guid.Parse(customFlowObject["Id"]);
+                    Guid wrkId = Guid.Parse(customFlowObject["Id"]);
 
                     if (mappings.ContainsKey(wrkId) && mappings[wrkId].Id != Guid.Empty)
                     {
