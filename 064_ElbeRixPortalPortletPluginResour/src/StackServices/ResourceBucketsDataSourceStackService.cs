@@ -31,8 +31,7 @@ namespace ElbeRix.Portal.PortletPlugin.ResourceBuckets.StackServices
             // Settings come from the stored portlet configuration by id, not from the request
             // body.
             var configuration = JsonSerializer.DeserializeFromString<ResourceBucketsConfiguration>(portletService.Get(request.PortletId).Configuration);
-            var data = resourceBucketsService.BuildResult(request, configuration, GetWebSession(GetCurrentContext()));
-            return data;
+            return resourceBucketsService.BuildResult(request, configuration, GetWebSession(GetCurrentContext()));
         }
     }
 }
