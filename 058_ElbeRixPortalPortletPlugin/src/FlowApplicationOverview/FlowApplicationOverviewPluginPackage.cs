@@ -81,10 +81,10 @@ namespace ElbeRix.Portal.PortletPlugin.FlowApplicationOverview
         /// </summary>
         public void SetNewWorkflowIds(int portletId, IReadOnlyDictionary<Guid, Workflow> mappings)
         {
-            var plugins = portletPropertyService.GetValueByPortletIdAndPropertyName(portletId, "dblClickWorkflow");
-            if (!string.IsNullOrEmpty(plugins.Value))
+            var dblClickWorkflow = portletPropertyService.GetValueByPortletIdAndPropertyName(portletId, "dblClickWorkflow");
+            if (!string.IsNullOrEmpty(dblClickWorkflow.Value))
             {
-                var dblClickWorkflowProperty = serializer.Deserialize<dynamic>(plugins.Value);
+                var dblClickWorkflowProperty = serializer.Deserialize<dynamic>(dblClickWorkflow.Value);
                 // The stored JSON must hold an "Id" string in Guid format. Guid.Parse throws on
                 // any other text, which stops the rest of the remapping for this portlet.
                 Guid dblClickWorkflowId = Guid.Parse(dblClickWorkflowProperty["Id"]);
@@ -101,26 +101,26 @@ namespace ElbeRix.Portal.PortletPlugin.FlowApplicationOverview
                     
                     
                     var modifiedProperty = serializer.Serialize(dblClickWorkflowProperty);
-                    portletPropertyService.Set(plugins.Key, modifiedProperty);
+                    portletPropertyService.Set(dblClickWorkflow.Key, modifiedProperty);
                 }
             }
             // Application holds the same Id, Name and RootElementName shape as dblClickWorkflow
             // and is remapped the same way.
-            var plugins1 = portletPropertyService.GetValueByPortletIdAndPropertyName(portletId, "Application");
-            if (!string.IsNullOrEmpty(plugins1.Value))
+            var application = portletPropertyService.GetValueByPortletIdAndPropertyName(portletId, "Application");
+            if (!string.IsNullOrEmpty(application.Value))
             {
-                var dblClickWorkflowProperty = serializer.Deserialize<dynamic>(plugins1.Value);
-                Guid dblClickWorkflowId = Guid.Parse(dblClickWorkflowProperty["Id"]);
-                if (mappings.ContainsKey(dblClickWorkflowId) && mappings[dblClickWorkflowId].Id != Guid.Empty)
+                var applicationProperty = serializer.Deserialize<dynamic>(application.Value);
+                Guid applicationId = Guid.Parse(applicationProperty["Id"]);
+                if (mappings.ContainsKey(applicationId) && mappings[applicationId].Id != Guid.Empty)
                 {
-                    dblClickWorkflowProperty["Id"] = mappings[dblClickWorkflowId].Id;
-                    dblClickWorkflowProperty["Name"] = mappings[dblClickWorkflowId].Name;
-                    if (!string.IsNullOrEmpty(mappings[dblClickWorkflowId].RootElementName))
-                        dblClickWorkflowProperty["RootElementName"] = mappings[dblClickWorkflowId].RootElementName;
+                    applicationProperty["Id"] = mappings[applicationId].Id;
+                    applicationProperty["Name"] = mappings[applicationId].Name;
+                    if (!string.IsNullOrEmpty(mappings[applicationId].RootElementName))
+                        applicationProperty["RootElementName"] = mappings[applicationId].RootElementName;
                     
                     
-                    var modifiedProperty = serializer.Serialize(dblClickWorkflowProperty);
-                    portletPropertyService.Set(plugins1.Key, modifiedProperty);
+                    var modifiedProperty = serializer.Serialize(applicationProperty);
+                    portletPropertyService.Set(application.Key, modifiedProperty);
                 }
             }
             var getAssociatedWorkflows = portalUnitOfWork.PortletRepository.GetById(portletId).Properties.Where(x => x.PropertyKey == "flowConfigurations");
@@ -166,13 +166,13 @@ namespace ElbeRix.Portal.PortletPlugin.FlowApplicationOverview
         public IReadOnlyDictionary<Guid, Workflow> GetAssociatedWorkflows(int id)
         {
             var workflows = new Dictionary<Guid, Workflow>();
-            var plugins = portletPropertyService.GetValueByPortletIdAndPropertyName(id, "dblClickWorkflow");
-            if (!string.IsNullOrEmpty(plugins.Value))
+            var dblClickWorkflow = portletPropertyService.GetValueByPortletIdAndPropertyName(id, "dblClickWorkflow");
+            if (!string.IsNullOrEmpty(dblClickWorkflow.Value))
             {
                 // Export reads with NServiceKit.Text into typed objects, while import edits the
                 // same JSON through JavaScriptSerializer dictionaries. Field names must match for
                 // both.
-                var dblClickWorkflowProperty = JsonSerializer.DeserializeFromString<ElbeRix.Portal.Interfaces.Workflow>(plugins.Value);
+                var dblClickWorkflowProperty = JsonSerializer.DeserializeFromString<ElbeRix.Portal.Interfaces.Workflow>(dblClickWorkflow.Value);
 
                 // The first source that names a workflow decides its type. dblClickWorkflow is
                 // read before Application, so a workflow used by both is exported as DoubleClick.
@@ -181,14 +181,14 @@ namespace ElbeRix.Portal.PortletPlugin.FlowApplicationOverview
                     workflows.Add(dblClickWorkflowProperty.Id,new Workflow{Name = dblClickWorkflowProperty.Name, RootElementName = dblClickWorkflowProperty.RootElementName,WorkflowType = WorkflowType.DoubleClick});
                 } 
             }
-            var plugins1 = portletPropertyService.GetValueByPortletIdAndPropertyName(id, "Application");
-            if (!string.IsNullOrEmpty(plugins1.Value))
+            var application = portletPropertyService.GetValueByPortletIdAndPropertyName(id, "Application");
+            if (!string.IsNullOrEmpty(application.Value))
             {
-                var dblClickWorkflowProperty = JsonSerializer.DeserializeFromString<ElbeRix.Portal.Interfaces.Workflow>(plugins1.Value);
+                var applicationProperty = JsonSerializer.DeserializeFromString<ElbeRix.Portal.Interfaces.Workflow>(application.Value);
 
-                if (!workflows.ContainsKey(dblClickWorkflowProperty.Id))
+                if (!workflows.ContainsKey(applicationProperty.Id))
                 {
-                    workflows.Add(dblClickWorkflowProperty.Id,new Workflow{Name = dblClickWorkflowProperty.Name, RootElementName = dblClickWorkflowProperty.RootElementName,WorkflowType = WorkflowType.Application});
+                    workflows.Add(applicationProperty.Id,new Workflow{Name = applicationProperty.Name, RootElementName = applicationProperty.RootElementName,WorkflowType = WorkflowType.Application});
                 } 
             }
             var getAssociatedWorkflows = portalUnitOfWork.PortletRepository.GetById(id).Properties.Where(x => x.PropertyKey == "flowConfigurations");
