@@ -15,32 +15,32 @@ namespace ElbeRix.Portal.PortletPlugin.Gantt.ViewModels
         {
             // Anything other than a GanttConfiguration leaves the view model empty instead of
             // throwing.
-            var tmp = configurationBase as GanttConfiguration;
-            if (tmp == null)
+            var config = configurationBase as GanttConfiguration;
+            if (config == null)
             {
                 return;
             }
 
-            if (!string.IsNullOrEmpty(tmp.AssignmentsDatasource.AssignmentIdColumnName))
+            if (!string.IsNullOrEmpty(config.AssignmentsDatasource.AssignmentIdColumnName))
             {
-                this.Id = row[tmp.AssignmentsDatasource.AssignmentIdColumnName].ToString();
+                this.Id = row[config.AssignmentsDatasource.AssignmentIdColumnName].ToString();
             }
 
-            if (!string.IsNullOrEmpty(tmp.AssignmentsDatasource.ResourceIdColumnName))
+            if (!string.IsNullOrEmpty(config.AssignmentsDatasource.ResourceIdColumnName))
             {
-                this.ResourceId = row[tmp.AssignmentsDatasource.ResourceIdColumnName].ToString();
+                this.ResourceId = row[config.AssignmentsDatasource.ResourceIdColumnName].ToString();
             }
 
-            if (!string.IsNullOrEmpty(tmp.AssignmentsDatasource.TaskIdColumnName))
+            if (!string.IsNullOrEmpty(config.AssignmentsDatasource.TaskIdColumnName))
             {
-                this.TaskId = row[tmp.AssignmentsDatasource.TaskIdColumnName].ToString();
+                this.TaskId = row[config.AssignmentsDatasource.TaskIdColumnName].ToString();
             }
 
-            if (!string.IsNullOrEmpty(tmp.AssignmentsDatasource.UnitsColumnName))
+            if (!string.IsNullOrEmpty(config.AssignmentsDatasource.UnitsColumnName))
             {
                 // Units that do not parse become 0, since TryParse sets the out value to zero when
                 // it fails.
-                decimal.TryParse(row[tmp.AssignmentsDatasource.UnitsColumnName].ToString(), out var units);
+                decimal.TryParse(row[config.AssignmentsDatasource.UnitsColumnName].ToString(), out var units);
                 this.Units = units;
             }
         }

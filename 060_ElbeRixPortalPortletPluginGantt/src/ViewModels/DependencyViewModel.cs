@@ -14,32 +14,32 @@ namespace ElbeRix.Portal.PortletPlugin.Gantt.ViewModels
         /// </summary>
         public override void Create(PluginConfigurationBase configurationBase, RowDto row)
         {
-            var tmp = configurationBase as GanttConfiguration;
-            if (tmp == null)
+            var config = configurationBase as GanttConfiguration;
+            if (config == null)
             {
                 return;
             }
 
-            if (!string.IsNullOrEmpty(tmp.DependenciesDatasource.DependencyIdColumnName))
+            if (!string.IsNullOrEmpty(config.DependenciesDatasource.DependencyIdColumnName))
             {
-                this.Id = row[tmp.DependenciesDatasource.DependencyIdColumnName].ToString();
+                this.Id = row[config.DependenciesDatasource.DependencyIdColumnName].ToString();
             }
 
-            if (!string.IsNullOrEmpty(tmp.DependenciesDatasource.TypeColumnName))
+            if (!string.IsNullOrEmpty(config.DependenciesDatasource.TypeColumnName))
             {
                 // A type value that cannot be parsed falls back to 0.
-                int.TryParse(row[tmp.DependenciesDatasource.TypeColumnName].ToString(), out var type);
+                int.TryParse(row[config.DependenciesDatasource.TypeColumnName].ToString(), out var type);
                 this.Type = type;
             }
 
-            if (!string.IsNullOrEmpty(tmp.DependenciesDatasource.SuccessorIdColumnName))
+            if (!string.IsNullOrEmpty(config.DependenciesDatasource.SuccessorIdColumnName))
             {
-                this.SuccessorId = row[tmp.DependenciesDatasource.SuccessorIdColumnName].ToString();
+                this.SuccessorId = row[config.DependenciesDatasource.SuccessorIdColumnName].ToString();
             }
 
-            if (!string.IsNullOrEmpty(tmp.DependenciesDatasource.PredecessorIdColumnName))
+            if (!string.IsNullOrEmpty(config.DependenciesDatasource.PredecessorIdColumnName))
             {
-                this.PredecessorId = row[tmp.DependenciesDatasource.PredecessorIdColumnName].ToString();
+                this.PredecessorId = row[config.DependenciesDatasource.PredecessorIdColumnName].ToString();
             }
 
             // The raw row is kept so the client can read columns beyond the mapped ones.

@@ -21,20 +21,20 @@ namespace ElbeRix.Portal.PortletPlugin.Gantt.ViewModels
         /// </summary>
         public override void Create(PluginConfigurationBase configurationBase, RowDto row)
         {
-            var tmp = configurationBase as GanttConfiguration;
-            if (tmp == null)
+            var config = configurationBase as GanttConfiguration;
+            if (config == null)
             {
                 return;
             }
 
-            if (!string.IsNullOrEmpty(tmp.ResourcesDatasource.ResourceIdColumnName))
+            if (!string.IsNullOrEmpty(config.ResourcesDatasource.ResourceIdColumnName))
             {
-                this.Id = row[tmp.ResourcesDatasource.ResourceIdColumnName].ToString();
+                this.Id = row[config.ResourcesDatasource.ResourceIdColumnName].ToString();
             }
 
-            if (!string.IsNullOrEmpty(tmp.ResourcesDatasource.ResourceTitleColumnName))
+            if (!string.IsNullOrEmpty(config.ResourcesDatasource.ResourceTitleColumnName))
             {
-                this.Title = row[tmp.ResourcesDatasource.ResourceTitleColumnName].ToString();
+                this.Title = row[config.ResourcesDatasource.ResourceTitleColumnName].ToString();
             }
         }
     }

@@ -14,29 +14,29 @@ namespace ElbeRix.Portal.PortletPlugin.Gantt.ViewModels
         /// </summary>
         public override void Create(PluginConfigurationBase configurationBase, RowDto row)
         {
-            var tmp = configurationBase as GanttConfiguration;
-            if (tmp == null)
+            var config = configurationBase as GanttConfiguration;
+            if (config == null)
             {
                 return;
             }
 
-            if (!string.IsNullOrEmpty(tmp.TasksDatasource.TaskIdColumnName) &&
-                row[tmp.TasksDatasource.TaskIdColumnName] != DBNull.Value)
+            if (!string.IsNullOrEmpty(config.TasksDatasource.TaskIdColumnName) &&
+                row[config.TasksDatasource.TaskIdColumnName] != DBNull.Value)
             {
-                this.Id = row[tmp.TasksDatasource.TaskIdColumnName].ToString();
+                this.Id = row[config.TasksDatasource.TaskIdColumnName].ToString();
             }
 
-            if (!string.IsNullOrEmpty(tmp.TasksDatasource.TaskOrderIdColumnName) &&
-                row[tmp.TasksDatasource.TaskOrderIdColumnName] != DBNull.Value)
+            if (!string.IsNullOrEmpty(config.TasksDatasource.TaskOrderIdColumnName) &&
+                row[config.TasksDatasource.TaskOrderIdColumnName] != DBNull.Value)
             {
-                int.TryParse(row[tmp.TasksDatasource.TaskOrderIdColumnName].ToString(), out var order);
+                int.TryParse(row[config.TasksDatasource.TaskOrderIdColumnName].ToString(), out var order);
                 this.OrderId = order;
             }
 
-            if (!string.IsNullOrEmpty(tmp.TasksDatasource.TaskParentIdColumnName) &&
-                row[tmp.TasksDatasource.TaskParentIdColumnName] != DBNull.Value)
+            if (!string.IsNullOrEmpty(config.TasksDatasource.TaskParentIdColumnName) &&
+                row[config.TasksDatasource.TaskParentIdColumnName] != DBNull.Value)
             {
-                var parentId = row[tmp.TasksDatasource.TaskParentIdColumnName].ToString();
+                var parentId = row[config.TasksDatasource.TaskParentIdColumnName].ToString();
 
                 // An empty parent id leaves ParentId unset, so the task is treated as top level
                 // rather than pointing at a parent with an empty id.
@@ -46,32 +46,32 @@ namespace ElbeRix.Portal.PortletPlugin.Gantt.ViewModels
                 }
             }
 
-            if (!string.IsNullOrEmpty(tmp.TasksDatasource.TaskStartColumnName) &&
-                row[tmp.TasksDatasource.TaskStartColumnName] != DBNull.Value)
+            if (!string.IsNullOrEmpty(config.TasksDatasource.TaskStartColumnName) &&
+                row[config.TasksDatasource.TaskStartColumnName] != DBNull.Value)
             {
                 // An unparseable date becomes DateTime.MinValue through TryParse.
-                DateTime.TryParse(row[tmp.TasksDatasource.TaskStartColumnName].ToString(), out var start);
+                DateTime.TryParse(row[config.TasksDatasource.TaskStartColumnName].ToString(), out var start);
                 this.Start = start;
             }
 
-            if (!string.IsNullOrEmpty(tmp.TasksDatasource.TaskEndColumnName) &&
-                row[tmp.TasksDatasource.TaskEndColumnName] != DBNull.Value)
+            if (!string.IsNullOrEmpty(config.TasksDatasource.TaskEndColumnName) &&
+                row[config.TasksDatasource.TaskEndColumnName] != DBNull.Value)
             {
-                DateTime.TryParse(row[tmp.TasksDatasource.TaskEndColumnName].ToString(), out var end);
+                DateTime.TryParse(row[config.TasksDatasource.TaskEndColumnName].ToString(), out var end);
                 this.End = end;
             }
 
-            if (!string.IsNullOrEmpty(tmp.TasksDatasource.TaskTitleColumnName) &&
-                row[tmp.TasksDatasource.TaskTitleColumnName] != DBNull.Value)
+            if (!string.IsNullOrEmpty(config.TasksDatasource.TaskTitleColumnName) &&
+                row[config.TasksDatasource.TaskTitleColumnName] != DBNull.Value)
             {
-                this.Title = row[tmp.TasksDatasource.TaskTitleColumnName].ToString();
+                this.Title = row[config.TasksDatasource.TaskTitleColumnName].ToString();
             }
 
-            if (!string.IsNullOrEmpty(tmp.TasksDatasource.TaskPercentCompleteColumnName) &&
-                row[tmp.TasksDatasource.TaskPercentCompleteColumnName] != DBNull.Value &&
-                row[tmp.TasksDatasource.TaskPercentCompleteColumnName] != DBNull.Value)
+            if (!string.IsNullOrEmpty(config.TasksDatasource.TaskPercentCompleteColumnName) &&
+                row[config.TasksDatasource.TaskPercentCompleteColumnName] != DBNull.Value &&
+                row[config.TasksDatasource.TaskPercentCompleteColumnName] != DBNull.Value)
             {
-                decimal.TryParse(row[tmp.TasksDatasource.TaskPercentCompleteColumnName].ToString(),
+                decimal.TryParse(row[config.TasksDatasource.TaskPercentCompleteColumnName].ToString(),
                     out var dbPercentage
                 );
                 // The stored value is a percentage and is scaled to a fraction, e.g. 75 becomes
@@ -79,10 +79,10 @@ namespace ElbeRix.Portal.PortletPlugin.Gantt.ViewModels
                 this.PercentComplete = dbPercentage * 0.01m;
             }
 
-            if (!string.IsNullOrEmpty(tmp.TasksDatasource.TaskSumaryColumnName) &&
-                row[tmp.TasksDatasource.TaskSumaryColumnName] != DBNull.Value)
+            if (!string.IsNullOrEmpty(config.TasksDatasource.TaskSumaryColumnName) &&
+                row[config.TasksDatasource.TaskSumaryColumnName] != DBNull.Value)
             {
-                var summaryString = row[tmp.TasksDatasource.TaskSumaryColumnName].ToString();
+                var summaryString = row[config.TasksDatasource.TaskSumaryColumnName].ToString();
                 // Only "true" in any letter case, or "1", marks a summary task; any other value
                 // leaves Summary false.
                 if (summaryString.ToLower() == "true" || summaryString == "1")
