@@ -123,8 +123,8 @@ namespace ElbeRix.Portal.PortletPlugin.FlowApplicationOverview
                     portletPropertyService.Set(application.Key, modifiedProperty);
                 }
             }
-            var getAssociatedWorkflows = portalUnitOfWork.PortletRepository.GetById(portletId).Properties.Where(x => x.PropertyKey == "flowConfigurations");
-            foreach (var propty in getAssociatedWorkflows)
+            var flowConfigurationProperties = portalUnitOfWork.PortletRepository.GetById(portletId).Properties.Where(x => x.PropertyKey == "flowConfigurations");
+            foreach (var propty in flowConfigurationProperties)
             {
                 var objects =
                     serializer
@@ -191,8 +191,8 @@ namespace ElbeRix.Portal.PortletPlugin.FlowApplicationOverview
                     workflows.Add(applicationProperty.Id,new Workflow{Name = applicationProperty.Name, RootElementName = applicationProperty.RootElementName,WorkflowType = WorkflowType.Application});
                 } 
             }
-            var getAssociatedWorkflows = portalUnitOfWork.PortletRepository.GetById(id).Properties.Where(x => x.PropertyKey == "flowConfigurations");
-            foreach (var propty in getAssociatedWorkflows)
+            var flowConfigurationProperties = portalUnitOfWork.PortletRepository.GetById(id).Properties.Where(x => x.PropertyKey == "flowConfigurations");
+            foreach (var propty in flowConfigurationProperties)
             {
                 var objects =
                     JsonSerializer

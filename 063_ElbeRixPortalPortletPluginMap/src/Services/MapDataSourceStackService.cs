@@ -46,8 +46,8 @@ namespace ElbeRix.Portal.PortletPlugin.Map.Services
         {
             var overlays = new List<OverlayViewModel>();
 
-            var dataSourceStack = this.portletService.Get(overlaysRequest.PortletId);
-            var mapConfiguration = dataSourceStack.Configuration;
+            var portlet = this.portletService.Get(overlaysRequest.PortletId);
+            var mapConfiguration = portlet.Configuration;
             var configurationBase = JsonSerializer.DeserializeFromString<MapConfiguration>(mapConfiguration);
 
             if (configurationBase.FlowConfiguration.OverlaysDataSource != null)
@@ -82,8 +82,8 @@ namespace ElbeRix.Portal.PortletPlugin.Map.Services
             var markers = new List<MarkerViewModel>();
             var overlays = new List<OverlayViewModel>();
 
-            var dataSourceStack = this.portletService.Get(mapRequest.PortletId);
-            var mapConfiguration = dataSourceStack.Configuration;
+            var portlet = this.portletService.Get(mapRequest.PortletId);
+            var mapConfiguration = portlet.Configuration;
             var configurationBase = JsonSerializer.DeserializeFromString<MapConfiguration>(mapConfiguration);
 
             // Total count is skipped and the page size is forced to 1000, so any PageSize from the
