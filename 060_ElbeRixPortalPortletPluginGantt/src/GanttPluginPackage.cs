@@ -190,8 +190,8 @@ namespace ElbeRix.Portal.PortletPlugin.Gantt
             }
 
             // The settings are always saved back, even when no mapping matched.
-            var newConigs = JsonSerializer.SerializeToString(config);
-            this.portletConfigurationService.Set(portletId, newConigs);
+            var newConfiguration = JsonSerializer.SerializeToString(config);
+            this.portletConfigurationService.Set(portletId, newConfiguration);
         }
 
         public IReadOnlyList<string> GetAssociatedListOfValues(int id)
@@ -269,8 +269,8 @@ namespace ElbeRix.Portal.PortletPlugin.Gantt
                 return;
             }
 
-            var newConigs = JsonSerializer.SerializeToString(config);
-            this.portletConfigurationService.Set(portletId, newConigs);
+            var newConfiguration = JsonSerializer.SerializeToString(config);
+            this.portletConfigurationService.Set(portletId, newConfiguration);
         }
 
         /// <summary>
@@ -321,8 +321,8 @@ namespace ElbeRix.Portal.PortletPlugin.Gantt
                 result.Add(oldTooltipId, config.TooltipConfiguration.Code.ToString());
             }
 
-            var newConigs = JsonSerializer.SerializeToString(config);
-            this.portletConfigurationService.Set(portletId, newConigs);
+            var newConfiguration = JsonSerializer.SerializeToString(config);
+            this.portletConfigurationService.Set(portletId, newConfiguration);
 
             return result;
         }

@@ -50,9 +50,9 @@ namespace ElbeRix.Portal.PortletPlugin.Gantt.Services
             var config = JsonSerializer.DeserializeFromString<GanttConfiguration>(portletInfo.Configuration);
             foreach (var row in executionResultDsDto.Rows)
             {
-                var gridStorePartial = new ResourceViewModel();
-                gridStorePartial.Create(config, row);
-                ret.Add(gridStorePartial);
+                var viewModel = new ResourceViewModel();
+                viewModel.Create(config, row);
+                ret.Add(viewModel);
             }
 
             return ret;

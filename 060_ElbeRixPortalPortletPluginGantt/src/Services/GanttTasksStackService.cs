@@ -45,9 +45,9 @@ namespace ElbeRix.Portal.PortletPlugin.Gantt.Services
             var config = JsonSerializer.DeserializeFromString<GanttConfiguration>(portletInfo.Configuration);
             foreach (var row in executionResultDsDto.Rows)
             {
-                var gridStorePartial = new TaskViewModel();
-                gridStorePartial.Create(config, row);
-                ret.Add(gridStorePartial);
+                var viewModel = new TaskViewModel();
+                viewModel.Create(config, row);
+                ret.Add(viewModel);
             }
 
             // Summary calculation has to run before the filter below. Parent tasks that have no
