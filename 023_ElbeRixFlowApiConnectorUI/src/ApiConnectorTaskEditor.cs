@@ -121,36 +121,36 @@ namespace ElbeRix.Flow.ApiConnector.UI
 				selectedMethod = task?.OperationDescription;
 				if (selectedMethod != null)
 				{
-					string text = " ― ";
+					string separator = " ― ";
 					OperationDescription operationDescription = selectedMethod;
-					IEnumerable<string> enumerable;
+					IEnumerable<string> parentNames;
 					if (operationDescription == null)
 					{
-						enumerable = null;
+						parentNames = null;
 					}
 					else
 					{
 						ParentNode[] parentNodes = operationDescription.ParentNodes;
 						if (parentNodes == null)
 						{
-							enumerable = null;
+							parentNames = null;
 						}
 						else
 						{
-							enumerable = from p in parentNodes
+							parentNames = from p in parentNodes
 								select p.DisplayName;
 						}
 					}
-					if (enumerable == null)
+					if (parentNames == null)
 					{
 						// A single empty name makes the join return "", so the label then shows
 						// only the operation's display name with no leading separator.
-						enumerable = Enumerable.Repeat(string.Empty, 1);
+						parentNames = Enumerable.Repeat(string.Empty, 1);
 					}
-					string text2 = string.Join(text, enumerable);
+					string parentPath = string.Join(separator, parentNames);
 					// Example: parents "Sales" and "Orders" with operation "Create" give "Sales ―
 					// Orders ― Create".
-					labelMethod.Text = ((text2.Length > 0) ? (text2 + " ― ") : "") + selectedMethod.DisplayName;
+					labelMethod.Text = ((parentPath.Length > 0) ? (parentPath + " ― ") : "") + selectedMethod.DisplayName;
 					Dictionary<string, string> dictionary = connector.Configuration.ToDictionary((KeyValuePair<string, string> kvp) => kvp.Key, (KeyValuePair<string, string> kvp) => kvp.Value);
 					// The flag is only ever set to true here, never cleared, so once a connector
 					// configuration enables it the editor keeps it for the rest of its life.
@@ -372,32 +372,32 @@ namespace ElbeRix.Flow.ApiConnector.UI
 					// Defaults are applied before old values are copied over, so re-applied values
 					// win over defaults.
 					SetDefaultValues(selectedMethod.Inputs);
-					string text = " ― ";
+					string separator = " ― ";
 					OperationDescription operationDescription = selectedMethod;
-					IEnumerable<string> enumerable;
+					IEnumerable<string> parentNames;
 					if (operationDescription == null)
 					{
-						enumerable = null;
+						parentNames = null;
 					}
 					else
 					{
 						ParentNode[] parentNodes = operationDescription.ParentNodes;
 						if (parentNodes == null)
 						{
-							enumerable = null;
+							parentNames = null;
 						}
 						else
 						{
-							enumerable = from p in parentNodes
+							parentNames = from p in parentNodes
 								select p.DisplayName;
 						}
 					}
-					if (enumerable == null)
+					if (parentNames == null)
 					{
-						enumerable = Enumerable.Repeat(string.Empty, 1);
+						parentNames = Enumerable.Repeat(string.Empty, 1);
 					}
-					string text2 = string.Join(text, enumerable);
-					labelMethod.Text = ((text2.Length > 0) ? (text2 + " ― ") : "") + selectedMethod.DisplayName;
+					string parentPath = string.Join(separator, parentNames);
+					labelMethod.Text = ((parentPath.Length > 0) ? (parentPath + " ― ") : "") + selectedMethod.DisplayName;
 					// Old values carry over only when the same operation is re-selected and the
 					// user agrees.
 					if (previousDescription != null && previousDescription.Identifier == selectedMethod.Identifier && DialogResult.Yes == MessageBox.Show("You have re-selected the same operation. Apply old configuration where applicable?", "Apply old configuration?", MessageBoxButtons.YesNo, MessageBoxIcon.Question))

@@ -304,8 +304,8 @@ public class FlowEnvironmentViewModel : ITreeModel
 			ServerApplicationPackageFolderTreeNode serverAppPackFolderTreeNode = oldNode ?? new ServerApplicationPackageFolderTreeNode(serverFolder.ParentIdentifierOrEmptyGuid, serverFolder.Identifier, serverFolder.Name, folder.ApplicationPackageIdentifier, folder.Locked);
 			// Children are mapped into the folder's own child dictionary before the folder itself
 			// is added. Their changes come first in the list.
-			IEnumerable<Tuple<IdentifiableTreeNode, TreeViewAction>> enumerable = MapObjectsToFolders(includeServerObjects, includeMenuConfig, showApplicationPackageConfigs, serverAppPackFolderTreeNode.Identifier, serverAppPackFolderTreeNode.GetChildNodes());
-			foreach (Tuple<IdentifiableTreeNode, TreeViewAction> item in enumerable)
+			IEnumerable<Tuple<IdentifiableTreeNode, TreeViewAction>> childChanges = MapObjectsToFolders(includeServerObjects, includeMenuConfig, showApplicationPackageConfigs, serverAppPackFolderTreeNode.Identifier, serverAppPackFolderTreeNode.GetChildNodes());
+			foreach (Tuple<IdentifiableTreeNode, TreeViewAction> item in childChanges)
 			{
 				yield return item;
 			}
@@ -382,8 +382,8 @@ public class FlowEnvironmentViewModel : ITreeModel
 				}
 				serverFolderTreeNode = oldNode ?? new ServerFolderTreeNode(folder.ParentIdentifierOrEmptyGuid, folder.Identifier, folder.Name);
 			}
-			IEnumerable<Tuple<IdentifiableTreeNode, TreeViewAction>> enumerable = MapObjectsToFolders(includeServerObjects, includeMenuConfig, showApplicationPackageConfigs, serverFolderTreeNode.Identifier, serverFolderTreeNode.GetChildNodes());
-			foreach (Tuple<IdentifiableTreeNode, TreeViewAction> item in enumerable)
+			IEnumerable<Tuple<IdentifiableTreeNode, TreeViewAction>> childChanges = MapObjectsToFolders(includeServerObjects, includeMenuConfig, showApplicationPackageConfigs, serverFolderTreeNode.Identifier, serverFolderTreeNode.GetChildNodes());
+			foreach (Tuple<IdentifiableTreeNode, TreeViewAction> item in childChanges)
 			{
 				yield return item;
 			}

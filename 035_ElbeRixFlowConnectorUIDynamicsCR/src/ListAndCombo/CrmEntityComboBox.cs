@@ -34,9 +34,9 @@ namespace ElbeRix.Flow.Connector.UI.Dynamics.CRM.ListAndCombo
 			set
 			{
 				// With no match, the default pair's Key is null, so the selection stays as it was.
-				var dictionary = Items.Cast<KeyValuePair<string, string>>().FirstOrDefault(p => p.Key == value);
-				if (dictionary.Key != null)
-					SelectedItem = dictionary;
+				var entry = Items.Cast<KeyValuePair<string, string>>().FirstOrDefault(p => p.Key == value);
+				if (entry.Key != null)
+					SelectedItem = entry;
 			}
 		}
 
