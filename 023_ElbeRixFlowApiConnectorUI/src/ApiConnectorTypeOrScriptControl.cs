@@ -332,8 +332,7 @@ namespace ElbeRix.Flow.ApiConnector.UI
             // AllowedValues may be null or empty. In both cases the list stays empty.
             if (this.InputParameter.AllowedValues?.Length > 0)
             {
-                IEnumerable<string> source = this.InputParameter.AllowedValues;
-                allowedValues = new List<string>(source ?? Enumerable.Empty<string>());
+                allowedValues = new List<string>(this.InputParameter.AllowedValues ?? Enumerable.Empty<string>());
             }
 
             if (this.InputParameter.DotNetType.IsEnum)

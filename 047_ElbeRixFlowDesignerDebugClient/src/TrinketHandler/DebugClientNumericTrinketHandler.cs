@@ -113,7 +113,6 @@ public class DebugClientNumericTrinketHandler : BaseDebugClientTrinketHandler<Nu
             sb.Append(random.Next(0, 10).ToString());
         }
 
-        decimal result = decimal.Parse(sb.ToString(), CultureInfo.InvariantCulture);
-        return result;
+        return decimal.Parse(sb.ToString(), CultureInfo.InvariantCulture);
     }
 }

@@ -42,8 +42,7 @@ namespace ElbeRix.Flow.Designer.Model.Util
 
                 if (convertResult is Color)
                 {
-                    Color color = (Color)convertResult;
-                    return color;
+                    return (Color)convertResult;
                 }
                 else
                 {
