@@ -35,7 +35,7 @@ namespace ElbeRix.Flow.ApiConnector.UI
 namespace ElbeRix.Resource.Properties
 {
     /// <summary>
-    /// Shared images of the value editors (the shared resource assembly is missing, only this part uses them):
+    /// Shared images of the value editors (the shared resource assembly is missing, only this assembly uses them):
     /// blank 16x16 placeholders.
     /// </summary>
     internal static class NcResources
