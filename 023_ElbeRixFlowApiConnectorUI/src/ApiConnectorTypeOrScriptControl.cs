@@ -861,7 +861,7 @@ namespace ElbeRix.Flow.ApiConnector.UI
 
 
                 TextOnlyButton closeTextButton = this.GetTextOnlyButton("CLOSE");
-                closeTextButton.Click += (object sender2, EventArgs args2) => form.Close();
+                closeTextButton.Click += (object s, EventArgs e) => form.Close();
 
                 bottomPanel.Controls.Add(closeTextButton);
 
