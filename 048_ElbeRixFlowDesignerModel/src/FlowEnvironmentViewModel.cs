@@ -126,23 +126,21 @@ public class FlowEnvironmentViewModel : ITreeModel
 		{
 			return Array.Empty<IdentifiableTreeNode>();
 		}
-		IdentifiableTreeNode identifiableTreeNode;
-		if (!(node.Parent is FolderContentTreeNode folderContentTreeNode) || folderContentTreeNode.Identifier != folderContentNode.FolderIdentifier)
+		IdentifiableTreeNode folderNode;
+		if (!(node.Parent is FolderContentTreeNode parentFolder) || parentFolder.Identifier != folderContentNode.FolderIdentifier)
 		{
-			IEnumerable<IdentifiableTreeNode> nodeObjects = _currentNodes.Values;
-			Guid folderIdentifier = folderContentNode.FolderIdentifier;
-			identifiableTreeNode = FindNode(nodeObjects, folderIdentifier);
+			folderNode = FindNode(_currentNodes.Values, folderContentNode.FolderIdentifier);
 		}
 		else
 		{
-			identifiableTreeNode = folderContentTreeNode;
+			folderNode = parentFolder;
 		}
-		if (identifiableTreeNode == null)
+		if (folderNode == null)
 		{
 			return Array.Empty<IdentifiableTreeNode>();
 		}
-		List<IdentifiableTreeNode> path = new List<IdentifiableTreeNode> { identifiableTreeNode };
-		path.AddRange(FullParentPath(identifiableTreeNode));
+		List<IdentifiableTreeNode> path = new List<IdentifiableTreeNode> { folderNode };
+		path.AddRange(FullParentPath(folderNode));
 		return path;
 	}
 
@@ -160,10 +158,10 @@ public class FlowEnvironmentViewModel : ITreeModel
 			}
 			if (nodeObject is ServerFolderTreeNode serverFolderTreeNode)
 			{
-				IdentifiableTreeNode identifiableTreeNode = FindNode(serverFolderTreeNode.ChildNodes, identifier);
-				if (identifiableTreeNode != null)
+				IdentifiableTreeNode found = FindNode(serverFolderTreeNode.ChildNodes, identifier);
+				if (found != null)
 				{
-					return identifiableTreeNode;
+					return found;
 				}
 			}
 		}
@@ -178,13 +176,13 @@ public class FlowEnvironmentViewModel : ITreeModel
 	private IEnumerable<Tuple<IdentifiableTreeNode, TreeViewAction>> MapObjectsToFolders(Func<SharedFlowServerObject, bool> includeServerObjects, bool includeMenuConfig, bool includeApplicationPackageConfig, Guid parentIdentifier, IDictionary<Guid, IdentifiableTreeNode> currentNodes)
 	{
 		Dictionary<Guid, IdentifiableTreeNode> allNodes = new Dictionary<Guid, IdentifiableTreeNode>();
-		List<Tuple<IdentifiableTreeNode, TreeViewAction>> list = new List<Tuple<IdentifiableTreeNode, TreeViewAction>>();
+		List<Tuple<IdentifiableTreeNode, TreeViewAction>> changes = new List<Tuple<IdentifiableTreeNode, TreeViewAction>>();
 		// The mapping order fixes the order of the reported changes and of the nodes in allNodes.
-		list.AddRange(MapApplicationPackageConfigurations(includeApplicationPackageConfig, parentIdentifier, currentNodes, allNodes));
-		list.AddRange(MapApplicationPackageFolders(includeServerObjects, includeMenuConfig, includeApplicationPackageConfig, parentIdentifier, currentNodes, allNodes));
-		list.AddRange(MapFolders(includeServerObjects, includeMenuConfig, includeApplicationPackageConfig, parentIdentifier, currentNodes, allNodes));
-		list.AddRange(MapServerObjects(includeServerObjects, parentIdentifier, currentNodes, allNodes));
-		list.AddRange(MapMenuConfigurations(includeMenuConfig, parentIdentifier, currentNodes, allNodes));
+		changes.AddRange(MapApplicationPackageConfigurations(includeApplicationPackageConfig, parentIdentifier, currentNodes, allNodes));
+		changes.AddRange(MapApplicationPackageFolders(includeServerObjects, includeMenuConfig, includeApplicationPackageConfig, parentIdentifier, currentNodes, allNodes));
+		changes.AddRange(MapFolders(includeServerObjects, includeMenuConfig, includeApplicationPackageConfig, parentIdentifier, currentNodes, allNodes));
+		changes.AddRange(MapServerObjects(includeServerObjects, parentIdentifier, currentNodes, allNodes));
+		changes.AddRange(MapMenuConfigurations(includeMenuConfig, parentIdentifier, currentNodes, allNodes));
 		List<IdentifiableTreeNode> removedNodes;
 		// Removals are taken before currentNodes is replaced, because afterwards the old nodes are
 		// gone.
@@ -192,14 +190,14 @@ public class FlowEnvironmentViewModel : ITreeModel
 		{
 			removedNodes = currentNodes.Values.Where((IdentifiableTreeNode n) => !allNodes.ContainsKey(n.Identifier)).ToList();
 		}
-		list.AddRange(from n in removedNodes
+		changes.AddRange(from n in removedNodes
 			select new Tuple<IdentifiableTreeNode, TreeViewAction>(n, TreeViewAction.Remove));
 		currentNodes.Clear();
 		foreach (KeyValuePair<Guid, IdentifiableTreeNode> item in allNodes)
 		{
 			currentNodes.Add(item);
 		}
-		return list;
+		return changes;
 	}
 
 	/// <summary>
@@ -208,9 +206,9 @@ public class FlowEnvironmentViewModel : ITreeModel
 	/// </summary>
 	private T GetNodeOrNull<T>(IDictionary<Guid, IdentifiableTreeNode> nodes, Guid identifier, Predicate<T> predicate) where T : IdentifiableTreeNode
 	{
-		if (nodes.TryGetValue(identifier, out IdentifiableTreeNode value) && value is T val && predicate(val))
+		if (nodes.TryGetValue(identifier, out IdentifiableTreeNode stored) && stored is T node && predicate(node))
 		{
-			return val;
+			return node;
 		}
 		return null;
 	}
