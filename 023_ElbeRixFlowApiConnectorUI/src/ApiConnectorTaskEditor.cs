@@ -151,10 +151,10 @@ namespace ElbeRix.Flow.ApiConnector.UI
 					// Example: parents "Sales" and "Orders" with operation "Create" give "Sales ―
 					// Orders ― Create".
 					labelMethod.Text = ((parentPath.Length > 0) ? (parentPath + " ― ") : "") + selectedMethod.DisplayName;
-					Dictionary<string, string> dictionary = connector.Configuration.ToDictionary((KeyValuePair<string, string> kvp) => kvp.Key, (KeyValuePair<string, string> kvp) => kvp.Value);
+					Dictionary<string, string> config = connector.Configuration.ToDictionary((KeyValuePair<string, string> kvp) => kvp.Key, (KeyValuePair<string, string> kvp) => kvp.Value);
 					// The flag is only ever set to true here, never cleared, so once a connector
 					// configuration enables it the editor keeps it for the rest of its life.
-					if (dictionary.ContainsKey("AllowLeadingZerosInDecimals") && dictionary["AllowLeadingZerosInDecimals"] == "Yes")
+					if (config.ContainsKey("AllowLeadingZerosInDecimals") && config["AllowLeadingZerosInDecimals"] == "Yes")
 					{
 						_allowLeadingZero = true;
 					}
@@ -409,11 +409,11 @@ namespace ElbeRix.Flow.ApiConnector.UI
 								// Matching needs both the same identifier and the same type name,
 								// so a parameter whose type changed keeps its default instead of
 								// an incompatible value.
-								InputParameterDescription inputParameterDescription = previousDescription.Inputs.FirstOrDefault((InputParameterDescription i) => i.Identifier == input.Identifier && AreTypesTheSame(i, input));
-								if (inputParameterDescription != null)
+								InputParameterDescription previousInput = previousDescription.Inputs.FirstOrDefault((InputParameterDescription i) => i.Identifier == input.Identifier && AreTypesTheSame(i, input));
+								if (previousInput != null)
 								{
-									input.RuntimeValue = inputParameterDescription.RuntimeValue.Clone();
-									applyToChildren(input, inputParameterDescription);
+									input.RuntimeValue = previousInput.RuntimeValue.Clone();
+									applyToChildren(input, previousInput);
 								}
 							}
 						}
@@ -444,11 +444,11 @@ namespace ElbeRix.Flow.ApiConnector.UI
 			{
 				foreach (InputParameterDescription member in newInput.InputParameterDescriptions)
 				{
-					InputParameterDescription inputParameterDescription2 = oldInput.InputParameterDescriptions.FirstOrDefault((InputParameterDescription m) => m.Identifier == member.Identifier && AreTypesTheSame(m, member));
-					if (inputParameterDescription2 != null)
+					InputParameterDescription previousMember = oldInput.InputParameterDescriptions.FirstOrDefault((InputParameterDescription m) => m.Identifier == member.Identifier && AreTypesTheSame(m, member));
+					if (previousMember != null)
 					{
-						member.RuntimeValue = inputParameterDescription2.RuntimeValue.Clone();
-						applyToChildren(member, inputParameterDescription2);
+						member.RuntimeValue = previousMember.RuntimeValue.Clone();
+						applyToChildren(member, previousMember);
 					}
 				}
 			}
