@@ -37,8 +37,8 @@ namespace ElbeRix.Flow.Connector.SharePoint.Apps
                             filename = filename.Replace('\\', '/');
 
                             var list = ctx.Web.Lists.GetByTitle(listName);
-                            // Only RootFolder is requested. Its ServerRelativeUrl is read on line
-                            // 42 and is only available after ExecuteQuery.
+                            // Only RootFolder is requested. Its ServerRelativeUrl is read below
+                            // and is only available after ExecuteQuery.
                             ctx.Load(list, l => l.RootFolder);
                             // This first round trip is needed because the file URL is built on the
                             // client from the root folder's URL. Reading it before this call
@@ -50,7 +50,7 @@ namespace ElbeRix.Flow.Connector.SharePoint.Apps
                             var file = ctx.Web.GetFileByServerRelativeUrl(list.RootFolder.ServerRelativeUrl + "/" + filename.TrimStart('/'));
 
                             // The load and the delete are queued together and sent in a single
-                            // request on line 46.
+                            // request below.
                             ctx.Load(file);
                             file.DeleteObject();
                             ctx.ExecuteQuery();
@@ -98,8 +98,8 @@ namespace ElbeRix.Flow.Connector.SharePoint.Apps
                             var folder = list.RootFolder;
                             ctx.Load(list);
                             ctx.Load(folder);
-                            // Files must be loaded before the collection is enumerated on lines 85
-                            // and 93. All three loads go in one request.
+                            // Files must be loaded before the collection is enumerated below.
+                            // All three loads go in one request.
                             ctx.Load(folder, f => f.Files);
                             ctx.ExecuteQuery();
 
