@@ -70,9 +70,9 @@ namespace ElbeRix.Flow.Connector.TableOperations
             }
             // Each column becomes a writable object parameter mapped to "{name}", so a table with
             // columns A and B gives parameters A and B mapped to {A} and {B}.
-            List<MethodParameterDescription> list = (from n in tableVariable.FieldNames().Select(delegate (string n)
+            List<MethodParameterDescription> columnParameters = (from n in tableVariable.FieldNames().Select(delegate (string n)
             {
-                InputParameterDescription obj = new InputParameterDescription(n, n, WorkflowVariable.VariableType.Variable, new MethodParameterDescription[0], writable: true)
+                InputParameterDescription columnParameter = new InputParameterDescription(n, n, WorkflowVariable.VariableType.Variable, new MethodParameterDescription[0], writable: true)
                 {
                     DotNetType = typeof(object)
                 };
@@ -81,14 +81,14 @@ namespace ElbeRix.Flow.Connector.TableOperations
                     MappingExpression = "{" + n + "}",
                     Mode = RuntimeMode.Mapped
                 };
-                obj.RuntimeValue = runtimeValue;
-                return obj;
+                columnParameter.RuntimeValue = runtimeValue;
+                return columnParameter;
             })
                                             select n).Cast<MethodParameterDescription>().ToList();
-            inputDataParameter.ComplexContents = list;
+            inputDataParameter.ComplexContents = columnParameters;
             // Input and output share one list instance, so changing its contents later shows on
             // both parameters.
-            outputDataParameter.ComplexContents = list;
+            outputDataParameter.ComplexContents = columnParameters;
             if (inputTableMappedVariableChanged != null)
             {
                 inputTableMappedVariableChanged(tableVariable);
@@ -130,28 +130,28 @@ namespace ElbeRix.Flow.Connector.TableOperations
         /// </summary>
         public void UpdateKeyInSearchParameter(InputParameterDescription searchParameter, TableVariable inputTableMappedVariable)
         {
-            string[] array = inputTableMappedVariable?.FieldNames().ToArray() ?? Array.Empty<string>();
-            InputParameterDescription inputParameterDescription = searchParameter.InputParameterDescriptions.FirstOrDefault((InputParameterDescription input) => input.Identifier == "Key");
-            if (inputParameterDescription == null)
+            string[] columnNames = inputTableMappedVariable?.FieldNames().ToArray() ?? Array.Empty<string>();
+            InputParameterDescription keyParameter = searchParameter.InputParameterDescriptions.FirstOrDefault((InputParameterDescription input) => input.Identifier == "Key");
+            if (keyParameter == null)
             {
                 throw new Exception("Unable to find parameter Search.Key");
             }
-            InputParameterDescription inputParameterDescription2 = searchParameter.InputParameterDescriptions.FirstOrDefault((InputParameterDescription input) => input.Identifier == "Predicates");
-            if (inputParameterDescription2 == null)
+            InputParameterDescription predicatesParameter = searchParameter.InputParameterDescriptions.FirstOrDefault((InputParameterDescription input) => input.Identifier == "Predicates");
+            if (predicatesParameter == null)
             {
                 throw new Exception("Unable to find parameter Search.Predicates");
             }
-            InputParameterDescription inputParameterDescription3 = inputParameterDescription2.InputParameterDescriptions.FirstOrDefault((InputParameterDescription input) => input.Identifier == "Key");
-            if (inputParameterDescription3 == null)
+            InputParameterDescription predicateKeyParameter = predicatesParameter.InputParameterDescriptions.FirstOrDefault((InputParameterDescription input) => input.Identifier == "Key");
+            if (predicateKeyParameter == null)
             {
                 throw new Exception("Unable to find parameter Search.Predicates.Key");
             }
             // Both keys are assigned before either change event is raised, so a listener sees both
             // already updated.
-            inputParameterDescription.AllowedValues = array;
-            inputParameterDescription3.AllowedValues = array;
-            inputParameterDescription.RaiseAllowedValuesChanged();
-            inputParameterDescription3.RaiseAllowedValuesChanged();
+            keyParameter.AllowedValues = columnNames;
+            predicateKeyParameter.AllowedValues = columnNames;
+            keyParameter.RaiseAllowedValuesChanged();
+            predicateKeyParameter.RaiseAllowedValuesChanged();
         }
 
         public InputParameterDescription GetInputDataParameter()

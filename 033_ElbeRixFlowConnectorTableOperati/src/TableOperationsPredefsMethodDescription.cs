@@ -29,25 +29,25 @@ namespace ElbeRix.Flow.Connector.TableOperations
         /// </summary>
         public Trinket GetPredefRecordTrinket()
         {
-            IEnumerable<StringTrinket> source = from v in Enum.GetValues(typeof(SharedQuerySearchOperator)).OfType<SharedQuerySearchOperator>()
+            IEnumerable<StringTrinket> operatorNames = from v in Enum.GetValues(typeof(SharedQuerySearchOperator)).OfType<SharedQuerySearchOperator>()
                                                 select StringTrinket.Create(v.ToString());
-            IEnumerable<StringTrinket> source2 = from v in Enum.GetValues(typeof(SharedQuerySearchEditorType)).OfType<SharedQuerySearchEditorType>()
+            IEnumerable<StringTrinket> editorTypeNames = from v in Enum.GetValues(typeof(SharedQuerySearchEditorType)).OfType<SharedQuerySearchEditorType>()
                                                  select StringTrinket.Create(v.ToString());
-            IEnumerable<StringTrinket> source3 = from v in Enum.GetValues(typeof(SharedQuerySearchLogic)).OfType<SharedQuerySearchLogic>()
+            IEnumerable<StringTrinket> logicNames = from v in Enum.GetValues(typeof(SharedQuerySearchLogic)).OfType<SharedQuerySearchLogic>()
                                                  select StringTrinket.Create(v.ToString());
             return new RecordTrinket(new Dictionary<string, Trinket>
             {
                 {
                     "Operator",
-                    new RecordTrinket(source.ToDictionary((StringTrinket k) => k.Value, (StringTrinket v) => v))
+                    new RecordTrinket(operatorNames.ToDictionary((StringTrinket k) => k.Value, (StringTrinket v) => v))
                 },
                 {
                     "Editor",
-                    new RecordTrinket(source2.ToDictionary((StringTrinket k) => k.Value, (StringTrinket v) => v))
+                    new RecordTrinket(editorTypeNames.ToDictionary((StringTrinket k) => k.Value, (StringTrinket v) => v))
                 },
                 {
                     "Logic",
-                    new RecordTrinket(source3.ToDictionary((StringTrinket k) => k.Value, (StringTrinket v) => v))
+                    new RecordTrinket(logicNames.ToDictionary((StringTrinket k) => k.Value, (StringTrinket v) => v))
                 }
             });
         }
