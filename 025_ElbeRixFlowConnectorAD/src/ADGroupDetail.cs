@@ -148,37 +148,37 @@ namespace ElbeRix.Flow.Connector.AD
         /// </summary>
         internal static bool GetSecurityByGroupType(string groupType)
         {
-            bool flag = false;
+            bool isSecurityGroup = false;
             switch (groupType)
             {
                 case "2":
                     {
-                        flag = false;
+                        isSecurityGroup = false;
                         break;
                     }
                 case "4":
                     {
-                        flag = false;
+                        isSecurityGroup = false;
                         break;
                     }
                 case "8":
                     {
-                        flag = false;
+                        isSecurityGroup = false;
                         break;
                     }
                 case "-2147483640":
                     {
-                        flag = true;
+                        isSecurityGroup = true;
                         break;
                     }
                 case "-2147483646":
                     {
-                        flag = true;
+                        isSecurityGroup = true;
                         break;
                     }
                 case "-2147483644":
                     {
-                        flag = true;
+                        isSecurityGroup = true;
                         break;
                     }
                 default:
@@ -186,7 +186,7 @@ namespace ElbeRix.Flow.Connector.AD
                         break;
                     }
             }
-            return flag;
+            return isSecurityGroup;
         }
     }
 }

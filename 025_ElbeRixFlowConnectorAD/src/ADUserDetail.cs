@@ -522,21 +522,21 @@ namespace ElbeRix.Flow.Connector.AD
         /// </summary>
         private bool GetEnabledStatus(DirectoryEntry directoryUser)
         {
-            bool flag = false;
+            bool isEnabled = false;
             directoryUser.RefreshCache(new string[] { "userAccountControl" });
             string property = ADProperties.GetProperty(directoryUser, "userAccountControl");
             if (property != "")
             {
                 if ((int.Parse(property) & 2) == 2)
                 {
-                    flag = false;
+                    isEnabled = false;
                 }
                 else
                 {
-                    flag = true;
+                    isEnabled = true;
                 }
             }
-            return flag;
+            return isEnabled;
         }
     }
 }
