@@ -347,9 +347,9 @@ namespace ElbeRix.Flow.Connector.AD
             char[] separators = new char[] { '\\' };
             string result = "";
             string[] parts = input.Split(separators);
-            for (int i = 0; i <= (int)parts.Length - 1; i++)
+            for (int i = 0; i <= parts.Length - 1; i++)
             {
-                result = (i >= (int)parts.Length - 1 ? string.Concat(result, parts[i]) : string.Concat(result, parts[i], "\\"));
+                result = (i >= parts.Length - 1 ? string.Concat(result, parts[i]) : string.Concat(result, parts[i], "\\"));
             }
             return result;
         }
@@ -374,7 +374,7 @@ namespace ElbeRix.Flow.Connector.AD
                 // Only the part after the first '@' is used as the domain. A UPN without '@', or
                 // no UPN at all, gives an empty prefix, e.g. "\jdoe".
                 string[] principalParts = property.Split(new char[] { '@' });
-                if ((int)principalParts.Length > 1)
+                if (principalParts.Length > 1)
                 {
                     domain = principalParts[1];
                 }
