@@ -114,8 +114,7 @@ namespace ElbeRix.Flow.Connector.Wrapper
                 }
                 // Returns null when no embedded dependency matches, which lets the runtime go on
                 // with other resolvers or fail the load.
-                var ass = dependencies.Find(a => a.FullName.Equals(e.Name));
-                return ass;
+                return dependencies.Find(a => a.FullName.Equals(e.Name));
             }
             );
             // The cache key is the calling connector's name, not the wrapped assembly's, so each
