@@ -237,16 +237,16 @@ namespace ElbeRix.Flow.Connector.Wrapper
             nspace.Imports.Add(new CodeNamespaceImport("ElbeRix.Flow.Engine.Runtime.Data"));
             nspace.Imports.Add(new CodeNamespaceImport("ElbeRix.Framework.Serialization"));
             nspace.Imports.Add(new CodeNamespaceImport("ElbeRix.Flow.Connector"));
-            var bearbeiter = new CodeTypeDeclaration
+            var wrapperClass = new CodeTypeDeclaration
             {
                 Name = "ConnectorWrapper",
                 Attributes = MemberAttributes.Public,
                 IsClass = true
             };
-            bearbeiter.BaseTypes.Add("ApiConnectorBase");
-            bearbeiter.BaseTypes.Add("IApiSource");
+            wrapperClass.BaseTypes.Add("ApiConnectorBase");
+            wrapperClass.BaseTypes.Add("IApiSource");
 
-            bearbeiter.Members.Add(new CodeMemberField() { Name = "Instance", Type = new CodeTypeReference(typeof(DLLWrapper)) });
+            wrapperClass.Members.Add(new CodeMemberField() { Name = "Instance", Type = new CodeTypeReference(typeof(DLLWrapper)) });
             var constructor = new CodeConstructor()
             {
                 Attributes = MemberAttributes.Public
@@ -254,13 +254,13 @@ namespace ElbeRix.Flow.Connector.Wrapper
             // A snippet statement is emitted verbatim, so this line must stay valid C# for the
             // imports declared above.
             constructor.Statements.Add(new CodeSnippetStatement("this.Instance = new DLLWrapper();"));
-            bearbeiter.Members.Add(constructor);
+            wrapperClass.Members.Add(constructor);
 
             // Only CreateApiSource and ConfigurationForJsonExport are forwarded to Instance; the
             // remaining IApiSource members are those inherited from ApiConnectorBase.
-            bearbeiter.Members.Add(MirrorMethod(typeof(DLLWrapper).GetMethod("CreateApiSource")));
-            bearbeiter.Members.Add(MirrorMethod(typeof(DLLWrapper).GetMethod("ConfigurationForJsonExport")));
-            nspace.Types.Add(bearbeiter);
+            wrapperClass.Members.Add(MirrorMethod(typeof(DLLWrapper).GetMethod("CreateApiSource")));
+            wrapperClass.Members.Add(MirrorMethod(typeof(DLLWrapper).GetMethod("ConfigurationForJsonExport")));
+            nspace.Types.Add(wrapperClass);
             sourceUnit.Namespaces.Add(nspace);
 
             // Compile
