@@ -94,8 +94,7 @@ namespace ElbeRix.Flow.Connector.Dynamics.AX
                     {
                         // Blocks on the async factory while the data reader is still open; the
                         // reader is disposed only after the table trinket has been built.
-                        var result = Task.Run(async () => await tableTrinketFactory.CreateTableTrinket(dr, fields)).GetAwaiter().GetResult();
-                        return result;
+                        return Task.Run(async () => await tableTrinketFactory.CreateTableTrinket(dr, fields)).GetAwaiter().GetResult();
                     }
                 }
                 else
