@@ -402,8 +402,7 @@ namespace ElbeRix.Flow.Connector.Primavera
             public List<P6Classes.P6ActivityCodeAssignment> GetActivities([ParameterDisplayName("Responsible person id")][ParameterPattern(@"{.*}$|^\d*$")] int responsiblePersonId)
             {
                 var codesAssignmentsOwnersSteps = new P6Helper.CodesAssignmentsOwnersSteps(Credentials);
-                var codesAssignments = codesAssignmentsOwnersSteps.GetActivityCodeAssignments(Constants.REPORTING_RESPONSIBLE_ActivityCodeTypeObjectIds, responsiblePersonId.ToString());
-                return codesAssignments;
+                return codesAssignmentsOwnersSteps.GetActivityCodeAssignments(Constants.REPORTING_RESPONSIBLE_ActivityCodeTypeObjectIds, responsiblePersonId.ToString());
             }
 
             [DisplayName("Get list of activities by responsible person id")]
