@@ -180,8 +180,7 @@ namespace ElbeRix.Flow.Connector.SharePoint.Apps
                 Stream stream = new MemoryStream(byteArray);
                 // Same as the path overload: the stream overload's result is returned to the
                 // caller.
-                var result = AddAttchedFileFromStreamInternal(listName, itemId, filename, stream);
-                return result;
+                return AddAttchedFileFromStreamInternal(listName, itemId, filename, stream);
             }
             catch (Exception ex)
             {
