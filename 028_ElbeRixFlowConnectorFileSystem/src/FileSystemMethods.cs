@@ -879,9 +879,9 @@ namespace ElbeRix.Flow.Connector.FileSystem
                             archiveReader.Open(zipfilePath, false);
 
                             // Setup event handler for dealing with file already exist scenario
-                            SBArcZip.TSBZipUserActionNeededEvent ev = delegate (Object sender, Int32 event1, string description, SBArcZip.TElZipArchiveDirectoryEntry param, ref Int32 action)
+                            SBArcZip.TSBZipUserActionNeededEvent ev = delegate (Object sender, Int32 userActionEvent, string description, SBArcZip.TElZipArchiveDirectoryEntry param, ref Int32 action)
                             {
-                                if (event1 == 4100 || event1 == 4102)
+                                if (userActionEvent == 4100 || userActionEvent == 4102)
                                     action = 4100;
                             };
                             // The handler must be attached before Extract, because Extract is the
