@@ -74,7 +74,7 @@ namespace ElbeRix.Flow.Connector.SharePoint.Apps
                     // of being turned into a failed result.
                     if (ThrowExceptions)
                         throw;
-                    return OperationResult<ListItem[]>.FailedWithExceptionAndErrorCode(ex, 1000001);
+                    return OperationResult<ListItem[]>.FailedWithExceptionAndErrorCode(ex, ErrorCode.Unauthorized);
                 }
                 catch (Exception ex)
                 {
@@ -114,7 +114,7 @@ namespace ElbeRix.Flow.Connector.SharePoint.Apps
                         throw;
                     // Same mapping as in ListAllItems: unauthorized becomes 1000001, and any other
                     // failure returns an empty array.
-                    return OperationResult<ListItem[]>.FailedWithExceptionAndErrorCode(ex, 1000001);
+                    return OperationResult<ListItem[]>.FailedWithExceptionAndErrorCode(ex, ErrorCode.Unauthorized);
                 }
                 catch (Exception ex)
                 {

@@ -70,13 +70,13 @@ namespace ElbeRix.Flow.Connector.SharePoint.Apps
                         // When ThrowExceptions is set, the error is logged and rethrown unchanged,
                         // and no coded result is returned.
                         if (ThrowExceptions) throw;
-                        return OperationResult.FailedWithExceptionAndErrorCode(ex, 1000003);
+                        return OperationResult.FailedWithExceptionAndErrorCode(ex, ErrorCode.FileAlreadyCheckedOut);
                     }
                     catch (UnauthorizedAccessException ex)
                     {
                         LogException(ex);
                         if (ThrowExceptions) throw;
-                        return OperationResult.FailedWithExceptionAndErrorCode(ex, 1000001);
+                        return OperationResult.FailedWithExceptionAndErrorCode(ex, ErrorCode.Unauthorized);
                     }
                     catch (Exception ex)
                     {
@@ -135,13 +135,13 @@ namespace ElbeRix.Flow.Connector.SharePoint.Apps
                     {
                         LogException(ex);
                         if (ThrowExceptions) throw;
-                        return OperationResult.FailedWithExceptionAndErrorCode(ex, 1000002);
+                        return OperationResult.FailedWithExceptionAndErrorCode(ex, ErrorCode.FileNotCheckedOutByUser);
                     }
                     catch (UnauthorizedAccessException ex)
                     {
                         LogException(ex);
                         if (ThrowExceptions) throw;
-                        return OperationResult.FailedWithExceptionAndErrorCode(ex, 1000001);
+                        return OperationResult.FailedWithExceptionAndErrorCode(ex, ErrorCode.Unauthorized);
                     }
                     catch (Exception ex)
                     {
@@ -192,13 +192,13 @@ namespace ElbeRix.Flow.Connector.SharePoint.Apps
                     {
                         LogException(ex);
                         if (ThrowExceptions) throw;
-                        return OperationResult.FailedWithExceptionAndErrorCode(ex, 1000002);
+                        return OperationResult.FailedWithExceptionAndErrorCode(ex, ErrorCode.FileNotCheckedOutByUser);
                     }
                     catch (UnauthorizedAccessException ex)
                     {
                         LogException(ex);
                         if (ThrowExceptions) throw;
-                        return OperationResult.FailedWithExceptionAndErrorCode(ex, 1000001);
+                        return OperationResult.FailedWithExceptionAndErrorCode(ex, ErrorCode.Unauthorized);
                     }
                     catch (Exception ex)
                     {
@@ -380,7 +380,7 @@ namespace ElbeRix.Flow.Connector.SharePoint.Apps
                     {
                         LogException(ex);
                         if (ThrowExceptions) throw;
-                        return OperationResult.FailedWithExceptionAndErrorCode(ex, 1000001);
+                        return OperationResult.FailedWithExceptionAndErrorCode(ex, ErrorCode.Unauthorized);
                     }
                     catch (Exception ex)
                     {

@@ -71,7 +71,7 @@ namespace ElbeRix.Flow.Connector.SharePoint.Apps
                         // The bare throw rethrows the original exception with its stack trace when
                         // the host asks for exceptions instead of result codes.
                         if(ThrowExceptions) throw;
-                        return OperationResult.FailedWithExceptionAndErrorCode(x, 1000001);
+                        return OperationResult.FailedWithExceptionAndErrorCode(x, ErrorCode.Unauthorized);
                     }
                     catch (Exception x)
                     {
@@ -180,7 +180,7 @@ namespace ElbeRix.Flow.Connector.SharePoint.Apps
                         // 1000001.
                         LogException(x);
                         if(ThrowExceptions) throw;
-                        return OperationResult.FailedWithExceptionAndErrorCode(x, 1000001);
+                        return OperationResult.FailedWithExceptionAndErrorCode(x, ErrorCode.Unauthorized);
                     }
                     catch (Exception x)
                     {

@@ -126,7 +126,7 @@ namespace ElbeRix.Flow.Connector.SharePoint.Apps
                     {
                         LogException(uae);
                         if (ThrowExceptions) throw;
-                        return OperationResult.FailedWithExceptionAndErrorCode(uae, 1000001);
+                        return OperationResult.FailedWithExceptionAndErrorCode(uae, ErrorCode.Unauthorized);
                     }
                     catch (Exception ex)
                     {
@@ -202,7 +202,7 @@ namespace ElbeRix.Flow.Connector.SharePoint.Apps
                     LogException(uae);
                     if (ThrowExceptions)
                         throw;
-                    return OperationResultPrimitive<int>.FailedWithExceptionAndErrorCode(uae, 1000001);
+                    return OperationResultPrimitive<int>.FailedWithExceptionAndErrorCode(uae, ErrorCode.Unauthorized);
                 }
                 catch (Exception ex)
                 {
@@ -396,13 +396,13 @@ namespace ElbeRix.Flow.Connector.SharePoint.Apps
                     {
                         LogException(uae);
                         if (ThrowExceptions) throw;
-                        return OperationResult.FailedWithExceptionAndErrorCode(uae, 1000001);
+                        return OperationResult.FailedWithExceptionAndErrorCode(uae, ErrorCode.Unauthorized);
                     }
                     catch (ServerException sx) when (sx.ServerErrorCode == -2147024809)
                     {
                         LogException(sx);
                         if (ThrowExceptions) throw;
-                        return OperationResult.FailedWithExceptionAndErrorCode(sx, 1000004);
+                        return OperationResult.FailedWithExceptionAndErrorCode(sx, ErrorCode.ItemDoesNotExist);
                     }
                     catch (Exception ex)
                     {

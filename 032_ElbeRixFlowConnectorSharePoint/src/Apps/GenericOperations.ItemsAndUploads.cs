@@ -66,7 +66,7 @@ namespace ElbeRix.Flow.Connector.SharePoint.Apps
 					{
 						throw;
 					}
-					return OperationResultPrimitive<int>.FailedWithExceptionAndErrorCode(ex, 1000001);
+					return OperationResultPrimitive<int>.FailedWithExceptionAndErrorCode(ex, ErrorCode.Unauthorized);
 				}
 				catch (Exception ex)
 				{
@@ -132,7 +132,7 @@ namespace ElbeRix.Flow.Connector.SharePoint.Apps
 					{
 						throw;
 					}
-					return OperationResultPrimitive<int>.FailedWithExceptionAndErrorCode(ex, 1000001);
+					return OperationResultPrimitive<int>.FailedWithExceptionAndErrorCode(ex, ErrorCode.Unauthorized);
 				}
 				catch (Exception ex)
 				{

@@ -64,13 +64,13 @@ namespace ElbeRix.Flow.Connector.SharePoint.Apps
                         // The error is logged before the optional rethrow, so it is recorded in
                         // both modes. The bare throw keeps the original stack trace.
                         if (ThrowExceptions) throw;
-                        return OperationResult<string>.FailedWithExceptionAndErrorCode(ex, 1000001);
+                        return OperationResult<string>.FailedWithExceptionAndErrorCode(ex, ErrorCode.Unauthorized);
                     }
                     catch (ServerException ex) when (ex.ServerErrorCode == -2147024809)
                     {
                         LogException(ex);
                         if (ThrowExceptions) throw;
-                        return OperationResult<string>.FailedWithExceptionAndErrorCode(ex, 1000004);
+                        return OperationResult<string>.FailedWithExceptionAndErrorCode(ex, ErrorCode.ItemDoesNotExist);
                     }
                     catch (Exception ex)
                     {
@@ -163,13 +163,13 @@ namespace ElbeRix.Flow.Connector.SharePoint.Apps
                     {
                         LogException(ex);
                         if (ThrowExceptions) throw;
-                        return OperationResult.FailedWithExceptionAndErrorCode(ex, 1000001);
+                        return OperationResult.FailedWithExceptionAndErrorCode(ex, ErrorCode.Unauthorized);
                     }
                     catch (ServerException ex) when (ex.ServerErrorCode == -2147024809)
                     {
                         LogException(ex);
                         if (ThrowExceptions) throw;
-                        return OperationResult.FailedWithExceptionAndErrorCode(ex, 1000004);
+                        return OperationResult.FailedWithExceptionAndErrorCode(ex, ErrorCode.ItemDoesNotExist);
                     }
                     catch (Exception ex)
                     {
@@ -209,7 +209,7 @@ namespace ElbeRix.Flow.Connector.SharePoint.Apps
                     {
                         LogException(ex);
                         if (ThrowExceptions) throw;
-                        return OperationResult.FailedWithExceptionAndErrorCode(ex, 1000001);
+                        return OperationResult.FailedWithExceptionAndErrorCode(ex, ErrorCode.Unauthorized);
                     }
                     catch (Exception ex)
                     {

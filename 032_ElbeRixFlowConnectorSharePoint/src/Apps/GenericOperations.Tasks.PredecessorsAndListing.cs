@@ -78,7 +78,7 @@ namespace ElbeRix.Flow.Connector.SharePoint.Apps
 
                         // Error codes here must match the CanFailWith attributes declared on the
                         // method.
-                        return OperationResult.FailedWithExceptionAndErrorCode(ex, 1000001);
+                        return OperationResult.FailedWithExceptionAndErrorCode(ex, ErrorCode.Unauthorized);
                     }
                     catch (ServerException ex) when (ex.ServerErrorCode == -2147024809)
                     {
@@ -87,7 +87,7 @@ namespace ElbeRix.Flow.Connector.SharePoint.Apps
                         if (ThrowExceptions)
                             throw;
 
-                        return OperationResult.FailedWithExceptionAndErrorCode(ex, 1000004);
+                        return OperationResult.FailedWithExceptionAndErrorCode(ex, ErrorCode.ItemDoesNotExist);
                     }
                     catch (Exception ex)
                     {
@@ -152,7 +152,7 @@ namespace ElbeRix.Flow.Connector.SharePoint.Apps
                         if (ThrowExceptions)
                             throw;
 
-                        return OperationResult.FailedWithExceptionAndErrorCode(ex, 1000001);
+                        return OperationResult.FailedWithExceptionAndErrorCode(ex, ErrorCode.Unauthorized);
                     }
                     catch (ServerException ex) when (ex.ServerErrorCode == -2147024809)
                     {
@@ -161,7 +161,7 @@ namespace ElbeRix.Flow.Connector.SharePoint.Apps
                         if (ThrowExceptions)
                             throw;
 
-                        return OperationResult.FailedWithExceptionAndErrorCode(ex, 1000004);
+                        return OperationResult.FailedWithExceptionAndErrorCode(ex, ErrorCode.ItemDoesNotExist);
                     }
                     catch (Exception ex)
                     {
@@ -211,7 +211,7 @@ namespace ElbeRix.Flow.Connector.SharePoint.Apps
                         if (ThrowExceptions)
                             throw;
 
-                        return OperationResult<TaskLookup[]>.FailedWithExceptionAndErrorCode(ex, 1000001);
+                        return OperationResult<TaskLookup[]>.FailedWithExceptionAndErrorCode(ex, ErrorCode.Unauthorized);
                     }
                     catch (ServerException ex) when (ex.ServerErrorCode == -2147024809)
                     {
@@ -220,7 +220,7 @@ namespace ElbeRix.Flow.Connector.SharePoint.Apps
                         if (ThrowExceptions)
                             throw;
 
-                        return OperationResult<TaskLookup[]>.FailedWithExceptionAndErrorCode(ex, 1000004);
+                        return OperationResult<TaskLookup[]>.FailedWithExceptionAndErrorCode(ex, ErrorCode.ItemDoesNotExist);
                     }
                     catch (Exception ex)
                     {
@@ -295,7 +295,7 @@ namespace ElbeRix.Flow.Connector.SharePoint.Apps
 
                         // This internal method declares no missing-item handler, so a missing list
                         // is reported through the generic handler as an unspecified error.
-                        return OperationResult<Task[]>.FailedWithExceptionAndErrorCode(ex, 1000001);
+                        return OperationResult<Task[]>.FailedWithExceptionAndErrorCode(ex, ErrorCode.Unauthorized);
                     }
                     catch (Exception ex)
                     {
@@ -365,7 +365,7 @@ namespace ElbeRix.Flow.Connector.SharePoint.Apps
                         if (ThrowExceptions)
                             throw;
 
-                        return OperationResult<Task[]>.FailedWithExceptionAndErrorCode(ex, 1000001);
+                        return OperationResult<Task[]>.FailedWithExceptionAndErrorCode(ex, ErrorCode.Unauthorized);
                     }
                     catch (Exception ex)
                     {
@@ -424,7 +424,7 @@ namespace ElbeRix.Flow.Connector.SharePoint.Apps
                         if (ThrowExceptions)
                             throw;
 
-                        return OperationResult<Task>.FailedWithExceptionAndErrorCode(ex, 1000001);
+                        return OperationResult<Task>.FailedWithExceptionAndErrorCode(ex, ErrorCode.Unauthorized);
                     }
                     catch (ServerException ex) when (ex.ServerErrorCode == -2147024809)
                     {
@@ -433,7 +433,7 @@ namespace ElbeRix.Flow.Connector.SharePoint.Apps
                         if (ThrowExceptions)
                             throw;
 
-                        return OperationResult<Task>.FailedWithExceptionAndErrorCode(ex, 1000004);
+                        return OperationResult<Task>.FailedWithExceptionAndErrorCode(ex, ErrorCode.ItemDoesNotExist);
                     }
                     catch (Exception ex)
                     {
@@ -488,7 +488,7 @@ namespace ElbeRix.Flow.Connector.SharePoint.Apps
 
                         // A list title that does not exist falls to the generic handler, because
                         // no missing-item handler is declared here.
-                        return OperationResult<Task[]>.FailedWithExceptionAndErrorCode(ex, 1000001);
+                        return OperationResult<Task[]>.FailedWithExceptionAndErrorCode(ex, ErrorCode.Unauthorized);
                     }
                     catch (Exception ex)
                     {
@@ -544,7 +544,7 @@ Example to get all tasks that are 50% or more completed:
                         if (ThrowExceptions)
                             throw;
 
-                        return OperationResult<Task[]>.FailedWithExceptionAndErrorCode(ex, 1000001);
+                        return OperationResult<Task[]>.FailedWithExceptionAndErrorCode(ex, ErrorCode.Unauthorized);
                     }
                     catch (Exception ex)
                     {

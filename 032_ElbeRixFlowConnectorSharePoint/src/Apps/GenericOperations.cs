@@ -131,14 +131,14 @@ namespace ElbeRix.Flow.Connector.SharePoint.Apps
                 LogException(ex);
                 if (ThrowExceptions)
                     throw;
-                return OperationResult<Attachment[]>.FailedWithExceptionAndErrorCode(ex, 1000001);
+                return OperationResult<Attachment[]>.FailedWithExceptionAndErrorCode(ex, ErrorCode.Unauthorized);
             }
             catch (ServerException sex) when (sex.ServerErrorCode == -2147024809)
             {
                 LogException(sex);
                 if (ThrowExceptions)
                     throw;
-                return OperationResult<Attachment[]>.FailedWithExceptionAndErrorCode(sex, 1000004);
+                return OperationResult<Attachment[]>.FailedWithExceptionAndErrorCode(sex, ErrorCode.ItemDoesNotExist);
             }
             catch (Exception ex)
             {
@@ -229,14 +229,14 @@ namespace ElbeRix.Flow.Connector.SharePoint.Apps
                 LogException(ex);
                 if (ThrowExceptions)
                     throw;
-                return OperationResult.FailedWithExceptionAndErrorCode(ex, 1000001);
+                return OperationResult.FailedWithExceptionAndErrorCode(ex, ErrorCode.Unauthorized);
             }
             catch (ServerException sex) when (sex.ServerErrorCode == -2147024809)
             {
                 LogException(sex);
                 if (ThrowExceptions)
                     throw;
-                return OperationResult.FailedWithExceptionAndErrorCode(sex, 1000004);
+                return OperationResult.FailedWithExceptionAndErrorCode(sex, ErrorCode.ItemDoesNotExist);
             }
             catch (Exception ex)
             {
@@ -269,21 +269,21 @@ namespace ElbeRix.Flow.Connector.SharePoint.Apps
                 LogException(ex);
                 if (ThrowExceptions)
                     throw;
-                return OperationResult.FailedWithExceptionAndErrorCode(ex, 1000001);
+                return OperationResult.FailedWithExceptionAndErrorCode(ex, ErrorCode.Unauthorized);
             }
             catch (ServerException sex) when (sex.ServerErrorCode == -2147024809)
             {
                 LogException(sex);
                 if (ThrowExceptions)
                     throw;
-                return OperationResult.FailedWithExceptionAndErrorCode(sex, 1000004);
+                return OperationResult.FailedWithExceptionAndErrorCode(sex, ErrorCode.ItemDoesNotExist);
             }
             catch (ServerException sex) when (sex.ServerErrorCode == -2146233086)
             {
                 LogException(sex);
                 if (ThrowExceptions)
                     throw;
-                var err = OperationResult.FailedWithExceptionAndErrorCode(sex, 1000005);
+                var err = OperationResult.FailedWithExceptionAndErrorCode(sex, ErrorCode.FileNotFound);
                 err.ErrorMessage = $"{filename} not found among attachments of task with id {itemId}";
                 return err;
             }
@@ -324,21 +324,21 @@ namespace ElbeRix.Flow.Connector.SharePoint.Apps
                 LogException(ex);
                 if (ThrowExceptions)
                     throw;
-                return OperationResult.FailedWithExceptionAndErrorCode(ex, 1000001);
+                return OperationResult.FailedWithExceptionAndErrorCode(ex, ErrorCode.Unauthorized);
             }
             catch (ServerException sex) when (sex.ServerErrorCode == -2147024809)
             {
                 LogException(sex);
                 if (ThrowExceptions)
                     throw;
-                return OperationResult.FailedWithExceptionAndErrorCode(sex, 1000004);
+                return OperationResult.FailedWithExceptionAndErrorCode(sex, ErrorCode.ItemDoesNotExist);
             }
             catch (ServerException sex) when (sex.ServerErrorCode == -2146233086)
             {
                 LogException(sex);
                 if (ThrowExceptions)
                     throw;
-                var err = OperationResult.FailedWithExceptionAndErrorCode(sex, 1000005);
+                var err = OperationResult.FailedWithExceptionAndErrorCode(sex, ErrorCode.FileNotFound);
                 err.ErrorMessage = $"{filename} not found among attachments of task with id {itemId}";
                 return err;
             }
@@ -375,14 +375,14 @@ namespace ElbeRix.Flow.Connector.SharePoint.Apps
                 LogException(ex);
                 if (ThrowExceptions)
                     throw;
-                return OperationResult.FailedWithExceptionAndErrorCode(ex, 1000001);
+                return OperationResult.FailedWithExceptionAndErrorCode(ex, ErrorCode.Unauthorized);
             }
             catch (ServerException sex) when (sex.ServerErrorCode == -2147024809)
             {
                 LogException(sex);
                 if (ThrowExceptions)
                     throw;
-                return OperationResult.FailedWithExceptionAndErrorCode(sex, 1000004);
+                return OperationResult.FailedWithExceptionAndErrorCode(sex, ErrorCode.ItemDoesNotExist);
             }
             catch (Exception ex)
             {
@@ -417,7 +417,7 @@ namespace ElbeRix.Flow.Connector.SharePoint.Apps
                 LogException(ex);
                 if (ThrowExceptions)
                     throw;
-                return OperationResult<Model.Field[]>.FailedWithExceptionAndErrorCode(ex, 1000001);
+                return OperationResult<Model.Field[]>.FailedWithExceptionAndErrorCode(ex, ErrorCode.Unauthorized);
             }
             catch (Exception ex)
             {
@@ -450,14 +450,14 @@ namespace ElbeRix.Flow.Connector.SharePoint.Apps
                 LogException(ex);
                 if (ThrowExceptions)
                     throw;
-                return OperationResult.FailedWithExceptionAndErrorCode(ex, 1000001);
+                return OperationResult.FailedWithExceptionAndErrorCode(ex, ErrorCode.Unauthorized);
             }
             catch (ServerException sex) when (sex.ServerErrorCode == -2147024809)
             {
                 LogException(sex);
                 if (ThrowExceptions)
                     throw;
-                return OperationResult.FailedWithExceptionAndErrorCode(sex, 1000004);
+                return OperationResult.FailedWithExceptionAndErrorCode(sex, ErrorCode.ItemDoesNotExist);
             }
             catch (Exception ex)
             {
