@@ -235,10 +235,10 @@ namespace Seagull.Services.PrintScheduler
                     Status = ActionStatus.Cancelled,
                 };
             }
-            catch (System.ServiceModel.EndpointNotFoundException exception1)
+            catch (System.ServiceModel.EndpointNotFoundException ex)
             {
                 // Translate EndpointNotFoundException to custom exception
-                ServiceConnectionException ex2 = new ServiceConnectionException("Print Scheduler could not be reached.", exception1);
+                ServiceConnectionException ex2 = new ServiceConnectionException("Print Scheduler could not be reached.", ex);
                 return new ExportDocumentToImageResult{Exception=ex2,Status=ActionStatus.Failure,
                     Messages = {
                     new ActionMessage
