@@ -46,22 +46,22 @@ namespace ElbeRix.Flow.Connector.AD
 							{
 								DirectoryEntry directoryObject = new DirectoryEntry(result.Path, Credentials.LDAPUser, Credentials.LDAPPassword);
 
-								using (DirectorySearcher searcher2 = new DirectorySearcher(SearchRoot, "(sAMAccountName=" + EscapeLdapFilterValue(userName) + ")"))
+								using (DirectorySearcher userSearcher = new DirectorySearcher(SearchRoot, "(sAMAccountName=" + EscapeLdapFilterValue(userName) + ")"))
 								{
-									SearchResult result2 = searcher2.FindOne();
-									if (result2 != null)
+									SearchResult userResult = userSearcher.FindOne();
+									if (userResult != null)
 									{
-										// ADSI "Add" takes the member's ADsPath, so result2.Path
+										// ADSI "Add" takes the member's ADsPath, so userResult.Path
 										// is passed as it stands.
 										try
 										{
-											directoryObject.Invoke("Add", new object[] { result2.Path });
+											directoryObject.Invoke("Add", new object[] { userResult.Path });
 										}
 										catch (System.NotImplementedException) when (System.Type.GetType("Mono.Runtime") != null)
 										{
 											// Mono's DirectoryEntry has no ADSI methods: the member's DN goes into
 											// "member" directly, as IADsGroup.Add does.
-											directoryObject.Properties["member"].Add(result2.Path.Substring(result2.Path.IndexOf('/', "LDAP://".Length) + 1));
+											directoryObject.Properties["member"].Add(userResult.Path.Substring(userResult.Path.IndexOf('/', "LDAP://".Length) + 1));
 										}
 										directoryObject.CommitChanges();
 										retVal = true;
