@@ -425,7 +425,7 @@ namespace ElbeRix.Flow.Designer.Controls
 
             // Only one task editor control lives in the panel at a time.
             this.commandEditorPanel.Controls.Clear();
-            this.commandEditorPanel.Controls.Add((Control)this._taskEditor.Control);
+            this.commandEditorPanel.Controls.Add(this._taskEditor.Control);
 
             return true;
         }

@@ -41,7 +41,7 @@ namespace ElbeRix.Flow.Designer.StepConfiguration
             // also kept in AutoStartParameters.
             if ((SeedTableSourceOrNull != null) && (SeedTableSourceOrNull.VariableUsage.CanResolveVariable(variableSpace)))
             {
-                AutoStartParameters = new SerializableWorkflowVariableCollection(((TableVariable)SeedTableSourceOrNull.VariableUsage.ResolveVariable<TableVariable>(variableSpace)).Members.Values.ToWorkflowVariableCollection());
+                AutoStartParameters = new SerializableWorkflowVariableCollection(SeedTableSourceOrNull.VariableUsage.ResolveVariable<TableVariable>(variableSpace).Members.Values.ToWorkflowVariableCollection());
                 variables = AutoStartParameters.WorkflowVariableCollection;
             }
             else if (SeedTableSourceOrNull != null)
@@ -73,7 +73,7 @@ namespace ElbeRix.Flow.Designer.StepConfiguration
             {
                 // The key must name one of the seed table's members; a missing key is reported the
                 // same way.
-                if ((SeedTableKeyOrNull?.VariableUsage == null) || !((TableVariable)SeedTableSourceOrNull.VariableUsage.ResolveVariable<TableVariable>(variableSpace)).Members.Where(m => m.Key.Equals(SeedTableKeyOrNull.VariableUsage.RootName)).Any())
+                if ((SeedTableKeyOrNull?.VariableUsage == null) || !SeedTableSourceOrNull.VariableUsage.ResolveVariable<TableVariable>(variableSpace).Members.Where(m => m.Key.Equals(SeedTableKeyOrNull.VariableUsage.RootName)).Any())
                 {
                     // The variable that was selected can no longer be resolved.
                     yield return WorkflowProblem.Blocker("Seed table key cannot be resolved.", step);

@@ -189,7 +189,7 @@ namespace ElbeRix.Flow.Designer.StepConfiguration.User.DataGrid
          {
             if (!variableSpace.CanResolve(SourceOrNull))
             {
-               yield return WorkflowProblem.Blocker("Cannot find table variable " + ((VariableUsage)SourceOrNull.VariableUsage).ToString(), parent).ToInstructionProblem(this, nameof(SourceOrNull));
+               yield return WorkflowProblem.Blocker("Cannot find table variable " + SourceOrNull.VariableUsage.ToString(), parent).ToInstructionProblem(this, nameof(SourceOrNull));
             }
          }
 
