@@ -128,7 +128,7 @@ public partial class WorkflowModelControl : UserControl
         {
             // Same centring as the horizontal case, e.g. minTop 50, maxBottom 250, height 600
             // gives 50 - 400 / 2 = -150.
-            ObjectCanvas.ViewTop = minTop - (float)(height - (maxBottom - minTop)) / 2f;
+            ObjectCanvas.ViewTop = minTop - (height - (maxBottom - minTop)) / 2f;
         }
         else
         {
