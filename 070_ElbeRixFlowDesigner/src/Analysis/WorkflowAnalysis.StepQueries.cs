@@ -36,8 +36,7 @@ namespace ElbeRix.Flow.Designer.Analysis
 			}
 			else
 			{
-				IEnumerable<string> enumerable = value;
-				result = enumerable;
+				result = value;
 			}
 			return result;
 		}

@@ -89,12 +89,11 @@ namespace ElbeRix.Flow.Designer.Compilation
         {
             Workflow initialWorkflow = new Workflow(string.Empty, editor.WorkflowHeader.Properties.PreventUserGoBack, editor.WorkflowHeader.Properties.PreventUserToPause, languages, objectIdentifier, versionIdentifier, WorkflowCompiler.CompileLanes((ImageItem)editor.InitialStepItem));
             InitialStepItem initialStepItem = editor.InitialStepItem;
-            WorkflowItemsProvider itemsProvider1 = itemsProvider;
             IEnumerable<PublicVariableDefinition> publicVariables = editor.WorkflowHeader.PublicVariables;
             if (publicVariables == null)
                 publicVariables = Enumerable.Empty<PublicVariableDefinition>();
 
-            return WorkflowCompiler.CompileForRuntime(initialWorkflow, (ImageItem)initialStepItem, itemsProvider1, publicVariables, false, (Lane)null, string.Empty, (IEnumerable<string>)editor.WorkflowHeader.OutputVariableNames, versionIdentifier, true);
+            return WorkflowCompiler.CompileForRuntime(initialWorkflow, (ImageItem)initialStepItem, itemsProvider, publicVariables, false, (Lane)null, string.Empty, (IEnumerable<string>)editor.WorkflowHeader.OutputVariableNames, versionIdentifier, true);
         }
 
         public static WorkflowCompilationResult CompileForRuntime(
@@ -138,12 +137,11 @@ namespace ElbeRix.Flow.Designer.Compilation
         {
             Workflow initialWorkflow = new Workflow(applicationName, editor.WorkflowHeader.Properties.PreventUserGoBack, editor.WorkflowHeader.Properties.PreventUserToPause, languages, objectIdentifier, versionIdentifier, WorkflowCompiler.CompileLanes((ImageItem)editor.InitialStepItem));
             InitialStepItem initialStepItem = editor.InitialStepItem;
-            WorkflowItemsProvider itemsProvider1 = itemsProvider;
             IEnumerable<PublicVariableDefinition> publicVariables = editor.WorkflowHeader.PublicVariables;
             if (publicVariables == null)
                 publicVariables = Enumerable.Empty<PublicVariableDefinition>();
 
-            return WorkflowCompiler.CompileForRuntime(initialWorkflow, (ImageItem)initialStepItem, itemsProvider1, publicVariables, false, (Lane)null, string.Empty, (IEnumerable<string>)editor.WorkflowHeader.OutputVariableNames, versionIdentifier, false);
+            return WorkflowCompiler.CompileForRuntime(initialWorkflow, (ImageItem)initialStepItem, itemsProvider, publicVariables, false, (Lane)null, string.Empty, (IEnumerable<string>)editor.WorkflowHeader.OutputVariableNames, versionIdentifier, false);
         }
 
         private static WorkflowCompilationResult CompileForRuntime(
