@@ -32,8 +32,8 @@ namespace ElbeRix.Flow.Designer.Dependency
 
             foreach (var objectIdentifier in objectIdentifiers)
             {
-                var metaData1 = this.presenter.GetMetaData(objectIdentifier);
-                var elementType = metaData1.Type;
+                var elementMetaData = this.presenter.GetMetaData(objectIdentifier);
+                var elementType = elementMetaData.Type;
                 string elementName = presenter.GetDisplayName(objectIdentifier);
                 var node = new DependencyTree(objectIdentifier, elementType, elementName, new List<DependencyTree>(), dependencyTree);
                 dependencyTree.Children.Add(node);

@@ -24,9 +24,9 @@ public partial class WorkflowModelControl : UserControl
         {
             return ObjectCanvas.GetText(canvasItemOrNull);
         }
-        foreach (SubworkflowItem item2 in ObjectCanvas.Items.BoundedItems.OfType<SubworkflowItem>())
+        foreach (SubworkflowItem subworkflowItem in ObjectCanvas.Items.BoundedItems.OfType<SubworkflowItem>())
         {
-            string itemTextFromSubworkflowsOrNull = GetItemTextFromSubworkflowsOrNull(canvasItemOrNull, item2);
+            string itemTextFromSubworkflowsOrNull = GetItemTextFromSubworkflowsOrNull(canvasItemOrNull, subworkflowItem);
             // An empty text counts as not found, so the search moves on to the next sub-process.
             if (!string.IsNullOrEmpty(itemTextFromSubworkflowsOrNull))
             {
