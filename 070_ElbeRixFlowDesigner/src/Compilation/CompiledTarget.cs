@@ -5,9 +5,9 @@ using System.Linq;
 namespace ElbeRix.Flow.Designer.Compilation
 {
     /// <summary>An outbound connection of a canvas item together with the step compiled from its target.</summary>
-    internal class q<TConnection, TCompiled>
+    internal class CompiledTarget<TConnection, TCompiled>
     {
-        public q(TConnection connection, TCompiled compiled)
+        public CompiledTarget(TConnection connection, TCompiled compiled)
         {
             Connection = connection;
             Compiled = compiled;

@@ -531,25 +531,25 @@ namespace ElbeRix.Flow.Designer.Compilation
             };
             // Targets are compiled depth-first here, each receiving this item's sinks as its
             // previous steps; arrows whose target is not an image item are skipped.
-            q<ConnectableItem.Connection, WorkflowStep>[] targets = canvasItem.OutboundConnections.SelectWhere<ConnectableItem.Connection, q<ConnectableItem.Connection, WorkflowStep>>((Func<ConnectableItem.Connection, bool>)(c => c.Arrow.TargetItem is ImageItem), (Func<ConnectableItem.Connection, q<ConnectableItem.Connection, WorkflowStep>>)(c => new q<ConnectableItem.Connection, WorkflowStep>(c, WorkflowCompiler.CompileSequenceGraph((ImageItem)c.Arrow.TargetItem, history, result, forAnalysis, parallelity, itemsProvider, (IEnumerable<PublicVariableDefinition>)publicVariableDefinitions, compilingIncludedWorkflow, overrideLane, connectorIdSuffix, versionIdentifier, debugger, (IEnumerable<WorkflowStep>)sinks, subgraphCacheByVersion).First))).ToArray<q<ConnectableItem.Connection, WorkflowStep>>();
+            CompiledTarget<ConnectableItem.Connection, WorkflowStep>[] targets = canvasItem.OutboundConnections.SelectWhere<ConnectableItem.Connection, CompiledTarget<ConnectableItem.Connection, WorkflowStep>>((Func<ConnectableItem.Connection, bool>)(c => c.Arrow.TargetItem is ImageItem), (Func<ConnectableItem.Connection, CompiledTarget<ConnectableItem.Connection, WorkflowStep>>)(c => new CompiledTarget<ConnectableItem.Connection, WorkflowStep>(c, WorkflowCompiler.CompileSequenceGraph((ImageItem)c.Arrow.TargetItem, history, result, forAnalysis, parallelity, itemsProvider, (IEnumerable<PublicVariableDefinition>)publicVariableDefinitions, compilingIncludedWorkflow, overrideLane, connectorIdSuffix, versionIdentifier, debugger, (IEnumerable<WorkflowStep>)sinks, subgraphCacheByVersion).First))).ToArray<CompiledTarget<ConnectableItem.Connection, WorkflowStep>>();
             foreach (WorkflowStep sink in sinks)
             {
                 // Analysis steps take every target with the current parallelity and need none of
                 // the routing rules below.
                 if (forAnalysis)
                 {
-                    sink.Cast<AnalysisStep>().Connections.AddRange(targets.Select<q<ConnectableItem.Connection, WorkflowStep>, AnalysisStepConnection>((Func<q<ConnectableItem.Connection, WorkflowStep>, AnalysisStepConnection>)(c => new AnalysisStepConnection(c.Compiled, parallelity))));
+                    sink.Cast<AnalysisStep>().Connections.AddRange(targets.Select<CompiledTarget<ConnectableItem.Connection, WorkflowStep>, AnalysisStepConnection>((Func<CompiledTarget<ConnectableItem.Connection, WorkflowStep>, AnalysisStepConnection>)(c => new AnalysisStepConnection(c.Compiled, parallelity))));
                 }
                 else if (targets.Length == 1)
                 {
-                    sink.ConnectSingleTarget(((IEnumerable<q<ConnectableItem.Connection, WorkflowStep>>)targets).First<q<ConnectableItem.Connection, WorkflowStep>>().Compiled, ((IEnumerable<q<ConnectableItem.Connection, WorkflowStep>>)targets).First<q<ConnectableItem.Connection, WorkflowStep>>().Connection, parallelity, false);
+                    sink.ConnectSingleTarget(((IEnumerable<CompiledTarget<ConnectableItem.Connection, WorkflowStep>>)targets).First<CompiledTarget<ConnectableItem.Connection, WorkflowStep>>().Compiled, ((IEnumerable<CompiledTarget<ConnectableItem.Connection, WorkflowStep>>)targets).First<CompiledTarget<ConnectableItem.Connection, WorkflowStep>>().Connection, parallelity, false);
                 }
                 else if (targets.Length > 1)
                 {
                     switch (sink)
                     {
                         case DecisionStep decisionStep:
-                            foreach (q<ConnectableItem.Connection, WorkflowStep> current in targets)
+                            foreach (CompiledTarget<ConnectableItem.Connection, WorkflowStep> current in targets)
                             {
                                 FlowRuleCollection flowRuleCollection = ((CanvasItem)current.Connection.Arrow).Tag as FlowRuleCollection;
                                 // An arrow with no rules, or whose tag is not a rule collection,
@@ -565,7 +565,7 @@ namespace ElbeRix.Flow.Designer.Compilation
                             // Exits are ordered by priority, with untagged arrows counting as
                             // priority 1, so the connection order follows the configured
                             // priorities.
-                            foreach (q<ConnectableItem.Connection, WorkflowStep> workflowStepPrototype in ((IEnumerable<q<ConnectableItem.Connection, WorkflowStep>>)targets).OrderBy<q<ConnectableItem.Connection, WorkflowStep>, int>((Func<q<ConnectableItem.Connection, WorkflowStep>, int>)(t => (((CanvasItem)t.Connection.Arrow).Tag as UserStepExitConfiguration)?.Priority ?? 1)))
+                            foreach (CompiledTarget<ConnectableItem.Connection, WorkflowStep> workflowStepPrototype in ((IEnumerable<CompiledTarget<ConnectableItem.Connection, WorkflowStep>>)targets).OrderBy<CompiledTarget<ConnectableItem.Connection, WorkflowStep>, int>((Func<CompiledTarget<ConnectableItem.Connection, WorkflowStep>, int>)(t => (((CanvasItem)t.Connection.Arrow).Tag as UserStepExitConfiguration)?.Priority ?? 1)))
                             {
                                 UserStepExitConfiguration tag = ((CanvasItem)workflowStepPrototype.Connection.Arrow).Tag as UserStepExitConfiguration;
                                 FluidWorkflowBuilder.Connect<WorkflowStep>(userStep, workflowStepPrototype.Compiled, DesignerLocalizedStringExtensions.ToLocalizedTemplateString(tag?.Text), tag != null ? (TemplateString)tag.Condition : (TemplateString)null, tag?.IsDefault ?? false, tag?.IsAlwaysEnabled ?? false);
@@ -576,11 +576,11 @@ namespace ElbeRix.Flow.Designer.Compilation
                             // The target in the split's own swimlane becomes the continuation and
                             // every target in another lane is spawned; if several share the lane,
                             // only the first continues and the rest are dropped from both lists.
-                            q<ConnectableItem.Connection, WorkflowStep> continuation = ((IEnumerable<q<ConnectableItem.Connection, WorkflowStep>>)targets).FirstOrDefault<q<ConnectableItem.Connection, WorkflowStep>>((Func<q<ConnectableItem.Connection, WorkflowStep>, bool>)(t => t.Connection.TargetSwimlane == parentSwimlane));
-                            IEnumerable<q<ConnectableItem.Connection, WorkflowStep>> spawned = ((IEnumerable<q<ConnectableItem.Connection, WorkflowStep>>)targets).Where<q<ConnectableItem.Connection, WorkflowStep>>((Func<q<ConnectableItem.Connection, WorkflowStep>, bool>)(t => t.Connection.TargetSwimlane != parentSwimlane));
+                            CompiledTarget<ConnectableItem.Connection, WorkflowStep> continuation = ((IEnumerable<CompiledTarget<ConnectableItem.Connection, WorkflowStep>>)targets).FirstOrDefault<CompiledTarget<ConnectableItem.Connection, WorkflowStep>>((Func<CompiledTarget<ConnectableItem.Connection, WorkflowStep>, bool>)(t => t.Connection.TargetSwimlane == parentSwimlane));
+                            IEnumerable<CompiledTarget<ConnectableItem.Connection, WorkflowStep>> spawned = ((IEnumerable<CompiledTarget<ConnectableItem.Connection, WorkflowStep>>)targets).Where<CompiledTarget<ConnectableItem.Connection, WorkflowStep>>((Func<CompiledTarget<ConnectableItem.Connection, WorkflowStep>, bool>)(t => t.Connection.TargetSwimlane != parentSwimlane));
                             if (continuation != null)
                                 splitStep.ContinuationConnectionOrNull = Connection.To(continuation.Compiled);
-                            foreach (q<ConnectableItem.Connection, WorkflowStep> spawnTarget in spawned)
+                            foreach (CompiledTarget<ConnectableItem.Connection, WorkflowStep> spawnTarget in spawned)
                                 FluidWorkflowBuilder.ConnectSpawn(splitStep, spawnTarget.Compiled);
                             break;
                         default:
@@ -591,7 +591,7 @@ namespace ElbeRix.Flow.Designer.Compilation
                 }
                 // A connection that crosses from this item's swimlane into another gets a handover
                 // inserted, so the work passes to the roles of the target lane.
-                foreach (q<ConnectableItem.Connection, WorkflowStep> target in targets)
+                foreach (CompiledTarget<ConnectableItem.Connection, WorkflowStep> target in targets)
                 {
                     Swimlane swimlane = ((CanvasItem)target.Connection.Arrow.TargetItem).ParentSwimlane;
                     if (swimlane != ((CanvasItem)canvasItem).ParentSwimlane)
