@@ -185,12 +185,12 @@ namespace ElbeRix.Flow.Designer.Controls.VariableTreeEditor
 
       // The add-row is the child whose Tag is null; reusing it on later calls keeps one per level
       // instead of stacking a new one each time.
-      var s1 = node.Nodes.OfType<TagNode>().FirstOrDefault(n => n.Tag == null);
+      var addRowNode = node.Nodes.OfType<TagNode>().FirstOrDefault(n => n.Tag == null);
 
-      if (s1 == null && _showNew)
+      if (addRowNode == null && _showNew)
       {
-        s1 = new TagNode("", c => c is AddVariableNodeControl);
-        s1.AddVariableEvent += (s, e) =>
+        addRowNode = new TagNode("", c => c is AddVariableNodeControl);
+        addRowNode.AddVariableEvent += (s, e) =>
         {
           // A uniquely numbered name is derived from the menu prototype's name, so repeated adds
           // never collide with siblings.
@@ -210,15 +210,15 @@ namespace ElbeRix.Flow.Designer.Controls.VariableTreeEditor
 
           this.Changed?.Invoke(this, EventArgs.Empty);
         };
-        node.Nodes.Add(s1);
+        node.Nodes.Add(addRowNode);
       }
 
       // Removing and re-adding moves the add-row to the end, so it stays below the variables just
       // appended.
-      if (s1 != null)
+      if (addRowNode != null)
       {
-        node.Nodes.Remove(s1);
-        node.Nodes.Add(s1);
+        node.Nodes.Remove(addRowNode);
+        node.Nodes.Add(addRowNode);
       }
     }
 
