@@ -51,10 +51,9 @@ namespace ElbeRix.Flow.Designer.Rules
                 Rules.OfType<ScriptExpressionRule>().Select(r => new FlowScriptExpression(r.Expression)),
                 Rules.OfType<SimplifiedRule>().Select(r => new FlowScriptExpression(r.ToFlowScriptExpression()))
             );
-            var enumerable = expressions
+            return expressions
                 .ToAsyncEnumerable()
                 .SelectMany(e => TemplateStringAnalysis.FindExpressionProblemsAsync(e, variableSpace, parent));
-            return enumerable;
         }
 
         public string ToFlowScriptExpression()
