@@ -157,10 +157,10 @@ namespace ElbeRix.Flow.Designer.Compilation
           bool debugger)
         {
             WorkflowCompilationResult result = new WorkflowCompilationResult((Engine.Model.Executable)workflow, new ConnectorTaskCollection(), returnVariableNames ?? Enumerable.Empty<string>());
-            PublicVariableDefinition[] array = publicVariables as PublicVariableDefinition[] ?? publicVariables.ToArray();
-            workflow.PublicProperties = array.Select<PublicVariableDefinition, PublicPropertyTemplate>((Func<PublicVariableDefinition, PublicPropertyTemplate>)(v => new PublicPropertyTemplate(v.Name, VariableUsage.Parse(v.SourcePath, WorkflowVariable.VariableType.String))));
+            PublicVariableDefinition[] publicVariableArray = publicVariables as PublicVariableDefinition[] ?? publicVariables.ToArray();
+            workflow.PublicProperties = publicVariableArray.Select<PublicVariableDefinition, PublicPropertyTemplate>((Func<PublicVariableDefinition, PublicPropertyTemplate>)(v => new PublicPropertyTemplate(v.Name, VariableUsage.Parse(v.SourcePath, WorkflowVariable.VariableType.String))));
             workflow.GlobalTypeSpace = ((InitialStepItem)initialStepItem).CachedGlobalTypeSpace;
-            Subgraph subgraph = WorkflowCompiler.CompileSequenceGraph(initialStepItem, new Dictionary<ConnectableItem, Subgraph>(), result, false, 0, itemsProvider, array, compilingIncludedWorkflow, overrideLane, connectorIdSuffix, versionIdentifier, debugger, (IEnumerable<WorkflowStep>)null, new Dictionary<Guid, WorkflowCompiler.IncludedWorkflowSubgraph>());
+            Subgraph subgraph = WorkflowCompiler.CompileSequenceGraph(initialStepItem, new Dictionary<ConnectableItem, Subgraph>(), result, false, 0, itemsProvider, publicVariableArray, compilingIncludedWorkflow, overrideLane, connectorIdSuffix, versionIdentifier, debugger, (IEnumerable<WorkflowStep>)null, new Dictionary<Guid, WorkflowCompiler.IncludedWorkflowSubgraph>());
             // The extra handovers are added only to a top-level workflow that already has at least
             // one handover, so a flow that never leaves its lane is unchanged.
             if (workflow.AllSteps.OfType<HandoverStep>().Any<HandoverStep>() && !compilingIncludedWorkflow)
@@ -434,13 +434,13 @@ namespace ElbeRix.Flow.Designer.Compilation
                     WorkflowCompilationResult resultForSubgraph = new WorkflowCompilationResult((Engine.Model.Executable)Workflow.Create(Guid.NewGuid(), Guid.NewGuid(), ((Engine.Model.Executable)result.Workflow).Identity, ((Engine.Model.Executable)result.Workflow).Version.GetValueOrDefault(), lane.Yield<Lane>()), new ConnectorTaskCollection(), Enumerable.Empty<string>());
                     Subgraph seedGraph = WorkflowCompiler.CompileDataGraph((ImageItem)initialStepItem, resultForSubgraph, false, itemsProvider, 0, versionIdentifier, connectorIdSuffix, debugger, subgraphCacheByVersion);
                     FluidWorkflowBuilder.Connect<WorkflowStep>((SingleConnectionStep)resultForSubgraph.Workflow.AddEntryPoint((WorkflowEntryPoint)new UserEntryPoint(resultForSubgraph.Workflow)), seedGraph.First, false);
-                    IEnumerable<string> enumerable = Enumerable.Empty<string>();
+                    IEnumerable<string> seedReturnVariableNames = Enumerable.Empty<string>();
                     if (initialStepConfiguration.SeedTableSourceOrNull != null)
-                        enumerable = (IEnumerable<string>)new string[1]
+                        seedReturnVariableNames = (IEnumerable<string>)new string[1]
                         {
               RecordVariable.SeedRecordTableMember
                         };
-                    EndStep step = new EndStep(resultForSubgraph.Workflow, enumerable, Guid.Empty, Guid.Empty, VariableMappingCollection.Empty());
+                    EndStep step = new EndStep(resultForSubgraph.Workflow, seedReturnVariableNames, Guid.Empty, Guid.Empty, VariableMappingCollection.Empty());
                     // With a seed table source, the seed workflow assigns that table to the seed
                     // record member before it ends and returns that member; otherwise it ends
                     // without output.
@@ -641,15 +641,15 @@ namespace ElbeRix.Flow.Designer.Compilation
             // Only analysis uses the cache by version; runtime compiles every include afresh.
             if (analysis && cacheByVersion.TryGetValue(item.Configuration.VersionIdentifier, out includedWorkflowSubgraph))
                 return includedWorkflowSubgraph;
-            IEnumerable<string> collection = (IEnumerable<string>)(item.Configuration.OutputVariableCollection != null ? item.Configuration.OutputVariableCollection.WorkflowVariableCollection.Select<WorkflowVariable, string>((Func<WorkflowVariable, string>)(v => v.Name)) : (IEnumerable<string>)null) ?? (IEnumerable<string>)new string[0];
+            IEnumerable<string> outputVariableNames = (IEnumerable<string>)(item.Configuration.OutputVariableCollection != null ? item.Configuration.OutputVariableCollection.WorkflowVariableCollection.Select<WorkflowVariable, string>((Func<WorkflowVariable, string>)(v => v.Name)) : (IEnumerable<string>)null) ?? (IEnumerable<string>)new string[0];
             // Step identities from before the include are stored so that the steps it adds can be
             // told apart afterwards.
             Dictionary<Guid, WorkflowStep> preSteps = result.Workflow.AllSteps.ToDictionary<WorkflowStep, Guid>((Func<WorkflowStep, Guid>)(s => ((WorkflowPart)s).Identity));
             InitialStepItem initialStepItem = itemsProvider.GetItems(item.Configuration.VersionIdentifier).OfType<InitialStepItem>().First<InitialStepItem>();
             // At runtime the include compiles into the same workflow with a fresh short connector
             // suffix, so connector ids of repeated includes do not clash.
-            WorkflowCompilationResult resultForSubgraph = analysis ? WorkflowCompiler.CompileForAnalysis(item.Configuration.VersionIdentifier, (ImageItem)initialStepItem, itemsProvider, true, (IEnumerable<string>)collection, cacheByVersion) : WorkflowCompiler.CompileForRuntime(result.Workflow, (ImageItem)initialStepItem, itemsProvider, publicVariables, true, overrideLane ?? (item.ParentSwimlane != null ? result.Workflow.FindLane(item.ParentSwimlane.Identifier) : (Lane)null), GuidExtensions.ToShortGuid(Guid.NewGuid()), (IEnumerable<string>)collection, item.Configuration.VersionIdentifier, debugger);
-            List<WorkflowStep> list = (result.Workflow.AllSteps.Where<WorkflowStep>((Func<WorkflowStep, bool>)(s => !preSteps.ContainsKey(((WorkflowPart)s).Identity)))).ToList<WorkflowStep>();
+            WorkflowCompilationResult resultForSubgraph = analysis ? WorkflowCompiler.CompileForAnalysis(item.Configuration.VersionIdentifier, (ImageItem)initialStepItem, itemsProvider, true, (IEnumerable<string>)outputVariableNames, cacheByVersion) : WorkflowCompiler.CompileForRuntime(result.Workflow, (ImageItem)initialStepItem, itemsProvider, publicVariables, true, overrideLane ?? (item.ParentSwimlane != null ? result.Workflow.FindLane(item.ParentSwimlane.Identifier) : (Lane)null), GuidExtensions.ToShortGuid(Guid.NewGuid()), (IEnumerable<string>)outputVariableNames, item.Configuration.VersionIdentifier, debugger);
+            List<WorkflowStep> addedSteps = (result.Workflow.AllSteps.Where<WorkflowStep>((Func<WorkflowStep, bool>)(s => !preSteps.ContainsKey(((WorkflowPart)s).Identity)))).ToList<WorkflowStep>();
             result.IncludeWorkflowCompilationResult((ImageItem)item, resultForSubgraph, analysis, parallelity, debugger);
             if (analysis)
             {
@@ -672,16 +672,16 @@ namespace ElbeRix.Flow.Designer.Compilation
             }
             // The include's push step is the new one whose start mappings are not yet set; the
             // include's own mappings are then applied.
-            PushStep pushStep = list.OfType<PushStep>().First<PushStep>((Func<PushStep, bool>)(p => p.StartVariableMappings == null));
+            PushStep pushStep = addedSteps.OfType<PushStep>().First<PushStep>((Func<PushStep, bool>)(p => p.StartVariableMappings == null));
             // Pop steps without an output record name are the include's exits; they receive the
             // include's output record and become its end steps.
-            PopStep[] array = list.OfType<PopStep>().Where<PopStep>((Func<PopStep, bool>)(p => string.IsNullOrEmpty(p.OutputRecordName))).ToArray<PopStep>();
+            PopStep[] exitPopSteps = addedSteps.OfType<PopStep>().Where<PopStep>((Func<PopStep, bool>)(p => string.IsNullOrEmpty(p.OutputRecordName))).ToArray<PopStep>();
             pushStep.StartVariableMappings = item.Configuration.VariableMappings?.VariableMappingCollection ?? VariableMappingCollection.Empty();
-            ((IEnumerable<PopStep>)array).ForEach((Action<PopStep>)(p => p.OutputRecordName = item.Configuration.OutputRecord));
+            ((IEnumerable<PopStep>)exitPopSteps).ForEach((Action<PopStep>)(p => p.OutputRecordName = item.Configuration.OutputRecord));
             return new WorkflowCompiler.IncludedWorkflowSubgraph()
             {
                 Subgraph = new Subgraph((WorkflowStep)pushStep),
-                EndSteps = (IEnumerable<WorkflowStep>)array
+                EndSteps = (IEnumerable<WorkflowStep>)exitPopSteps
             };
         }
 
