@@ -75,11 +75,11 @@ namespace ElbeRix.Flow.Designer.Analysis
         private IEnumerable<WorkflowProblem> FindSubSplitAndJoinProblems(WorkflowCompilationResult workflowCompilationResult)
         {
             // Only the first split or join found is reported, even if there are several.
-            ImageItem si = workflowCompilationResult.CompiledImageItems
+            ImageItem splitOrJoinItem = workflowCompilationResult.CompiledImageItems
                 .FirstOrDefault(item => item is SplitTaskItem || item is JoinTaskItem);
-            if (si != null)
+            if (splitOrJoinItem != null)
             {
-                yield return WorkflowProblem.Blocker($"Subworkflow cannot contain split or join step items.", si);
+                yield return WorkflowProblem.Blocker($"Subworkflow cannot contain split or join step items.", splitOrJoinItem);
             }
         }
 

@@ -95,9 +95,9 @@ namespace ElbeRix.Flow.Designer.Analysis
                 // The variable space is looked up by the compiled workflow's version; a version
                 // missing from scopeAnalysis throws here.
                 var space = await scopeAnalysis[workflowCompilationResult.Workflow.Version].GetVariableSpace(end, workflowCompilationResult.Workflow);
-                foreach (var fineName in workflowCompilationResult.ReturnVariableNames.Where(f => !space.Contains(f)))
+                foreach (var returnVariableName in workflowCompilationResult.ReturnVariableNames.Where(f => !space.Contains(f)))
                 {
-                    yield return WorkflowProblem.Blocker($"The output variable '{fineName}' is not available at all end branches of the workflow.");
+                    yield return WorkflowProblem.Blocker($"The output variable '{returnVariableName}' is not available at all end branches of the workflow.");
                 }
             }
         }
