@@ -1,9 +1,9 @@
 #!/usr/bin/env bash
-# Stand-in for an Active Directory domain controller, for 025 (AD connector) and its test: Debian's slapd on 127.0.0.1
-# with suffix dc=elberix,dc=local (admin cn=admin,dc=elberix,dc=local / elberix), the AD classes and attributes the
-# connector uses (ad-schema.ldif: user, group, sAMAccountName, userAccountControl, groupType, ...), memberOf kept by
-# the memberof overlay, a new user's userAccountControl given by account-flags.py behind the sock overlay, and the
-# container ou=Staff. Installs, starts and loads what is missing; run as root.
+# Stand-in for an Active Directory domain controller, for the AD connector (ElbeRix.Flow.Connector.AD) and its test:
+# Debian's slapd on 127.0.0.1 with suffix dc=elberix,dc=local (admin cn=admin,dc=elberix,dc=local / elberix), the AD
+# classes and attributes the connector uses (ad-schema.ldif: user, group, sAMAccountName, userAccountControl, groupType,
+# ...), memberOf kept by the memberof overlay, a new user's userAccountControl given by account-flags.py behind the sock
+# overlay, and the container ou=Staff. Installs, starts and loads what is missing; run as root.
 set -eo pipefail
 cd "$(dirname "$0")"
 if ! dpkg -s slapd ldap-utils >/dev/null 2>&1; then

@@ -1,5 +1,5 @@
 // Stand-in for the outside servers the Flow server talks to (FlowHome, the upgrade companion, the push
-// relay). Usage: FlowHome.exe flowhome|companion|push [port]   (defaults 8090, 8092, 8091 as in 068's Web.config)
+// relay). Usage: FlowHome.exe flowhome|companion|push [port] (defaults 8090, 8092, 8091 as in the server's Web.config)
 // The push relay delivers to the device tokens its push providers know: FLOWHOME_PUSH_TOKENS ("token;token;...").
 using System;
 using System.Collections.Generic;
@@ -84,8 +84,9 @@ namespace FlowHome
         }
 
         /// <summary>
-        /// Takes the usage update (022's UpdateDto as 068 posts it) and answers "Success" only for a whole upload:
-        /// server properties and all four lists, each execution naming a workflow and a connector of the upload.
+        /// Takes the usage update (Classic.Upgrade.Companion.Models' UpdateDto as the server posts it) and answers
+        /// "Success" only for a whole upload: server properties and all four lists, each execution naming a workflow
+        /// and a connector of the upload.
         /// </summary>
         private static string Ingest(string body, out int status)
         {
@@ -114,8 +115,9 @@ namespace FlowHome
         }
 
         /// <summary>
-        /// Takes one notification (066's PushNotificationModel, as 052 posts it) or a list of them and answers one result
-        /// each: a token no provider knows is invalid, and a notification is valid when it reaches at least one device.
+        /// Takes one notification (ElbeRix.PushService.Shared's PushNotificationModel, as
+        /// ElbeRix.Flow.Server.SharedServices posts it) or a list of them and answers one result each: a token no
+        /// provider knows is invalid, and a notification is valid when it reaches at least one device.
         /// </summary>
         private static string Push(string body, out int status)
         {

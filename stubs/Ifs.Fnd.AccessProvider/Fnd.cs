@@ -1,4 +1,5 @@
-// Stand-in for the IFS Applications 10 access provider (Ifs.Fnd.*): the client types 029 calls, run against IfsSystem.
+// Stand-in for the IFS Applications 10 access provider (Ifs.Fnd.*): the client types the IFS Applications connector
+// (ElbeRix.Flow.Connector.IFSApplications10) calls, run against IfsSystem.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -6,7 +7,7 @@ using System.Globalization;
 using System.Linq;
 using Ifs.Fnd.Data;
 
-// The version 029 checks for (IFS Applications 10's access provider).
+// The version the IFS Applications connector checks for (IFS Applications 10's access provider).
 [assembly: System.Reflection.AssemblyVersion("4.52.10.0")]
 
 namespace Ifs.Fnd

@@ -1,5 +1,5 @@
-// Stand-in for IFS's ADO.NET provider (Ifs.Fnd.Data): the connection the Database connector (004) opens for IFS 9 and
-// IFS 10, on the IFS server of the access provider's stand-in (its database file and its users).
+// Stand-in for IFS's ADO.NET provider (Ifs.Fnd.Data): the connection the Database connector (ElbeRix.Flow.Connector)
+// opens for IFS 9 and IFS 10, on the IFS server of the access provider's stand-in (its database file and its users).
 using System.Data;
 using System.Data.Common;
 using Ifs.Fnd.AccessProvider;

@@ -1,5 +1,6 @@
 // Stand-in for Unity 2-4 (Microsoft.Practices.Unity and Microsoft.Practices.Unity.InterceptionExtension): the
-// container members and the interface interception with call handlers that 026 uses.
+// container members and the interface interception with call handlers that the Dynamics AX
+// (ElbeRix.Flow.Connector.Dynamics.AX) and IFS Applications (ElbeRix.Flow.Connector.IFSApplications10) connectors use.
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,6 +1,6 @@
 // Stand-in for the OPC UA .NET SDK (Opc.Ua.Core): the built-in types (NodeId, ExpandedNodeId, QualifiedName,
 // LocalizedText, StatusCode, DataValue, ExtensionObject), the enumerations and well-known ids (values as in the
-// OPC UA specification) and the helpers 021 calls.
+// OPC UA specification) and the helpers the OPC UA connector (ElbeRix.Flow.Connector.OPCUA) calls.
 using System;
 using System.Collections;
 using System.Collections.Generic;

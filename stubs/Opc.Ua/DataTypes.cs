@@ -1,5 +1,6 @@
 // Stand-in for the OPC UA .NET SDK (Opc.Ua.Core): the numeric ids of the standard data types (values from the OPC UA
-// specification) and the structure and enumeration types 021 maps them to; the structures carry no members here.
+// specification) and the structure and enumeration types the OPC UA connector maps them to; the structures carry no
+// members here.
 namespace Opc.Ua
 {
     public static class DataTypes

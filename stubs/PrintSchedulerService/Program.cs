@@ -1,6 +1,6 @@
 // Stand-in host of the print scheduler service: http://127.0.0.1:<port>/PrintScheduler/<instance>,
-// the address the print scheduler client (069) builds from its defaults (port 5150, instance "Service").
-// The real service speaks net.tcp; Mono 6.8's net.tcp listener intermittently loses accepted
+// the address the print scheduler client (Seagull.Services.PrintScheduler) builds from its defaults (port 5150,
+// instance "Service"). The real service speaks net.tcp; Mono 6.8's net.tcp listener intermittently loses accepted
 // connections, so the stand-in and the client use basic HTTP.
 using System;
 using System.Collections.Generic;

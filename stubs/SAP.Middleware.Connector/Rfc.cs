@@ -1,4 +1,5 @@
-// Stand-in for SAP .NET Connector 3 (SAP.Middleware.Connector): the client types 002 calls, run against RfcInMemorySystem.
+// Stand-in for SAP .NET Connector 3 (SAP.Middleware.Connector): the client types the SAP connector
+// (ElbeRix.Flow.Connector.SAP) calls, run against RfcInMemorySystem.
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,7 +1,7 @@
 // Stand-in for the SAP GUI ActiveX controls (logon, functions, table factory) as seen through their COM interop
-// assemblies: the members 002's DCOM connector calls, run against the in-memory ABAP system of the SAP .NET
-// Connector stand-in. As in the controls, "Exports" are the values sent to SAP and "Imports" those it returns,
-// and rows and columns count from 1.
+// assemblies: the members the DCOM connector of ElbeRix.Flow.Connector.SAP calls, run against the in-memory ABAP system
+// of the SAP .NET Connector stand-in. As in the controls, "Exports" are the values sent to SAP and "Imports" those it
+// returns, and rows and columns count from 1.
 using System;
 using System.Globalization;
 using System.Linq;

@@ -1,5 +1,5 @@
 // Stand-in for the Seagull framework helpers (not served): only the members the print scheduler
-// client (069) calls, built on plain .NET so they run under Mono.
+// client (Seagull.Services.PrintScheduler) calls, built on plain .NET so they run under Mono.
 using System;
 using System.ComponentModel;
 using System.Configuration;

@@ -1,9 +1,9 @@
-/* Stand-in for the native SIOX bus driver sxwin32.dll: the entry points 007 calls, with the bus kept in memory.
-   Stations 1..15 answer in every group (group 0 = plain addresses); other addresses stay silent (Silent = 1).
-   Each station has 256 RAM and 256 EEPROM parameters and echoes the last text sent to it; the serial line of a
-   bus loops back what is sent on it. State lives as long as the process that loads the library.
-   Build: gcc -shared -fPIC -O2 -o libsxwin32.so sxwin32.c  (Mono finds it through the dllmap in
-   ElbeRix.Flow.Connector.Siox.dll.config). */
+/* Stand-in for the native SIOX bus driver sxwin32.dll: the entry points the SIOX connector
+   (ElbeRix.Flow.Connector.Siox) calls, with the bus kept in memory. Stations 1..15 answer in every group (group 0 =
+   plain addresses); other addresses stay silent (Silent = 1). Each station has 256 RAM and 256 EEPROM parameters and
+   echoes the last text sent to it; the serial line of a bus loops back what is sent on it. State lives as long as the
+   process that loads the library. Build: gcc -shared -fPIC -O2 -o libsxwin32.so sxwin32.c (Mono finds it through the
+   dllmap in ElbeRix.Flow.Connector.Siox.dll.config). */
 #include <stdint.h>
 #include <stdio.h>
 #include <string.h>

@@ -1,6 +1,7 @@
-// Stand-in for System.DirectoryServices.AccountManagement (not in Mono; used by 025 and 052): a context is an LDAP server (the name given,
-// host or host:port) whose first naming context is searched; users and groups are the AD object classes "user" and
-// "group" found by sAMAccountName (or userPrincipalName/cn); Enabled is bit 2 of userAccountControl.
+// Stand-in for System.DirectoryServices.AccountManagement (not in Mono; used by ElbeRix.Flow.Connector.AD and
+// ElbeRix.Flow.Server.SharedServices): a context is an LDAP server (the name given, host or host:port) whose first
+// naming context is searched; users and groups are the AD object classes "user" and "group" found by sAMAccountName (or
+// userPrincipalName/cn); Enabled is bit 2 of userAccountControl.
 using System.Linq;
 using System.Reflection;
 
