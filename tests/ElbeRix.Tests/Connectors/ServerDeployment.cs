@@ -17,9 +17,10 @@ using ElbeRix.Framework.Diagnostic;
 namespace ElbeRix.Tests.Connectors
 {
     /// <summary>
-    /// A fresh copy of the server's deployment (068's bin with Connectors.xml; Web.config, with the given appSettings
-    /// replaced, as the configuration) and an application domain on it, in which connectors are created from the
-    /// registered species as the server's ConnectorTaskService creates them. Nothing is loaded from the test's output.
+    /// A fresh copy of the server's deployment (ElbeRix.Flow.Server's bin with Connectors.xml; Web.config, with the
+    /// given appSettings replaced, as the configuration) and an application domain on it, in which connectors are
+    /// created from the registered species as the server's ConnectorTaskService creates them. Nothing is loaded from
+    /// the test's output.
     /// </summary>
     public sealed class ServerDeployment : IDisposable
     {

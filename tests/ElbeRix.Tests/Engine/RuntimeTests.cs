@@ -24,7 +24,7 @@ using ExecutionContext = ElbeRix.Flow.Engine.Context.ExecutionContext;
 namespace ElbeRix.Tests.Engine
 {
     /// <summary>
-    /// The engine's runtime on workflows made with its model (the Studio's compiler, 070, does not build yet):
+    /// The engine's runtime on workflows made with its model:
     /// a machine run through script, decision and connector step, a user step that stops and resumes, failures.
     /// </summary>
     public class RuntimeTests

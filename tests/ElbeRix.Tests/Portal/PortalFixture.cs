@@ -24,9 +24,10 @@ using Xunit;
 namespace ElbeRix.Tests.Portal
 {
     /// <summary>
-    /// The server (068) and the example Portal host (077/host) in stubs/Xsp, each from a fresh copy of its web folder and
-    /// pointing at the other; a published data-source workflow "Planning" with the tables the portlets read, and one
-    /// portal tab (imported through the Portal's tab API) with a portlet of each kind configured on those tables.
+    /// The server (ElbeRix.Flow.Server) and the example Portal host (ElbeRix.Portal/host) in stubs/Xsp, each from a
+    /// fresh copy of its web folder and pointing at the other; a published data-source workflow "Planning" with the
+    /// tables the portlets read, and one portal tab (imported through the Portal's tab API) with a portlet of each kind
+    /// configured on those tables.
     /// </summary>
     public sealed class PortalFixture : IDisposable
     {

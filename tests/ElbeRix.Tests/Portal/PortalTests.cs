@@ -11,7 +11,7 @@ using Xunit;
 namespace ElbeRix.Tests.Portal
 {
     /// <summary>The portlet plug-ins' routes as the example Portal host serves them from the running server's data-source
-    /// workflow, and the Portal's tab API as 055 and the server's application packages call it.</summary>
+    /// workflow, and the Portal's tab API as ElbeRix.Portal.Interop and the server's application packages call it.</summary>
     [Collection("Portal")]
     public class PortalTests
     {
@@ -39,7 +39,7 @@ namespace ElbeRix.Tests.Portal
             Assert.NotEqual(tab.Id, copy.Id);
             Assert.Equal(6, JArray.Parse(caller.ExportPortalTabs(new[] { copy.Id }, portal.Sitting).Value).Single()["Portlets"].Count());
 
-            // The server reaches the Portal through 055 (flowPortalAddress); an unknown sitting is refused by the Portal.
+            // The server reaches the Portal through ElbeRix.Portal.Interop (flowPortalAddress); an unknown sitting is refused by the Portal.
             var tabs = await portal.Call(portal.Server + "/api/ApplicationPackage/ApplicationPackageGetPortalTabs");
             Assert.Contains(tabs["Result"], t => (int)t["Id"] == tab.Id);
             Assert.Throws<System.Net.WebException>(() => caller.GetPortalTabs(Guid.NewGuid()));

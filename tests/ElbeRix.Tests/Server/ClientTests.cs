@@ -19,7 +19,7 @@ using Xunit;
 
 namespace ElbeRix.Tests.Server
 {
-    /// <summary>The client library (076) against the running server, the way the Studio's login form and admin area use it.</summary>
+    /// <summary>The client library (ElbeRix.Flow.Client) against the running server, the way the Studio's login form and admin area use it.</summary>
     [Collection("Server")]
     public class ClientTests
     {

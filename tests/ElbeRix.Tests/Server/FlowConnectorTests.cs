@@ -7,7 +7,7 @@ using Xunit;
 
 namespace ElbeRix.Tests.Server
 {
-    /// <summary>The Flow connector (003) administering the running server through its API, run as the server runs a step.</summary>
+    /// <summary>The Flow connector (ElbeRix.Flow.Connector.Flow) administering the running server through its API, run as the server runs a step.</summary>
     [Collection("Server")]
     public class FlowConnectorTests
     {

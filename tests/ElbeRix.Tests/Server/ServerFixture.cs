@@ -26,8 +26,9 @@ using Xunit;
 namespace ElbeRix.Tests.Server
 {
     /// <summary>
-    /// The built server (068) in the Xsp host on a free port, served from a fresh copy of its web folder, so its
-    /// App_Data (store, administrator ADMIN/admin, logs) belongs to this test run. Shared by the "Server" collection.
+    /// The built server (ElbeRix.Flow.Server) in the Xsp host on a free port, served from a fresh copy of its web
+    /// folder, so its App_Data (store, administrator ADMIN/admin, logs) belongs to this test run. Shared by the
+    /// "Server" collection.
     /// </summary>
     public sealed class ServerFixture : IDisposable
     {

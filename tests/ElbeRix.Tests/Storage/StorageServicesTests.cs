@@ -18,9 +18,9 @@ using Xunit;
 namespace ElbeRix.Tests.Storage
 {
     /// <summary>
-    /// The storage services (053) as their Global.asax starts them, in an application domain whose config file holds
-    /// the Web.config's settings: StoragePath in a fresh folder, flowServerAddress at a listener that plays the Flow server's
-    /// ValidateSitting (one sitting key is valid).
+    /// The storage services (ElbeRix.Flow.Storage.Services) as their Global.asax starts them, in an application domain
+    /// whose config file holds the Web.config's settings: StoragePath in a fresh folder, flowServerAddress at a
+    /// listener that plays the Flow server's ValidateSitting (one sitting key is valid).
     /// </summary>
     public sealed class StorageHostFixture : IDisposable
     {

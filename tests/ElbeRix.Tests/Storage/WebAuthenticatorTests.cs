@@ -11,7 +11,7 @@ using Xunit;
 
 namespace ElbeRix.Tests.Storage
 {
-    /// <summary>The web authenticator (024) signing a Windows user in to the Flow server with the shared SSO secret.</summary>
+    /// <summary>The web authenticator (ElbeRix.Flow.Client.Web.Authenticator) signing a Windows user in to the Flow server with the shared SSO secret.</summary>
     public class WebAuthenticatorTests
     {
         private sealed class Settings : IWebConfig

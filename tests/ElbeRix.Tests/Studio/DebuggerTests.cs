@@ -32,8 +32,9 @@ using static ElbeRix.Tests.Studio.CompilerTests;
 namespace ElbeRix.Tests.Studio
 {
     /// <summary>
-    /// The Studio's debugger (047) as its DebugSession drives it: a workflow compiled for debugging runs in DebugContextCreator's
-    /// contexts on the admin session of the running server, stops at its user step, takes the input of the tester control and ends.
+    /// The Studio's debugger (ElbeRix.Flow.Designer.DebugClient) as its DebugSession drives it: a workflow compiled for
+    /// debugging runs in DebugContextCreator's contexts on the admin session of the running server, stops at its user
+    /// step, takes the input of the tester control and ends.
     /// </summary>
     [Collection("Server")]
     public class DebuggerTests : IDisposable
