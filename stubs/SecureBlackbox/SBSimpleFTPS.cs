@@ -5,7 +5,6 @@ using System;
 using System.Collections;
 using System.IO;
 using System.Linq;
-using System.Net;
 using System.Security.Authentication;
 using System.Security.Cryptography.X509Certificates;
 using FluentFTP;
@@ -142,7 +141,7 @@ namespace SBSimpleFTPS
 
         public string RemoteHost => Address;
 
-        public string RemoteIP => (client?.SocketRemoteEndPoint as IPEndPoint)?.Address.ToString() ?? string.Empty;
+        public string RemoteIP => client?.SocketRemoteEndPoint?.Address.ToString() ?? string.Empty;
 
         public string LastReceivedReply { get; private set; } = string.Empty;
 

@@ -99,7 +99,7 @@ namespace Microsoft.Web.Services3
 
             public override void Abort() => inner.Abort();
 
-            public override IAsyncResult BeginGetRequestStream(AsyncCallback callback, object state) => Begin(() => (object)buffer, callback, state);
+            public override IAsyncResult BeginGetRequestStream(AsyncCallback callback, object state) => Begin(() => buffer, callback, state);
 
             public override Stream EndGetRequestStream(IAsyncResult asyncResult) => (Stream)((Task<object>)asyncResult).Result;
 
