@@ -44,12 +44,12 @@ namespace ElbeRix.Tests.Studio
 
                 var xml = ModelSerializer.SerializeCore(c.Items, new WorkflowHeader { LanguageCodes = new List<string> { "en" } },
                     c.SwimlaneContainer.Swimlanes, c.SwimlanePhaseContainer.SwimlanesPhases);
-                var k = ModelSerializer.DeserializeContainer(xml);
-                var read = ModelSerializer.DeserializeItems(k).ToList();
+                var container = ModelSerializer.DeserializeContainer(xml);
+                var read = ModelSerializer.DeserializeItems(container).ToList();
                 var steps = read.OfType<ImageItem>().ToList();
                 Assert.Equal(new[] { typeof(InitialStepItem), typeof(UserTaskItem), typeof(MachineTaskItem) }, steps.Select(s => s.GetType()));
                 Assert.Equal(new[] { start.Key, user.Key, machine.Key }, steps.Select(s => s.Key));
-                Assert.Equal(new[] { start.Center, user.Center, machine.Center }, steps.Select(s => ((BoundedItem)s).Center));
+                Assert.Equal(new[] { start.Center, user.Center, machine.Center }, steps.Select(s => s.Center));
                 Assert.IsType<InitialStepConfiguration>(steps[0].Tag);
                 Assert.IsType<UserInstructionCollection>(steps[1].Tag);
                 Assert.IsType<MachineStepConfiguration>(steps[2].Tag);
@@ -63,7 +63,7 @@ namespace ElbeRix.Tests.Studio
                 var label = read.OfType<TextLabelItem>().Single();
                 Assert.Equal("Enter data", label.Text);
                 Assert.Same(steps[1], label.ParentItem);
-                Assert.Equal(xml, ModelSerializer.SerializeContainer(k));
+                Assert.Equal(xml, ModelSerializer.SerializeContainer(container));
 
                 var before = user.Center;
                 c.RevisionManager.StartRevision("Move Item");

@@ -143,7 +143,7 @@ namespace ElbeRix.Tests.Studio
                 var version = Guid.NewGuid();
                 var result = (WorkflowCompilationResult)compile.Invoke(null, new object[] { Guid.NewGuid(), version, Guid.Empty, Guid.Empty, start, null,
                     Enumerable.Empty<PublicVariableDefinition>(), new[] { "x", "res" }, string.Empty });
-                var workflow = (Workflow)result.Workflow;
+                var workflow = result.Workflow;
                 Assert.Single(result.ConnectorTasks.ConnectorTasks);
                 Assert.Single(workflow.AllSteps.OfType<MachineStep>());
                 Assert.Single(workflow.AllSteps.OfType<DecisionStep>());
@@ -212,7 +212,7 @@ namespace ElbeRix.Tests.Studio
                     .GetMethods(BindingFlags.Static | BindingFlags.Public).Single(m => m.Name == "CompileForRuntime" && m.GetParameters().Length == 9);
                 var result = (WorkflowCompilationResult)compile.Invoke(null, new object[] { Guid.NewGuid(), Guid.NewGuid(), Guid.Empty, Guid.Empty, start, provider,
                     Enumerable.Empty<PublicVariableDefinition>(), new string[0], string.Empty });
-                Assert.Empty(Assert.Single(((Workflow)result.Workflow).AllSteps.OfType<PushStep>()).StartVariableMappings);
+                Assert.Empty(Assert.Single(result.Workflow.AllSteps.OfType<PushStep>()).StartVariableMappings);
             }
         }
 
