@@ -3,8 +3,8 @@ using ElbeRix.Flow.Server.DataSource.Sources;
 namespace ElbeRix.Flow.Server.DataSource
 {
     /// <summary>
-    /// The server's store, one source per kind of data. The server (068) builds it; the shared services (052)
-    /// and the jobs (051) reach it only through these interfaces.
+    /// The server's store, one source per kind of data. The server (ElbeRix.Flow.Server) builds it; the shared services
+    /// (ElbeRix.Flow.Server.SharedServices) and the jobs (ElbeRix.Flow.Server.IISService) reach it only through these interfaces.
     /// </summary>
     public interface IServerDataSource
     {
