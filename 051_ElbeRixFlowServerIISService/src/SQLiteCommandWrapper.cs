@@ -11,7 +11,7 @@ namespace ElbeRix.Flow.Server.IISService
         /// Opens a new connection per call with SQLite version 3 and foreign keys on, runs the text
         /// as one non-query command and closes it.
         /// </summary>
-        public void ExecuteTextCommand(string dataSource, string commandment)
+        public void ExecuteTextCommand(string dataSource, string commandText)
         {
             // The path is inserted unescaped, so a semicolon in it would split the connection
             // string.
@@ -22,7 +22,7 @@ namespace ElbeRix.Flow.Server.IISService
                 using (SqliteCommand cmd = conn.CreateCommand())
                 {
                     cmd.CommandType = CommandType.Text;
-                    cmd.CommandText = commandment;
+                    cmd.CommandText = commandText;
                     cmd.ExecuteNonQuery();
                 }
 

@@ -30,7 +30,7 @@ namespace ElbeRix.Flow.Server
 
             // This single resolver is handed to the execution, workflow runner, suitcase and
             // runtime services, so all four see the same package cache.
-            var canister = new GlobalAppPackageCacheResolver();
+            var globalAppPackageCacheResolver = new GlobalAppPackageCacheResolver();
 
             Translations translations = compositionFactory.CreateTranslations();
             ITimeProvider timeProvider = compositionFactory.CreateTimeProvider();
@@ -65,7 +65,7 @@ namespace ElbeRix.Flow.Server
             // The statics need ProcessSource and treasure storage, so this step comes after both.
             // Their PackingKit is reused by the workflow, connector task, suitcase and monitoring
             // services.
-            var staticss = compositionFactory.CreateNoneStatics(dataSource.ProcessSource, treasureStorage);
+            var noneStatics = compositionFactory.CreateNoneStatics(dataSource.ProcessSource, treasureStorage);
 
             #region cache
 
@@ -141,7 +141,7 @@ namespace ElbeRix.Flow.Server
             // handler.
             var connectorTaskSupplier = compositionFactory.CreateConnectorTaskSupplier(
                 dataSource.WorkflowSource,
-                staticss);
+                noneStatics);
 
             // This cache is shared by the connector task service and the basic admin server.
             var flowConnectorTaskCache = compositionFactory.FlowConnectorTaskCache();
@@ -166,7 +166,7 @@ namespace ElbeRix.Flow.Server
                 dataSource.FlowServerObjectSource,
                 dataSource.MenuConfigurationSource,
                 dataSource.ConnectorSource,
-                staticss.PackingKit,
+                noneStatics.PackingKit,
                 serializer,
                 roleTreeService,
                 userService,
@@ -239,7 +239,7 @@ namespace ElbeRix.Flow.Server
                 connectorTaskSupplier,
                 flowConnectorTaskCache,
                 userService,
-                staticss.PackingKit);
+                noneStatics.PackingKit);
 
             var applicationPackageConnectorService = compositionFactory.CreateApplicationPackageConnectorService(
                 dataSource.ConnectorSource,
@@ -248,7 +248,7 @@ namespace ElbeRix.Flow.Server
             // The execution service must come before the workflow runner, which takes it.
             var executionService = compositionFactory.CreateExecutionService(
                 configurationManager,
-                staticss,
+                noneStatics,
                 dataSource.ExecutionSource,
                 dataSource.HelpRequestSource,
                 dataSource.FlowServerObjectSource,
@@ -263,10 +263,10 @@ namespace ElbeRix.Flow.Server
                 connectorTaskService,
                 applicationPackageConnectorService,
                 sharedWorkflowHeaderCache,
-                canister);
+                globalAppPackageCacheResolver);
 
             var workflowRunnerService = compositionFactory.CreateWorkflowRunnerService(
-                staticss,
+                noneStatics,
                 dataSource.FlowServerObjectSource,
                 workflowService,
                 eventRegistrerService,
@@ -279,7 +279,7 @@ namespace ElbeRix.Flow.Server
                 applicationPackageConnectorService,
                 ncLogger,
                 configurationManager,
-                canister);
+                globalAppPackageCacheResolver);
 
             // The scheduler depends on the runner. The job runner and the upgrade handler take the
             // scheduler, so all three must stay in this order.
@@ -338,7 +338,7 @@ namespace ElbeRix.Flow.Server
             var upgradeCompanionServiceHandler = UpgradeCompanionServiceFactory.CreateHandler(
                 configurationManager,
                 workflowService,
-                staticss,
+                noneStatics,
                 connectorTaskSupplier,
                 dataSource,
                 userService,
@@ -424,7 +424,7 @@ namespace ElbeRix.Flow.Server
             var lockoutReferee = compositionFactory.CreateLockoutRefree(dataSource.UserSource, serverConfiguration);
 
             var helpService = compositionFactory.CreateHelpService(
-                staticss,
+                noneStatics,
                 dataSource.HelpRequestSource,
                 dataSource.FlowServerObjectSource,
                 dataSource.SessionSource,
@@ -514,7 +514,7 @@ namespace ElbeRix.Flow.Server
                 configurationManager,
                 dataSource.FlowServerObjectSource,
                 dataSource.WorkflowSource,
-                staticss.PackingKit,
+                noneStatics.PackingKit,
                 suitcaseStorageManager,
                 workflowService,
                 connectorTaskService,
@@ -523,11 +523,11 @@ namespace ElbeRix.Flow.Server
                 userService,
                 eventRegistrerService,
                 authenticationDefinitionProvider,
-                canister);
+                globalAppPackageCacheResolver);
 
             var runtimeServer = compositionFactory.CreateRuntimeServer(
                 serverConfiguration,
-                staticss,
+                noneStatics,
                 dataSource.TaskCounterSource,
                 dataSource.SessionSource,
                 dataSource.UserSource,
@@ -543,7 +543,7 @@ namespace ElbeRix.Flow.Server
                 suitcaseService,
                 helpService,
                 suitcaseStorageManager,
-                canister,
+                globalAppPackageCacheResolver,
                 configurationManager,
                 upgradeCompanionServiceHandler);
 
@@ -567,7 +567,7 @@ namespace ElbeRix.Flow.Server
                 dataSource.FlowServerObjectSource,
                 dataSource.EnvironmentConfigurationSource,
                 dataSource.MonitoredApplicationSource,
-                staticss.PackingKit,
+                noneStatics.PackingKit,
                 basicAdminServer);
 
             var componentInstallationInfoServer = compositionFactory.CreateComponentInstallationInfoServer(
@@ -578,7 +578,7 @@ namespace ElbeRix.Flow.Server
             // The workflow admin server must come before the portal execution service, which takes
             // it.
             var workflowAdminServer = compositionFactory.CreateWorkflowAdminServer(
-                staticss,
+                noneStatics,
                 dataSource.FlowServerObjectSource,
                 dataSource.ApplicationPackageSource,
                 dataSource.MonitoredApplicationSource,
@@ -600,7 +600,7 @@ namespace ElbeRix.Flow.Server
                 menuConfigurationAdminServer);
 
             var portalExecutionService = compositionFactory.CreatePortalExecutionService(
-                staticss,
+                noneStatics,
                 sessionService,
                 workflowRunnerService,
                 workflowService,
@@ -611,7 +611,7 @@ namespace ElbeRix.Flow.Server
                 userService);
 
             var portalDataSourceService = compositionFactory.CreatePortalDataSourceService(
-                staticss,
+                noneStatics,
                 workflowRunnerService,
                 workflowService,
                 sessionService,
@@ -630,7 +630,7 @@ namespace ElbeRix.Flow.Server
 
             // The constructor takes these arguments by position. Several of them share a type or
             // interface, so a swapped pair could compile and still wire the wrong instance.
-            return new MotherShip(serverConfiguration, msLogger, timeProvider, serializer, trinketSerializer, typeNameHandler, translations, staticss, suitcaseStorage, suitcaseStorageManager, dataSource,
+            return new MotherShip(serverConfiguration, msLogger, timeProvider, serializer, trinketSerializer, typeNameHandler, translations, noneStatics, suitcaseStorage, suitcaseStorageManager, dataSource,
                 tokenWrapperCache, sharedWorkflowHeaderCache, portalWorkflowCache, portalWorkflowUserCache, serverLicense, concurrentSessions, documentProvider,
                 connectorInfoProvider, workflowSubscriptionServer, externalTokenExchangeService, menuConfigurationAdminServer, brandingServer, connectorTaskSupplier,
                 flowConnectorTaskCache, applicationPackagePortalTabsService, applicationPackageService, serverLicenseService, applicationMetaDataService,

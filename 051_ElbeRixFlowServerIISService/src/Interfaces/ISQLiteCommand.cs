@@ -5,6 +5,6 @@ namespace ElbeRix.Flow.Server.IISService.Interfaces
     /// <summary>
     /// Takes the data source on each call; nothing is returned to the caller.
     /// </summary>
-    void ExecuteTextCommand( string dataSource, string commandment );
+    void ExecuteTextCommand( string dataSource, string commandText );
   }
 }

@@ -32,8 +32,8 @@ namespace ElbeRix.Flow.Server.SharedServices.Headless
 		{
 			// Fetches the serialised form for the exact version, then unpacks it with the shared
 			// packing kit.
-			var sequenzy = await workflowService.GetSerializedWorkflow(version);
-			return await _packingKit.ReadAndUnpack<Workflow>(sequenzy);
+			var serializedWorkflow = await workflowService.GetSerializedWorkflow(version);
+			return await _packingKit.ReadAndUnpack<Workflow>(serializedWorkflow);
 		}
 	}
 }
