@@ -281,7 +281,7 @@ namespace ElbeRix.Flow.Server.SharedServices
             // The first step connected to the handover step decides what is stored. A PickupStep
             // becomes Available, a JoinStep becomes Waiting, and anything else ends here with no
             // handover saved and no notification sent.
-            var rejectStep = ((SingleConnectionStepInstance)deliverableExecution.HandoverStepInstance).Step.ConnectedSteps.FirstOrDefault();
+            var rejectStep = deliverableExecution.HandoverStepInstance.Step.ConnectedSteps.FirstOrDefault();
             var isPickup = rejectStep is PickupStep;
             var isJoin = rejectStep is JoinStep;
             if (!(isPickup || isJoin))

@@ -149,12 +149,12 @@ namespace ElbeRix.Flow.Server.SharedServices
             // which hides the menu. Results are sorted by Priority, with Identifier breaking ties
             // so the order is stable. The query is lazy, so user and role lookups run when the
             // caller enumerates it.
-            return menus.Where<SharedFlowMenuConfiguration>((h => this.UserCanStartWorkflow((IReadOnlyCollection<string>)userRoles, roleTrees, h.RoleNames ?? Enumerable.Empty<string>()))).OrderBy<SharedFlowMenuConfiguration, int>((h => h.Priority)).ThenBy<SharedFlowMenuConfiguration, Guid>((h => h.Identifier)).Where<SharedFlowMenuConfiguration>((m => this._menuConfigurationService.UserCanUseMenu(m, spUser))).Select<SharedFlowMenuConfiguration, SharedMenuConfiguration>((m => this.ConvertFlowMenuToSharedMenu(m, spUser)));
+            return menus.Where<SharedFlowMenuConfiguration>((h => this.UserCanStartWorkflow(userRoles, roleTrees, h.RoleNames ?? Enumerable.Empty<string>()))).OrderBy<SharedFlowMenuConfiguration, int>((h => h.Priority)).ThenBy<SharedFlowMenuConfiguration, Guid>((h => h.Identifier)).Where<SharedFlowMenuConfiguration>((m => this._menuConfigurationService.UserCanUseMenu(m, spUser))).Select<SharedFlowMenuConfiguration, SharedMenuConfiguration>((m => this.ConvertFlowMenuToSharedMenu(m, spUser)));
         }
 
         public IEnumerable<SharedFlowMenuConfiguration> GetAllMenus() => this._menuConfigurationSource.GetFlowMenuConfigurations();
 
-        public IEnumerable<SharedFlowMenuConfiguration> GetAllPortalMenus() => this._menuConfigurationSource.GetFlowMenuConfigurations().Where<SharedFlowMenuConfiguration>((Func<SharedFlowMenuConfiguration, bool>)(m => !m.DontShowInPortal));
+        public IEnumerable<SharedFlowMenuConfiguration> GetAllPortalMenus() => this._menuConfigurationSource.GetFlowMenuConfigurations().Where<SharedFlowMenuConfiguration>(m => !m.DontShowInPortal);
 
         public async ValueTask<bool> PublishWorkflow(
           SharedFlowServerObjectPublication serverObjectPublication)
@@ -209,10 +209,10 @@ namespace ElbeRix.Flow.Server.SharedServices
         {
             // ToDictionary throws if two stored headers share an Identity, so there must be one
             // header per workflow identity.
-            Dictionary<Guid, SharedDesignerWorkflowHeader> headers = this._workflowSource.GetSharedWorkflowHeaders().ToDictionary<SharedDesignerWorkflowHeader, Guid, SharedDesignerWorkflowHeader>((Func<SharedDesignerWorkflowHeader, Guid>)(h => h.Identity), (Func<SharedDesignerWorkflowHeader, SharedDesignerWorkflowHeader>)(h => h));
+            Dictionary<Guid, SharedDesignerWorkflowHeader> headers = this._workflowSource.GetSharedWorkflowHeaders().ToDictionary<SharedDesignerWorkflowHeader, Guid, SharedDesignerWorkflowHeader>(h => h.Identity, h => h);
             // Yields one header per workflow reference in the user's menus. A workflow in two
             // menus appears twice, and identities with no stored header are skipped.
-            return this.GetMenuList(sitting).SelectMany<SharedMenuConfiguration, Guid>((Func<SharedMenuConfiguration, IEnumerable<Guid>>)(m => m.AllWorkflowIdentities())).Select<Guid, SharedDesignerWorkflowHeader>((Func<Guid, SharedDesignerWorkflowHeader>)(i => headers.TryGetValue(i, out SharedDesignerWorkflowHeader local) ? local : (SharedDesignerWorkflowHeader)null)).Where<SharedDesignerWorkflowHeader>((Func<SharedDesignerWorkflowHeader, bool>)(h => h != null));
+            return this.GetMenuList(sitting).SelectMany<SharedMenuConfiguration, Guid>(m => m.AllWorkflowIdentities()).Select<Guid, SharedDesignerWorkflowHeader>(i => headers.TryGetValue(i, out SharedDesignerWorkflowHeader local) ? local : null).Where<SharedDesignerWorkflowHeader>(h => h != null);
         }
 
         public SharedDesignerWorkflowHeader GetPublishedDesignerWorkflowHeaderOrThrow(Guid serverObjectIdentifier)
@@ -234,20 +234,20 @@ namespace ElbeRix.Flow.Server.SharedServices
             // are built even when the object check then returns null.
             SharedDesignerWorkflowHeader invisible = this.GetPublishedDesignerWorkflowHeaderOrNull(serverObjectIdentifier);
             if (invisible == null)
-                return (SharedWorkflowHeader)null;
+                return null;
             // A null RunTimeConnectorInstances or SeedConnectorInstances counts as empty, so both
             // auth lists are never null.
             List<SharedClientAuthenticationDefinition> list1 = this._connectorAuthDefProvider.GetAuthDefinitions(invisible.RunTimeConnectorInstances ?? Enumerable.Empty<SharedConnectorInstance>()).ToList<SharedClientAuthenticationDefinition>();
             List<SharedClientAuthenticationDefinition> list2 = this._connectorAuthDefProvider.GetAuthDefinitions(invisible.SeedConnectorInstances ?? Enumerable.Empty<SharedConnectorInstance>()).ToList<SharedClientAuthenticationDefinition>();
             ServerFlowObject flowServerObjectOrNull = this._flowServerObjectSource.GetFlowServerObjectOrNull(serverObjectIdentifier);
             if (flowServerObjectOrNull == null)
-                return (SharedWorkflowHeader)null;
+                return null;
             IEnumerable<WorkflowVariable> workflowVariables = VariableSchema.Parse(invisible.StartParametersSchemaVariable);
             List<string> stringList = new List<string>();
             // Only variables of type Input become start parameter names. A null parse result gives
             // an empty list, not null.
             if (workflowVariables != null)
-                stringList.AddRange(workflowVariables.Where<WorkflowVariable>((Func<WorkflowVariable, bool>)(v => v.Type == WorkflowVariable.VariableType.Input)).Select<WorkflowVariable, string>((Func<WorkflowVariable, string>)(parameter => parameter.Name)));
+                stringList.AddRange(workflowVariables.Where<WorkflowVariable>(v => v.Type == WorkflowVariable.VariableType.Input).Select<WorkflowVariable, string>(parameter => parameter.Name));
             return new SharedWorkflowHeader(serverObjectIdentifier, invisible.Version, invisible.SeedWorkflowVersionOrEmpty, invisible.SeedKeyName, this._brandingService.GetBackgroundColorOrDefault(flowServerObjectOrNull), flowServerObjectOrNull.Metadata.GetIconOrStringEmpty(), flowServerObjectOrNull.Metadata.GetTitleOrNull(), flowServerObjectOrNull.Metadata.GetDescriptionOrNull(), invisible.RolesWhichCanStartWorkflow, invisible.HasSwimlanes, invisible.SuitcaseVersionIdentifiers, invisible.CanBeStartedWithoutParameters, invisible.StartsInOfflineLane, invisible.StartsInMachineLane, invisible.UseSQLiteTables, invisible.ApplicationPackageId, stringList, flowServerObjectOrNull.Metadata.WorkflowOutputType, list1, list2);
         }
 
@@ -263,7 +263,7 @@ namespace ElbeRix.Flow.Server.SharedServices
             // "Published" means the header of the currently active version, as set by
             // PublishWorkflow.
             SharedFlowServerObjectVersion objectVersionOrNull = this._flowServerObjectSource.GetActiveServerObjectVersionOrNull(serverObjectIdentifier);
-            return objectVersionOrNull != null ? this._workflowSource.GetSharedWorkflowHeaderByVersionOrNull(objectVersionOrNull.VersionIdentifier) : (SharedDesignerWorkflowHeader)null;
+            return objectVersionOrNull != null ? this._workflowSource.GetSharedWorkflowHeaderByVersionOrNull(objectVersionOrNull.VersionIdentifier) : null;
         }
 
         public async ValueTask<Workflow> SupplyWorkflowAsync(Guid version)
@@ -302,7 +302,7 @@ namespace ElbeRix.Flow.Server.SharedServices
             // True if any tree, for any of the user's roles and any permitted role, reports
             // IncludesNodeInSubTree(permitted, userRole). Empty roles, empty trees or an empty
             // permitted list all give false.
-            return roleTrees.Any<SharedRoleTree>((Func<SharedRoleTree, bool>)(z => userRoles.Any<string>((Func<string, bool>)(x => rolesWhichCanStartWorkflow.Any<string>((Func<string, bool>)(y => z.IncludesNodeInSubTree(y, x)))))));
+            return roleTrees.Any<SharedRoleTree>(z => userRoles.Any<string>(x => rolesWhichCanStartWorkflow.Any<string>(y => z.IncludesNodeInSubTree(y, x))));
         }
 
         public async ValueTask<string> GetSerializedWorkflow(Guid version)
@@ -360,7 +360,7 @@ namespace ElbeRix.Flow.Server.SharedServices
             string[] array = this._userService.GetAllRoles(spUser).ToArray<string>();
             // Unlike GetMenuList, this matches role names directly with no role trees, and it does
             // not sort. A menu shows if any of the user's roles appears in RoleNames.
-            return menus.Where<SharedFlowMenuConfiguration>((h => ((IEnumerable<string>)array).Any<string>((Func<string, bool>)(x => (h.RoleNames ?? Enumerable.Empty<string>()).Contains<string>(x))))).Where<SharedFlowMenuConfiguration>((m => this._menuConfigurationService.UserCanUseMenu(m, spUser))).Select<SharedFlowMenuConfiguration, SharedMenuConfiguration>((m => this.ConvertFlowMenuToSharedMenu(m, spUser)));
+            return menus.Where<SharedFlowMenuConfiguration>((h => array.Any<string>(x => (h.RoleNames ?? Enumerable.Empty<string>()).Contains<string>(x)))).Where<SharedFlowMenuConfiguration>((m => this._menuConfigurationService.UserCanUseMenu(m, spUser))).Select<SharedFlowMenuConfiguration, SharedMenuConfiguration>((m => this.ConvertFlowMenuToSharedMenu(m, spUser)));
         }
 
         public async Task<SharedConnectorTaskUI> GetConnectorTaskConfigurationUI(
@@ -375,16 +375,16 @@ namespace ElbeRix.Flow.Server.SharedServices
             Guid guid = this._connectorSource.GetConnectorOrNull("", new Guid?(connectorId))?.ConnectorService ?? connectorId;
             ServerConnectorService connectorServiceOrNull = this._connectorSource.GetConnectorServiceOrNull(guid);
             if (connectorServiceOrNull == null)
-                return (SharedConnectorTaskUI)null;
+                return null;
             // The service must also be registered with a synchronization service. Otherwise, like
             // an unknown service, the result is null rather than an exception.
-            if (SynchronizationServiceProvider.SynchronizationServices.FirstOrDefault<SynchronizationService>((Func<SynchronizationService, bool>)(cse => cse.ConnectorService == connectorServiceOrNull.Id)) == null)
-                return (SharedConnectorTaskUI)null;
+            if (SynchronizationServiceProvider.SynchronizationServices.FirstOrDefault<SynchronizationService>(cse => cse.ConnectorService == connectorServiceOrNull.Id) == null)
+                return null;
             MiscOperationRequestMessage operationRequestMessage = new MiscOperationRequestMessage();
             operationRequestMessage.CorrelationId = Guid.NewGuid();
             operationRequestMessage.Operation = MiscOperation.GetTaskUI;
             MiscOperationRequestMessage message = operationRequestMessage;
-            message.Request = (MiscOperationRequest)new GetTaskUIRequest()
+            message.Request = new GetTaskUIRequest()
             {
                 // The inner request reuses the message's correlation id so the response can be
                 // matched to this call.
@@ -406,12 +406,12 @@ namespace ElbeRix.Flow.Server.SharedServices
                 FileName = getTaskUiResponse.FileName,
                 EditorName = getTaskUiResponse.Editor.Name,
                 EditorVersion = getTaskUiResponse.Editor.Version,
-                AdditionalFiles = ((IEnumerable<AdditionalFile>)getTaskUiResponse.AdditionalFiles).Select<AdditionalFile, SharedConnectorTaskUI>((Func<AdditionalFile, SharedConnectorTaskUI>)(af => new SharedConnectorTaskUI()
+                AdditionalFiles = getTaskUiResponse.AdditionalFiles.Select<AdditionalFile, SharedConnectorTaskUI>(af => new SharedConnectorTaskUI()
                 {
                     Assembly = af.Data,
                     FileName = af.FileName,
                     Version = af.Version
-                })).ToArray<SharedConnectorTaskUI>(),
+                }).ToArray<SharedConnectorTaskUI>(),
                 EditorAssemblyName = getTaskUiResponse.Editor.Assembly,
                 EditorAssemblyVersion = getTaskUiResponse.Editor.AssemblyVersion,
                 Settings = getTaskUiResponse.Editor.Settings
@@ -424,9 +424,9 @@ namespace ElbeRix.Flow.Server.SharedServices
         {
             // Root items are dropped when their workflow is unpublished or the user may not start
             // them. Category items only drop unpublished workflows.
-            IEnumerable<SharedMenuItem> source1 = sharedFlowMenuConfiguration.RootItems.Select<SharedDesignerMenuItem, SharedMenuItem>(new Func<SharedDesignerMenuItem, SharedMenuItem>(this.ConvertMenuItemOrNull)).Where<SharedMenuItem>((Func<SharedMenuItem, bool>)(item => item != null)).Where<SharedMenuItem>((Func<SharedMenuItem, bool>)(item => this._menuItemService.UserCanStartMenuItem(user, item)));
+            IEnumerable<SharedMenuItem> source1 = sharedFlowMenuConfiguration.RootItems.Select<SharedDesignerMenuItem, SharedMenuItem>(new Func<SharedDesignerMenuItem, SharedMenuItem>(this.ConvertMenuItemOrNull)).Where<SharedMenuItem>(item => item != null).Where<SharedMenuItem>(item => this._menuItemService.UserCanStartMenuItem(user, item));
             // Categories left with no items are removed entirely.
-            IEnumerable<SharedMenuCategory> source2 = sharedFlowMenuConfiguration.Categories.Select<SharedFlowMenuCategory, SharedMenuCategory>(new Func<SharedFlowMenuCategory, SharedMenuCategory>(this.ConvertCategory)).Where<SharedMenuCategory>((Func<SharedMenuCategory, bool>)(c => c.Items.Any<SharedMenuItem>()));
+            IEnumerable<SharedMenuCategory> source2 = sharedFlowMenuConfiguration.Categories.Select<SharedFlowMenuCategory, SharedMenuCategory>(new Func<SharedFlowMenuCategory, SharedMenuCategory>(this.ConvertCategory)).Where<SharedMenuCategory>(c => c.Items.Any<SharedMenuItem>());
             return new SharedMenuConfiguration()
             {
                 RootItems = source1.ToList<SharedMenuItem>(),
@@ -439,7 +439,7 @@ namespace ElbeRix.Flow.Server.SharedServices
         private SharedMenuCategory ConvertCategory(
           SharedFlowMenuCategory sharedFlowMenuCategory)
         {
-            IEnumerable<SharedMenuItem> source = sharedFlowMenuCategory.Items.Select<SharedDesignerMenuItem, SharedMenuItem>(new Func<SharedDesignerMenuItem, SharedMenuItem>(this.ConvertMenuItemOrNull)).Where<SharedMenuItem>((Func<SharedMenuItem, bool>)(item => item != null));
+            IEnumerable<SharedMenuItem> source = sharedFlowMenuCategory.Items.Select<SharedDesignerMenuItem, SharedMenuItem>(new Func<SharedDesignerMenuItem, SharedMenuItem>(this.ConvertMenuItemOrNull)).Where<SharedMenuItem>(item => item != null);
             return new SharedMenuCategory()
             {
                 Title = sharedFlowMenuCategory.Title,
@@ -459,7 +459,7 @@ namespace ElbeRix.Flow.Server.SharedServices
                     {
                         WorkflowHeaderOrNull = publishedWorkflowHeaderOrNull
                     };
-                return (SharedMenuItem)null;
+                return null;
             }
             if (item.InboxConfigurationOrNull != null)
                 return new SharedMenuItem()
@@ -513,7 +513,7 @@ namespace ElbeRix.Flow.Server.SharedServices
                 // instead of returning null.
                 throw new Exception(guid.ToString() + " does not exist");
             }
-            if (SynchronizationServiceProvider.SynchronizationServices.FirstOrDefault<SynchronizationService>((Func<SynchronizationService, bool>)(cse => cse.ConnectorService == connectorServiceId)) == null)
+            if (SynchronizationServiceProvider.SynchronizationServices.FirstOrDefault<SynchronizationService>(cse => cse.ConnectorService == connectorServiceId) == null)
             {
                 Guid guid = connectorServiceId;
                 throw new Exception(guid.ToString() + " not registered");
@@ -540,7 +540,7 @@ namespace ElbeRix.Flow.Server.SharedServices
                     MigrationFailed = true,
                     ErrorMessage = "Connector service not found"
                 };
-            if (SynchronizationServiceProvider.SynchronizationServices.FirstOrDefault<SynchronizationService>((Func<SynchronizationService, bool>)(cse => cse.ConnectorService == connectorServiceOrNull.Id)) == null)
+            if (SynchronizationServiceProvider.SynchronizationServices.FirstOrDefault<SynchronizationService>(cse => cse.ConnectorService == connectorServiceOrNull.Id) == null)
                 return new SharedConnectorTaskMigrationResults()
                 {
                     MigrationFailed = true,
@@ -556,14 +556,14 @@ namespace ElbeRix.Flow.Server.SharedServices
             // throws on malformed XML.
             if (!string.IsNullOrWhiteSpace(fromVersion) && fromVersion != "legacy")
                 fromTaskConfig = ConnectorServiceTask.ParseTask(XElement.Parse(fromTaskConfig), false).TaskConfig;
-            messageData.Request = (MiscOperationRequest)new TaskMigrationRequest()
+            messageData.Request = new TaskMigrationRequest()
             {
                 CorrelationId = messageData.CorrelationId,
                 TaskConfig = fromTaskConfig,
                 FromVersion = fromVersion,
                 ToConnectorId = toConnectorId
             };
-            TaskMigrationResponse migrationResponse = (TaskMigrationResponse)null;
+            TaskMigrationResponse migrationResponse = null;
             IMessageSession session = ConnectorServiceSessionFactory.GetDesignSession<MiscOperationRequestMessage>(connectorServiceOrNull, messageData);
             try
             {
