@@ -194,10 +194,10 @@ namespace ElbeRix.Flow.Server.SharedServices
             // This runs only after a successful run. Each spawned branch is relinquished
             // recursively with no credentials or connector authentication, as not started locally,
             // using the parent's parallel stack.
-            foreach (var execution2 in forwarder.SpawnedExecutions)
+            foreach (var spawnedExecution in forwarder.SpawnedExecutions)
             {
-                var deliverable2 = execution2.ToDeliverable(deliverable.ParallelExecutionStack, await deliverable.Workflow.ResolvePublicProperties(execution2.Trinkets));
-                await RelinquishExecutionAsync(sitting, user, processIdentity, deliverable2, workflowSupplier, Enumerable.Empty<SharedExternalCredential>(),Enumerable.Empty<SharedConnectorAuthenticationInfo>(), false, accessToken)
+                var spawnedDeliverable = spawnedExecution.ToDeliverable(deliverable.ParallelExecutionStack, await deliverable.Workflow.ResolvePublicProperties(spawnedExecution.Trinkets));
+                await RelinquishExecutionAsync(sitting, user, processIdentity, spawnedDeliverable, workflowSupplier, Enumerable.Empty<SharedExternalCredential>(),Enumerable.Empty<SharedConnectorAuthenticationInfo>(), false, accessToken)
                     .ConfigureAwait(false);
             }
         }
@@ -266,8 +266,8 @@ namespace ElbeRix.Flow.Server.SharedServices
             var handoverToMachine = deliverableExecution.HandoverStepInstance.HandoverStep.HandoverToMachine;
             if (handoverToMachine && receivedExecution == null)
             {
-                var receivedExecution2 = new ServerReceivedExecution { HandoverIdentity = deliverableExecution.HandoverIdentity, ExecutionIdentity = deliverableExecution.ExecutionIdentity, HasCompletedMachineSequence = false };
-                _executionSource.InsertReceivedExecution(receivedExecution2);
+                var newReceivedExecution = new ServerReceivedExecution { HandoverIdentity = deliverableExecution.HandoverIdentity, ExecutionIdentity = deliverableExecution.ExecutionIdentity, HasCompletedMachineSequence = false };
+                _executionSource.InsertReceivedExecution(newReceivedExecution);
             }
             // When the handover does not go to a machine, no record is created and no machine run
             // happens.

@@ -178,13 +178,13 @@ namespace ElbeRix.Flow.Server.SharedServices
 
 		private void UpdateUsers(Dictionary<string, AdSyncUserContext> adSyncUserContexts)
 		{
-			var newOrODyUsers = new List<ServerUser>();
+			var newOrUpdatedUsers = new List<ServerUser>();
 			foreach (var context in adSyncUserContexts)
 				if (context.Value.NewUser || context.Value.UpdatedUser)
-					newOrODyUsers.Add(context.Value.Profile);
+					newOrUpdatedUsers.Add(context.Value.Profile);
 
-			_logger.LogDebug("Saving users - count: {Count}", newOrODyUsers.Count);
-			_userSource.SaveUserProfiles(newOrODyUsers, true);
+			_logger.LogDebug("Saving users - count: {Count}", newOrUpdatedUsers.Count);
+			_userSource.SaveUserProfiles(newOrUpdatedUsers, true);
 		}
 
 		private async ValueTask ExecuteScripts(

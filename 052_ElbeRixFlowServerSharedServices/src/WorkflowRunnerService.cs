@@ -192,12 +192,12 @@ namespace ElbeRix.Flow.Server.SharedServices
                         // Parallel tracks collected by the forwarder during the run are
                         // relinquished to the process one at a time, in order.
                         // processIdentity.Value throws if a single-user run spawned anything.
-                        foreach (var execution1 in forwarder.SpawnedExecutions)
+                        foreach (var spawnedExecution in forwarder.SpawnedExecutions)
                         {
                             var workflowExecutionSink = new ParallelExecutionStack();
 
-                            var subExecutionForEntity = execution1.ToDeliverable(workflowExecutionSink,
-                                await workflow.ResolvePublicProperties(execution1.Trinkets));
+                            var subExecutionForEntity = spawnedExecution.ToDeliverable(workflowExecutionSink,
+                                await workflow.ResolvePublicProperties(spawnedExecution.Trinkets));
 
                             await _executionService.RelinquishExecutionAsync(sitting, user, processIdentity.Value,
                                 subExecutionForEntity, _workflowService,

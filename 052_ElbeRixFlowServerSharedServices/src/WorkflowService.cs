@@ -232,23 +232,23 @@ namespace ElbeRix.Flow.Server.SharedServices
             // Returns null if the object has no active version, that version has no header, or the
             // server object is gone. The header lookup comes first, so both auth-definition lists
             // are built even when the object check then returns null.
-            SharedDesignerWorkflowHeader invisible = this.GetPublishedDesignerWorkflowHeaderOrNull(serverObjectIdentifier);
-            if (invisible == null)
+            SharedDesignerWorkflowHeader designerWorkflowHeader = this.GetPublishedDesignerWorkflowHeaderOrNull(serverObjectIdentifier);
+            if (designerWorkflowHeader == null)
                 return null;
             // A null RunTimeConnectorInstances or SeedConnectorInstances counts as empty, so both
             // auth lists are never null.
-            List<SharedClientAuthenticationDefinition> list1 = this._connectorAuthDefProvider.GetAuthDefinitions(invisible.RunTimeConnectorInstances ?? Enumerable.Empty<SharedConnectorInstance>()).ToList<SharedClientAuthenticationDefinition>();
-            List<SharedClientAuthenticationDefinition> list2 = this._connectorAuthDefProvider.GetAuthDefinitions(invisible.SeedConnectorInstances ?? Enumerable.Empty<SharedConnectorInstance>()).ToList<SharedClientAuthenticationDefinition>();
+            List<SharedClientAuthenticationDefinition> runTimeAuthenticationDefinitions = this._connectorAuthDefProvider.GetAuthDefinitions(designerWorkflowHeader.RunTimeConnectorInstances ?? Enumerable.Empty<SharedConnectorInstance>()).ToList<SharedClientAuthenticationDefinition>();
+            List<SharedClientAuthenticationDefinition> seedAuthenticationDefinitions = this._connectorAuthDefProvider.GetAuthDefinitions(designerWorkflowHeader.SeedConnectorInstances ?? Enumerable.Empty<SharedConnectorInstance>()).ToList<SharedClientAuthenticationDefinition>();
             ServerFlowObject flowServerObjectOrNull = this._flowServerObjectSource.GetFlowServerObjectOrNull(serverObjectIdentifier);
             if (flowServerObjectOrNull == null)
                 return null;
-            IEnumerable<WorkflowVariable> workflowVariables = VariableSchema.Parse(invisible.StartParametersSchemaVariable);
-            List<string> stringList = new List<string>();
+            IEnumerable<WorkflowVariable> workflowVariables = VariableSchema.Parse(designerWorkflowHeader.StartParametersSchemaVariable);
+            List<string> startParameterNames = new List<string>();
             // Only variables of type Input become start parameter names. A null parse result gives
             // an empty list, not null.
             if (workflowVariables != null)
-                stringList.AddRange(workflowVariables.Where<WorkflowVariable>(v => v.Type == WorkflowVariable.VariableType.Input).Select<WorkflowVariable, string>(parameter => parameter.Name));
-            return new SharedWorkflowHeader(serverObjectIdentifier, invisible.Version, invisible.SeedWorkflowVersionOrEmpty, invisible.SeedKeyName, this._brandingService.GetBackgroundColorOrDefault(flowServerObjectOrNull), flowServerObjectOrNull.Metadata.GetIconOrStringEmpty(), flowServerObjectOrNull.Metadata.GetTitleOrNull(), flowServerObjectOrNull.Metadata.GetDescriptionOrNull(), invisible.RolesWhichCanStartWorkflow, invisible.HasSwimlanes, invisible.SuitcaseVersionIdentifiers, invisible.CanBeStartedWithoutParameters, invisible.StartsInOfflineLane, invisible.StartsInMachineLane, invisible.UseSQLiteTables, invisible.ApplicationPackageId, stringList, flowServerObjectOrNull.Metadata.WorkflowOutputType, list1, list2);
+                startParameterNames.AddRange(workflowVariables.Where<WorkflowVariable>(v => v.Type == WorkflowVariable.VariableType.Input).Select<WorkflowVariable, string>(parameter => parameter.Name));
+            return new SharedWorkflowHeader(serverObjectIdentifier, designerWorkflowHeader.Version, designerWorkflowHeader.SeedWorkflowVersionOrEmpty, designerWorkflowHeader.SeedKeyName, this._brandingService.GetBackgroundColorOrDefault(flowServerObjectOrNull), flowServerObjectOrNull.Metadata.GetIconOrStringEmpty(), flowServerObjectOrNull.Metadata.GetTitleOrNull(), flowServerObjectOrNull.Metadata.GetDescriptionOrNull(), designerWorkflowHeader.RolesWhichCanStartWorkflow, designerWorkflowHeader.HasSwimlanes, designerWorkflowHeader.SuitcaseVersionIdentifiers, designerWorkflowHeader.CanBeStartedWithoutParameters, designerWorkflowHeader.StartsInOfflineLane, designerWorkflowHeader.StartsInMachineLane, designerWorkflowHeader.UseSQLiteTables, designerWorkflowHeader.ApplicationPackageId, startParameterNames, flowServerObjectOrNull.Metadata.WorkflowOutputType, runTimeAuthenticationDefinitions, seedAuthenticationDefinitions);
         }
 
         public SharedDesignerWorkflowHeader GetDesignerWorkflowHeader(
@@ -283,10 +283,10 @@ namespace ElbeRix.Flow.Server.SharedServices
             // Guid.Empty stands for "no package" in every path, including a missing version or
             // object.
             Guid packageIdFromWorkflowVersion = Guid.Empty;
-            SharedFlowServerObjectVersion objectVersionOrNull1 = this._flowServerObjectSource.GetFlowServerObjectVersionOrNull(workflowVersion);
-            if (objectVersionOrNull1 == null)
+            SharedFlowServerObjectVersion objectVersionOrNull = this._flowServerObjectSource.GetFlowServerObjectVersionOrNull(workflowVersion);
+            if (objectVersionOrNull == null)
                 return Guid.Empty;
-            ServerFlowObject objectOrNull = this._flowServerObjectSource.GetFlowServerObjectOrNull(objectVersionOrNull1.ServerObjectIdentifier);
+            ServerFlowObject objectOrNull = this._flowServerObjectSource.GetFlowServerObjectOrNull(objectVersionOrNull.ServerObjectIdentifier);
             if (objectOrNull == null)
                 return Guid.Empty;
             if (objectOrNull.ApplicationPackageId != Guid.Empty)
@@ -424,14 +424,14 @@ namespace ElbeRix.Flow.Server.SharedServices
         {
             // Root items are dropped when their workflow is unpublished or the user may not start
             // them. Category items only drop unpublished workflows.
-            IEnumerable<SharedMenuItem> source1 = sharedFlowMenuConfiguration.RootItems.Select<SharedDesignerMenuItem, SharedMenuItem>(new Func<SharedDesignerMenuItem, SharedMenuItem>(this.ConvertMenuItemOrNull)).Where<SharedMenuItem>(item => item != null).Where<SharedMenuItem>(item => this._menuItemService.UserCanStartMenuItem(user, item));
+            IEnumerable<SharedMenuItem> rootItems = sharedFlowMenuConfiguration.RootItems.Select<SharedDesignerMenuItem, SharedMenuItem>(new Func<SharedDesignerMenuItem, SharedMenuItem>(this.ConvertMenuItemOrNull)).Where<SharedMenuItem>(item => item != null).Where<SharedMenuItem>(item => this._menuItemService.UserCanStartMenuItem(user, item));
             // Categories left with no items are removed entirely.
-            IEnumerable<SharedMenuCategory> source2 = sharedFlowMenuConfiguration.Categories.Select<SharedFlowMenuCategory, SharedMenuCategory>(new Func<SharedFlowMenuCategory, SharedMenuCategory>(this.ConvertCategory)).Where<SharedMenuCategory>(c => c.Items.Any<SharedMenuItem>());
+            IEnumerable<SharedMenuCategory> categories = sharedFlowMenuConfiguration.Categories.Select<SharedFlowMenuCategory, SharedMenuCategory>(new Func<SharedFlowMenuCategory, SharedMenuCategory>(this.ConvertCategory)).Where<SharedMenuCategory>(c => c.Items.Any<SharedMenuItem>());
             return new SharedMenuConfiguration()
             {
-                RootItems = source1.ToList<SharedMenuItem>(),
+                RootItems = rootItems.ToList<SharedMenuItem>(),
                 Identifier = sharedFlowMenuConfiguration.Identifier,
-                Categories = source2.ToList<SharedMenuCategory>(),
+                Categories = categories.ToList<SharedMenuCategory>(),
                 Title = sharedFlowMenuConfiguration.Title
             };
         }
@@ -492,12 +492,12 @@ namespace ElbeRix.Flow.Server.SharedServices
         {
             // The request arrives AES-encrypted and Base64-encoded with the connector service
             // shared secret. The reply goes back the same way.
-            RelayMessage relayMessage1 = RelayMessage.FromBase64String(Crypto.DecryptStringAES(request, Crypto.GetSharedSecret(Crypto.SharedSecret.ConnectorService)));
+            RelayMessage requestMessage = RelayMessage.FromBase64String(Crypto.DecryptStringAES(request, Crypto.GetSharedSecret(Crypto.SharedSecret.ConnectorService)));
             // FlowUser is always overwritten with the server-side login, so a user name inside the
             // encrypted payload is never used. The role parameter is not passed on.
-            relayMessage1.FlowUser = login;
-            RelayMessage relayMessage2 = await this.GetMetadataResponseMessageFromService(relayMessage1, connectorServiceId, ctsToken);
-            return Crypto.EncryptStringAES(relayMessage2.ToBase64String(), Crypto.GetSharedSecret(Crypto.SharedSecret.ConnectorService));
+            requestMessage.FlowUser = login;
+            RelayMessage responseMessage = await this.GetMetadataResponseMessageFromService(requestMessage, connectorServiceId, ctsToken);
+            return Crypto.EncryptStringAES(responseMessage.ToBase64String(), Crypto.GetSharedSecret(Crypto.SharedSecret.ConnectorService));
         }
 
         private async Task<RelayMessage> GetMetadataResponseMessageFromService(
@@ -546,11 +546,10 @@ namespace ElbeRix.Flow.Server.SharedServices
                     MigrationFailed = true,
                     ErrorMessage = "Synchronization service not found"
                 };
-            MiscOperationRequestMessage operationRequestMessage1 = new MiscOperationRequestMessage();
-            operationRequestMessage1.CorrelationId = Guid.NewGuid();
-            operationRequestMessage1.Operation = MiscOperation.MigrateTask;
-            operationRequestMessage1.FlowUser = login;
-            MiscOperationRequestMessage messageData = operationRequestMessage1;
+            MiscOperationRequestMessage messageData = new MiscOperationRequestMessage();
+            messageData.CorrelationId = Guid.NewGuid();
+            messageData.Operation = MiscOperation.MigrateTask;
+            messageData.FlowUser = login;
             // Null, whitespace or "legacy" configs are sent as they are. Any other version is
             // treated as a task XML wrapper: only its inner TaskConfig is sent, and XElement.Parse
             // throws on malformed XML.
