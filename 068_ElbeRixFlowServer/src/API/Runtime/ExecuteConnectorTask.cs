@@ -61,8 +61,8 @@ namespace ElbeRix.Flow.Server.API.Runtime
 			{
 				// On success the plaintext replaces the encrypted value in the request.
 				// IsPasswordEncrypted stays true and is still passed on below.
-				if (appContext.MotherShip.RsaKeyProvider.DecryptValue(request.Password).TryGetValue(out var encryptencryptPasswordPlainText))
-					request.Password = encryptencryptPasswordPlainText;
+				if (appContext.MotherShip.RsaKeyProvider.DecryptValue(request.Password).TryGetValue(out var passwordPlainText))
+					request.Password = passwordPlainText;
 				else
 					throw new Exception("Unable to decrypt incoming password");
 			}
