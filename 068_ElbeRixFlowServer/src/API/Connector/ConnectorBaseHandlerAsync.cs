@@ -134,8 +134,7 @@ namespace ElbeRix.Flow.Server.API.Connector
                     _privateKeyCache.Add(cacheKey, privateKey, policy);
                 }
 
-                var message = ConnectorServiceMessage.DeserializePayloadFromStream<T>(context.Request.InputStream, privateKey);
-                return message;
+                return ConnectorServiceMessage.DeserializePayloadFromStream<T>(context.Request.InputStream, privateKey);
             }
             catch (CryptographicException ce)
             {

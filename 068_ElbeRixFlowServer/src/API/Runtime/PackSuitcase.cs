@@ -35,8 +35,7 @@ namespace ElbeRix.Flow.Server.API.Runtime
             
             // A null access token is replaced with an empty string, so the runtime server never
             // receives null. The call also depends on the suitcase interface cast.
-            var result = await ((ISuitcaseRuntimeServer<ServerSitting>)appContext.MotherShip.RuntimeServer).PackSuitcaseAsync(sitting, sharedSuitcase.SuitcaseIdentifier, externalCredentials, connectorAuthInfos, sharedSuitcase.AllowSQLiteTables, sharedSuitcase.AccessToken ?? string.Empty).ConfigureAwait(false);
-            return result;
+            return await ((ISuitcaseRuntimeServer<ServerSitting>)appContext.MotherShip.RuntimeServer).PackSuitcaseAsync(sitting, sharedSuitcase.SuitcaseIdentifier, externalCredentials, connectorAuthInfos, sharedSuitcase.AllowSQLiteTables, sharedSuitcase.AccessToken ?? string.Empty).ConfigureAwait(false);
 		}
 
 		protected override string GetPerformanceMeasurementKey()

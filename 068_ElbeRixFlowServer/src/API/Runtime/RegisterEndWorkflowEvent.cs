@@ -26,8 +26,7 @@ namespace ElbeRix.Flow.Server.API.Runtime
 		{
 			// Deserializes the end-of-workflow event directly from the raw request body stream.
 			var evt = appContext.MotherShip.Serializer.Deserialize<SharedWorkflowEvent>(body);
-			var result = await appContext.MotherShip.RuntimeServer.RegisterEndWorkflowEvent(sitting, requestParameters.GetWorkflowIdentity(), evt).ConfigureAwait(false);
-			return result;
+			return await appContext.MotherShip.RuntimeServer.RegisterEndWorkflowEvent(sitting, requestParameters.GetWorkflowIdentity(), evt).ConfigureAwait(false);
 		}
 
 		protected override string GetPerformanceMeasurementKey()

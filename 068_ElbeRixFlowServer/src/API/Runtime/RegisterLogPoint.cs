@@ -27,8 +27,7 @@ namespace ElbeRix.Flow.Server.API.Runtime
 			// The log point is read from the raw body stream, in the same way as the workflow
 			// event handlers.
 			var evt = appContext.MotherShip.Serializer.Deserialize<SharedLogPoint>(body);
-			var result = await appContext.MotherShip.RuntimeServer.RegisterLogPoint(sitting, requestParameters.GetWorkflowIdentity(), evt).ConfigureAwait(false);
-			return result;
+			return await appContext.MotherShip.RuntimeServer.RegisterLogPoint(sitting, requestParameters.GetWorkflowIdentity(), evt).ConfigureAwait(false);
 		}
 
 		protected override string GetPerformanceMeasurementKey()

@@ -26,8 +26,7 @@ namespace ElbeRix.Flow.Server.API.Runtime
 			using (var reader = new StreamReader(body))
 			{
 				var checkpoint = appContext.MotherShip.Serializer.Deserialize<SharedCheckpoint>(reader);
-				var result = await appContext.MotherShip.RuntimeServer.ReportCheckpoint(sitting, checkpoint).ConfigureAwait(false);
-				return result;
+				return await appContext.MotherShip.RuntimeServer.ReportCheckpoint(sitting, checkpoint).ConfigureAwait(false);
 			}
 		}
 

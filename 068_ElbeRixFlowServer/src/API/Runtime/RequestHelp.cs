@@ -27,8 +27,7 @@ namespace ElbeRix.Flow.Server.API.Runtime
 			// Unlike the other handlers, this one returns the runtime task directly instead of
 			// awaiting it.
 			var helpRequest = appContext.MotherShip.Serializer.Deserialize<SharedHelpRequest>(body);
-			var result = appContext.MotherShip.RuntimeServer.RequestHelp(sitting, helpRequest);
-			return result;
+			return appContext.MotherShip.RuntimeServer.RequestHelp(sitting, helpRequest);
 		}
 
 		protected override string GetPerformanceMeasurementKey()

@@ -25,8 +25,7 @@ namespace ElbeRix.Flow.Server.API.Runtime
 			ServerSitting sitting, NameValueCollection requestParameters, Stream body, HttpResponseBase response, TimeMeasurement timeMeasurement)
 		{
 			var userOptions = appContext.MotherShip.Serializer.Deserialize<SharedUserOptions>(body);
-			var result = await appContext.MotherShip.RuntimeServer.SetUserOptions(sitting, requestParameters.GetUserName(), userOptions).ConfigureAwait(false);
-			return result;
+			return await appContext.MotherShip.RuntimeServer.SetUserOptions(sitting, requestParameters.GetUserName(), userOptions).ConfigureAwait(false);
 		}
 
 		protected override string GetPerformanceMeasurementKey()

@@ -22,8 +22,7 @@ namespace ElbeRix.Flow.Server.API.Runtime
 		protected override async Task<FlowServerResponse<string>> Respond(IAppContext appContext, ServerSitting sitting,
 			NameValueCollection requestParameters, HttpResponseBase response, TimeMeasurement timeMeasurement)
 		{
-			var result = await appContext.MotherShip.RuntimeServer.StartProcess(sitting, requestParameters.GetWorkflowVersion(), requestParameters.GetProcessId()).ConfigureAwait(false);
-			return result;
+			return await appContext.MotherShip.RuntimeServer.StartProcess(sitting, requestParameters.GetWorkflowVersion(), requestParameters.GetProcessId()).ConfigureAwait(false);
 		}
 
 		protected override string GetPerformanceMeasurementKey()

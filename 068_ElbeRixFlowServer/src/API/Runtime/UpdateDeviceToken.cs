@@ -22,8 +22,7 @@ namespace ElbeRix.Flow.Server.API.Runtime
 			ServerSitting sitting, NameValueCollection requestParameters, HttpResponseBase response, TimeMeasurement timeMeasurement)
 		{
 			var deviceToken = requestParameters.GetDeviceToken();
-			var result = await appContext.MotherShip.RuntimeServer.UpdateDeviceToken(sitting, deviceToken).ConfigureAwait(false);
-			return result;
+			return await appContext.MotherShip.RuntimeServer.UpdateDeviceToken(sitting, deviceToken).ConfigureAwait(false);
 		}
 
 		protected override string GetPerformanceMeasurementKey()
