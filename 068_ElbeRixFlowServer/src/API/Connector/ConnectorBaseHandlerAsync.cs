@@ -86,7 +86,7 @@ namespace ElbeRix.Flow.Server.API.Connector
                     return;
                 }
                 var connectorServiceId = Guid.Parse(context.Request.PathInfo.TrimStart('/'));
-                ConnectorService = ((IServerDataSource)context.GetAppContext().MotherShip.DataSource).ConnectorSource.GetConnectorServiceOrNull(connectorServiceId);
+                ConnectorService = context.GetAppContext().MotherShip.DataSource.ConnectorSource.GetConnectorServiceOrNull(connectorServiceId);
 
                 if (ConnectorService == null)
                 {
@@ -189,7 +189,7 @@ namespace ElbeRix.Flow.Server.API.Connector
                     return;
                 }
                 var connectorServiceId = Guid.Parse(context.Request.PathInfo.TrimStart('/'));
-                var connectorSource = ((IServerDataSource)context.GetAppContext().MotherShip.DataSource).ConnectorSource;
+                var connectorSource = context.GetAppContext().MotherShip.DataSource.ConnectorSource;
                 var sharedConnectorService = connectorSource.GetConnectorServiceOrNull(connectorServiceId);
                 if (sharedConnectorService == null)
                 {
