@@ -15,7 +15,7 @@ namespace ElbeRix.Flow.Client.Web.Authenticator
     public abstract class BaseHandler : IHttpHandler
     {
         #region Properties
-        public abstract Task<WebAuthenticationResponse> ProcessRequest1(HttpContext context);
+        public abstract Task<WebAuthenticationResponse> ProcessRequestAsync(HttpContext context);
 
         public bool IsReusable
         {
@@ -34,7 +34,7 @@ namespace ElbeRix.Flow.Client.Web.Authenticator
             {                
                 WebAuthenticationResponse response = Task.Run(() =>
                 {
-                    return this.ProcessRequest1(context);
+                    return this.ProcessRequestAsync(context);
                 }).GetAwaiter().GetResult();
 
                 // A response with Failure set is sent as a failure even if Result is also set.

@@ -52,7 +52,7 @@ namespace ElbeRix.Flow.Client.Web.Authenticator
         #endregion
 
         #region Public Methods
-        public override Task<WebAuthenticationResponse> ProcessRequest1(HttpContext context)
+        public override Task<WebAuthenticationResponse> ProcessRequestAsync(HttpContext context)
         {
             string userIdentityName = context.User.Identity.Name;
             var contextReqest = context.Request;
