@@ -212,7 +212,7 @@ namespace ElbeRix.Flow.Server.SharedServices
             Dictionary<Guid, SharedDesignerWorkflowHeader> headers = this._workflowSource.GetSharedWorkflowHeaders().ToDictionary<SharedDesignerWorkflowHeader, Guid, SharedDesignerWorkflowHeader>(h => h.Identity, h => h);
             // Yields one header per workflow reference in the user's menus. A workflow in two
             // menus appears twice, and identities with no stored header are skipped.
-            return this.GetMenuList(sitting).SelectMany<SharedMenuConfiguration, Guid>(m => m.AllWorkflowIdentities()).Select<Guid, SharedDesignerWorkflowHeader>(i => headers.TryGetValue(i, out SharedDesignerWorkflowHeader local) ? local : null).Where<SharedDesignerWorkflowHeader>(h => h != null);
+            return this.GetMenuList(sitting).SelectMany<SharedMenuConfiguration, Guid>(m => m.AllWorkflowIdentities()).Select<Guid, SharedDesignerWorkflowHeader>(i => headers.TryGetValue(i, out SharedDesignerWorkflowHeader header) ? header : null).Where<SharedDesignerWorkflowHeader>(h => h != null);
         }
 
         public SharedDesignerWorkflowHeader GetPublishedDesignerWorkflowHeaderOrThrow(Guid serverObjectIdentifier)
