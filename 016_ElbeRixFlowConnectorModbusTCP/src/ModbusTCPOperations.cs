@@ -89,7 +89,7 @@ public class ModbusTCPOperations
         {
             // Modbus addresses are 16-bit and the cast below would wrap, e.g. 65536 would become
             // 0, so larger values are rejected before any connection is made.
-            if (startingAddress > 65535)
+            if (startingAddress > ushort.MaxValue)
             {
                 throw new Exception("One or more inputs can not be greater than 65535");
             }
@@ -106,7 +106,7 @@ public class ModbusTCPOperations
         {
             // A null array passes this check, because the ?. comparison yields null, which is not
             // greater.
-            if (startingAddress > 65535 || quantity?.Length > 65535)
+            if (startingAddress > ushort.MaxValue || quantity?.Length > ushort.MaxValue)
             {
                 throw new Exception("One or more inputs can not be greater than 65535");
             }
@@ -121,7 +121,7 @@ public class ModbusTCPOperations
         [HelpLink("writeholding")]
         public void WriteSingleRegister([ParameterDisplayName("First address to be written")] int startingAddress, [ParameterDisplayName("Holding register input to be written")] int quantity, [ParameterDisplayName("Slave Address / Unit identifier")] byte slave)
         {
-            if (startingAddress > 65535 || quantity > 65535)
+            if (startingAddress > ushort.MaxValue || quantity > ushort.MaxValue)
             {
                 throw new Exception("One or more inputs can not be greater than 65535");
             }
@@ -136,7 +136,7 @@ public class ModbusTCPOperations
         [HelpLink("writemultiholding")]
         public void WriteMultipleRegister([ParameterDisplayName("First address to be read")] int startingAddress, [ParameterDisplayName("Holding register inputs to be written")] ushort[] quantity, [ParameterDisplayName("Slave Address / Unit identifier")] byte slave)
         {
-            if (startingAddress > 65535 || quantity?.Length > 65535)
+            if (startingAddress > ushort.MaxValue || quantity?.Length > ushort.MaxValue)
             {
                 throw new Exception("One or more inputs can not be greater than 65535");
             }
@@ -151,7 +151,7 @@ public class ModbusTCPOperations
         [HelpLink("readwriteholding")]
         public int[] ReadWriteMultipleRegisters([ParameterDisplayName("First address to be read")] int startingAddress, [ParameterDisplayName("Number of addresses to be read")] int quantity, [ParameterDisplayName("Slave Address / Unit identifier")] byte slave, [ParameterDisplayName("First address to be written")] int startingWAddress, [ParameterDisplayName("Holding register inputs to be written")] int[] quantityW)
         {
-            if (startingAddress > 65535 || quantity > 65535 || startingWAddress > 65535 || quantityW?.Length > 65535)
+            if (startingAddress > ushort.MaxValue || quantity > ushort.MaxValue || startingWAddress > ushort.MaxValue || quantityW?.Length > ushort.MaxValue)
             {
                 throw new Exception("One or more inputs can not be greater than 65535");
             }

@@ -77,7 +77,7 @@ namespace ElbeRix.Flow.Connector.OPCUA.Contracts
             }
 
             // Bit 1 of the access level permits reading and bit 2 permits writing.
-            if ((accessLevel & 1) == 1)
+            if ((accessLevel & AccessLevels.CurrentRead) == AccessLevels.CurrentRead)
             {
                 var operation = new ReadValueOperation(opcNodeReferenceDescription.NodeId.ToString(), opcNodeReferenceDescription, dnType)
                 {
@@ -87,7 +87,7 @@ namespace ElbeRix.Flow.Connector.OPCUA.Contracts
                 ChildNodes[0].Operations.Add(operation);
             }
 
-            if ((accessLevel & 2) == 2)
+            if ((accessLevel & AccessLevels.CurrentWrite) == AccessLevels.CurrentWrite)
             {
                 var wdOperation = new WriteValueOperation(opcNodeReferenceDescription.NodeId.ToString(), opcNodeReferenceDescription, dnType, dataType)
                 {
