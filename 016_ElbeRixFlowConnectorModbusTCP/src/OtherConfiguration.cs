@@ -28,7 +28,7 @@ public class OtherConfiguration : ConnectorConfigurationSubSection
     {
         get
         {
-            if (!Enum.TryParse<SourceLevels>(Enum.GetName(typeof(SelectableLogLevels), (object)UserDefinedLogLevel), ignoreCase: true, out var result))
+            if (!Enum.TryParse<SourceLevels>(Enum.GetName(typeof(SelectableLogLevels), UserDefinedLogLevel), ignoreCase: true, out var result))
             {
                 return SourceLevels.Error;
             }

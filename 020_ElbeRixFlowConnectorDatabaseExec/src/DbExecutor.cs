@@ -28,7 +28,7 @@ namespace ElbeRix.Flow.Connector.Database.Executor
 			{
                 var parameters = request.DatabaseSettings.ToDatabaseConnectionParameters();
 
-                var response = DatabaseConnectorTask.ExecuteAdHocQueryInternal(request.Query, parameters, (Dictionary<string, object>)request.Parameters, request.FlowUser, request.AccessToken);
+                var response = DatabaseConnectorTask.ExecuteAdHocQueryInternal(request.Query, parameters, request.Parameters, request.FlowUser, request.AccessToken);
 
                 // WriteXml needs a table name to write a table element, so the name is set before
                 // writing.
@@ -65,7 +65,7 @@ namespace ElbeRix.Flow.Connector.Database.Executor
             {
                 var parameters = request.DatabaseSettings.ToDatabaseConnectionParameters();
 
-                result.Results = DatabaseConnectorTask.ExecuteAdHocSingleValueQueryInternal(request.Query, parameters, (Dictionary<string, object>)request.Parameters, request.FlowUser, request.AccessToken);
+                result.Results = DatabaseConnectorTask.ExecuteAdHocSingleValueQueryInternal(request.Query, parameters, request.Parameters, request.FlowUser, request.AccessToken);
                 result.Success = true;
 
             }
