@@ -88,9 +88,7 @@ namespace ElbeRix.Flow.Connector.Html2Pdf
             }
 
             var executor = new Html2PdfExecutor(configuration, TaskConfig);
-            var result = await executor.Execute(treasurer, trinkets);
-
-            return result;
+            return await executor.Execute(treasurer, trinkets);
         }
 
         public IEnumerable<TaskConfigurationError> FindErrors(IVariableSpace variableSpace)
@@ -309,9 +307,7 @@ namespace ElbeRix.Flow.Connector.Html2Pdf
 
         public WorkflowVariable GetOutputVariable(string targetName)
         {
-            var outputVariable = Html2PdfOutputProvider.GetOutputVariable(targetName);
-
-            return outputVariable;
+            return Html2PdfOutputProvider.GetOutputVariable(targetName);
         }
 
         public Task<IEnumerable<TaskParameterTemplate>> GetParameterTemplates(IVariableSpace variableSpace)

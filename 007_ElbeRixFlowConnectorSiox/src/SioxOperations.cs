@@ -678,9 +678,7 @@ namespace ElbeRix.Flow.Connector.Siox
                     fixed (char* ptrIn = pin)
                     {
                         SXWIN32.SioxTextEx(BusH, groupAddress, address, outp, outp.Length, ptrIn, out inCount, nummer, out silent, out busy);
-                        string resultInp = Marshal.PtrToStringAnsi((System.IntPtr)ptrIn);
-
-                        outPar = resultInp;
+                        outPar = Marshal.PtrToStringAnsi((System.IntPtr)ptrIn);
                     }
                 }
             }
@@ -1010,9 +1008,7 @@ namespace ElbeRix.Flow.Connector.Siox
                     fixed (char* ptrIn = pin)
                     {
                         SXWIN32.SioxText(BusH, address, "", 0, ptrIn, out inCount, 0, out silent, out busy);
-                        string resultInp = Marshal.PtrToStringAnsi((System.IntPtr)ptrIn);
-
-                        outPut = resultInp;
+                        outPut = Marshal.PtrToStringAnsi((System.IntPtr)ptrIn);
                     }
                 }
             }
@@ -1066,9 +1062,7 @@ namespace ElbeRix.Flow.Connector.Siox
                     fixed (char* ptrIn = pin)
                     {
                         SXWIN32.SioxText(BusH, address, outp, outp.Length, ptrIn, out inCount, nummer, out silent, out busy);
-                        string resultInp = Marshal.PtrToStringAnsi((System.IntPtr)ptrIn);
-
-                        outPar = resultInp;
+                        outPar = Marshal.PtrToStringAnsi((System.IntPtr)ptrIn);
                     }
                 }
             }

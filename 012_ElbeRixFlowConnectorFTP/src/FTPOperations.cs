@@ -307,8 +307,7 @@ namespace ElbeRix.Flow.Connector.FTP
             {
                 return ExecuteFtpOperation(() =>
                 {
-                    var serverSystem = ftpsClient.GetServerSystem();
-                    return serverSystem;
+                    return ftpsClient.GetServerSystem();
                 }, nameof(GetServerSystem));
             }
         }

@@ -40,8 +40,7 @@ namespace ElbeRix.Flow.Connector.GenerateText
 
         public IFlowConnectorTask ParseTask(XElement element)
         {
-            var task = new GenerateTextTask(GenerateTextTaskConfig.Parse(element));
-            return task;
+            return new GenerateTextTask(GenerateTextTaskConfig.Parse(element));
         }
 
         public IEnumerable<ConnectorConfigurationKey> ConfigurationKeys => ConnectorConfiguration.GetConfigurationKeys<EmptyConnectorConfiguration>();

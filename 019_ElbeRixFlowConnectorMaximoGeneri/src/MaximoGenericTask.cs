@@ -123,8 +123,7 @@ namespace ElbeRix.Flow.Connector.MaximoGeneric
                 using (var reader = new MaximoTableTrinketReader(result.CreateDataReader(), columnNames, treasurer))
                 {
                     var treasure = await TreasureTableTrinketDataProvider.FromReader(reader, columnNames, treasurer, packingKit);
-                    var trinket = new TableTrinket(treasure);
-                    return trinket;
+                    return new TableTrinket(treasure);
                 }
             }
         }

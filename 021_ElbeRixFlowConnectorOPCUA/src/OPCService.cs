@@ -294,8 +294,7 @@ namespace ElbeRix.Flow.Connector.OPCUA
 
             // Utils.Browse follows continuation points, so the returned collection holds all
             // references rather than a single server page.
-            ReferenceDescriptionCollection references = Utils.Browse(CurrentSession, nodesToBrowse, false);
-            return references;
+            return Utils.Browse(CurrentSession, nodesToBrowse, false);
         }
 
         /// <summary>
@@ -327,8 +326,7 @@ namespace ElbeRix.Flow.Connector.OPCUA
             // Organizes second. A node reached by both reference types can appear twice.
             nodesToBrowse.Add(nodeToBrowse2);
 
-            ReferenceDescriptionCollection references = Utils.Browse(CurrentSession, nodesToBrowse, false);
-            return references;
+            return Utils.Browse(CurrentSession, nodesToBrowse, false);
         }
 
         /// <summary>
@@ -336,8 +334,7 @@ namespace ElbeRix.Flow.Connector.OPCUA
         /// </summary>
         public DataValue ReadValue(NodeId sourceId)
         {
-            var result = CurrentSession.ReadValue(sourceId);
-            return result;
+            return CurrentSession.ReadValue(sourceId);
         }
 
         /// <summary>
@@ -593,8 +590,7 @@ namespace ElbeRix.Flow.Connector.OPCUA
             BrowseDescriptionCollection nodesToBrowse = new BrowseDescriptionCollection();
             nodesToBrowse.Add(nodeToBrowse);
 
-            ReferenceDescriptionCollection references = Utils.Browse(CurrentSession, nodesToBrowse, false);
-            return references;
+            return Utils.Browse(CurrentSession, nodesToBrowse, false);
         }
 
         protected virtual void Dispose(bool disposing)

@@ -75,8 +75,7 @@ namespace ElbeRix.Flow.Connector.OPCUA
             var sessionCacheKeyStr = $"{this._connectorName}__{connectorConfiguration.ServerUrl}__{connectorConfiguration.UseSecurity}__" +
                                      $"{connectorConfiguration.CacheMetadata}__{connectorConfiguration.AppConfigLastSavedTimeStamp}__{sessionConfiguration.SessionTimeout}";
             // Base64 keeps the key to one fixed character set whatever the URL or name contains.
-            var sessionCacheKey = Convert.ToBase64String(Encoding.UTF8.GetBytes(sessionCacheKeyStr));
-            return sessionCacheKey;
+            return Convert.ToBase64String(Encoding.UTF8.GetBytes(sessionCacheKeyStr));
         }
         
         private static TimeSpan GetTimeout(SessionConfiguration sessionConfiguration) {

@@ -185,8 +185,7 @@ namespace ElbeRix.Flow.Connector.OPCUA
                             build.With(multiOutputDescription[i + 3].Identifier, DLLConverter.ConvertToTrinket(multiOutputDescription[i + 3].DotNetType, results[i], multiOutputDescription[i + 3], treasurer, tableTrinketFactory));
                         }
 
-                        var apiProcessorOutput = build.ToTrinket();
-                        return apiProcessorOutput;
+                        return build.ToTrinket();
                     }
                     // Any other output description is a configuration error and is turned into an
                     // error result by the catch below.
@@ -261,8 +260,7 @@ namespace ElbeRix.Flow.Connector.OPCUA
                     build.With(multiOPCMethodOutputDescription[i].Identifier, "");
                 }
 
-                var apiProcessorOutput = build.ToTrinket();
-                return apiProcessorOutput;
+                return build.ToTrinket();
             }
 
             //Rest of the output methods

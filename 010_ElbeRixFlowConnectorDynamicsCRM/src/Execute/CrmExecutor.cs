@@ -42,8 +42,7 @@ namespace ElbeRix.Flow.Connector.Dynamics.CRM.Execute {
                 {
                     MetadataItems = MetadataItems.All
                 };
-                var metaResponse = (RetrieveAllEntitiesResponse)service.Execute(metaRequest);
-                return metaResponse;
+                return (RetrieveAllEntitiesResponse)service.Execute(metaRequest);
             }
             catch (Exception ex)
             {

@@ -14,8 +14,7 @@ namespace ElbeRix.Flow.Connector.Dynamics.CRM.Execute {
         }
 
         static string GetAttributes(CrmTaskConfig taskConfig) {
-            var current = taskConfig.OparationAttributes.Aggregate(string.Empty, (text, attribute) => text + $"<attribute name=\"{attribute.Name}\" />");
-            return current;
+            return taskConfig.OparationAttributes.Aggregate(string.Empty, (text, attribute) => text + $"<attribute name=\"{attribute.Name}\" />");
         }
 
         static string GeOrders(CrmTaskConfig taskConfig) {

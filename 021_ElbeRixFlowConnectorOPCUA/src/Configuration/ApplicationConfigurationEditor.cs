@@ -132,19 +132,16 @@ namespace ElbeRix.Flow.Connector.OPCUA.Configuration
                     // Client, trace and quota settings need no special rows, so a plain reflecting
                     // adapter is enough for each.
                     case nameof(ApplicationConfigurationWrapper.ClientConfiguration):
-                        var clientConfigAdapter = new ReflectingPropertyGridAdapter(ApplicationConfiguration.ClientConfiguration);
-                        e2.SubAdapter = clientConfigAdapter;
+                        e2.SubAdapter = new ReflectingPropertyGridAdapter(ApplicationConfiguration.ClientConfiguration);
                         break;
                     case nameof(ApplicationConfigurationWrapper.TransportConfigurations):
                         ManageTransportConfigurations(e2);
                         break;
                     case nameof(ApplicationConfigurationWrapper.TraceConfiguration):
-                        var traceConfigAdapter = new ReflectingPropertyGridAdapter(ApplicationConfiguration.TraceConfiguration);
-                        e2.SubAdapter = traceConfigAdapter;
+                        e2.SubAdapter = new ReflectingPropertyGridAdapter(ApplicationConfiguration.TraceConfiguration);
                         break;
                     case nameof(ApplicationConfigurationWrapper.TransportQuotas):
-                        var transportQuotasAdapter = new ReflectingPropertyGridAdapter(ApplicationConfiguration.TransportQuotas);
-                        e2.SubAdapter = transportQuotasAdapter;
+                        e2.SubAdapter = new ReflectingPropertyGridAdapter(ApplicationConfiguration.TransportQuotas);
                         break;
                 }
             };
