@@ -128,16 +128,16 @@ namespace ElbeRix.Flow.Connector.Database
                         // The end index comes from the first newline in the whole message; if that
                         // newline comes before the match, the length is negative and Substring
                         // throws.
-                        var bla = message.IndexOf('\n') > -1 ? message.Substring(m.Index + start, message.IndexOf("\n", StringComparison.Ordinal) - (m.Index + start)).Trim() : message.Substring(m.Index + start).Trim();
+                        var errorText = message.IndexOf('\n') > -1 ? message.Substring(m.Index + start, message.IndexOf("\n", StringComparison.Ordinal) - (m.Index + start)).Trim() : message.Substring(m.Index + start).Trim();
 
-                        if (!bla.Contains(':'))
+                        if (!errorText.Contains(':'))
                         {
-                            return bla.Trim();
+                            return errorText.Trim();
                         }
 
                         // Keeps what follows the first colon. For example " ORA-06512: at line 3"
                         // gives "at line 3".
-                        return bla.Substring(bla.IndexOf(':') + 1).Trim();
+                        return errorText.Substring(errorText.IndexOf(':') + 1).Trim();
                     }
                     else
                     {

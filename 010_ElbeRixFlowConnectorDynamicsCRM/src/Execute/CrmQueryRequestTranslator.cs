@@ -8,7 +8,7 @@ namespace ElbeRix.Flow.Connector.Dynamics.CRM.Execute {
         public static string TranslateTaskConfigToFetchXml(CrmTaskConfig taskConfig) {
             return $@"<fetch distinct=""false"" mapping=""logical"">
                                     <entity name=""{taskConfig.EntityName}"">
-                                     {GetAttributes(taskConfig)}{GetFilters(taskConfig)}{GeOrders(taskConfig)}
+                                     {GetAttributes(taskConfig)}{GetFilters(taskConfig)}{GetOrders(taskConfig)}
                                     </entity>
                                    </fetch>";
         }
@@ -17,7 +17,7 @@ namespace ElbeRix.Flow.Connector.Dynamics.CRM.Execute {
             return taskConfig.OparationAttributes.Aggregate(string.Empty, (text, attribute) => text + $"<attribute name=\"{attribute.Name}\" />");
         }
 
-        static string GeOrders(CrmTaskConfig taskConfig) {
+        static string GetOrders(CrmTaskConfig taskConfig) {
             var fetchOrders = string.Empty;
             foreach (var order in taskConfig.OperationOrders) {
                 var descending = order.Type == CrmService.OrderType.Descending ? "true" : "false";
