@@ -232,7 +232,7 @@ namespace ElbeRix.Flow.Connector.BarTender
 				{
 					// The first text file connection gets the bare identifier and later ones get a
 					// numeric suffix: the first is unsuffixed, then "1", "2", and so on.
-					var tfc = ElbeRix.Flow.ApiConnector.AssemblyApi.DLLConverter.GetInputParameterDescription("tdii268BFD2294C348A5A8C8F90AEA78E26C" + (textFileIndex <= 0 ? "" : textFileIndex.ToString()), "Text file database (" + dbc.Name + ")", false, typeof(ElbeRix.Flow.Connector.BarTender.Model.TextFileDatabaseConnection), (string[]) null, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public);
+					var tfc = ElbeRix.Flow.ApiConnector.AssemblyApi.DLLConverter.GetInputParameterDescription("tdii268BFD2294C348A5A8C8F90AEA78E26C" + (textFileIndex <= 0 ? "" : textFileIndex.ToString()), "Text file database (" + dbc.Name + ")", false, typeof(ElbeRix.Flow.Connector.BarTender.Model.TextFileDatabaseConnection), null, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public);
 					textFileIndex++;
 					tfc.RuntimeValue = RuntimeConfigurationBuilder.CustomRecordMapping;
 					tfc.InputParameterDescriptions.GetByIdentifier("FileName").RuntimeValue = RuntimeConfigurationBuilder.WithValue(RuntimeConfigurationBuilder.Constant, dbc.FileName);
@@ -265,7 +265,7 @@ namespace ElbeRix.Flow.Connector.BarTender
 				var otherIndex = 0;
 				foreach (var dbc in otherParameters)
 				{
-					var otherC = ElbeRix.Flow.ApiConnector.AssemblyApi.DLLConverter.GetInputParameterDescription("diiA8BA334A71AD4C66ACD94EEFE318AC97" + (otherIndex <= 0 ? "" : otherIndex.ToString()), "Database connection (" + dbc.Type + ", " + dbc.Name + ")", false, typeof(ElbeRix.Flow.Connector.BarTender.Model.DatabaseConnection), (string[]) null, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public);
+					var otherC = ElbeRix.Flow.ApiConnector.AssemblyApi.DLLConverter.GetInputParameterDescription("diiA8BA334A71AD4C66ACD94EEFE318AC97" + (otherIndex <= 0 ? "" : otherIndex.ToString()), "Database connection (" + dbc.Type + ", " + dbc.Name + ")", false, typeof(ElbeRix.Flow.Connector.BarTender.Model.DatabaseConnection), null, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public);
 					otherIndex++;
 					// Other connections start unassigned, while text file connections use a custom
 					// record mapping. Their constant sub-values only pre-fill the fields once the
@@ -291,7 +291,7 @@ namespace ElbeRix.Flow.Connector.BarTender
 				// The image preview settings do not depend on the document, so they are built
 				// after the engine has been stopped.
 				var printToImage =
-					ElbeRix.Flow.ApiConnector.AssemblyApi.DLLConverter.GetInputParameterDescription("ipii0DA793ABAF8244A8BD71D27A54E8EB29", "Print to image preview", false, typeof(ElbeRix.Flow.Connector.BarTender.Model.SaveToImageSettings), (string[]) null, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public);
+					ElbeRix.Flow.ApiConnector.AssemblyApi.DLLConverter.GetInputParameterDescription("ipii0DA793ABAF8244A8BD71D27A54E8EB29", "Print to image preview", false, typeof(ElbeRix.Flow.Connector.BarTender.Model.SaveToImageSettings), null, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public);
 				// Only members with a non-blank default value get that default as a constant, and
 				// the rest stay as DLLConverter left them.
 				foreach (var i in printToImage.InputParameterDescriptions)

@@ -58,7 +58,7 @@ namespace ElbeRix.Flow.Connector.BarTender.Contracts
             {
                 DefaultValue = ""
             };
-            ((MethodParameterDescription)printer).DotNetType = typeof(string);
+            printer.DotNetType = typeof(string);
             // Constant runtime mode gives the same value on every run unless the workflow binds a
             // variable.
             printer.RuntimeValue = new RuntimeConfiguration
@@ -72,7 +72,7 @@ namespace ElbeRix.Flow.Connector.BarTender.Contracts
             {
                 DefaultValue = ""
             };
-            ((MethodParameterDescription)printJob).DotNetType = typeof(string);
+            printJob.DotNetType = typeof(string);
             printJob.RuntimeValue = new RuntimeConfiguration
             {
                 Mode = RuntimeMode.Constant,
@@ -85,7 +85,7 @@ namespace ElbeRix.Flow.Connector.BarTender.Contracts
             {
                 DefaultValue = ""
             };
-            ((MethodParameterDescription)password).DotNetType = typeof(string);
+            password.DotNetType = typeof(string);
             password.RuntimeValue = new RuntimeConfiguration
             {
                 Mode = RuntimeMode.Constant,
@@ -99,7 +99,7 @@ namespace ElbeRix.Flow.Connector.BarTender.Contracts
             {
                 DefaultValue = "1"
             };
-            ((MethodParameterDescription)identicalCopies).DotNetType = typeof(int);
+            identicalCopies.DotNetType = typeof(int);
             identicalCopies.RuntimeValue = new RuntimeConfiguration {
                 Mode = RuntimeMode.Constant,
                 Value = "1" };

@@ -41,17 +41,15 @@ namespace ElbeRix.Flow.Connector.OPCUA.Configuration
         [DisplayName("Store path")]
         public string StorePath
         {
-            // The trust list is treated as a store identifier to reach its path and validation
-            // options.
-            get => ((CertificateStoreIdentifier) OPCType).StorePath;
-            set => ((CertificateStoreIdentifier) OPCType).StorePath = value;
+            get => OPCType.StorePath;
+            set => OPCType.StorePath = value;
         }
 
         [DisplayName("Validation options")]
         public CertificateValidationOptionsWrapper ValidationOptions
         {
-            get => (CertificateValidationOptionsWrapper)((CertificateStoreIdentifier) OPCType).ValidationOptions;
-            set => ((CertificateStoreIdentifier) OPCType).ValidationOptions = (CertificateValidationOptions)value;
+            get => (CertificateValidationOptionsWrapper)OPCType.ValidationOptions;
+            set => OPCType.ValidationOptions = (CertificateValidationOptions)value;
         }
 
         [DisplayName("Trusted certificates")]

@@ -164,14 +164,13 @@ namespace ElbeRix.Flow.Connector.Database.Validation
 				if (syntaxErrors.Any())
 				{
 					errors.AddRange(syntaxErrors
-						.Select((System.Func<TSyntaxError, DataBaseCommandSqlValidationError>)
-							(error => new DataBaseCommandSqlValidationError(
+						.Select(error => new DataBaseCommandSqlValidationError(
 								error.XPosition,
 								error.YPosition,
 								-1,
 								parser.ErrorMessages,
 								error.Token,
-								SqlValidationErrorType.SyntaxError)))
+								SqlValidationErrorType.SyntaxError))
 						.ToList());
 				}
 			}
