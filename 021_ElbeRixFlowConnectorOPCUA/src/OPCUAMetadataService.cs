@@ -295,8 +295,8 @@ namespace ElbeRix.Flow.Connector.OPCUA
                                             // The data type identifier is cast straight to uint,
                                             // so this assumes a numeric NodeId; a string, GUID or
                                             // opaque identifier throws InvalidCastException here.
-                                            var arguementType = (uint)argument.DataType.Identifier;
-                                            var value = DLLConverter.GetInputParameterDescription(argument.Name, argument.Name, true, TypeConvert.GetOPCType(arguementType));
+                                            var argumentType = (uint)argument.DataType.Identifier;
+                                            var value = DLLConverter.GetInputParameterDescription(argument.Name, argument.Name, true, TypeConvert.GetOPCType(argumentType));
                                             parameters.Add(value);
                                         }
                                     }
@@ -327,9 +327,9 @@ namespace ElbeRix.Flow.Connector.OPCUA
                                     {
                                         if (v.Body is Argument argument)
                                         {
-                                            var arguementType = TypeConvert.GetOPCType((uint)argument.DataType.Identifier);
+                                            var argumentType = TypeConvert.GetOPCType((uint)argument.DataType.Identifier);
                                             outputDescription.ComplexContents.Add(
-                                                DLLConverter.GetOutputParamterDescription(argument.Name, argument.Name, arguementType));
+                                                DLLConverter.GetOutputParamterDescription(argument.Name, argument.Name, argumentType));
                                         }
                                     }
                                 }

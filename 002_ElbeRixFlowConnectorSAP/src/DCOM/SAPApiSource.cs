@@ -102,11 +102,11 @@ namespace ElbeRix.Flow.Connector.SAP.DCOM
         }
    
         /// <summary>
-        /// With executeFuction true, a failed logon does not throw here. The later function calls
+        /// With executeFunction true, a failed logon does not throw here. The later function calls
         /// then run against an unconnected session. When user is empty, the configured user and
         /// password replace both arguments, so a password passed with no user is ignored.
         /// </summary>
-        public void InitConnection(string user = null, string pwd = null, bool executeFuction = false)
+        public void InitConnection(string user = null, string pwd = null, bool executeFunction = false)
         {
             if (string.IsNullOrEmpty(user))
             {
@@ -134,7 +134,7 @@ namespace ElbeRix.Flow.Connector.SAP.DCOM
              // loggedIn holds the Logon result even when the connection check below throws. A
              // failed logon therefore leaves loggedIn false, and the next caller tries again.
              loggedIn = connection.Logon(0, true);
-            if (connection.IsConnected != SAPLogonCtrl.CRfcConnectionStatus.tloRfcConnected && !executeFuction)
+            if (connection.IsConnected != SAPLogonCtrl.CRfcConnectionStatus.tloRfcConnected && !executeFunction)
             {
                 throw new AuthenticationFailedException();
             }

@@ -123,9 +123,9 @@ namespace ElbeRix.Flow.Connector.OPCUA.Contracts
             }
 
             // add all serveraggregates to possibilities
-            var availibleAggregates = service.GetServerCapabilitiesAggregateFunctions();
+            var availableAggregates = service.GetServerCapabilitiesAggregateFunctions();
 
-            aggregateMethod.AllowedValues = availibleAggregates
+            aggregateMethod.AllowedValues = availableAggregates
                 .Select(a => a.DisplayName).ToArray();
         }
     }
