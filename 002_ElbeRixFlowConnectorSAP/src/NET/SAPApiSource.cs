@@ -347,12 +347,12 @@ namespace ElbeRix.Flow.Connector.SAP.NET
                         // created from the table.
                         dr.AcceptChanges();
 
-                        IEnumerable<string> po = dr.Columns.Cast<DataColumn>().Select(c => c.ColumnName).ToList();
-                        this.Log("\t\tOutput table {0} {1} ", dr.TableName, po.Count());
-                        using (DataTableTrinketReader reader = new DataTableTrinketReader(dr.CreateDataReader(), po))
+                        IEnumerable<string> columnNames = dr.Columns.Cast<DataColumn>().Select(c => c.ColumnName).ToList();
+                        this.Log("\t\tOutput table {0} {1} ", dr.TableName, columnNames.Count());
+                        using (DataTableTrinketReader reader = new DataTableTrinketReader(dr.CreateDataReader(), columnNames))
                         {
-                            var otherThanFirst = await TreasureTableTrinketDataProvider.FromReader(reader, po, treasurer, packingKit);
-                            yield return new KeyValuePair<string, Trinket>(dr.TableName, new TableTrinket(otherThanFirst));
+                            var treasure = await TreasureTableTrinketDataProvider.FromReader(reader, columnNames, treasurer, packingKit);
+                            yield return new KeyValuePair<string, Trinket>(dr.TableName, new TableTrinket(treasure));
                         };
                     }
                 } finally {
