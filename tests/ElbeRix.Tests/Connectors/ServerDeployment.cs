@@ -40,7 +40,7 @@ namespace ElbeRix.Tests.Connectors
                 repo = Path.GetDirectoryName(repo) ?? throw new InvalidOperationException("ElbeRix.sln not found above the test output.");
             }
 
-            var web = Path.Combine(repo, "068_ElbeRixFlowServer");
+            var web = Path.Combine(repo, "ElbeRix.Flow.Server");
             root = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "flow-deployment-" + Guid.NewGuid().ToString("N"))).FullName;
             Bin = Path.Combine(root, "bin");
             foreach (var file in Directory.GetFiles(Path.Combine(web, "bin"), "*", SearchOption.AllDirectories))

@@ -45,8 +45,8 @@ namespace ElbeRix.Tests.Portal
             Portal = "http://127.0.0.1:" + FreePort();
             try
             {
-                Start(repo, Path.Combine(repo, "068_ElbeRixFlowServer"), Server, "flowPortalAddress", Portal, "Default.aspx", "Connectors.xml");
-                Start(repo, Path.Combine(repo, "077_ElbeRixPortal", "host"), Portal, "flowServerAddress", Server);
+                Start(repo, Path.Combine(repo, "ElbeRix.Flow.Server"), Server, "flowPortalAddress", Portal, "Default.aspx", "Connectors.xml");
+                Start(repo, Path.Combine(repo, "ElbeRix.Portal", "host"), Portal, "flowServerAddress", Server);
                 Wait(Server + "/Default.aspx");
                 Wait(Portal + "/api/isAlive");
                 Sitting = SignIn().GetAwaiter().GetResult();

@@ -50,7 +50,7 @@ namespace ElbeRix.Tests.Server
                 repo = Path.GetDirectoryName(repo) ?? throw new InvalidOperationException("ElbeRix.sln not found above the test output.");
             }
 
-            var web = Path.Combine(repo, "068_ElbeRixFlowServer");
+            var web = Path.Combine(repo, "ElbeRix.Flow.Server");
             root = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "flow-server-" + Guid.NewGuid().ToString("N"))).FullName;
             foreach (var file in new[] { "Web.config", "Global.asax", "Default.aspx", "Connectors.xml" })
             {
