@@ -17,9 +17,10 @@ using ElbeRix.Framework.Diagnostic;
 namespace ElbeRix.Tests.Connectors
 {
     /// <summary>
-    /// A fresh copy of the server's deployment (068's bin with Connectors.xml; Web.config, with the given appSettings
-    /// replaced, as the configuration) and an application domain on it, in which connectors are created from the
-    /// registered species as the server's ConnectorTaskService creates them. Nothing is loaded from the test's output.
+    /// A fresh copy of the server's deployment (ElbeRix.Flow.Server's bin with Connectors.xml; Web.config, with the
+    /// given appSettings replaced, as the configuration) and an application domain on it, in which connectors are
+    /// created from the registered species as the server's ConnectorTaskService creates them. Nothing is loaded from
+    /// the test's output.
     /// </summary>
     public sealed class ServerDeployment : IDisposable
     {
@@ -39,7 +40,7 @@ namespace ElbeRix.Tests.Connectors
                 repo = Path.GetDirectoryName(repo) ?? throw new InvalidOperationException("ElbeRix.sln not found above the test output.");
             }
 
-            var web = Path.Combine(repo, "068_ElbeRixFlowServer");
+            var web = Path.Combine(repo, "ElbeRix.Flow.Server");
             root = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "flow-deployment-" + Guid.NewGuid().ToString("N"))).FullName;
             Bin = Path.Combine(root, "bin");
             foreach (var file in Directory.GetFiles(Path.Combine(web, "bin"), "*", SearchOption.AllDirectories))

@@ -24,9 +24,10 @@ using Xunit;
 namespace ElbeRix.Tests.Portal
 {
     /// <summary>
-    /// The server (068) and the example Portal host (077/host) in stubs/Xsp, each from a fresh copy of its web folder and
-    /// pointing at the other; a published data-source workflow "Planning" with the tables the portlets read, and one
-    /// portal tab (imported through the Portal's tab API) with a portlet of each kind configured on those tables.
+    /// The server (ElbeRix.Flow.Server) and the example Portal host (ElbeRix.Portal/host) in stubs/Xsp, each from a
+    /// fresh copy of its web folder and pointing at the other; a published data-source workflow "Planning" with the
+    /// tables the portlets read, and one portal tab (imported through the Portal's tab API) with a portlet of each kind
+    /// configured on those tables.
     /// </summary>
     public sealed class PortalFixture : IDisposable
     {
@@ -44,8 +45,8 @@ namespace ElbeRix.Tests.Portal
             Portal = "http://127.0.0.1:" + FreePort();
             try
             {
-                Start(repo, Path.Combine(repo, "068_ElbeRixFlowServer"), Server, "flowPortalAddress", Portal, "Default.aspx", "Connectors.xml");
-                Start(repo, Path.Combine(repo, "077_ElbeRixPortal", "host"), Portal, "flowServerAddress", Server);
+                Start(repo, Path.Combine(repo, "ElbeRix.Flow.Server"), Server, "flowPortalAddress", Portal, "Default.aspx", "Connectors.xml");
+                Start(repo, Path.Combine(repo, "ElbeRix.Portal", "host"), Portal, "flowServerAddress", Server);
                 Wait(Server + "/Default.aspx");
                 Wait(Portal + "/api/isAlive");
                 Sitting = SignIn().GetAwaiter().GetResult();

@@ -26,8 +26,9 @@ using Xunit;
 namespace ElbeRix.Tests.Server
 {
     /// <summary>
-    /// The built server (068) in the Xsp host on a free port, served from a fresh copy of its web folder, so its
-    /// App_Data (store, administrator ADMIN/admin, logs) belongs to this test run. Shared by the "Server" collection.
+    /// The built server (ElbeRix.Flow.Server) in the Xsp host on a free port, served from a fresh copy of its web
+    /// folder, so its App_Data (store, administrator ADMIN/admin, logs) belongs to this test run. Shared by the
+    /// "Server" collection.
     /// </summary>
     public sealed class ServerFixture : IDisposable
     {
@@ -49,7 +50,7 @@ namespace ElbeRix.Tests.Server
                 repo = Path.GetDirectoryName(repo) ?? throw new InvalidOperationException("ElbeRix.sln not found above the test output.");
             }
 
-            var web = Path.Combine(repo, "068_ElbeRixFlowServer");
+            var web = Path.Combine(repo, "ElbeRix.Flow.Server");
             root = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "flow-server-" + Guid.NewGuid().ToString("N"))).FullName;
             foreach (var file in new[] { "Web.config", "Global.asax", "Default.aspx", "Connectors.xml" })
             {
