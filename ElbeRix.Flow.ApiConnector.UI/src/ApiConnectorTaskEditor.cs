@@ -295,7 +295,7 @@ namespace ElbeRix.Flow.ApiConnector.UI
 				progressForm.AutoIncreaseProgress(100.0, 500L, 4);
 				progressForm.AddLog(OperationProgressSourceLevels.All, "Loading connector metadata");
 				metaService = factory.GetMetadataService(connector);
-				return (object)null;
+				return null;
 			}, null, (Exception exception) => true);
 			Dictionary<string, string> config = (from kvp in connector.Configuration
 				select kvp).ToDictionary((KeyValuePair<string, string> kvp) => kvp.Key, (KeyValuePair<string, string> kvp) => kvp.Value);
@@ -357,7 +357,7 @@ namespace ElbeRix.Flow.ApiConnector.UI
 						methodSelectForm.ResultMethod.Outputs = (from p in parameters
 							where p is OutputParamterDescription
 							select p).Cast<OutputParamterDescription>().ToList();
-						return (object)null;
+						return null;
 					}, null);
 				}
 				// If parameters are still missing, for instance because the request failed, the

@@ -206,7 +206,7 @@ namespace ElbeRix.Flow.ApiConnector.UI
             var text = filterBox.Text.Trim();
             tree.NodeFilter = text.Length == 0
                 ? null
-                : (Func<object, bool>)(tag => !((tag as MethodTreeModel.TagNode)?.Tag is OperationDescription operation)
+                : (tag => !((tag as MethodTreeModel.TagNode)?.Tag is OperationDescription operation)
                                               || (operation.DisplayName ?? operation.Identifier ?? string.Empty).IndexOf(text, StringComparison.OrdinalIgnoreCase) >= 0);
             tree.FullUpdate();
         }

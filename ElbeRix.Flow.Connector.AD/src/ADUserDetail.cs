@@ -18,7 +18,7 @@ namespace ElbeRix.Flow.Connector.AD
         /// Int64.MaxValue in accountExpires marks an account that never expires; the reader below
         /// compares against the same value.
         /// </summary>
-        private const long ACCOUNT_NEVER_EXPIRES = (long)9223372036854775807;
+        private const long ACCOUNT_NEVER_EXPIRES = 9223372036854775807;
 
         /// <summary> Format date like: 12/24/2010 OR "" for never expire </summary>
         public string AccountExpiry
@@ -435,7 +435,7 @@ namespace ElbeRix.Flow.Connector.AD
                 // _accountExpiry null; any other value becomes a local short date. The field is
                 // set directly, bypassing the setter's file-time conversion.
                 long expires = ADUserDetail.LongFromLargeInteger(directoryUser.Properties["accountExpires"][0]);
-                if (!expires.Equals((long)9223372036854775807))
+                if (!expires.Equals(9223372036854775807))
                 {
                     this._accountExpiry = DateTime.FromFileTime(expires).ToShortDateString();
                 }

@@ -847,7 +847,7 @@ namespace ElbeRix.Flow.Connector.Primavera
                                 {
                                     activity.FinishDate = finishDate.Value;
                                     activity.FinishDateSpecified = true;
-                                    activity.PlannedDuration = (double)Helper.GetWorkingDays(activity.StartDate, activity.FinishDate);
+                                    activity.PlannedDuration = Helper.GetWorkingDays(activity.StartDate, activity.FinishDate);
                                     activity.PlannedDurationSpecified = true;
 
                                 }

@@ -37,7 +37,7 @@ namespace ElbeRix.Flow.Connector.UI.Dynamics.CRM
             if (taskConfig.Operation == CrmOperation.NotSet || !IsEntitySelected)
                 return;
 
-            Control control = IsQueryOperation ? (Control)queryControl : noQueryControl;
+            Control control = IsQueryOperation ? queryControl : noQueryControl;
             control.Dock = DockStyle.Fill;
             operationPanel.Controls.Add(control);
         }

@@ -51,7 +51,7 @@ namespace ElbeRix.Flow.Connector.UI.Html2Pdf
                 }
                 // No variable values are supplied, so the preview is rendered from the static
                 // configuration alone.
-                foreach (var page in executor.CreatePdfFromHtml((TrinketDictionary)null).Pages)
+                foreach (var page in executor.CreatePdfFromHtml(null).Pages)
                 {
                     doc.AddPage(page);
                 }

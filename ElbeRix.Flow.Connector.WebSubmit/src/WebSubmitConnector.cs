@@ -71,7 +71,7 @@ namespace ElbeRix.Flow.Connector.WebSubmit
         {
             // Runs the async login on the thread pool and blocks for the result, so the caller
             // waits for the full request.
-            var statusrecord = (RecordTrinket) Task.Run(() =>
+            var statusrecord = Task.Run(() =>
                 WebSubmitHelper.Authenticate(GlobalConfig.AuthenticationUri, user, password,
                     GlobalConfig.Headers)).GetAwaiter().GetResult();
             // Succeeds only when the status field renders exactly as "OK".

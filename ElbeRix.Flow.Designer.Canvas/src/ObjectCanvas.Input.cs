@@ -207,7 +207,7 @@ namespace ElbeRix.Flow.Designer.Canvas
             }
             var r = item.Bounds;
             var topLeft = ScreenPointAtWorkspacePoint(r.Location);
-            _textBox.Bounds = new Rectangle((int)topLeft.X, (int)topLeft.Y, Math.Max(80, (int)(r.Width * ViewScale)), Math.Max(22, (int)(r.Height * ViewScale)));
+            _textBox.Bounds = new Rectangle(topLeft.X, topLeft.Y, Math.Max(80, (int)(r.Width * ViewScale)), Math.Max(22, (int)(r.Height * ViewScale)));
             _textBox.Text = editable.Text;
             _textBox.Visible = true;
             _textBox.Focus();
@@ -306,7 +306,7 @@ namespace ElbeRix.Flow.Designer.Canvas
                 Focus();
             }
             MouseDownPoint = e.Location;
-            _contextMenuPoint = e.Button == MouseButtons.Right ? e.Location : (Point?)null;
+            _contextMenuPoint = e.Button == MouseButtons.Right ? e.Location : null;
             var p = WorkspacePointAtScreenPoint(e.Location);
             _dragStart = _lastDrag = p;
             _dragged = false;

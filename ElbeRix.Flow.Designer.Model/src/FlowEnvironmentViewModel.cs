@@ -288,7 +288,7 @@ public class FlowEnvironmentViewModel : ITreeModel
 
 	private IEnumerable<Tuple<IdentifiableTreeNode, TreeViewAction>> MapApplicationPackageFolders(Func<SharedFlowServerObject, bool> includeServerObjects, bool includeMenuConfig, bool showApplicationPackageConfigs, Guid parentIdentifier, IDictionary<Guid, IdentifiableTreeNode> currentNodes, IDictionary<Guid, IdentifiableTreeNode> newNodeSet)
 	{
-		IEnumerable<SharedApplicationPackageFolder> packageFolders = session.ApplicationPackageConfigurationSession?.ApplicationPackageFolders.Where((SharedApplicationPackageFolder f) => ((SharedFlowServerFolder)f).ParentIdentifierOrEmptyGuid == parentIdentifier) ?? Enumerable.Empty<SharedApplicationPackageFolder>();
+		IEnumerable<SharedApplicationPackageFolder> packageFolders = session.ApplicationPackageConfigurationSession?.ApplicationPackageFolders.Where((SharedApplicationPackageFolder f) => f.ParentIdentifierOrEmptyGuid == parentIdentifier) ?? Enumerable.Empty<SharedApplicationPackageFolder>();
 		foreach (SharedApplicationPackageFolder folder in packageFolders)
 		{
 			SharedFlowServerFolder serverFolder = folder;

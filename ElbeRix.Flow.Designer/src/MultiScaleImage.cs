@@ -62,7 +62,7 @@ namespace ElbeRix.Flow.Designer
         {
             // Keeps the aspect ratio. For example, a 64x48 source scaled to width 32 gives a
             // height of 48 / (64 / 32) = 24.
-            return Scale(source, width, (int)(source.Height / ((float)source.Width / (float)width)));
+            return Scale(source, width, (int)(source.Height / (source.Width / (float)width)));
         }
 
         private static Image Scale(Image source, int width, int height)

@@ -18,7 +18,7 @@ namespace ElbeRix.Flow.Engine
             switch (value)
             {
                 case null:
-                    return IsSimple(type) || type == typeof(object) ? (Trinket)StringTrinket.Empty : NilRecordTrinket.Instance;
+                    return IsSimple(type) || type == typeof(object) ? StringTrinket.Empty : NilRecordTrinket.Instance;
                 case Trinket trinket:
                     return trinket;
                 case byte[] bytes:

@@ -106,7 +106,7 @@ namespace ElbeRix.Flow.Engine
                     {
                         return TableTrinket.Empty(nullTable.Members.Keys);
                     }
-                    return shapeOrNull is RecordVariable ? (Trinket)NilRecordTrinket.Instance : StringTrinket.Empty;
+                    return shapeOrNull is RecordVariable ? NilRecordTrinket.Instance : StringTrinket.Empty;
                 case JTokenType.Object:
                     var record = shapeOrNull as ComplexVariable;
                     return new RecordTrinket(((JObject)token).Properties().Select(p =>

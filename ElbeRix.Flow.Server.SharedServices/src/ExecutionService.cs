@@ -140,7 +140,7 @@ namespace ElbeRix.Flow.Server.SharedServices
 
             // The pickup time is stamped only when the task moves from Available. When the same
             // user reserves it again, the first pickup time is kept.
-            var pickupTime = execution.Status == SharedExecutionStatus.Available ? (DateTime?)DateTime.Now : execution.PickUpDate;
+            var pickupTime = execution.Status == SharedExecutionStatus.Available ? DateTime.Now : execution.PickUpDate;
 
             execution.ReservedBy = user.Login;
             execution.Status = SharedExecutionStatus.Reserved;

@@ -151,7 +151,7 @@ namespace CacheManager.Core
                 return;
             var item = args.CacheItem.Value as CacheItem<T>;
             var reason = args.RemovedReason == CacheEntryRemovedReason.Evicted ? CacheItemRemovedReason.Evicted : CacheItemRemovedReason.Expired;
-            OnRemoveByHandle?.Invoke(this, new CacheItemRemovedEventArgs(args.CacheItem.Key, reason, item == null ? null : (object)item.Value));
+            OnRemoveByHandle?.Invoke(this, new CacheItemRemovedEventArgs(args.CacheItem.Key, reason, item == null ? null : item.Value));
         }
     }
 }

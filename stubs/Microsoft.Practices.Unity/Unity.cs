@@ -265,7 +265,7 @@ namespace Microsoft.Practices.Unity.InterceptionExtension
             var invocation = new MethodInvocation { MethodBase = method, Target = target, Arguments = call.Args };
             var index = 0;
             GetNextHandlerDelegate getNext = null;
-            getNext = () => index < handlers.Count ? handlers[index++].Invoke : (InvokeHandlerDelegate)((input, next) => Call(method, input));
+            getNext = () => index < handlers.Count ? handlers[index++].Invoke : ((input, next) => Call(method, input));
             IMethodReturn result;
             try
             {

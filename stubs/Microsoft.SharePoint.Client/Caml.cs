@@ -84,7 +84,7 @@ namespace Microsoft.SharePoint.Client
             switch (value)
             {
                 case null: return new List<object>();
-                case FieldLookupValue lookup: return new List<object> { byId ? (object)lookup.LookupId : lookup.LookupValue };
+                case FieldLookupValue lookup: return new List<object> { byId ? lookup.LookupId : lookup.LookupValue };
                 case FieldLookupValue[] lookups: return lookups.Select(l => byId ? (object)l.LookupId : l.LookupValue).ToList();
                 case string text when text.Length == 0: return new List<object>();
                 default: return new List<object> { value };

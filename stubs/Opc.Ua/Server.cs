@@ -512,11 +512,11 @@ namespace Opc.Ua.Server
 
         private static readonly Dictionary<NodeId, Func<List<double>, double?>> Aggregates = new Dictionary<NodeId, Func<List<double>, double?>>
         {
-            { ObjectIds.AggregateFunction_Average, v => v.Count == 0 ? (double?)null : v.Average() },
-            { ObjectIds.AggregateFunction_TimeAverage, v => v.Count == 0 ? (double?)null : v.Average() },
-            { ObjectIds.AggregateFunction_Total, v => v.Count == 0 ? (double?)null : v.Sum() },
-            { ObjectIds.AggregateFunction_Minimum, v => v.Count == 0 ? (double?)null : v.Min() },
-            { ObjectIds.AggregateFunction_Maximum, v => v.Count == 0 ? (double?)null : v.Max() },
+            { ObjectIds.AggregateFunction_Average, v => v.Count == 0 ? null : v.Average() },
+            { ObjectIds.AggregateFunction_TimeAverage, v => v.Count == 0 ? null : v.Average() },
+            { ObjectIds.AggregateFunction_Total, v => v.Count == 0 ? null : v.Sum() },
+            { ObjectIds.AggregateFunction_Minimum, v => v.Count == 0 ? null : v.Min() },
+            { ObjectIds.AggregateFunction_Maximum, v => v.Count == 0 ? null : v.Max() },
             { ObjectIds.AggregateFunction_Count, v => v.Count },
             { ObjectIds.AggregateFunction_Interpolative, null }
         };

@@ -278,7 +278,7 @@ namespace P6WebServices
                 else
                 {
                     var expected = unquote(value);
-                    test = op == "=" ? (Func<string, bool>)(v => string.Equals(v, expected, StringComparison.OrdinalIgnoreCase)) : v => !string.Equals(v, expected, StringComparison.OrdinalIgnoreCase);
+                    test = op == "=" ? (v => string.Equals(v, expected, StringComparison.OrdinalIgnoreCase)) : v => !string.Equals(v, expected, StringComparison.OrdinalIgnoreCase);
                 }
                 var negated = op == "<>" || op == "!=";
                 tests.Add(r => r.TryGetValue(field, out var v) ? test(v) : negated);

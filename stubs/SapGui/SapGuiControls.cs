@@ -202,7 +202,7 @@ namespace SAPFunctionsOCX
         internal object Element(string name)
         {
             var parameter = function[name];
-            return parameter.Metadata.DataType == RfcDataType.STRUCTURE ? new Structure(parameter.GetStructure()) : (object)new Parameter(parameter);
+            return parameter.Metadata.DataType == RfcDataType.STRUCTURE ? new Structure(parameter.GetStructure()) : new Parameter(parameter);
         }
 
         public bool Call()

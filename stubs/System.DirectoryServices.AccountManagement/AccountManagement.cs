@@ -174,7 +174,7 @@ namespace System.DirectoryServices.AccountManagement
 
         private UserPrincipal(PrincipalContext context, SearchResult result) : base(context, result)
         {
-            enabled = int.TryParse(Value("userAccountControl"), out var control) ? (control & 2) == 0 : (bool?)null;
+            enabled = int.TryParse(Value("userAccountControl"), out var control) ? (control & 2) == 0 : null;
             GivenName = Value("givenName");
             Surname = Value("sn");
             EmailAddress = Value("mail");

@@ -308,7 +308,7 @@ namespace Aga.Controls.Tree.NodeControls
         protected virtual void SetCheckState(TreeNodeAdv node, CheckState value)
         {
             var current = GetValue(node);
-            SetValue(node, current is bool ? (object)(value == CheckState.Checked) : value);
+            SetValue(node, current is bool ? value == CheckState.Checked : value);
             CheckStateChanged?.Invoke(this, new TreePathEventArgs(Parent?.GetPath(node)));
         }
 

@@ -87,7 +87,7 @@ namespace ElbeRix.Controls.SplitButtonControls
         {
             modeButton.Text = isScript ? "S" : "C";
             editorPanel.Controls.Clear();
-            editorPanel.Controls.Add(isScript ? (Control)scriptControl : typeControl);
+            editorPanel.Controls.Add(isScript ? scriptControl : typeControl);
         }
 
         private void OnValueChanged(object value, bool script)

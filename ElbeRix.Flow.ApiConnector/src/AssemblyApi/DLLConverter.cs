@@ -269,7 +269,7 @@ namespace ElbeRix.Flow.ApiConnector.AssemblyApi
             {
                 var binary = trinket.ConvertToBinaryStreamTrinket(treasurerOrNull);
                 var bytes = Task.Run(async () => await binary.ToByteArray()).GetAwaiter().GetResult();
-                return type == typeof(byte[]) ? (object)bytes : new MemoryStream(bytes);
+                return type == typeof(byte[]) ? bytes : new MemoryStream(bytes);
             }
 
             if (IsSimpleType(type))

@@ -91,7 +91,7 @@ namespace Elberix.Flow.Studio.Common
 
             if (Executor.InvokeRequired)
             {
-                Executor.BeginInvoke((Action)Apply);
+                Executor.BeginInvoke(Apply);
             }
             else
             {
@@ -266,7 +266,7 @@ namespace Elberix.Flow.Studio.Common.Forms
 
             if (control.InvokeRequired)
             {
-                control.BeginInvoke((Action)Run);
+                control.BeginInvoke(Run);
             }
             else
             {

@@ -309,7 +309,7 @@ namespace ElbeRix.Flow.Connector.Primavera.Model
                                     udfDate = updValue.FinishDate;
                                 // An empty date submission is compared as null against the
                                 // stored date.
-                                udfValueChanged = Helper.IsValueChanged(udfDate, udfValue == null ? (DateTime?)null : DateTime.Parse(udfValue));
+                                udfValueChanged = Helper.IsValueChanged(udfDate, udfValue == null ? null : DateTime.Parse(udfValue));
                             }
                         }
                         else if (udfValue != null)

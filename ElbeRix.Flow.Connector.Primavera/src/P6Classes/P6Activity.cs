@@ -244,7 +244,7 @@ namespace ElbeRix.Flow.Connector.Primavera.P6Classes
         /// This assumes 8 hours per day. It returns null when RemainingDuration
         /// is null. Math.Round rounds halves to even, so 20 hours gives 2.5 and then 2.
         /// </summary>
-        public double? RemainingDurationInDays { get { return RemainingDuration.HasValue ? Math.Round(RemainingDuration.Value / 8) : (double?)null; } }
+        public double? RemainingDurationInDays { get { return RemainingDuration.HasValue ? Math.Round(RemainingDuration.Value / 8) : null; } }
 
         /// <summary>
         /// Remaining labor units

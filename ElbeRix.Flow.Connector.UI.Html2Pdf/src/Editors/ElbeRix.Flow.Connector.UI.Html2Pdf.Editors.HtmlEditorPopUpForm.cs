@@ -717,7 +717,7 @@ public partial class HtmlEditorPopUpForm : Form
             // The end is measured in characters from the source text length. Both ends are then
             // converted to bytes, because GetRange takes byte positions.
             var end = start + error.SourceText.Length;
-            var range = editor.GetRange((int)PosConverter.StringPosToBytePos(editor.Text, start), (int)PosConverter.StringPosToBytePos(editor.Text, end));
+            var range = editor.GetRange(PosConverter.StringPosToBytePos(editor.Text, start), PosConverter.StringPosToBytePos(editor.Text, end));
 
             editor.Indicators[0].Color = Color.Red;
 

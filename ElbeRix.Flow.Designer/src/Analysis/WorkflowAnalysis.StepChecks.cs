@@ -93,7 +93,7 @@ namespace ElbeRix.Flow.Designer.Analysis
                 .SelectAwait(async u => (Item: u, VariableSpace: await GetVariableSpace(u))) // Project to tuple with variable space
                 .SelectMany(u => 
                     u.Item.OutboundConnections
-                        .Select(c => ((CanvasItem)c.Arrow).Tag)
+                        .Select(c => c.Arrow.Tag)
                         .OfType<UserStepExitConfiguration>().ToAsyncEnumerable()
                         .SelectMany(configuration =>
                             new VariableReference(u.Item, nameof(UserTaskItem.Exits))
@@ -127,7 +127,7 @@ namespace ElbeRix.Flow.Designer.Analysis
                 // An arrow whose tag is not a FlowRuleCollection counts as unconditioned, as does
                 // an empty collection. Example: three arrows, one with rules, one with an empty
                 // collection and one with no tag, give a count of 2, which is a blocker.
-                int undefinedExitCount = decisionStep.OutboundConnections.Select(outcon => outcon.Arrow).OfType<SequenceArrow>().Select(sa => ((CanvasItem)sa).Tag).Count(t => (t as FlowRuleCollection)?.IsEmpty ?? true);
+                int undefinedExitCount = decisionStep.OutboundConnections.Select(outcon => outcon.Arrow).OfType<SequenceArrow>().Select(sa => sa.Tag).Count(t => (t as FlowRuleCollection)?.IsEmpty ?? true);
                 if (undefinedExitCount >= 2)
                 {
                     yield return WorkflowProblem.Blocker("There can only be one outgoing route with no conditions defined", decisionStep);
@@ -145,11 +145,11 @@ namespace ElbeRix.Flow.Designer.Analysis
                 // exits, or one unconfigured exit and one set to 1, trigger the same-priority
                 // warning.
                 var prios = userTask.OutboundConnections
-                    .Select(c => ((CanvasItem)c.Arrow).Tag as UserStepExitConfiguration)
+                    .Select(c => c.Arrow.Tag as UserStepExitConfiguration)
                     .Select(c => c?.Priority ?? 1).ToArray();
 
                 if (userTask.OutboundConnections
-                    .Select(c => ((CanvasItem)c.Arrow).Tag as UserStepExitConfiguration)
+                    .Select(c => c.Arrow.Tag as UserStepExitConfiguration)
                     .Count(c => c != null && c.IsDefault) > 1)
                 {
                     yield return WorkflowProblem.Blocker($"User step has several exits marked as 'Default'. Only one default exit is allowed!", userTask);
@@ -173,7 +173,7 @@ namespace ElbeRix.Flow.Designer.Analysis
                 .OfType<DecisionTaskItem>()
                 .ToAsyncEnumerable()
                 .SelectAwait(async d => (Item: d, VariableSpace: await GetVariableSpace(d)))
-                .SelectMany(d => d.Item.OutboundConnections.Select(c => ((CanvasItem)c.Arrow).Tag)
+                .SelectMany(d => d.Item.OutboundConnections.Select(c => c.Arrow.Tag)
                     .OfType<FlowRuleCollection>().ToAsyncEnumerable()
                     .SelectMany(ruleCollection => new VariableReference(d.Item, nameof(DecisionTaskItem.Rules)).AnalyzeFlowRuleCollectionUsage(ruleCollection, d.VariableSpace)));
         }

@@ -398,7 +398,7 @@ namespace ElbeRix.Flow.Designer
                             Tag = image.Tag,
                             Type = image.ItemType,
                             Key = image.Key,
-                            ItemColor = image.ItemColor == ImageItem.ImageItemColor.None ? (ImageItem.ImageItemColor?)null : image.ItemColor,
+                            ItemColor = image.ItemColor == ImageItem.ImageItemColor.None ? null : image.ItemColor,
                             Location = new XmlPoint { X = image.Location.X, Y = image.Location.Y },
                             Size = new XmlSize { Width = image.Size.Width, Height = image.Size.Height },
                             IncomingConnectorIds = arrows.Where(a => a.TargetItem == image && ids.ContainsKey(a)).Select(a => ids[a].ToString()).ToList(),

@@ -43,7 +43,7 @@ namespace ElbeRix.Flow.Designer.Compilation
           WorkflowItemsProvider itemsProvider,
           IEnumerable<string> returnVariableNames)
         {
-            return WorkflowCompiler.CompileForAnalysis(versionIdentifier, initialStepItem, itemsProvider, false, returnVariableNames, (Dictionary<Guid, WorkflowCompiler.IncludedWorkflowSubgraph>)null);
+            return WorkflowCompiler.CompileForAnalysis(versionIdentifier, initialStepItem, itemsProvider, false, returnVariableNames, null);
         }
 
         private static WorkflowCompilationResult CompileForAnalysis(
@@ -55,11 +55,11 @@ namespace ElbeRix.Flow.Designer.Compilation
           Dictionary<Guid, WorkflowCompiler.IncludedWorkflowSubgraph> subgraphCacheByVersion = null)
         {
             Workflow initialWorkflow = Workflow.Create(Guid.Empty, versionIdentifier, WorkflowCompiler.CompileLanes(initialStepItem));
-            WorkflowCompilationResult result = new WorkflowCompilationResult((Engine.Model.Executable)initialWorkflow, new ConnectorTaskCollection(), returnVariableNames ?? Enumerable.Empty<string>());
-            Subgraph subgraph = WorkflowCompiler.CompileSequenceGraph(initialStepItem, new Dictionary<ConnectableItem, Subgraph>(), result, true, 0, itemsProvider, new List<PublicVariableDefinition>(), compilingIncludedWorkflow, (Lane)null, string.Empty, Guid.Empty, false, Enumerable.Empty<WorkflowStep>(), subgraphCacheByVersion ?? new Dictionary<Guid, WorkflowCompiler.IncludedWorkflowSubgraph>());
+            WorkflowCompilationResult result = new WorkflowCompilationResult(initialWorkflow, new ConnectorTaskCollection(), returnVariableNames ?? Enumerable.Empty<string>());
+            Subgraph subgraph = WorkflowCompiler.CompileSequenceGraph(initialStepItem, new Dictionary<ConnectableItem, Subgraph>(), result, true, 0, itemsProvider, new List<PublicVariableDefinition>(), compilingIncludedWorkflow, null, string.Empty, Guid.Empty, false, Enumerable.Empty<WorkflowStep>(), subgraphCacheByVersion ?? new Dictionary<Guid, WorkflowCompiler.IncludedWorkflowSubgraph>());
             AnalysisEntryPoint entryPoint = new AnalysisEntryPoint(initialWorkflow);
-            FluidWorkflowBuilder.Connect<WorkflowStep>((SingleConnectionStep)entryPoint, subgraph.First, false);
-            initialWorkflow.AddEntryPoint((WorkflowEntryPoint)entryPoint);
+            FluidWorkflowBuilder.Connect<WorkflowStep>(entryPoint, subgraph.First, false);
+            initialWorkflow.AddEntryPoint(entryPoint);
             return result;
         }
 
@@ -73,10 +73,10 @@ namespace ElbeRix.Flow.Designer.Compilation
             Workflow workflow = Workflow.Create(Guid.NewGuid(), !subworkflowId.HasValue ? Guid.NewGuid() : subworkflowId.Value, WorkflowCompiler.CompileLanes(initialStepItem));
             WorkflowCompilationResult result = new WorkflowCompilationResult(workflow, new ConnectorTaskCollection(), returnVariableNames ?? Enumerable.Empty<string>());
             workflow.GlobalTypeSpace = ((InitialStepItem)initialStepItem).CachedGlobalTypeSpace;
-            Subgraph subgraph = WorkflowCompiler.CompileSequenceGraph(initialStepItem, new Dictionary<ConnectableItem, Subgraph>(), result, false, 0, itemsProvider, new List<PublicVariableDefinition>(), compilingIncludedWorkflow, (Lane)null, string.Empty, Guid.Empty, true, Enumerable.Empty<WorkflowStep>(), new Dictionary<Guid, WorkflowCompiler.IncludedWorkflowSubgraph>());
+            Subgraph subgraph = WorkflowCompiler.CompileSequenceGraph(initialStepItem, new Dictionary<ConnectableItem, Subgraph>(), result, false, 0, itemsProvider, new List<PublicVariableDefinition>(), compilingIncludedWorkflow, null, string.Empty, Guid.Empty, true, Enumerable.Empty<WorkflowStep>(), new Dictionary<Guid, WorkflowCompiler.IncludedWorkflowSubgraph>());
             UserEntryPoint userEntryPoint = new UserEntryPoint(workflow);
-            FluidWorkflowBuilder.Connect<WorkflowStep>((SingleConnectionStep)userEntryPoint, subgraph.First, false);
-            workflow.AddEntryPoint((WorkflowEntryPoint)userEntryPoint);
+            FluidWorkflowBuilder.Connect<WorkflowStep>(userEntryPoint, subgraph.First, false);
+            workflow.AddEntryPoint(userEntryPoint);
             return result;
         }
 
@@ -87,13 +87,13 @@ namespace ElbeRix.Flow.Designer.Compilation
           WorkflowModelControl editor,
           WorkflowItemsProvider itemsProvider)
         {
-            Workflow initialWorkflow = new Workflow(string.Empty, editor.WorkflowHeader.Properties.PreventUserGoBack, editor.WorkflowHeader.Properties.PreventUserToPause, languages, objectIdentifier, versionIdentifier, WorkflowCompiler.CompileLanes((ImageItem)editor.InitialStepItem));
+            Workflow initialWorkflow = new Workflow(string.Empty, editor.WorkflowHeader.Properties.PreventUserGoBack, editor.WorkflowHeader.Properties.PreventUserToPause, languages, objectIdentifier, versionIdentifier, WorkflowCompiler.CompileLanes(editor.InitialStepItem));
             InitialStepItem initialStepItem = editor.InitialStepItem;
             IEnumerable<PublicVariableDefinition> publicVariables = editor.WorkflowHeader.PublicVariables;
             if (publicVariables == null)
                 publicVariables = Enumerable.Empty<PublicVariableDefinition>();
 
-            return WorkflowCompiler.CompileForRuntime(initialWorkflow, (ImageItem)initialStepItem, itemsProvider, publicVariables, false, (Lane)null, string.Empty, (IEnumerable<string>)editor.WorkflowHeader.OutputVariableNames, versionIdentifier, true);
+            return WorkflowCompiler.CompileForRuntime(initialWorkflow, initialStepItem, itemsProvider, publicVariables, false, null, string.Empty, editor.WorkflowHeader.OutputVariableNames, versionIdentifier, true);
         }
 
         public static WorkflowCompilationResult CompileForRuntime(
@@ -108,7 +108,7 @@ namespace ElbeRix.Flow.Designer.Compilation
           string connectorIdSuffix)
         {
             Workflow initialWorkflow = Workflow.Create(objectIdentifier, versionIdentifier, mainIdentity, mainVersionIdentifier, WorkflowCompiler.CompileLanes(initialStepItem));
-            return WorkflowCompiler.CompileForRuntime(initialWorkflow, initialStepItem, itemsProvider, publicVariables, false, (Lane)null, connectorIdSuffix, returnVariableNames, versionIdentifier, false);
+            return WorkflowCompiler.CompileForRuntime(initialWorkflow, initialStepItem, itemsProvider, publicVariables, false, null, connectorIdSuffix, returnVariableNames, versionIdentifier, false);
         }
 
         public static WorkflowCompilationResult CompileForRuntime(
@@ -124,7 +124,7 @@ namespace ElbeRix.Flow.Designer.Compilation
           bool preventUserToPause)
         {
             Workflow initialWorkflow = new Workflow(applicationName, preventUserGoBack, preventUserToPause, languages, objectIdentifier, versionIdentifier, WorkflowCompiler.CompileLanes(initialStepItem));
-            return WorkflowCompiler.CompileForRuntime(initialWorkflow, initialStepItem, itemsProvider, publicVariables, false, (Lane)null, string.Empty, returnVariableNames, versionIdentifier, false);
+            return WorkflowCompiler.CompileForRuntime(initialWorkflow, initialStepItem, itemsProvider, publicVariables, false, null, string.Empty, returnVariableNames, versionIdentifier, false);
         }
 
         public static WorkflowCompilationResult CompileForRuntime(
@@ -135,13 +135,13 @@ namespace ElbeRix.Flow.Designer.Compilation
           WorkflowModelControl editor,
           WorkflowItemsProvider itemsProvider)
         {
-            Workflow initialWorkflow = new Workflow(applicationName, editor.WorkflowHeader.Properties.PreventUserGoBack, editor.WorkflowHeader.Properties.PreventUserToPause, languages, objectIdentifier, versionIdentifier, WorkflowCompiler.CompileLanes((ImageItem)editor.InitialStepItem));
+            Workflow initialWorkflow = new Workflow(applicationName, editor.WorkflowHeader.Properties.PreventUserGoBack, editor.WorkflowHeader.Properties.PreventUserToPause, languages, objectIdentifier, versionIdentifier, WorkflowCompiler.CompileLanes(editor.InitialStepItem));
             InitialStepItem initialStepItem = editor.InitialStepItem;
             IEnumerable<PublicVariableDefinition> publicVariables = editor.WorkflowHeader.PublicVariables;
             if (publicVariables == null)
                 publicVariables = Enumerable.Empty<PublicVariableDefinition>();
 
-            return WorkflowCompiler.CompileForRuntime(initialWorkflow, (ImageItem)initialStepItem, itemsProvider, publicVariables, false, (Lane)null, string.Empty, (IEnumerable<string>)editor.WorkflowHeader.OutputVariableNames, versionIdentifier, false);
+            return WorkflowCompiler.CompileForRuntime(initialWorkflow, initialStepItem, itemsProvider, publicVariables, false, null, string.Empty, editor.WorkflowHeader.OutputVariableNames, versionIdentifier, false);
         }
 
         private static WorkflowCompilationResult CompileForRuntime(
@@ -156,35 +156,35 @@ namespace ElbeRix.Flow.Designer.Compilation
           Guid versionIdentifier,
           bool debugger)
         {
-            WorkflowCompilationResult result = new WorkflowCompilationResult((Engine.Model.Executable)workflow, new ConnectorTaskCollection(), returnVariableNames ?? Enumerable.Empty<string>());
+            WorkflowCompilationResult result = new WorkflowCompilationResult(workflow, new ConnectorTaskCollection(), returnVariableNames ?? Enumerable.Empty<string>());
             PublicVariableDefinition[] publicVariableArray = publicVariables as PublicVariableDefinition[] ?? publicVariables.ToArray();
-            workflow.PublicProperties = publicVariableArray.Select<PublicVariableDefinition, PublicPropertyTemplate>((Func<PublicVariableDefinition, PublicPropertyTemplate>)(v => new PublicPropertyTemplate(v.Name, VariableUsage.Parse(v.SourcePath, WorkflowVariable.VariableType.String))));
+            workflow.PublicProperties = publicVariableArray.Select<PublicVariableDefinition, PublicPropertyTemplate>(v => new PublicPropertyTemplate(v.Name, VariableUsage.Parse(v.SourcePath, WorkflowVariable.VariableType.String)));
             workflow.GlobalTypeSpace = ((InitialStepItem)initialStepItem).CachedGlobalTypeSpace;
-            Subgraph subgraph = WorkflowCompiler.CompileSequenceGraph(initialStepItem, new Dictionary<ConnectableItem, Subgraph>(), result, false, 0, itemsProvider, publicVariableArray, compilingIncludedWorkflow, overrideLane, connectorIdSuffix, versionIdentifier, debugger, (IEnumerable<WorkflowStep>)null, new Dictionary<Guid, WorkflowCompiler.IncludedWorkflowSubgraph>());
+            Subgraph subgraph = WorkflowCompiler.CompileSequenceGraph(initialStepItem, new Dictionary<ConnectableItem, Subgraph>(), result, false, 0, itemsProvider, publicVariableArray, compilingIncludedWorkflow, overrideLane, connectorIdSuffix, versionIdentifier, debugger, null, new Dictionary<Guid, WorkflowCompiler.IncludedWorkflowSubgraph>());
             // The extra handovers are added only to a top-level workflow that already has at least
             // one handover, so a flow that never leaves its lane is unchanged.
             if (workflow.AllSteps.OfType<HandoverStep>().Any<HandoverStep>() && !compilingIncludedWorkflow)
             {
                 // A snapshot is taken because handover steps are added while iterating; steps with
                 // no outgoing connections in an offline lane are the ends of offline work.
-                foreach (WorkflowStep step in ((IEnumerable<WorkflowStep>)workflow.AllSteps.ToList<WorkflowStep>()).Where<WorkflowStep>((Func<WorkflowStep, bool>)(s => !s.HasConnections && s.Lane.Mode != LaneMode.Online)))
+                foreach (WorkflowStep step in workflow.AllSteps.ToList<WorkflowStep>().Where<WorkflowStep>(s => !s.HasConnections && s.Lane.Mode != LaneMode.Online))
                 {
                     if (step is SingleConnectionStep singleConnectionStep)
                     {
-                        FluidWorkflowBuilder.Connect<HandoverStep>(singleConnectionStep, new HandoverStep(workflow, Enumerable.Empty<string>(), false, (LocalizedTemplateString)null, (LocalizedTemplateString)null, (TemplateString)null, (TemplateString)null), false);
+                        FluidWorkflowBuilder.Connect<HandoverStep>(singleConnectionStep, new HandoverStep(workflow, Enumerable.Empty<string>(), false, null, null, null, null), false);
                     }
                     else
                     {
                         switch (step)
                         {
                             case UserStep userStep:
-                                FluidWorkflowBuilder.Connect<HandoverStep>(userStep, new HandoverStep(workflow, Enumerable.Empty<string>(), false, (LocalizedTemplateString)null, (LocalizedTemplateString)null, (TemplateString)null, (TemplateString)null));
+                                FluidWorkflowBuilder.Connect<HandoverStep>(userStep, new HandoverStep(workflow, Enumerable.Empty<string>(), false, null, null, null, null));
                                 break;
                             // An end step has no outgoing connection to add to, so the handover
                             // goes onto each of its incoming connections instead.
                             case EndStep _:
                                 foreach (Connection connection in step.IncomingConnections().ToArray<Connection>())
-                                    connection.Insert((SingleConnectionStep)new HandoverStep(workflow, Enumerable.Empty<string>(), false, (LocalizedTemplateString)null, (LocalizedTemplateString)null, (TemplateString)null, (TemplateString)null));
+                                    connection.Insert(new HandoverStep(workflow, Enumerable.Empty<string>(), false, null, null, null, null));
                                 break;
                         }
                     }
@@ -194,7 +194,7 @@ namespace ElbeRix.Flow.Designer.Compilation
             // top-level compile adds one, and its first step must be a user entry point or the
             // cast fails.
             if (!compilingIncludedWorkflow)
-                workflow.AddEntryPoint((WorkflowEntryPoint)((UserEntryPoint)subgraph.First));
+                workflow.AddEntryPoint((UserEntryPoint)subgraph.First);
             return result;
         }
 
@@ -202,10 +202,10 @@ namespace ElbeRix.Flow.Designer.Compilation
         {
             // A canvas without swimlanes still gets one lane, in the mode set on the initial item,
             // so every step has a lane.
-            return step.CanvasSwimlanes.Any<Swimlane>() ? step.CanvasSwimlanes.Select<Swimlane, Lane>(new Func<Swimlane, Lane>(WorkflowCompiler.CompileLane)) : (IEnumerable<Lane>)new Lane[1]
+            return step.CanvasSwimlanes.Any<Swimlane>() ? step.CanvasSwimlanes.Select<Swimlane, Lane>(new Func<Swimlane, Lane>(WorkflowCompiler.CompileLane)) : (new Lane[1]
             {
         new Lane(WorkflowCompiler.ConvertSwimlaneMode(step.SwimlaneMode))
-            };
+            });
         }
 
         private static Lane CompileLane(Swimlane swimlane)
@@ -213,7 +213,7 @@ namespace ElbeRix.Flow.Designer.Compilation
             Lane lane = new Lane(WorkflowCompiler.ConvertSwimlaneMode(swimlane.SwimlaneMode), swimlane.Identifier);
             // Only suitcase items with a step configuration in the lane become its offline
             // datasets.
-            foreach (SuitcaseItem boundedItem in swimlane.BoundedItems.OfType<SuitcaseItem>().Where<SuitcaseItem>((Func<SuitcaseItem, bool>)(i => i.HasStepConfiguration())))
+            foreach (SuitcaseItem boundedItem in swimlane.BoundedItems.OfType<SuitcaseItem>().Where<SuitcaseItem>(i => i.HasStepConfiguration()))
                 lane.AddOfflineDataset(new OfflineDataset(boundedItem.Configuration.OutputRecord, boundedItem.Configuration.VersionIdentifier));
             return lane;
         }
@@ -334,20 +334,20 @@ namespace ElbeRix.Flow.Designer.Compilation
             List<WorkflowCompilationResult> results = new List<WorkflowCompilationResult>();
             // Subworkflows are found through association arrows coming into the user task whose
             // other end is a subworkflow item.
-            foreach (SubworkflowItem subworkflowItem in userTaskItem.InboundConnections.Select<ConnectableItem.Connection, ArrowItem>((Func<ConnectableItem.Connection, ArrowItem>)(c => c.Arrow)).OfType<AssociationArrow>().Select<AssociationArrow, ConnectableItem>((Func<AssociationArrow, ConnectableItem>)(a => a.SinkItem)).OfType<SubworkflowItem>())
+            foreach (SubworkflowItem subworkflowItem in userTaskItem.InboundConnections.Select<ConnectableItem.Connection, ArrowItem>(c => c.Arrow).OfType<AssociationArrow>().Select<AssociationArrow, ConnectableItem>(a => a.SinkItem).OfType<SubworkflowItem>())
             {
                 // Items that have no canvas get an offscreen canvas provider first, using the
                 // subworkflow's swimlane mode.
-                if (subworkflowItem.Configuration.Items.Any<CanvasItem>((Func<CanvasItem, bool>)(c => c.Canvas == null)))
+                if (subworkflowItem.Configuration.Items.Any<CanvasItem>(c => c.Canvas == null))
                 {
-                    OffscreenCanvasProvider canvasProvider = new OffscreenCanvasProvider((IEnumerable<Swimlane>)new List<Swimlane>(), (IEnumerable<CanvasItem>)subworkflowItem.Configuration.Items, new SwimlaneMode?(subworkflowItem.SwimlaneMode), new SwimlaneMode?());
-                    subworkflowItem.Configuration.Items.ForEach((Action<CanvasItem>)(i => i.SetCanvasProvider((ICanvasProvider)canvasProvider)));
+                    OffscreenCanvasProvider canvasProvider = new OffscreenCanvasProvider(new List<Swimlane>(), subworkflowItem.Configuration.Items, new SwimlaneMode?(subworkflowItem.SwimlaneMode), new SwimlaneMode?());
+                    subworkflowItem.Configuration.Items.ForEach(i => i.SetCanvasProvider(canvasProvider));
                 }
                 ISubTaskItem subTaskItem = subworkflowItem.GetSubTaskItem(userTaskItem);
                 IEnumerable<string> names = subTaskItem.WorkflowOutputVariables ?? Enumerable.Empty<string>();
                 // First throws if the subworkflow has no initial step item.
                 InitialStepItem initialStepItem = subworkflowItem.Configuration.Items.OfType<InitialStepItem>().First<InitialStepItem>();
-                WorkflowCompilationResult resultForSubgraph = forDebug ? WorkflowCompiler.CompileForDebug((ImageItem)initialStepItem, itemsProvider, false, names, new Guid?(subworkflowItem.Configuration.SubworkflowIdentifier)) : WorkflowCompiler.CompileForAnalysis(Guid.NewGuid(), (ImageItem)initialStepItem, itemsProvider, false, names, subgraphCacheByVersion);
+                WorkflowCompilationResult resultForSubgraph = forDebug ? WorkflowCompiler.CompileForDebug(initialStepItem, itemsProvider, false, names, new Guid?(subworkflowItem.Configuration.SubworkflowIdentifier)) : WorkflowCompiler.CompileForAnalysis(Guid.NewGuid(), initialStepItem, itemsProvider, false, names, subgraphCacheByVersion);
                 resultForSubgraph.SubworkflowId = new Guid?(subworkflowItem.Configuration.SubworkflowIdentifier);
                 result.AddSubWorkflowCompilationResult(subworkflowItem, resultForSubgraph);
                 results.Add(resultForSubgraph);
@@ -414,15 +414,15 @@ namespace ElbeRix.Flow.Designer.Compilation
             Subgraph subgraph;
             // Items reached again through another path or a loop reuse their compiled subgraph, so
             // each canvas item becomes exactly one step group.
-            if (history.TryGetValue((ConnectableItem)canvasItem, out subgraph))
+            if (history.TryGetValue(canvasItem, out subgraph))
                 return subgraph;
             int parallelity = incomingParallelity;
             Subgraph compiled;
-            WorkflowCompiler.IncludedWorkflowSubgraph subworkflowSubgraph = (WorkflowCompiler.IncludedWorkflowSubgraph)null;
+            WorkflowCompiler.IncludedWorkflowSubgraph subworkflowSubgraph = null;
             PublicVariableDefinition[] publicVariableDefinitions = publicVariables as PublicVariableDefinition[] ?? publicVariables.ToArray<PublicVariableDefinition>();
             // Items with data sources are compiled as data chains; the initial step builds a
             // separate seed workflow, unless the compile is for analysis.
-            if (((IEnumerable<ConnectableItem>)canvasItem.DataSources()).Any<ConnectableItem>())
+            if (canvasItem.DataSources().Any<ConnectableItem>())
             {
                 if (canvasItem is InitialStepItem initialStepItem && !forAnalysis)
                 {
@@ -430,16 +430,16 @@ namespace ElbeRix.Flow.Designer.Compilation
                     // Seeds run in a copy of the initial item's swimlane only when that lane runs
                     // seeds offline; otherwise in an online lane with the swimlane identity, or a
                     // new identity when there is no swimlane.
-                    Lane lane = ((CanvasItem)initialStepItem).ParentSwimlane?.RunSeedsOffline ?? false ? WorkflowCompiler.CompileLane(((CanvasItem)initialStepItem).ParentSwimlane) : new Lane(LaneMode.Online, ((CanvasItem)initialStepItem).ParentSwimlane?.Identifier ?? Guid.NewGuid());
-                    WorkflowCompilationResult resultForSubgraph = new WorkflowCompilationResult((Engine.Model.Executable)Workflow.Create(Guid.NewGuid(), Guid.NewGuid(), ((Engine.Model.Executable)result.Workflow).Identity, ((Engine.Model.Executable)result.Workflow).Version.GetValueOrDefault(), lane.Yield<Lane>()), new ConnectorTaskCollection(), Enumerable.Empty<string>());
-                    Subgraph seedGraph = WorkflowCompiler.CompileDataGraph((ImageItem)initialStepItem, resultForSubgraph, false, itemsProvider, 0, versionIdentifier, connectorIdSuffix, debugger, subgraphCacheByVersion);
-                    FluidWorkflowBuilder.Connect<WorkflowStep>((SingleConnectionStep)resultForSubgraph.Workflow.AddEntryPoint((WorkflowEntryPoint)new UserEntryPoint(resultForSubgraph.Workflow)), seedGraph.First, false);
+                    Lane lane = initialStepItem.ParentSwimlane?.RunSeedsOffline ?? false ? WorkflowCompiler.CompileLane(initialStepItem.ParentSwimlane) : new Lane(LaneMode.Online, initialStepItem.ParentSwimlane?.Identifier ?? Guid.NewGuid());
+                    WorkflowCompilationResult resultForSubgraph = new WorkflowCompilationResult(Workflow.Create(Guid.NewGuid(), Guid.NewGuid(), result.Workflow.Identity, ((Engine.Model.Executable)result.Workflow).Version.GetValueOrDefault(), lane.Yield<Lane>()), new ConnectorTaskCollection(), Enumerable.Empty<string>());
+                    Subgraph seedGraph = WorkflowCompiler.CompileDataGraph(initialStepItem, resultForSubgraph, false, itemsProvider, 0, versionIdentifier, connectorIdSuffix, debugger, subgraphCacheByVersion);
+                    FluidWorkflowBuilder.Connect<WorkflowStep>(resultForSubgraph.Workflow.AddEntryPoint(new UserEntryPoint(resultForSubgraph.Workflow)), seedGraph.First, false);
                     IEnumerable<string> seedReturnVariableNames = Enumerable.Empty<string>();
                     if (initialStepConfiguration.SeedTableSourceOrNull != null)
-                        seedReturnVariableNames = (IEnumerable<string>)new string[1]
+                        seedReturnVariableNames = (new string[1]
                         {
               RecordVariable.SeedRecordTableMember
-                        };
+                        });
                     EndStep step = new EndStep(resultForSubgraph.Workflow, seedReturnVariableNames, Guid.Empty, Guid.Empty, VariableMappingCollection.Empty());
                     // With a seed table source, the seed workflow assigns that table to the seed
                     // record member before it ends and returns that member; otherwise it ends
@@ -447,13 +447,13 @@ namespace ElbeRix.Flow.Designer.Compilation
                     if (initialStepConfiguration.SeedTableSourceOrNull != null)
                     {
                         AssignmentStep assignmentStep = new AssignmentStep(resultForSubgraph.Workflow, new Assignment(RecordVariable.SeedRecordTableMember, (TemplateString)("{" + initialStepConfiguration.SeedTableSourceOrNull.VariableUsage?.ToString() + "}")));
-                        FluidWorkflowBuilder.Connect<EndStep>((SingleConnectionStep)assignmentStep, step, false);
+                        FluidWorkflowBuilder.Connect<EndStep>(assignmentStep, step, false);
                         // The last step of the seed chain is replaced so that the chain ends in
                         // the assignment and end step.
-                        seedGraph.Last.Replace((WorkflowStep)assignmentStep);
+                        seedGraph.Last.Replace(assignmentStep);
                     }
                     else
-                        seedGraph.Last.Replace((WorkflowStep)step);
+                        seedGraph.Last.Replace(step);
                     // The seed workflow is embedded in the main workflow, and its connector tasks
                     // and seed connector instances are merged into the main result.
                     result.Workflow.EmbedWorkflow(resultForSubgraph.Workflow);
@@ -464,14 +464,14 @@ namespace ElbeRix.Flow.Designer.Compilation
                     // identifier, so Value does not fail here.
                     result.SeedWorkflowVersion = new Guid?(version.Value);
                     result.SeedKeyName = initialStepConfiguration.SeedTableKeyOrNull?.VariableUsage.ToString();
-                    compiled = new Subgraph(WorkflowCompiler.CompileCanvasItem((ImageItem)initialStepItem, result, false, itemsProvider, compilingIncludedWorkflow, overrideLane, connectorIdSuffix, versionIdentifier, debugger, Enumerable.Empty<DataNode>(), subgraphCacheByVersion));
+                    compiled = new Subgraph(WorkflowCompiler.CompileCanvasItem(initialStepItem, result, false, itemsProvider, compilingIncludedWorkflow, overrideLane, connectorIdSuffix, versionIdentifier, debugger, Enumerable.Empty<DataNode>(), subgraphCacheByVersion));
                 }
                 else
                     compiled = !forAnalysis ? WorkflowCompiler.CompileDataGraphAsDataNodes(canvasItem, result, itemsProvider, versionIdentifier, connectorIdSuffix, debugger, subgraphCacheByVersion) : WorkflowCompiler.CompileDataGraph(canvasItem, result, forAnalysis, itemsProvider, parallelity, versionIdentifier, connectorIdSuffix, debugger, subgraphCacheByVersion);
             }
             else if (canvasItem is IncludedWorkflowItem includedWorkflowItem && itemsProvider != null)
             {
-                subworkflowSubgraph = WorkflowCompiler.IncludeWorkflowPathOrNull(includedWorkflowItem, result, itemsProvider, (IEnumerable<PublicVariableDefinition>)publicVariableDefinitions, overrideLane, forAnalysis, parallelity, debugger, subgraphCacheByVersion);
+                subworkflowSubgraph = WorkflowCompiler.IncludeWorkflowPathOrNull(includedWorkflowItem, result, itemsProvider, publicVariableDefinitions, overrideLane, forAnalysis, parallelity, debugger, subgraphCacheByVersion);
                 if (subworkflowSubgraph != null)
                 {
                     compiled = subworkflowSubgraph.Subgraph;
@@ -480,9 +480,9 @@ namespace ElbeRix.Flow.Designer.Compilation
                     // connect to it directly.
                     if (forAnalysis && previousSteps.Any<WorkflowStep>())
                     {
-                        WorkflowStep includedStep = WorkflowCompiler.CompileCanvasItem((ImageItem)includedWorkflowItem, result, forAnalysis, itemsProvider, compilingIncludedWorkflow, overrideLane, connectorIdSuffix, versionIdentifier, debugger, Enumerable.Empty<DataNode>(), subgraphCacheByVersion);
+                        WorkflowStep includedStep = WorkflowCompiler.CompileCanvasItem(includedWorkflowItem, result, forAnalysis, itemsProvider, compilingIncludedWorkflow, overrideLane, connectorIdSuffix, versionIdentifier, debugger, Enumerable.Empty<DataNode>(), subgraphCacheByVersion);
                         compiled = new Subgraph(includedStep);
-                        subworkflowSubgraph = (WorkflowCompiler.IncludedWorkflowSubgraph)null;
+                        subworkflowSubgraph = null;
                         // Previous steps are connected here because the shared sinks from the
                         // cache are replaced by this single step.
                         foreach (WorkflowStep previousStep in previousSteps)
@@ -492,21 +492,21 @@ namespace ElbeRix.Flow.Designer.Compilation
                 else if (forAnalysis)
                 {
                     AnalysisStep analysisStep = new AnalysisStep(result.Workflow, true);
-                    compiled = new Subgraph((WorkflowStep)analysisStep);
-                    result.AddSourceMapping(canvasItem, (WorkflowStep)analysisStep);
+                    compiled = new Subgraph(analysisStep);
+                    result.AddSourceMapping(canvasItem, analysisStep);
                 }
                 else
                 {
                     PushStep pushStep = new PushStep(result.Workflow, includedWorkflowItem.Configuration.VersionIdentifier);
                     PopStep popStep = new PopStep(result.Workflow, Enumerable.Empty<string>());
-                    compiled = new Subgraph((WorkflowStep)pushStep, (WorkflowStep)popStep);
+                    compiled = new Subgraph(pushStep, popStep);
                 }
             }
             else
                 compiled = new Subgraph(WorkflowCompiler.CompileCanvasItem(canvasItem, result, forAnalysis, itemsProvider, compilingIncludedWorkflow, overrideLane, connectorIdSuffix, versionIdentifier, debugger, Enumerable.Empty<DataNode>(), subgraphCacheByVersion));
             // The item is recorded before its targets are compiled, so a loop back to it returns
             // this same subgraph instead of recursing forever.
-            history.Add((ConnectableItem)canvasItem, compiled);
+            history.Add(canvasItem, compiled);
             switch (canvasItem)
             {
                 // Parallelity is raised only for a split whose paths reach a join; a split that
@@ -525,24 +525,24 @@ namespace ElbeRix.Flow.Designer.Compilation
             // item the whole expression is the one-element array holding compiled.Last; for an
             // included workflow it is its end steps, which can be empty and then nothing is
             // connected onward.
-            WorkflowStep[] sinks = subworkflowSubgraph != null ? ((IEnumerable<WorkflowStep>)subworkflowSubgraph.EndSteps).ToArray<WorkflowStep>() : (WorkflowStep[])null ?? new WorkflowStep[1]
+            WorkflowStep[] sinks = subworkflowSubgraph != null ? subworkflowSubgraph.EndSteps.ToArray<WorkflowStep>() : (WorkflowStep[])null ?? new WorkflowStep[1]
             {
         compiled.Last
             };
             // Targets are compiled depth-first here, each receiving this item's sinks as its
             // previous steps; arrows whose target is not an image item are skipped.
-            CompiledTarget<ConnectableItem.Connection, WorkflowStep>[] targets = canvasItem.OutboundConnections.SelectWhere<ConnectableItem.Connection, CompiledTarget<ConnectableItem.Connection, WorkflowStep>>((Func<ConnectableItem.Connection, bool>)(c => c.Arrow.TargetItem is ImageItem), (Func<ConnectableItem.Connection, CompiledTarget<ConnectableItem.Connection, WorkflowStep>>)(c => new CompiledTarget<ConnectableItem.Connection, WorkflowStep>(c, WorkflowCompiler.CompileSequenceGraph((ImageItem)c.Arrow.TargetItem, history, result, forAnalysis, parallelity, itemsProvider, (IEnumerable<PublicVariableDefinition>)publicVariableDefinitions, compilingIncludedWorkflow, overrideLane, connectorIdSuffix, versionIdentifier, debugger, (IEnumerable<WorkflowStep>)sinks, subgraphCacheByVersion).First))).ToArray<CompiledTarget<ConnectableItem.Connection, WorkflowStep>>();
+            CompiledTarget<ConnectableItem.Connection, WorkflowStep>[] targets = canvasItem.OutboundConnections.SelectWhere<ConnectableItem.Connection, CompiledTarget<ConnectableItem.Connection, WorkflowStep>>(c => c.Arrow.TargetItem is ImageItem, c => new CompiledTarget<ConnectableItem.Connection, WorkflowStep>(c, WorkflowCompiler.CompileSequenceGraph((ImageItem)c.Arrow.TargetItem, history, result, forAnalysis, parallelity, itemsProvider, publicVariableDefinitions, compilingIncludedWorkflow, overrideLane, connectorIdSuffix, versionIdentifier, debugger, sinks, subgraphCacheByVersion).First)).ToArray<CompiledTarget<ConnectableItem.Connection, WorkflowStep>>();
             foreach (WorkflowStep sink in sinks)
             {
                 // Analysis steps take every target with the current parallelity and need none of
                 // the routing rules below.
                 if (forAnalysis)
                 {
-                    sink.Cast<AnalysisStep>().Connections.AddRange(targets.Select<CompiledTarget<ConnectableItem.Connection, WorkflowStep>, AnalysisStepConnection>((Func<CompiledTarget<ConnectableItem.Connection, WorkflowStep>, AnalysisStepConnection>)(c => new AnalysisStepConnection(c.Compiled, parallelity))));
+                    sink.Cast<AnalysisStep>().Connections.AddRange(targets.Select<CompiledTarget<ConnectableItem.Connection, WorkflowStep>, AnalysisStepConnection>(c => new AnalysisStepConnection(c.Compiled, parallelity)));
                 }
                 else if (targets.Length == 1)
                 {
-                    sink.ConnectSingleTarget(((IEnumerable<CompiledTarget<ConnectableItem.Connection, WorkflowStep>>)targets).First<CompiledTarget<ConnectableItem.Connection, WorkflowStep>>().Compiled, ((IEnumerable<CompiledTarget<ConnectableItem.Connection, WorkflowStep>>)targets).First<CompiledTarget<ConnectableItem.Connection, WorkflowStep>>().Connection, parallelity, false);
+                    sink.ConnectSingleTarget(targets.First<CompiledTarget<ConnectableItem.Connection, WorkflowStep>>().Compiled, targets.First<CompiledTarget<ConnectableItem.Connection, WorkflowStep>>().Connection, parallelity, false);
                 }
                 else if (targets.Length > 1)
                 {
@@ -551,7 +551,7 @@ namespace ElbeRix.Flow.Designer.Compilation
                         case DecisionStep decisionStep:
                             foreach (CompiledTarget<ConnectableItem.Connection, WorkflowStep> current in targets)
                             {
-                                FlowRuleCollection flowRuleCollection = ((CanvasItem)current.Connection.Arrow).Tag as FlowRuleCollection;
+                                FlowRuleCollection flowRuleCollection = current.Connection.Arrow.Tag as FlowRuleCollection;
                                 // An arrow with no rules, or whose tag is not a rule collection,
                                 // becomes the fallback route; every other arrow is guarded by its
                                 // rule set.
@@ -565,10 +565,10 @@ namespace ElbeRix.Flow.Designer.Compilation
                             // Exits are ordered by priority, with untagged arrows counting as
                             // priority 1, so the connection order follows the configured
                             // priorities.
-                            foreach (CompiledTarget<ConnectableItem.Connection, WorkflowStep> workflowStepPrototype in ((IEnumerable<CompiledTarget<ConnectableItem.Connection, WorkflowStep>>)targets).OrderBy<CompiledTarget<ConnectableItem.Connection, WorkflowStep>, int>((Func<CompiledTarget<ConnectableItem.Connection, WorkflowStep>, int>)(t => (((CanvasItem)t.Connection.Arrow).Tag as UserStepExitConfiguration)?.Priority ?? 1)))
+                            foreach (CompiledTarget<ConnectableItem.Connection, WorkflowStep> workflowStepPrototype in targets.OrderBy<CompiledTarget<ConnectableItem.Connection, WorkflowStep>, int>(t => (t.Connection.Arrow.Tag as UserStepExitConfiguration)?.Priority ?? 1))
                             {
-                                UserStepExitConfiguration tag = ((CanvasItem)workflowStepPrototype.Connection.Arrow).Tag as UserStepExitConfiguration;
-                                FluidWorkflowBuilder.Connect<WorkflowStep>(userStep, workflowStepPrototype.Compiled, DesignerLocalizedStringExtensions.ToLocalizedTemplateString(tag?.Text), tag != null ? (TemplateString)tag.Condition : (TemplateString)null, tag?.IsDefault ?? false, tag?.IsAlwaysEnabled ?? false);
+                                UserStepExitConfiguration tag = workflowStepPrototype.Connection.Arrow.Tag as UserStepExitConfiguration;
+                                FluidWorkflowBuilder.Connect<WorkflowStep>(userStep, workflowStepPrototype.Compiled, DesignerLocalizedStringExtensions.ToLocalizedTemplateString(tag?.Text), tag != null ? (TemplateString)tag.Condition : null, tag?.IsDefault ?? false, tag?.IsAlwaysEnabled ?? false);
                             }
                             break;
                         case SplitStep splitStep:
@@ -576,8 +576,8 @@ namespace ElbeRix.Flow.Designer.Compilation
                             // The target in the split's own swimlane becomes the continuation and
                             // every target in another lane is spawned; if several share the lane,
                             // only the first continues and the rest are dropped from both lists.
-                            CompiledTarget<ConnectableItem.Connection, WorkflowStep> continuation = ((IEnumerable<CompiledTarget<ConnectableItem.Connection, WorkflowStep>>)targets).FirstOrDefault<CompiledTarget<ConnectableItem.Connection, WorkflowStep>>((Func<CompiledTarget<ConnectableItem.Connection, WorkflowStep>, bool>)(t => t.Connection.TargetSwimlane == parentSwimlane));
-                            IEnumerable<CompiledTarget<ConnectableItem.Connection, WorkflowStep>> spawned = ((IEnumerable<CompiledTarget<ConnectableItem.Connection, WorkflowStep>>)targets).Where<CompiledTarget<ConnectableItem.Connection, WorkflowStep>>((Func<CompiledTarget<ConnectableItem.Connection, WorkflowStep>, bool>)(t => t.Connection.TargetSwimlane != parentSwimlane));
+                            CompiledTarget<ConnectableItem.Connection, WorkflowStep> continuation = targets.FirstOrDefault<CompiledTarget<ConnectableItem.Connection, WorkflowStep>>(t => t.Connection.TargetSwimlane == parentSwimlane);
+                            IEnumerable<CompiledTarget<ConnectableItem.Connection, WorkflowStep>> spawned = targets.Where<CompiledTarget<ConnectableItem.Connection, WorkflowStep>>(t => t.Connection.TargetSwimlane != parentSwimlane);
                             if (continuation != null)
                                 splitStep.ContinuationConnectionOrNull = Connection.To(continuation.Compiled);
                             foreach (CompiledTarget<ConnectableItem.Connection, WorkflowStep> spawnTarget in spawned)
@@ -593,8 +593,8 @@ namespace ElbeRix.Flow.Designer.Compilation
                 // inserted, so the work passes to the roles of the target lane.
                 foreach (CompiledTarget<ConnectableItem.Connection, WorkflowStep> target in targets)
                 {
-                    Swimlane swimlane = ((CanvasItem)target.Connection.Arrow.TargetItem).ParentSwimlane;
-                    if (swimlane != ((CanvasItem)canvasItem).ParentSwimlane)
+                    Swimlane swimlane = target.Connection.Arrow.TargetItem.ParentSwimlane;
+                    if (swimlane != canvasItem.ParentSwimlane)
                     {
                         // Only connections actually made above are split; a target with no
                         // matching connection from this sink is left alone.
@@ -605,15 +605,15 @@ namespace ElbeRix.Flow.Designer.Compilation
                             // The default task name is "<workflow name> - <target lane name>" in
                             // every workflow language, for example "Orders - Warehouse"; without
                             // languages it is empty.
-                            LocalizedTemplateString defaultTaskName = result.Workflow.Languages != null ? LocalizedTemplateString.FromDictionary((IDictionary<string, TemplateString>)((IEnumerable<string>)result.Workflow.Languages).ToDictionary<string, string, TemplateString>(i => i, i => new TemplateString(result.Workflow.WorkflowName + " - " + target.Connection.TargetSwimlane.Name))) : LocalizedTemplateString.Empty;
+                            LocalizedTemplateString defaultTaskName = result.Workflow.Languages != null ? LocalizedTemplateString.FromDictionary(result.Workflow.Languages.ToDictionary<string, string, TemplateString>(i => i, i => new TemplateString(result.Workflow.WorkflowName + " - " + target.Connection.TargetSwimlane.Name))) : LocalizedTemplateString.Empty;
                             HandoverStep handoverStep = new HandoverStep(result.Workflow, swimlane.Roles ?? Enumerable.Empty<string>(), switchConfiguration?.SendGroupPushNotifications ?? false, switchConfiguration?.GroupPushNotification.ToLocalizedTemplateString(), switchConfiguration?.TaskName.ToLocalizedTemplateString().IfNullOrEmpty(defaultTaskName), switchConfiguration?.UserOverrideExpression?.ToTemplateString(), switchConfiguration?.RoleOverrideExpression?.ToTemplateString());
-                            connect.Insert((SingleConnectionStep)handoverStep);
+                            connect.Insert(handoverStep);
                             // Joins get no pickup step after the handover; every other target is
                             // preceded by a pickup placed in the target lane.
                             if (!(target.Compiled is JoinStep))
                             {
                                 PickupStep single = FluidWorkflowBuilder.InLane<PickupStep>(new PickupStep(result.Workflow), result.Workflow.FindLane(swimlane.Identifier));
-                                ((SingleConnectionStep)handoverStep).Connection.Insert((SingleConnectionStep)single);
+                                handoverStep.Connection.Insert(single);
                             }
                         }
                     }
@@ -636,21 +636,21 @@ namespace ElbeRix.Flow.Designer.Compilation
             // Returns null when the include has no configuration or its version cannot be
             // resolved; the caller then uses placeholder steps.
             if (item.Configuration == null || !itemsProvider.CanResolveVersionDependency(item.Configuration.VersionIdentifier))
-                return (WorkflowCompiler.IncludedWorkflowSubgraph)null;
+                return null;
             WorkflowCompiler.IncludedWorkflowSubgraph includedWorkflowSubgraph;
             // Only analysis uses the cache by version; runtime compiles every include afresh.
             if (analysis && cacheByVersion.TryGetValue(item.Configuration.VersionIdentifier, out includedWorkflowSubgraph))
                 return includedWorkflowSubgraph;
-            IEnumerable<string> outputVariableNames = (IEnumerable<string>)(item.Configuration.OutputVariableCollection != null ? item.Configuration.OutputVariableCollection.WorkflowVariableCollection.Select<WorkflowVariable, string>((Func<WorkflowVariable, string>)(v => v.Name)) : (IEnumerable<string>)null) ?? (IEnumerable<string>)new string[0];
+            IEnumerable<string> outputVariableNames = (item.Configuration.OutputVariableCollection != null ? item.Configuration.OutputVariableCollection.WorkflowVariableCollection.Select<WorkflowVariable, string>(v => v.Name) : null) ?? (new string[0]);
             // Step identities from before the include are stored so that the steps it adds can be
             // told apart afterwards.
-            Dictionary<Guid, WorkflowStep> preSteps = result.Workflow.AllSteps.ToDictionary<WorkflowStep, Guid>((Func<WorkflowStep, Guid>)(s => ((WorkflowPart)s).Identity));
+            Dictionary<Guid, WorkflowStep> preSteps = result.Workflow.AllSteps.ToDictionary<WorkflowStep, Guid>(s => s.Identity);
             InitialStepItem initialStepItem = itemsProvider.GetItems(item.Configuration.VersionIdentifier).OfType<InitialStepItem>().First<InitialStepItem>();
             // At runtime the include compiles into the same workflow with a fresh short connector
             // suffix, so connector ids of repeated includes do not clash.
-            WorkflowCompilationResult resultForSubgraph = analysis ? WorkflowCompiler.CompileForAnalysis(item.Configuration.VersionIdentifier, (ImageItem)initialStepItem, itemsProvider, true, outputVariableNames, cacheByVersion) : WorkflowCompiler.CompileForRuntime(result.Workflow, (ImageItem)initialStepItem, itemsProvider, publicVariables, true, overrideLane ?? (item.ParentSwimlane != null ? result.Workflow.FindLane(item.ParentSwimlane.Identifier) : (Lane)null), GuidExtensions.ToShortGuid(Guid.NewGuid()), outputVariableNames, item.Configuration.VersionIdentifier, debugger);
-            List<WorkflowStep> addedSteps = (result.Workflow.AllSteps.Where<WorkflowStep>((Func<WorkflowStep, bool>)(s => !preSteps.ContainsKey(((WorkflowPart)s).Identity)))).ToList<WorkflowStep>();
-            result.IncludeWorkflowCompilationResult((ImageItem)item, resultForSubgraph, analysis, parallelity, debugger);
+            WorkflowCompilationResult resultForSubgraph = analysis ? WorkflowCompiler.CompileForAnalysis(item.Configuration.VersionIdentifier, initialStepItem, itemsProvider, true, outputVariableNames, cacheByVersion) : WorkflowCompiler.CompileForRuntime(result.Workflow, initialStepItem, itemsProvider, publicVariables, true, overrideLane ?? (item.ParentSwimlane != null ? result.Workflow.FindLane(item.ParentSwimlane.Identifier) : null), GuidExtensions.ToShortGuid(Guid.NewGuid()), outputVariableNames, item.Configuration.VersionIdentifier, debugger);
+            List<WorkflowStep> addedSteps = (result.Workflow.AllSteps.Where<WorkflowStep>(s => !preSteps.ContainsKey(s.Identity))).ToList<WorkflowStep>();
+            result.IncludeWorkflowCompilationResult(item, resultForSubgraph, analysis, parallelity, debugger);
             if (analysis)
             {
                 List<AnalysisEndStep> endSteps = resultForSubgraph.Workflow.AllSteps.OfType<AnalysisEndStep>().ToList<AnalysisEndStep>();
@@ -659,29 +659,29 @@ namespace ElbeRix.Flow.Designer.Compilation
 				if (item.Configuration?.OutputRecord != null)
 				{
 					if (item.Configuration?.OutputVariableCollection != null)
-						endSteps.ForEach((Action<AnalysisEndStep>)(e => e.ResultVariable = new RecordVariable(item.Configuration.OutputRecord, (IEnumerable<WorkflowVariable>)item.Configuration.OutputVariableCollection.WorkflowVariableCollection)));
+						endSteps.ForEach(e => e.ResultVariable = new RecordVariable(item.Configuration.OutputRecord, item.Configuration.OutputVariableCollection.WorkflowVariableCollection));
 				}
 				WorkflowEntryPoint first = resultForSubgraph.Workflow.EntryPoints.First<WorkflowEntryPoint>();
                 WorkflowCompiler.IncludedWorkflowSubgraph workflowSubgraph = new WorkflowCompiler.IncludedWorkflowSubgraph()
                 {
-                    Subgraph = new Subgraph((WorkflowStep)first),
-                    EndSteps = (IEnumerable<WorkflowStep>)endSteps
+                    Subgraph = new Subgraph(first),
+                    EndSteps = endSteps
                 };
                 cacheByVersion[item.Configuration.VersionIdentifier] = workflowSubgraph;
                 return workflowSubgraph;
             }
             // The include's push step is the new one whose start mappings are not yet set; the
             // include's own mappings are then applied.
-            PushStep pushStep = addedSteps.OfType<PushStep>().First<PushStep>((Func<PushStep, bool>)(p => p.StartVariableMappings == null));
+            PushStep pushStep = addedSteps.OfType<PushStep>().First<PushStep>(p => p.StartVariableMappings == null);
             // Pop steps without an output record name are the include's exits; they receive the
             // include's output record and become its end steps.
-            PopStep[] exitPopSteps = addedSteps.OfType<PopStep>().Where<PopStep>((Func<PopStep, bool>)(p => string.IsNullOrEmpty(p.OutputRecordName))).ToArray<PopStep>();
+            PopStep[] exitPopSteps = addedSteps.OfType<PopStep>().Where<PopStep>(p => string.IsNullOrEmpty(p.OutputRecordName)).ToArray<PopStep>();
             pushStep.StartVariableMappings = item.Configuration.VariableMappings?.VariableMappingCollection ?? VariableMappingCollection.Empty();
-            ((IEnumerable<PopStep>)exitPopSteps).ForEach((Action<PopStep>)(p => p.OutputRecordName = item.Configuration.OutputRecord));
+            exitPopSteps.ForEach(p => p.OutputRecordName = item.Configuration.OutputRecord);
             return new WorkflowCompiler.IncludedWorkflowSubgraph()
             {
-                Subgraph = new Subgraph((WorkflowStep)pushStep),
-                EndSteps = (IEnumerable<WorkflowStep>)exitPopSteps
+                Subgraph = new Subgraph(pushStep),
+                EndSteps = exitPopSteps
             };
         }
 
@@ -698,7 +698,7 @@ namespace ElbeRix.Flow.Designer.Compilation
         {
             if (canvasItem == null)
                 throw new ArgumentNullException(nameof(canvasItem));
-            WorkflowStep workflowStep = WorkflowCompiler.CompileCanvasItem(canvasItem, result, forAnalysis, itemsProvider, false, (Lane)null, connectorIdSuffix, versionIdentifier, debugger, Enumerable.Empty<DataNode>(), subgraphCacheByVersion);
+            WorkflowStep workflowStep = WorkflowCompiler.CompileCanvasItem(canvasItem, result, forAnalysis, itemsProvider, false, null, connectorIdSuffix, versionIdentifier, debugger, Enumerable.Empty<DataNode>(), subgraphCacheByVersion);
             WorkflowStep first = workflowStep;
             // Each data source is placed before the current chain start, so sources run before the
             // item that uses them and the first source met ends up first.
@@ -725,8 +725,8 @@ namespace ElbeRix.Flow.Designer.Compilation
         {
             // At runtime sources become data nodes attached to the item instead of steps in the
             // sequence; they are built lazily, when the sequence is enumerated.
-            IEnumerable<DataNode> dataNodes = ((IEnumerable<ImageItem>)canvasItem.DataSources().Cast<ImageItem>()).Select<ImageItem, DataNode>((Func<ImageItem, DataNode>)(source => WorkflowCompiler.CompileDataNode(source, result, itemsProvider, connectorIdSuffix, versionIdentifier, debugger)));
-            WorkflowStep workflowStep = WorkflowCompiler.CompileCanvasItem(canvasItem, result, false, itemsProvider, false, (Lane)null, connectorIdSuffix, versionIdentifier, debugger, dataNodes, subgraphCacheByVersion);
+            IEnumerable<DataNode> dataNodes = canvasItem.DataSources().Cast<ImageItem>().Select<ImageItem, DataNode>(source => WorkflowCompiler.CompileDataNode(source, result, itemsProvider, connectorIdSuffix, versionIdentifier, debugger));
+            WorkflowStep workflowStep = WorkflowCompiler.CompileCanvasItem(canvasItem, result, false, itemsProvider, false, null, connectorIdSuffix, versionIdentifier, debugger, dataNodes, subgraphCacheByVersion);
             return new Subgraph(workflowStep, workflowStep);
         }
 
@@ -738,10 +738,10 @@ namespace ElbeRix.Flow.Designer.Compilation
           Guid versionIdentifier,
           bool forDebug)
         {
-            IEnumerable<DataNode> dataNodes = ((IEnumerable<ImageItem>)item.DataSources().Cast<ImageItem>()).Select<ImageItem, DataNode>((Func<ImageItem, DataNode>)(source => WorkflowCompiler.CompileDataNode(source, result, itemsProvider, connectorIdSuffix, versionIdentifier, forDebug)));
+            IEnumerable<DataNode> dataNodes = item.DataSources().Cast<ImageItem>().Select<ImageItem, DataNode>(source => WorkflowCompiler.CompileDataNode(source, result, itemsProvider, connectorIdSuffix, versionIdentifier, forDebug));
             // A data source must compile to a single-connection step; any other step type stops
             // the compilation.
-            return WorkflowCompiler.CompileCanvasItem(item, result, false, itemsProvider, false, (Lane)null, connectorIdSuffix, versionIdentifier, forDebug, dataNodes, new Dictionary<Guid, WorkflowCompiler.IncludedWorkflowSubgraph>()) is SingleConnectionStep singleConnectionStep ? new DataNode(singleConnectionStep) : throw new ProgrammerSanityException("Only single-connection steps can participate in data flows.");
+            return WorkflowCompiler.CompileCanvasItem(item, result, false, itemsProvider, false, null, connectorIdSuffix, versionIdentifier, forDebug, dataNodes, new Dictionary<Guid, WorkflowCompiler.IncludedWorkflowSubgraph>()) is SingleConnectionStep singleConnectionStep ? new DataNode(singleConnectionStep) : throw new ProgrammerSanityException("Only single-connection steps can participate in data flows.");
         }
     }
 }

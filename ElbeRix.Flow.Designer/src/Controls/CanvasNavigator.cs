@@ -129,8 +129,8 @@ namespace ElbeRix.Flow.Designer.Controls
 			canvasBoundRect.Width = Math.Max(1, points.DefaultIfEmpty().Max(p => p.X) - canvasBoundRect.X);
 			canvasBoundRect.Height = Math.Max(1, points.DefaultIfEmpty().Max(p => p.Y) - canvasBoundRect.Y);
 			var renderingRect = canvasBoundRect;
-			var wRatio = (float) ClientRectangle.Width / renderingRect.Width;
-			var hRatio = (float) ClientRectangle.Height / renderingRect.Height;
+			var wRatio = ClientRectangle.Width / renderingRect.Width;
+			var hRatio = ClientRectangle.Height / renderingRect.Height;
 			renderingRect.Inflate(renderingRect.Width * wRatio - ClientRectangle.Width, renderingRect.Height * hRatio - ClientRectangle.Height);
 			// Inflate grows both sides, so the margin adds 200 to width and height.
 			renderingRect.Inflate(VIEWMARGIN, VIEWMARGIN);
@@ -140,7 +140,7 @@ namespace ElbeRix.Flow.Designer.Controls
 			// One scale for both axes keeps the aspect ratio, and the smaller ratio makes
 			// everything fit. A 200x100 client and a 1000x400 rect give 0.2. OnMouseMove reuses
 			// it.
-			scale = Math.Min((float)ClientRectangle.Width / renderingRect.Width, (float)ClientRectangle.Height / renderingRect.Height);
+			scale = Math.Min(ClientRectangle.Width / renderingRect.Width, ClientRectangle.Height / renderingRect.Height);
 			e.Graphics.TranslateTransform(-(renderingRect.X * scale), -(renderingRect.Y * scale));
 
 			e.Graphics.SmoothingMode = SmoothingMode.AntiAlias;

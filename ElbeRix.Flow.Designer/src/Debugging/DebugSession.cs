@@ -263,7 +263,7 @@ namespace ElbeRix.Flow.Designer.Debugging
         {
             foreach (var deliverableWorkflowExecution in executions)
             {
-                var pickupStep = ((SingleConnectionStep)deliverableWorkflowExecution.HandoverStepInstance.HandoverStep)
+                var pickupStep = deliverableWorkflowExecution.HandoverStepInstance.HandoverStep
                     .Connection?.Target as PickupStep;
 
                 if (pickupStep == null) continue;

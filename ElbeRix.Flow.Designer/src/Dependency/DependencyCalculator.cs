@@ -76,7 +76,7 @@ namespace ElbeRix.Flow.Designer.Dependency
                         var serverObjectFromVersionIdentifier = await coreOperationBasePresenter.GetServerObjectFromVersionIdentifier(dependency);
                         // A referenced version that resolves to no server object stops the whole
                         // search with an exception naming the containing flow.
-                        if ((object)serverObjectFromVersionIdentifier == null)
+                        if (serverObjectFromVersionIdentifier == null)
                         {
                             SharedFlowServerObject superiorServerObject = coreOperationBasePresenter.GetServerObject(version.ServerObjectIdentifier);
                             throw new Exception($"Unable to resolve flow of version: {dependency} - inside of: {superiorServerObject.MetaData.Name}");

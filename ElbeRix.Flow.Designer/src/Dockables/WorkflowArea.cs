@@ -188,7 +188,7 @@ namespace ElbeRix.Flow.Designer.Dockables
             // Runs on the UI thread because the request can come from other threads. An existing
             // tab for the identifier is activated before the empty identifier check, so an empty
             // identifier opens nothing new.
-            _mainForm.Invoke((Action)(() =>
+            _mainForm.Invoke(() =>
             {
                 var existingTab = _mainDockPanel.Documents.OfType<FlowMenuConfigurationDockable>()
                     .FirstOrDefault(x => x.Tag is Guid g && g == identifier);
@@ -215,12 +215,12 @@ namespace ElbeRix.Flow.Designer.Dockables
                 existingTab.Show(_mainDockPanel, DockState.Document);
                 // Shown beside an open document the tab may not become the active one, which would load it.
                 _ = existingTab.UpdateContent();
-            }));
+            });
         }
 
         private void OnOpenPackageConfiguration(object sender, Guid identifier)
         {
-            _mainForm.Invoke((Action)(() =>
+            _mainForm.Invoke(() =>
             {
                 var existingTab =
                     _mainDockPanel.Documents.OfType<FlowApplicationPackageConfigurationDockable>()
@@ -244,7 +244,7 @@ namespace ElbeRix.Flow.Designer.Dockables
                 applicationPackageConfigurationDockable.Show(_mainDockPanel, DockState.Document);
                 _ = applicationPackageConfigurationDockable.ReloadContent();
                 FlowApplicationPackageMetadataView.SetBrandingPresenter(applicationPackageConfigurationDockable.BrandingPresenter);
-            }));
+            });
         }
 
         /// <summary>
@@ -1345,7 +1345,7 @@ namespace ElbeRix.Flow.Designer.Dockables
                 return;
             }
 
-            _mainForm.Invoke((Action)(() =>
+            _mainForm.Invoke(() =>
             {
                 // Tabs are matched by version, not object, because a save is tied to one version.
                 var savedTab =
@@ -1358,7 +1358,7 @@ namespace ElbeRix.Flow.Designer.Dockables
                             });
                 savedTab?.MarkAsSaved();
                 savedTab?.EnableCommitButton();
-            }));
+            });
         }
 
         private void PresenterOnObjectVersionStartedUpload(object sender, OpenObjectEventArgs openObjectEventArgs)
@@ -1369,7 +1369,7 @@ namespace ElbeRix.Flow.Designer.Dockables
                 return;
             }
 
-            _mainForm.Invoke((Action)(() =>
+            _mainForm.Invoke(() =>
             {
                 var savedTab =
                     _mainDockPanel.Documents.OfType<FlowCanvasDockable>()
@@ -1381,7 +1381,7 @@ namespace ElbeRix.Flow.Designer.Dockables
                             });
 
                 savedTab?.UploadStarted();
-            }));
+            });
         }
 
         #endregion

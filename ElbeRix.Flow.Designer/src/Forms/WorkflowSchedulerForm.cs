@@ -82,7 +82,7 @@ namespace ElbeRix.Flow.Designer.Forms
             configuration.StartTz = new DateTimeOffset(startPicker.Value);
             configuration.HasEnd = endCheckBox.Checked;
             configuration.End = endPicker.Value;
-            configuration.EndTz = endCheckBox.Checked ? new DateTimeOffset(endPicker.Value) : (DateTimeOffset?)null;
+            configuration.EndTz = endCheckBox.Checked ? new DateTimeOffset(endPicker.Value) : null;
             configuration.Repeat = repeatCheckBox.Checked;
             configuration.RepeatInterval = TimeSpan.FromMinutes((double)repeatUpDown.Value);
             var save = Session.SaveScheduleConfiguration(configuration);

@@ -148,7 +148,7 @@ namespace ElbeRix.Flow.Designer.StepConfiguration
                 // A record or table type match means actual is a RecordVariable or TableVariable;
                 // the table cast is used only when the record cast yields null.
                 var actualRecordMembers = (actual as RecordVariable)?.Members
-                    ?? (IMemberMap)(actual as TableVariable).Members;
+                    ?? (actual as TableVariable).Members;
 
                 // missingChildren is a deferred query; it is enumerated once for the blockers and
                 // again by Any() below, so both passes must see the same Childs and members.

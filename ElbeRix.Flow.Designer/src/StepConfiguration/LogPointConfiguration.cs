@@ -36,6 +36,6 @@ namespace ElbeRix.Flow.Designer.StepConfiguration
         /// </summary>
         private IEnumerable<WorkflowProblem> FindProblems(ImageItem step, IVariableSpace variableSpace)
             => Variables.Where(v => !variableSpace.CanResolve(v))
-                        .Select(v => new WorkflowProblem($"Log point is logging a previously removed variable ({v.ToString()}) and needs to be reconfigured", step, (SearchCondition)null, WorkflowProblemSeverity.Blocker));
+                        .Select(v => new WorkflowProblem($"Log point is logging a previously removed variable ({v.ToString()}) and needs to be reconfigured", step, null, WorkflowProblemSeverity.Blocker));
     }
 }

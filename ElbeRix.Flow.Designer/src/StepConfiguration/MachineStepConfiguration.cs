@@ -76,7 +76,7 @@ namespace ElbeRix.Flow.Designer.StepConfiguration
 				}
 
 				XAttribute attr = CommandElement?.Attribute("isReversible");
-				return attr != null ? bool.Parse(attr.Value) : ( bool? ) null;
+				return attr != null ? bool.Parse(attr.Value) : null;
 			}
 		}
 
@@ -86,7 +86,7 @@ namespace ElbeRix.Flow.Designer.StepConfiguration
 			get
 			{
 				XAttribute attr = CommandElement?.Attribute("isTrigger");
-				return attr != null ? bool.Parse(attr.Value) : ( bool? ) null;
+				return attr != null ? bool.Parse(attr.Value) : null;
 			}
 		}
 

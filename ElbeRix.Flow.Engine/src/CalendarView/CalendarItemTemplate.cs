@@ -49,7 +49,7 @@ namespace ElbeRix.Flow.Engine.CalendarView
                 return null;
             }
             var value = await template.ResolveToTrinket(trinkets).ConfigureAwait(false);
-            return TrinketConvert.CanConvert<DateTimeTrinket>(value) ? value.ConvertToDateTimeTrinket().Value : (DateTime?)null;
+            return TrinketConvert.CanConvert<DateTimeTrinket>(value) ? value.ConvertToDateTimeTrinket().Value : null;
         }
 
         protected override async Task<InteractionItem> CreateItem(ITrinketSpace trinkets, IExecutionContext context) =>

@@ -94,7 +94,7 @@ namespace ElbeRix.Flow.Engine.Model
     {
         public PushStep(Workflow workflow, Guid versionIdentifier) : base(workflow, Enumerable.Empty<DataNode>())
         {
-            VersionId = versionIdentifier == Guid.Empty ? (Guid?)null : versionIdentifier;
+            VersionId = versionIdentifier == Guid.Empty ? null : versionIdentifier;
         }
 
         public Guid? VersionId { get; }
@@ -190,7 +190,7 @@ namespace ElbeRix.Flow.Engine.Model
     [Serializable]
     public class AssignmentStep : SingleConnectionStep
     {
-        public AssignmentStep(Workflow workflow, params Assignment[] assignments) : this(workflow, (IEnumerable<Assignment>)assignments, Enumerable.Empty<DataNode>())
+        public AssignmentStep(Workflow workflow, params Assignment[] assignments) : this(workflow, assignments, Enumerable.Empty<DataNode>())
         {
         }
 

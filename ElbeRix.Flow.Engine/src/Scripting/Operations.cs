@@ -103,10 +103,10 @@ namespace ElbeRix.Flow.Engine.Scripting
                     return NumericTrinket.Create(Number(left, position) * Number(right, position));
                 case "/":
                     var divisor = Number(right, position);
-                    return divisor == 0 ? (Trinket)NumericTrinket.NotANumber() : NumericTrinket.Create(Number(left, position) / divisor);
+                    return divisor == 0 ? NumericTrinket.NotANumber() : NumericTrinket.Create(Number(left, position) / divisor);
                 case "%":
                     var modulus = Number(right, position);
-                    return modulus == 0 ? (Trinket)NumericTrinket.NotANumber() : NumericTrinket.Create(Number(left, position) % modulus);
+                    return modulus == 0 ? NumericTrinket.NotANumber() : NumericTrinket.Create(Number(left, position) % modulus);
                 case "==":
                     return BooleanTrinket.Get(AreEqual(left, right));
                 case "!=":

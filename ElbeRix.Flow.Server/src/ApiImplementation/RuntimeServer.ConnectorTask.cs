@@ -27,7 +27,7 @@ namespace ElbeRix.Flow.Server.ApiImplementation
         {
             try
             {
-                Guid? processIdentity = processId == Guid.Empty ? (Guid?)null : processId;
+                Guid? processIdentity = processId == Guid.Empty ? null : processId;
                 var treasurer = _noneStatics.CreateTreasurer(sitting, processIdentity);
                 var tableFactory = useTreasuresForTables
                     ? TableTrinketFactory.StoreOnDiskFactory(treasurer, _packingKit, allowSQLiteTables ? new ServerSQLitePlatform() : null)

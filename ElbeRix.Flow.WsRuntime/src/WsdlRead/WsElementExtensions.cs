@@ -28,7 +28,7 @@ namespace ElbeRix.Flow.WsRuntime.WsdlRead
             }
 
             var specified = new WsFieldType(new WsType(name, WsType.XsdBoolean), name);
-            specified.Value.Set(valueField.Value.IsNull ? (object)null : true, false);
+            specified.Value.Set(valueField.Value.IsNull ? null : true, false);
             return specified;
         }
 

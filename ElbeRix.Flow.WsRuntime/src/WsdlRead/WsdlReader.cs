@@ -41,7 +41,7 @@ namespace ElbeRix.Flow.WsRuntime.WsdlRead
             foreach (XmlSchemaElement element in _schemaSet.GlobalElements.Values)
             {
                 WsElements.Add(element.ElementSchemaType is XmlSchemaComplexType complexType
-                    ? (WsElement)ReadClass(complexType, element.Name)
+                    ? ReadClass(complexType, element.Name)
                     : ReadType(element.ElementSchemaType as XmlSchemaSimpleType, element.Name));
             }
 

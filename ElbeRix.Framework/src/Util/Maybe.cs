@@ -60,7 +60,7 @@ namespace ElbeRix.Framework.Util
         }
 
         public static IMaybe<TResult> Select<T, TResult>(this IMaybe<T> maybe, Func<T, TResult> selector)
-            => maybe.TryGetValue(out var value) ? (IMaybe<TResult>)new Some<TResult>(selector(value)) : new None<TResult>();
+            => maybe.TryGetValue(out var value) ? new Some<TResult>(selector(value)) : new None<TResult>();
 
         /// <summary>
         /// The value, or the fallback when there is none.
@@ -145,9 +145,9 @@ namespace ElbeRix.Framework.Util
                 right(_right);
         }
 
-        public IMaybe<TLeft> Left() => _isLeft ? (IMaybe<TLeft>)new Some<TLeft>(_left) : new None<TLeft>();
+        public IMaybe<TLeft> Left() => _isLeft ? new Some<TLeft>(_left) : new None<TLeft>();
 
-        public IMaybe<TRight> Right() => _isLeft ? new None<TRight>() : (IMaybe<TRight>)new Some<TRight>(_right);
+        public IMaybe<TRight> Right() => _isLeft ? new None<TRight>() : new Some<TRight>(_right);
     }
 
     public static class Monads

@@ -29,7 +29,7 @@ namespace Hangfire.LiteDB
         public override DateTime? GetLastExecution(string recurringJobId)
         {
             var document = RecurringJobs.FindById(recurringJobId);
-            return document == null ? (DateTime?)null : document["LastExecution"].AsDateTime.ToUniversalTime();
+            return document == null ? null : document["LastExecution"].AsDateTime.ToUniversalTime();
         }
 
         public override void SetLastExecution(string recurringJobId, DateTime executedAtUtc)

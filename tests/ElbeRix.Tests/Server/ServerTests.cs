@@ -28,7 +28,7 @@ namespace ElbeRix.Tests.Server
 
         private static FlowServerFailureReason? Reason(JObject answer) => answer["Failure"]?.Type == JTokenType.Object
             ? (FlowServerFailureReason)(int)answer["Failure"]["Reason"]
-            : (FlowServerFailureReason?)null;
+            : null;
 
         [Fact]
         public async Task SignInTakesTheRightPasswordAndRefusesWrongOnesUnknownUsersAndTheUnlicensedWebClient()

@@ -123,11 +123,11 @@ namespace ElbeRix.Tests.Studio
                     }
                     // Clicked from the dialog's loop: a timer does not tick again while its own handler runs.
                     clicking = true;
-                    dialog.BeginInvoke((Action)(() =>
+                    dialog.BeginInvoke(() =>
                     {
                         ok.PerformClick();
                         clicking = false;
-                    }));
+                    });
                 };
                 timer.Start();
                 var result = dialog.ShowDialog();

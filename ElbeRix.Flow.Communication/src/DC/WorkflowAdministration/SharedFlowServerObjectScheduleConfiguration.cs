@@ -36,7 +36,7 @@ namespace ElbeRix.Flow.Communication.DC.WorkflowAdministration
         {
             if (!Enable) return false;
             var next = NextStart();
-            var end = EndTz ?? (HasEnd ? new DateTimeOffset(DateTime.SpecifyKind(End, End.Kind == DateTimeKind.Unspecified ? DateTimeKind.Local : End.Kind)) : (DateTimeOffset?)null);
+            var end = EndTz ?? (HasEnd ? new DateTimeOffset(DateTime.SpecifyKind(End, End.Kind == DateTimeKind.Unspecified ? DateTimeKind.Local : End.Kind)) : null);
             return (!HasEnd || end == null || next <= end) && (IsRepeating() || next >= DateTimeOffset.Now);
         }
     }

@@ -123,7 +123,7 @@ namespace ElbeRix.Flow.Designer.DebugClient.UI.Controls
             // at least 1500 ms, as well as rows whose Info contains "1500".
             _filterAsNumber = long.TryParse(_filteringText, out var numberFilter)
                 ? numberFilter
-                : (long?)null;
+                : null;
 
             // An empty search clears the filter, so the full log comes back, for example after
             // pressing Escape.

@@ -237,10 +237,10 @@ namespace ElbeRix.Flow.Designer.DebugClient.UI.Controls
             var picker = Add(new DateTimePicker { Width = 150, ShowCheckBox = item.AllowEmpty, Format = DateTimePickerFormat.Short });
             picker.Value = item.Value ?? DateTime.Today;
             picker.Checked = item.Value.HasValue || !item.AllowEmpty;
-            item.Value = picker.Checked ? picker.Value.Date : (DateTime?)null;
+            item.Value = picker.Checked ? picker.Value.Date : null;
             picker.ValueChanged += (s, e) =>
             {
-                item.Value = picker.Checked ? picker.Value.Date : (DateTime?)null;
+                item.Value = picker.Checked ? picker.Value.Date : null;
                 updateInputAcceptable();
             };
         }

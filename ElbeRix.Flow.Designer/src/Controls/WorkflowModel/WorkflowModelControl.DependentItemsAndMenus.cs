@@ -93,7 +93,7 @@ namespace ElbeRix.Flow.Designer.Controls.WorkflowModel
 			// The item is placed only after it and its arrow are on the canvas, which lets the
 			// placement see every current item and avoid them.
 			citem.Center = SubworkflowHandler.SuggestedLocationNearItem(item, true, ObjectCanvas.Items);
-			ObjectCanvas.CreateTextLabel((CanvasItem)citem, label);
+			ObjectCanvas.CreateTextLabel(citem, label);
 
 			UpdateDisabledItems();
 		}
@@ -125,7 +125,7 @@ namespace ElbeRix.Flow.Designer.Controls.WorkflowModel
 			ObjectCanvas.Add(arrow, false);
 
 			citem.Center = SubworkflowHandler.SuggestedLocationNearItem(item, false, ObjectCanvas.Items);
-			ObjectCanvas.CreateTextLabel((CanvasItem)citem, label);
+			ObjectCanvas.CreateTextLabel(citem, label);
 
 			UpdateDisabledItems();
 		}
@@ -141,9 +141,9 @@ namespace ElbeRix.Flow.Designer.Controls.WorkflowModel
 			}
 			if (item.TextLabelItem != null)
 			{
-				ObjectCanvas.Remove((CanvasItem)item.TextLabelItem, false);
+				ObjectCanvas.Remove(item.TextLabelItem, false);
 			}
-			ObjectCanvas.Remove((CanvasItem)item, false);
+			ObjectCanvas.Remove(item, false);
 		}
 
 		private void objectCanvas_HomeKeyDown(object sender, EventArgs e)

@@ -113,18 +113,18 @@ public partial class WorkflowModelControl : UserControl
         float maxRight = ObjectCanvas.Items.BoundedItems.Max((BoundedItem i) => i.Width + i.Location.X);
         float maxBottom = ObjectCanvas.Items.BoundedItems.Max((BoundedItem i) => i.Height + i.Location.Y);
         InitialStepItem initialStepItem = ObjectCanvas.Items.BoundedItems.OfType<InitialStepItem>().First();
-        if (maxRight - minLeft < (float)width)
+        if (maxRight - minLeft < width)
         {
             // Content narrower than the view is centred, e.g. minLeft 100, maxRight 500, width 800
             // gives 100 + 200 - 400 = -100.
-            ObjectCanvas.ViewLeft = minLeft + (maxRight - minLeft) / 2f - (float)width / 2f;
+            ObjectCanvas.ViewLeft = minLeft + (maxRight - minLeft) / 2f - width / 2f;
         }
         else
         {
             // Content too wide to fit, so the start step is placed 100 units from the left edge.
             ObjectCanvas.ViewLeft = initialStepItem.X - 100f;
         }
-        if (maxBottom - minTop < (float)height)
+        if (maxBottom - minTop < height)
         {
             // Same centring as the horizontal case, e.g. minTop 50, maxBottom 250, height 600
             // gives 50 - 400 / 2 = -150.
@@ -133,7 +133,7 @@ public partial class WorkflowModelControl : UserControl
         else
         {
             // Content too tall to fit, so the start step is centred vertically.
-            ObjectCanvas.ViewTop = initialStepItem.Y - ((float)height + initialStepItem.Height) / 2f;
+            ObjectCanvas.ViewTop = initialStepItem.Y - (height + initialStepItem.Height) / 2f;
         }
     }
 

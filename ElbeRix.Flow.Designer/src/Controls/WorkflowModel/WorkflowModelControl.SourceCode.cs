@@ -508,8 +508,8 @@ namespace ElbeRix.Flow.Designer.Controls.WorkflowModel
 
                 case ArrowItem arrow:
                     // An arrow is highlighted through its sink item, which is cast to BoundedItem.
-                    this.ObjectCanvas.SelectItem((BoundedItem)arrow.SinkItem, false);
-                    this.ObjectCanvas.CenterOnItem((BoundedItem)arrow.SinkItem);
+                    this.ObjectCanvas.SelectItem(arrow.SinkItem, false);
+                    this.ObjectCanvas.CenterOnItem(arrow.SinkItem);
                     break;
             }
         }

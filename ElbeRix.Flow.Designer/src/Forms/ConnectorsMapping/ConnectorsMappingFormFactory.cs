@@ -14,8 +14,8 @@ namespace ElbeRix.Flow.Designer.Forms.ConnectorsMapping {
 			// A single task whose connector type name is "dotnet" switches the whole form to the
 			// variant that loads wrapped connector metadata before building the rows.
 			var form = machineTasks.Any(t => t.Configuration.ConnectorTypeName == "dotnet")
-				? (WorkflowConnectorsMappingForm) new WorkflowWithFlow5DotNetConnectorsMappingForm()
-				: new WorkflowConnectorsMappingForm();
+				? new WorkflowWithFlow5DotNetConnectorsMappingForm()
+                : new WorkflowConnectorsMappingForm();
 			// Bind awaits on the UI context so the mapping controls are created and added on the
 			// form's thread.
 			await form.Bind(machineTasks, connectorProvider, workflowAdminSession, basicAdminSession).ConfigureAwait(true);

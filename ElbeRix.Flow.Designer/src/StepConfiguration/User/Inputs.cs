@@ -124,7 +124,7 @@ namespace ElbeRix.Flow.Designer.StepConfiguration.User {
 			var columns = new[] { RecordVariable.FileRecordDataMember, RecordVariable.FileRecordFilenameMember };
 			// A single file yields a record with data and filename members; multiple files yield a
 			// table with the same two columns. This must agree with TargetType below.
-			return MultipleFiles ? new TableVariable(Target, columns).Yield().ToAsyncEnumerable() : (IAsyncEnumerable<WorkflowVariable>)new RecordVariable(Target, columns).Yield().ToAsyncEnumerable();
+			return MultipleFiles ? new TableVariable(Target, columns).Yield().ToAsyncEnumerable() : new RecordVariable(Target, columns).Yield().ToAsyncEnumerable();
 		}
 
         internal override WorkflowVariable.VariableType TargetType {

@@ -261,7 +261,7 @@ namespace ElbeRix.Flow.Engine.Model.UI
         protected override async Task<InteractionItem> CreateItem(ITrinketSpace trinkets, IExecutionContext context)
         {
             var value = await Resolve.ValueOrDefault(Target, DefaultValue, trinkets).ConfigureAwait(false);
-            DateTime? date = value != null && TrinketConvert.CanConvert<DateTimeTrinket>(value) ? value.ConvertToDateTimeTrinket().Value : (DateTime?)null;
+            DateTime? date = value != null && TrinketConvert.CanConvert<DateTimeTrinket>(value) ? value.ConvertToDateTimeTrinket().Value : null;
             return new DatePickerItem(Target, await Resolve.Text(Prompt, trinkets, context).ConfigureAwait(false), AllowEmpty, date);
         }
     }

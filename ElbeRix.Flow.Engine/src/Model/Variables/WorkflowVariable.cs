@@ -414,7 +414,7 @@ namespace ElbeRix.Flow.Engine.Model.Variables
         public IVariableSpace ToVariableSubspace(IVariableSpace outerOrNull = null)
         {
             var columns = ToVariableCollection();
-            return outerOrNull == null ? (IVariableSpace)columns : new ChainedVariableSpace(columns, outerOrNull);
+            return outerOrNull == null ? columns : new ChainedVariableSpace(columns, outerOrNull);
         }
     }
 

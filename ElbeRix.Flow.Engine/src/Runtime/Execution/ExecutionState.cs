@@ -116,7 +116,7 @@ namespace ElbeRix.Flow.Engine.Runtime
 
         public IReadOnlyList<Guid> GroupKeys => groupKeys;
 
-        public Guid? Current => groupKeys.Count == 0 ? (Guid?)null : groupKeys[groupKeys.Count - 1];
+        public Guid? Current => groupKeys.Count == 0 ? null : groupKeys[groupKeys.Count - 1];
 
         public ParallelExecutionStack Push(Guid groupKey) => new ParallelExecutionStack(groupKeys.Concat(new[] { groupKey }));
 

@@ -222,7 +222,7 @@ namespace ElbeRix.Flow.Engine.Runtime.UI
 
         protected override bool IsEmpty => !Value.HasValue;
 
-        public override Trinket GetOutput() => Value.HasValue ? (Trinket)new DateTimeTrinket(Value.Value) : StringTrinket.Empty;
+        public override Trinket GetOutput() => Value.HasValue ? new DateTimeTrinket(Value.Value) : StringTrinket.Empty;
     }
 
     [Serializable]
@@ -236,7 +236,7 @@ namespace ElbeRix.Flow.Engine.Runtime.UI
 
         public override bool IsOutputAcceptable => base.IsOutputAcceptable && (IsEmpty || TrinketConvert.TryParseDecimal(Value, out _));
 
-        public override Trinket GetOutput() => TrinketConvert.TryParseDecimal(Value, out var number) ? (Trinket)NumericTrinket.Create(number) : StringTrinket.Empty;
+        public override Trinket GetOutput() => TrinketConvert.TryParseDecimal(Value, out var number) ? NumericTrinket.Create(number) : StringTrinket.Empty;
     }
 
     [Serializable]

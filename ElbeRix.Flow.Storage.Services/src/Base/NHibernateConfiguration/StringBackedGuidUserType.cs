@@ -25,7 +25,7 @@ namespace ElbeRix.Flow.Storage.Services.Base.NHibernateConfiguration
         public object NullSafeGet(DbDataReader rs, string[] names, ISessionImplementor session, object owner)
         {
             var value = NHibernateUtil.String.NullSafeGet(rs, names[0], session) as string;
-            return string.IsNullOrEmpty(value) ? (object)null : Guid.Parse(value);
+            return string.IsNullOrEmpty(value) ? null : Guid.Parse(value);
         }
 
         public void NullSafeSet(DbCommand cmd, object value, int index, ISessionImplementor session)

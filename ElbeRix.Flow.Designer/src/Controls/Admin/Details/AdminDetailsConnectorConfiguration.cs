@@ -66,7 +66,7 @@ namespace ElbeRix.Flow.Designer.Controls.Admin.Details
         {
             var result = new ListView
             {
-                Font = new Font("Segoe UI", 8.25F, FontStyle.Regular, GraphicsUnit.Point, (byte)0),
+                Font = new Font("Segoe UI", 8.25F, FontStyle.Regular, GraphicsUnit.Point, 0),
                 FullRowSelect = true,
                 Groups =
             {

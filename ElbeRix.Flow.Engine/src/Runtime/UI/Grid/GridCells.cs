@@ -94,7 +94,7 @@ namespace ElbeRix.Flow.Engine.Runtime.UI.Grid
             return Task.CompletedTask;
         }
 
-        public override Trinket GetValue() => Value.HasValue ? (Trinket)NumericTrinket.Create(Value.Value) : StringTrinket.Empty;
+        public override Trinket GetValue() => Value.HasValue ? NumericTrinket.Create(Value.Value) : StringTrinket.Empty;
     }
 
     [Serializable]
