@@ -435,7 +435,7 @@ namespace ElbeRix.Flow.Connector.AD
                 // _accountExpiry null; any other value becomes a local short date. The field is
                 // set directly, bypassing the setter's file-time conversion.
                 long expires = ADUserDetail.LongFromLargeInteger(directoryUser.Properties["accountExpires"][0]);
-                if (!expires.Equals(9223372036854775807))
+                if (!expires.Equals(ACCOUNT_NEVER_EXPIRES))
                 {
                     this._accountExpiry = DateTime.FromFileTime(expires).ToShortDateString();
                 }
