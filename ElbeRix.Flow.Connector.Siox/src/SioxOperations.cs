@@ -378,7 +378,7 @@ namespace ElbeRix.Flow.Connector.Siox
                 parameter = EnsureParameterArray(parameter, ParameterCount);
                 ExecuteSioxOperation((BusH) =>
                 {
-                    SXWIN32.SioxRamReadMultEx(BusH, GroupAddress, StationAddress, ParameterNr, ParameterCount, out parameter[0], out iSilent);
+                    SXWIN32.SioxRamReadMultEx(BusH, GroupAddress, StationAddress, ParameterNr, ParameterCount, parameter, out iSilent);
                 }, "SioxRamReadMultEx");
 
                 Silent = iSilent != 0;
@@ -408,7 +408,7 @@ namespace ElbeRix.Flow.Connector.Siox
                 parameter = EnsureParameterArray(parameter, ParameterCount);
                 ExecuteSioxOperation((BusH) =>
                 {
-                    SXWIN32.SioxEepromReadMultEx(BusH, GroupAddress, StationAddress, ParameterNr, ParameterCount, out parameter[0], out iSilent);
+                    SXWIN32.SioxEepromReadMultEx(BusH, GroupAddress, StationAddress, ParameterNr, ParameterCount, parameter, out iSilent);
                 }, "SioxEepromReadMultEx");
 
                 Silent = iSilent != 0;

@@ -160,13 +160,13 @@ namespace ElbeRix.Flow.Connector.Siox
         public static extern int SioxAddressCommand(int BusH, int GroupAddress, int StationAddress);
 
         /// <summary>
-        /// Parameter is a single out int, so only one value crosses the boundary even when
-        /// ParameterCount is greater than one.
+        /// Parameter is filled by the driver with ParameterCount values, so it must hold at least
+        /// that many.
         /// </summary>
         [DllImport("sxwin32.dll", CharSet = CharSet.Ansi)]
-        public static extern void SioxRamReadMultEx(int BusH, int GroupAddress, int StationAddress, int ParameterNr, int ParameterCount, out int Parameter, out int Silent);
+        public static extern void SioxRamReadMultEx(int BusH, int GroupAddress, int StationAddress, int ParameterNr, int ParameterCount, [Out] int[] Parameter, out int Silent);
 
         [DllImport("sxwin32.dll", CharSet = CharSet.Ansi)]
-        public static extern void SioxEepromReadMultEx(int BusH, int GroupAddress, int StationAddress, int ParameterNr, int ParameterCount, out int Parameter, out int Silent);
+        public static extern void SioxEepromReadMultEx(int BusH, int GroupAddress, int StationAddress, int ParameterNr, int ParameterCount, [Out] int[] Parameter, out int Silent);
     }
 }
