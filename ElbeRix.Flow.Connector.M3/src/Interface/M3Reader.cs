@@ -38,7 +38,7 @@ namespace ElbeRix.Flow.Connector.M3.Interface
         public ValueTask<bool> Read()
         {
             // A recordLimit of zero or less means no limit; otherwise reading stops once that many
-            // further rows have been fetched.
+            // rows have been read.
             if (noRecordsFound || (recordLimit > 0 && recordsRead >= recordLimit))
                 return new ValueTask<bool>(false);
 
@@ -49,12 +49,12 @@ namespace ElbeRix.Flow.Connector.M3.Interface
                 var resultCode = MvxSock.Access(ref sid, null);
                 if (resultCode != 0)
                     throw new M3Exception((int)resultCode, (useWide ? MvxSock.GetLastErrorW(ref sid) : MvxSock.GetLastError(ref sid)));
-                recordsRead++;
             }
             else
             {
                 started = true;
             }
+            recordsRead++;
 
             // More reports whether the session still holds a row to read.
             return new ValueTask<bool>(MvxSock.More(ref sid));

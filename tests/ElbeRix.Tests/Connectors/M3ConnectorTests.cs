@@ -60,6 +60,12 @@ namespace ElbeRix.Tests.Connectors
                 Enumerable.Empty<ITaskAuthorization>(), new InMemoryTreasurer(), null, TableTrinketFactory.StoreInMemoryFactory(), new TimeMeasurement("test"));
         }
 
+        private Task<Trinket> Run(string command, Dictionary<string, Trinket> input)
+        {
+            return connector.ParseTask(new XElement("command", XElement.Parse(command))).Execute(input, "", "",
+                Enumerable.Empty<ITaskAuthorization>(), new InMemoryTreasurer(), null, TableTrinketFactory.StoreInMemoryFactory(), new TimeMeasurement("test"));
+        }
+
         [Fact]
         public async Task TransactionsReturnTheRecordsAndValueTheServerComputes()
         {
@@ -69,6 +75,19 @@ namespace ElbeRix.Tests.Connectors
 
             var total = await Run("singleValueQuery", "GetTotal", "Single", "1001", "TOTL");
             Assert.Equal("13", decimal.Parse(total.ConvertToStringTrinket().Value, CultureInfo.InvariantCulture).ToString("0.##", CultureInfo.InvariantCulture));
+        }
+
+        [Fact]
+        public async Task ARecordLimitGivesNoMoreRowsThanItAllows()
+        {
+            // GetLines answers both lines of an order; the stand-in caps only list (M) answers itself.
+            M3System.Programs["ZORDMI"].AddTransaction("GetLines", "Order lines", "S", new[] { M3System.F("ORNO", "Order", "A", true) },
+                new[] { M3System.F("ITNO", "Item") }, i => Lines(i["ORNO"]).Select(l => M3System.Rec("ITNO", l.Item)));
+            var lines = await ((TableTrinket)await Run("<recordSetQuery name='ZORDMI' description='' recordLimitEnabled='true' recordLimit='1'>"
+                + "<transaction name='GetLines' type='Single' description=''><outputFields><field name='ITNO'/></outputFields>"
+                + "<inputFields><field name='ORNO'>{order}</field></inputFields></transaction></recordSetQuery>",
+                new Dictionary<string, Trinket> { { "ORNO", StringTrinket.Create("1001") } })).ToRecords();
+            Assert.Single(lines);
         }
 
         [Fact]
