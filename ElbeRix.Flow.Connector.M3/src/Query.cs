@@ -206,10 +206,10 @@ namespace ElbeRix.Flow.Connector.M3
             {
                 using (var reader = connection.Query(Transaction.Name, BuildParameters(input), OutputFields, !HandleErrorsManually))
                 {
-                    // Unlike Execute, the looped form returns the raw reader value without native
-                    // parsing, or the default value when the reader value is empty.
+                    // As in Execute, the reader value is parsed to its native type, or the default
+                    // value is given when the reader value is empty.
                     yield return new System.Collections.Generic.Dictionary<string, object> {
-                        { outputField.Name, defaultValueOrNull != null && string.IsNullOrEmpty(Convert.ToString(reader[outputField.Name])) ? defaultValueOrNull : reader[outputField.Name] }
+                        { outputField.Name, defaultValueOrNull != null && string.IsNullOrEmpty(Convert.ToString(reader[outputField.Name])) ? defaultValueOrNull : outputField.GetNativeValue(reader[outputField.Name]) }
                     };
                 }
             }

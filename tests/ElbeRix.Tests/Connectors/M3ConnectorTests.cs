@@ -91,6 +91,17 @@ namespace ElbeRix.Tests.Connectors
         }
 
         [Fact]
+        public async Task ALoopedSingleValueQueryGivesItsValueAsNumberLikeTheSingleCall()
+        {
+            var orders = new TableTrinket(new MemoryTableTrinketDataProvider(new[] { "ORNO" }, new[] { new Trinket[] { StringTrinket.Create("1001") } }));
+            var totals = await ((TableTrinket)await Run("<singleValueQuery name='ZORDMI' description='' iterator='orders'>"
+                + "<transaction name='GetTotal' type='Single' description=''><outputFields><field name='TOTL' dataType='Number'/></outputFields>"
+                + "<inputFields><field name='ORNO'>{order}</field></inputFields></transaction></singleValueQuery>",
+                new Dictionary<string, Trinket> { { "_iterator", orders } })).ToRecords();
+            Assert.IsType<NumericTrinket>(totals.Single()["TOTL"]);
+        }
+
+        [Fact]
         public async Task UnknownOrderFailsWithTheServersMessage()
         {
             var error = await Assert.ThrowsAsync<M3Exception>(() => Run("singleValueQuery", "GetTotal", "Single", "999", "TOTL"));
