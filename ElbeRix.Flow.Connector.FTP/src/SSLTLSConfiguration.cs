@@ -29,7 +29,7 @@ namespace ElbeRix.Flow.Connector.FTP
 
         [DisplayName("FTPS Version")]
         [CustomEditor(typeof(FTPVersionEditor), "", "Version")]
-        public SecureVersion FTPSVersion { get; set; } = SecureVersion.SSLversion3 | SecureVersion.TLSversion1;
+        public SecureVersion FTPSVersion { get; set; } = SecureVersion.TLSversion12 | SecureVersion.TLSversion13;
 
         [DisplayName("Validation options")]
         [CustomEditor(typeof(ValidationOptionsEditor), "", "Options")]

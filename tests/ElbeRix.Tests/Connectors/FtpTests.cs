@@ -88,5 +88,16 @@ namespace ElbeRix.Tests.Connectors
                 File.Delete(local + ".down");
             }
         }
+
+        [Fact]
+        public async Task ConnectsOverExplicitFtpsWithTheDefaultVersions()
+        {
+            var ftps = ApiStep.Connector<FTPConnector>(new FTPConnectorConfiguration
+            {
+                Address = "127.0.0.1", Port = 2121, Username = "flowtest", Password = "flowtest-pw",
+                SSLTLS = new SSLTLSConfiguration { UseSSLTSL = true, ValidateServer = false }
+            });
+            Assert.Equal("False", (await ApiStep.Run(ftps, "FileOperations", "FileExists", ("path", "missing-" + Guid.NewGuid().ToString("N")))).ToString());
+        }
     }
 }
