@@ -47,12 +47,16 @@ namespace ElbeRix.Flow.Connector.BarTender
             IPackingKit? packingKit,
             ITableTrinketFactory tableTrinketFactory
         ) {
-            // A supplied username replaces the configured identity. The password is taken along
-            // with it even when null, so the two must belong together.
+            // A supplied username replaces the configured identity for this call only, in a copy
+            // that keeps the configured domain. The password is taken along with it even when
+            // null, so the two must belong together.
             var runTimeIdentity = this.configuration.RunTimeIdentity;
             if (!string.IsNullOrWhiteSpace(username)) {
-                runTimeIdentity.User = username;
-                runTimeIdentity.Password = password;
+                runTimeIdentity = new RuntimeIdentity {
+                    Domain = runTimeIdentity.Domain,
+                    User = username,
+                    Password = password
+                };
             }
 
             return BarTenderConnector.WhileImpersonated(

@@ -8,7 +8,9 @@ using ElbeRix.Flow.ApiConnector.Contracts;
 using ElbeRix.Flow.ApiConnector.Contracts.MetadataService;
 using ElbeRix.Flow.Connector.BarTender;
 using ElbeRix.Flow.Connector.BarTender.Contracts;
+using ElbeRix.Flow.Connector.TaskAuthorization;
 using ElbeRix.Flow.Engine.Runtime.Data;
+using ElbeRix.Framework.Diagnostic;
 using PrintSchedulerService;
 using Seagull.Services.PrintScheduler;
 using Xunit;
@@ -109,6 +111,20 @@ namespace ElbeRix.Tests.Connectors
             {
                 Directory.Delete(folder, true);
             }
+        }
+
+        [Fact]
+        public async Task ARunWithoutCredentialsRunsAsTheConfiguredIdentityAfterARunWithOthers()
+        {
+            SimpleImpersonation.Impersonation.Users[@"\BTSERVICE"] = "bt-pw";
+            var connector = new BarTenderConnector();
+            connector.Initialize(new BarTenderConnectorConfiguration { RunTimeIdentity = new RuntimeIdentity { User = "btservice", Password = "bt-pw" } }.ToDictionary(), null, "test", null);
+            var task = connector.ParseTask(new MethodCallTask(new ListPrintersOperation(), null, null).ToXml());
+            Task<Trinket> Run(string user, string password) => task.Execute(new Dictionary<string, Trinket>(), user, password, Enumerable.Empty<ITaskAuthorization>(),
+                new InMemoryTreasurer(), null, TableTrinketFactory.StoreInMemoryFactory(), new TimeMeasurement("test"));
+
+            await Assert.ThrowsAnyAsync<Exception>(() => Run("ada", "wrong"));
+            Assert.IsType<RecordTrinket>(await Run("", ""));
         }
 
         [Fact]
