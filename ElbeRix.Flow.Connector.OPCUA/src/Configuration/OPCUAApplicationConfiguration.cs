@@ -4,6 +4,7 @@ using System;
 using System.ComponentModel;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Runtime.Serialization;
 using System.Threading.Tasks;
 
@@ -73,7 +74,7 @@ namespace ElbeRix.Flow.Connector.OPCUA.Configuration
                 applicationConfigurationMemoryStream.Position = 0;
                 Crypto.DecryptStream(Crypto.GetSharedSecret(Crypto.SharedSecret.Bytes1to32), applicationConfigurationMemoryStream, (stream) =>
                 {
-                    var serializer = new NetDataContractSerializer();
+                    var serializer = new NetDataContractSerializer { Binder = new ConfigurationTypesBinder() };
                     IdentityConfiguration = serializer.ReadObject(stream) as IdentityConfiguration;
                 }, true);
                 EncryptedAndCompressedIdentityConfiguration = null;
@@ -86,7 +87,7 @@ namespace ElbeRix.Flow.Connector.OPCUA.Configuration
                 applicationConfigurationMemoryStream.Position = 0;
                 Crypto.DecryptStream(Crypto.GetSharedSecret(Crypto.SharedSecret.Bytes1to32), applicationConfigurationMemoryStream, (stream) =>
                 {
-                    var serializer = new NetDataContractSerializer();
+                    var serializer = new NetDataContractSerializer { Binder = new ConfigurationTypesBinder() };
                     ApplicationConfiguration = serializer.ReadObject(stream) as ApplicationConfigurationWrapper;
                 }, true);
                 EncryptedAndCompressedApplicationConfiguration = null;
@@ -121,5 +122,24 @@ namespace ElbeRix.Flow.Connector.OPCUA.Configuration
         [DataMember]
         [Browsable(false)]
         public string EnableTracing { get; set; } = "No";
+
+        /// <summary>
+        /// The stored configurations hold only types of this connector and of the OPC UA stack, so
+        /// reading them creates no type from any other assembly.
+        /// </summary>
+        private class ConfigurationTypesBinder : SerializationBinder
+        {
+            public override Type BindToType(string assemblyName, string typeName)
+            {
+                var name = new AssemblyName(assemblyName).Name;
+                var assembly = new[] { typeof(OPCUAApplicationConfiguration).Assembly, typeof(Opc.Ua.ApplicationConfiguration).Assembly }
+                    .FirstOrDefault(a => a.GetName().Name == name);
+                if (assembly == null)
+                {
+                    throw new SerializationException("Type " + typeName + " is not an OPC UA configuration type.");
+                }
+                return assembly.GetType(typeName, true);
+            }
+        }
     }
 }
