@@ -5,7 +5,6 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
-using System.Threading.Tasks;
 using ElbeRix.Flow.ApiConnector;
 using ElbeRix.Flow.Engine.Model.Variables;
 using ElbeRix.Flow.Engine.Runtime;
@@ -73,11 +72,12 @@ namespace ElbeRix.Flow.Connector.SAP.DCOM
         public Trinket ExecuteQuery(SAPConnectorTaskConfiguration configuration,
             Dictionary<string, Trinket> trinketDictionary, ITreasurer treasurer, IPackingKit packingKit, string userName, string password)
         {
-            // Blocks the calling thread until every result pair has been drained. Task.Run moves
-            // the async enumeration off the calling thread, so awaits inside ExecuteBAPI do not
-            // need that thread's context to resume. Duplicate output names are left to
-            // RecordTrinket to handle.
-            return new RecordTrinket(Task.Run(async ()=> await ExecuteBAPI(configuration, trinketDictionary, treasurer, packingKit, userName, password).ToListAsync()).GetAwaiter().GetResult());
+            // Blocks the calling thread until every result pair has been drained. The enumeration
+            // starts on the calling thread, the single-threaded apartment thread the task runs this
+            // on, so the COM controls are created and called there. That thread has no
+            // synchronization context, so awaits inside ExecuteBAPI do not need it to resume.
+            // Duplicate output names are left to RecordTrinket to handle.
+            return new RecordTrinket(ExecuteBAPI(configuration, trinketDictionary, treasurer, packingKit, userName, password).ToListAsync().GetAwaiter().GetResult());
         }
 
         /// <summary>

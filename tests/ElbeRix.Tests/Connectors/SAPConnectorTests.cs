@@ -161,6 +161,17 @@ namespace ElbeRix.Tests.Connectors
         }
 
         [Fact]
+        public async Task GuiBapiRunsOnTheSingleThreadedApartmentThread()
+        {
+            var apartment = System.Threading.ApartmentState.Unknown;
+            RfcInMemorySystem.Define("Z_APARTMENT", call => apartment = System.Threading.Thread.CurrentThread.GetApartmentState());
+            var connector = Connector("DCOM");
+            XNamespace ns = connector.Namespace;
+            await Run(connector, Items(), new XElement(ns + "Z_APARTMENT", new XAttribute("isReversible", "true")));
+            Assert.Equal(System.Threading.ApartmentState.STA, apartment);
+        }
+
+        [Fact]
         public void GuiCredentialsAreTestedByALogonEachTime()
         {
             var connector = (ApiConnectorBase)Connector("DCOM");
