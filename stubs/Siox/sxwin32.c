@@ -121,15 +121,15 @@ void SioxEepromReadEx(int BusH, int GroupAddress, int StationAddress, int Parame
     if (st) read_param(st->eeprom, ParameterNr, Parameter);
 }
 
-/* The caller passes one int (out int Parameter), so only the first parameter of the range crosses back. */
+/* The caller passes an array of ParameterCount ints, filled from ParameterNr on. */
 void SioxRamReadMultEx(int BusH, int GroupAddress, int StationAddress, int ParameterNr, int ParameterCount, int *Parameter, int *Silent)
 {
-    SioxRamReadEx(BusH, GroupAddress, StationAddress, ParameterNr, Parameter, Silent);
+    for (int i = 0; i < ParameterCount; i++) SioxRamReadEx(BusH, GroupAddress, StationAddress, ParameterNr + i, &Parameter[i], Silent);
 }
 
 void SioxEepromReadMultEx(int BusH, int GroupAddress, int StationAddress, int ParameterNr, int ParameterCount, int *Parameter, int *Silent)
 {
-    SioxEepromReadEx(BusH, GroupAddress, StationAddress, ParameterNr, Parameter, Silent);
+    for (int i = 0; i < ParameterCount; i++) SioxEepromReadEx(BusH, GroupAddress, StationAddress, ParameterNr + i, &Parameter[i], Silent);
 }
 
 void SioxRamWriteEx(int BusH, int GroupAddress, int StationAddress, int ParameterNr, int Parameter, int *Silent)
