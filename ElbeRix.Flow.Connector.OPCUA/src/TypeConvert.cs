@@ -1115,9 +1115,13 @@ namespace ElbeRix.Flow.Connector.OPCUA
                         return typeof(ulong);
                     }
                 case DataTypes.StatusCode:
-                case DataTypes.AudioDataType:
                     {
                         return typeof(StatusCode);
+                    }
+                // Audio data is a ByteString, so it comes back as byte[] like the images below.
+                case DataTypes.AudioDataType:
+                    {
+                        return GetOPCType(DataTypes.ByteString);
                     }
                 // The image identifiers all delegate to the ByteString case, so PNG, GIF, BMP, JPG
                 // and the generic Image type all come back as byte[].

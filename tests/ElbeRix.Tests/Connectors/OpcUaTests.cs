@@ -81,5 +81,12 @@ namespace ElbeRix.Tests.Connectors
                 AppDomain.Unload(domain);
             }
         }
+
+        [Fact]
+        public void AudioNodesHoldTheirBytes()
+        {
+            var getType = typeof(OPCUAConnector).Assembly.GetType("ElbeRix.Flow.Connector.OPCUA.TypeConvert").GetMethod("GetOPCType");
+            Assert.Equal(typeof(byte[]), getType.Invoke(null, new object[] { Opc.Ua.DataTypes.AudioDataType }));
+        }
     }
 }
