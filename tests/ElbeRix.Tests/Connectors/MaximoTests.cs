@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Net;
 using System.Threading.Tasks;
 using System.Xml.Linq;
 using ElbeRix.Flow.Connector.Maximo;
@@ -62,6 +64,38 @@ namespace ElbeRix.Tests.Connectors
                 var task = new MaximoGenericTaskConfig { ServiceName = "MXASSET", ServiceMethod = method }.WriteXElement();
                 var result = (TableTrinket)await ConnectorRun.Run(connector, task, new Dictionary<string, Trinket> { { "number", StringTrinket.Create("FAN-2") } }, configuration);
                 Assert.Equal("Fan", Assert.Single(await result.ToRecords())["DESCRIPTION"].ToString());
+            }
+        }
+
+        [Fact]
+        public async Task SendsTheDescendingOrderOfAStoredQuery()
+        {
+            var server = $"http://127.0.0.1:{ConnectorRun.FreePort()}";
+            var soapAddress = $"http://127.0.0.1:{ConnectorRun.FreePort()}/services/";
+            using (MaximoSoapService.MaximoSoapService.Start(server, "maxadmin", "secret"))
+            using (var listener = new HttpListener { Prefixes = { soapAddress } })
+            {
+                // The query goes to a listener that keeps the request and answers with an empty result set.
+                var wsdlAddress = server + "/meaweb/wsdl/MXASSET.wsdl";
+                var wsdl = XDocument.Load(wsdlAddress);
+                foreach (var address in wsdl.Descendants().Where(e => e.Name.LocalName == "address"))
+                {
+                    address.SetAttributeValue("location", soapAddress);
+                }
+                var command = new MaximoCommand(new MaximoServiceWrapper(wsdl, MaximoServiceWrapper.ServiceType.ObjectService, wsdlAddress), "Query") { OrderByColumn = "ASSETNUM", OrderIsAscending = false };
+                listener.Start();
+                var request = Task.Run(async () =>
+                {
+                    var context = await listener.GetContextAsync();
+                    var body = new StreamReader(context.Request.InputStream).ReadToEnd();
+                    var reply = System.Text.Encoding.UTF8.GetBytes("<Envelope><Body><QueryMXASSETResponse><MXASSETSet /></QueryMXASSETResponse></Body></Envelope>");
+                    context.Response.ContentType = "text/xml; charset=utf-8";
+                    context.Response.OutputStream.Write(reply, 0, reply.Length);
+                    context.Response.Close();
+                    return body;
+                });
+                Assert.Empty(await ((TableTrinket)await Run(command)).ToRecords());
+                Assert.Contains("orderby=\"ASSETNUM desc\"", await request);
             }
         }
     }

@@ -136,7 +136,7 @@ namespace ElbeRix.Flow.Connector.Maximo
                // unchanged.
                if (!string.IsNullOrEmpty(OrderByColumn))
                {
-                  operation.QueryOrderField = OrderByColumn;
+                  operation.QueryOrderField = OrderIsAscending ? OrderByColumn : OrderByColumn + " desc";
                }
 
                // Set on every query run so the stored flag always overrides whatever relation the
