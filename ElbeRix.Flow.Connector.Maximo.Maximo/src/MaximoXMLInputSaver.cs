@@ -76,16 +76,15 @@ namespace ElbeRix.Flow.Connector.Maximo.Maximo
 		{
 			if (parameter is MaximoCompoundParameter)
 			{
+				// One compoundParameter element holds all the sub-inputs in its subParameterCollection.
+				XElement compoundParameter = new XElement("compoundParameter", new XAttribute("name", parameter.Name));
+				if ((parameter as MaximoCompoundParameter).Action != MaximoProcessingAction.None)
+					compoundParameter.Add(new XAttribute("action", (parameter as MaximoCompoundParameter).Action));
+				compoundParameter.Add(new XElement("subParameterCollection"));
+
+				parentElement.Add(compoundParameter);
 				foreach (MaximoParameter subParam in (parameter as MaximoCompoundParameter).Inputs)
 				{
-					// Each sub-input gets its own compoundParameter wrapper, so a compound with
-					// three inputs writes three sibling elements with the same name.
-					XElement compoundParameter = new XElement("compoundParameter", new XAttribute("name", parameter.Name));
-					if ((parameter as MaximoCompoundParameter).Action != MaximoProcessingAction.None)
-						compoundParameter.Add(new XAttribute("action", (parameter as MaximoCompoundParameter).Action));
-					compoundParameter.Add(new XElement("subParameterCollection"));
-
-					parentElement.Add(compoundParameter);
 					AddInputParameters(subParam, compoundParameter.Element("subParameterCollection"));
 				}
 			}

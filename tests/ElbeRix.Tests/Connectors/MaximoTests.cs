@@ -98,5 +98,29 @@ namespace ElbeRix.Tests.Connectors
                 Assert.Contains("orderby=\"ASSETNUM desc\"", await request);
             }
         }
+
+        [Fact]
+        public void SavesACompoundInputAsOneElementHoldingAllItsSubInputs()
+        {
+            var server = $"http://127.0.0.1:{ConnectorRun.FreePort()}";
+            using (MaximoSoapService.MaximoSoapService.Start(server, "maxadmin", "secret"))
+            {
+                // The asset of the query gets a meter, a compound of two fields.
+                XNamespace xsd = "http://www.w3.org/2001/XMLSchema";
+                var wsdlAddress = server + "/meaweb/wsdl/MXASSET.wsdl";
+                var wsdl = XDocument.Load(wsdlAddress);
+                wsdl.Descendants(xsd + "element").First(e => (string)e.Attribute("name") == "ASSET").Descendants(xsd + "sequence").First().Add(
+                    new XElement(xsd + "element", new XAttribute("name", "ASSETMETER"), new XElement(xsd + "complexType", new XElement(xsd + "sequence",
+                        new XElement(xsd + "element", new XAttribute("name", "METERNAME"), new XAttribute("type", "xsd:string")),
+                        new XElement(xsd + "element", new XAttribute("name", "READING"), new XAttribute("type", "xsd:string"))))));
+                var operation = MaximoObjectService.FromXml(wsdl, wsdlAddress, false).GetOperation("Query");
+                var meter = (MaximoCompoundParameter)operation.GetParameter("ASSETMETER");
+                meter.AddInput("METERNAME", "RUNHOURS");
+                meter.AddInput("READING", "120");
+                operation.AddInput(meter);
+                var compound = Assert.Single(operation.SaveInput().Root.Element("parameterCollection").Elements("compoundParameter"));
+                Assert.Equal(new[] { "METERNAME", "READING" }, compound.Element("subParameterCollection").Elements("parameter").Select(p => (string)p.Attribute("name")));
+            }
+        }
     }
 }
