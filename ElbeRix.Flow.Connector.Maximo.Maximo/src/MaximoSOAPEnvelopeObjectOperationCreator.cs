@@ -112,7 +112,7 @@ namespace ElbeRix.Flow.Connector.Maximo.Maximo
                     // throw.
                     element.Value =
                         ((MaximoValueParameter)parameter)
-                        .ValueAsObject.ToString();
+                        .ValueAsObject?.ToString() ?? "";
 
                     // Booleans are sent as 1 or 0, so a string parameter whose value is exactly
                     // "True" or "False" is converted too.

@@ -44,9 +44,9 @@ namespace ElbeRix.Flow.Connector.Maximo.Maximo
 			XElement refClauseElement = new XElement(maximo + ServiceName);
 			foreach (MaximoParameter i in service.Inputs)
 			{
-				// Every input must be a MaximoValueParameter with a non-null value, or this
-				// throws.
-				XElement inputElement = new XElement(maximo + i.Name, (i as MaximoValueParameter).ValueAsObject.ToString());
+				// Every input must be a MaximoValueParameter, or this throws; a null value gives an
+				// empty element.
+				XElement inputElement = new XElement(maximo + i.Name, (i as MaximoValueParameter).ValueAsObject?.ToString());
 				refClauseElement.Add(inputElement);
 			}
 			externalRefElement.Add(refClauseElement);

@@ -90,9 +90,9 @@ namespace ElbeRix.Flow.Connector.Maximo.Maximo
 			}
 			else // Otherwise, just add the value!
 			{
-				// The value is ToString'd, so a null value throws, and dates come out in the
-				// current culture's format.
-				XElement newInput = new XElement("parameter", (parameter as MaximoValueParameter).ValueAsObject.ToString(), new XAttribute("name", parameter.Name));
+				// The value is ToString'd, so a null value gives an empty element, and dates come out
+				// in the current culture's format.
+				XElement newInput = new XElement("parameter", (parameter as MaximoValueParameter).ValueAsObject?.ToString(), new XAttribute("name", parameter.Name));
 				// The operator attribute is left off for Default, because OperatorValue has no
 				// entry for it.
 				if (parameter is MaximoValueQueryParameter && (parameter as MaximoValueQueryParameter).Operator != MaximoParameterOperator.Default)
@@ -109,7 +109,7 @@ namespace ElbeRix.Flow.Connector.Maximo.Maximo
 			doc.Root.Element("service").Add(new XAttribute("type", "Standard Service"));
 			foreach (MaximoParameter p in standardService.Inputs)
 			{
-				doc.Root.Element("parameterCollection").Add(new XElement("parameter", (p as MaximoValueParameter).ValueAsObject.ToString(), new XAttribute("name", p.Name)));
+				doc.Root.Element("parameterCollection").Add(new XElement("parameter", (p as MaximoValueParameter).ValueAsObject?.ToString(), new XAttribute("name", p.Name)));
 			}
 			// The date is written in XElement's XML date format, unlike the pattern used in the
 			// SOAP envelope.

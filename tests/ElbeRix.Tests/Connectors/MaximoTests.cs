@@ -122,5 +122,19 @@ namespace ElbeRix.Tests.Connectors
                 Assert.Equal(new[] { "METERNAME", "READING" }, compound.Element("subParameterCollection").Elements("parameter").Select(p => (string)p.Attribute("name")));
             }
         }
+
+        [Fact]
+        public void WritesAnInputWhoseValueIsNullAsAnEmptyElement()
+        {
+            var server = $"http://127.0.0.1:{ConnectorRun.FreePort()}";
+            using (MaximoSoapService.MaximoSoapService.Start(server, "maxadmin", "secret"))
+            {
+                var wsdlAddress = server + "/meaweb/wsdl/MXASSET.wsdl";
+                var operation = MaximoObjectService.FromXml(XDocument.Load(wsdlAddress), wsdlAddress, false).GetOperation("Query");
+                operation.AddInput("DESCRIPTION", null);
+                Assert.Equal("", Assert.Single(operation.SaveInput().Root.Element("parameterCollection").Elements("parameter")).Value);
+                Assert.Equal("", operation.CreateSOAPEnvelope().Descendants().Single(e => e.Name.LocalName == "DESCRIPTION").Value);
+            }
+        }
     }
 }
