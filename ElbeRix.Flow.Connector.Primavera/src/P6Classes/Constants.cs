@@ -52,6 +52,7 @@ namespace ElbeRix.Flow.Connector.Primavera.P6Classes
                 RESPONSIBLE_PERSON_CodeTypeObjectIds =
                     Config.AppSettings.Settings["RESPONSIBLE_PERSON_CodeTypeObjectIds"].Value;
                 PLANNED_FINISH_DATE_UDFTypeObjectId = int.Parse(Config.AppSettings.Settings["PLANNED_FINISH_DATE_UDFTypeObjectId"].Value);
+                PLANNED_START_DATE_UDFTypeObjectId = int.Parse(Config.AppSettings.Settings["PLANNED_START_DATE_UDFTypeObjectId"].Value);
             }
             catch (Exception ex)
             {
