@@ -3,6 +3,7 @@ using System.Net.Http.Headers;
 using System.Text;
 using System.Web;
 using ElbeRix.Cryptography;
+using ElbeRix.Flow.Communication.DC;
 
 namespace ElbeRix.Flow.Server.API.Connector
 {
@@ -30,6 +31,12 @@ namespace ElbeRix.Flow.Server.API.Connector
                         var serverUser = context.GetAppContext().MotherShip.UserService.Get(splits[0]);
 
                         if (string.IsNullOrEmpty(serverUser.PasswordHash))
+                        {
+                            return false;
+                        }
+
+                        // Only a connector user or an administrator may act for a connector service.
+                        if (serverUser.Type != SharedUserType.ApiConnector && serverUser.AccessLevel < SharedAccessLevel.Administrator)
                         {
                             return false;
                         }

@@ -1,4 +1,5 @@
 using ElbeRix.Cryptography;
+using ElbeRix.Flow.Communication.DC;
 using ElbeRix.Flow.Server.DataSource;
 using ElbeRix.Flow.Server.DC;
 using ElbeRix.Flow.Server.SharedServices.ConnectorService;
@@ -48,6 +49,12 @@ namespace ElbeRix.Flow.Server.API.Connector
                         var serverUser = context.GetAppContext().MotherShip.UserService.Get(splits[0]);
 
                         if (string.IsNullOrEmpty(serverUser.PasswordHash))
+                        {
+                            return false;
+                        }
+
+                        // Only a connector user or an administrator may act for a connector service.
+                        if (serverUser.Type != SharedUserType.ApiConnector && serverUser.AccessLevel < SharedAccessLevel.Administrator)
                         {
                             return false;
                         }
