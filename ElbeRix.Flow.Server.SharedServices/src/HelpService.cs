@@ -48,10 +48,10 @@ namespace ElbeRix.Flow.Server.SharedServices
         /// The request is saved before the event is registered, so the event is only raised once an
         /// id exists.
         /// </summary>
-        public string RequestHelp(SharedHelpRequest request)
+        public string RequestHelp(ServerSitting sitting, SharedHelpRequest request)
         {
             ServerHelpRequest serverHelpRequest = ServerHelpRequest.FromShared(request);
-            string id = _helpRequestSource.RequestHelp(serverHelpRequest);
+            string id = _helpRequestSource.RequestHelp(serverHelpRequest, sitting.SittingKey);
             serverHelpRequest.Id = id;
 
             _eventRegistrerService.RegisterEvent_HelpRequest(request);

@@ -103,8 +103,8 @@ namespace ElbeRix.Flow.Server.SharedServices
             }
 
             _sessionSource.EndSitting(sitting);
-            // Help requests are deleted by the session's login, not by this sitting's key.
-            _requestSource.DeleteHelpRequestsForSitting(sitting.Session.Login);
+            // Only the help requests asked for from this sitting are deleted.
+            _requestSource.DeleteHelpRequestsForSitting(sitting.SittingKey);
             await _suitcaseStorageManager.Clear(sitting.SittingKey);
             // The event is logged only after the suitcase clear completes. If that clear throws,
             // no logout event is recorded.

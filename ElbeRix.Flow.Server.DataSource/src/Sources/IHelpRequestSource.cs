@@ -19,8 +19,8 @@ namespace ElbeRix.Flow.Server.DataSource.Sources
     /// </summary>
     public interface IHelpRequestSource
     {
-        /// <summary>Stores a new request and returns its id.</summary>
-        string RequestHelp(ServerHelpRequest helpRequest);
+        /// <summary>Stores a new request of the given sitting and returns its id.</summary>
+        string RequestHelp(ServerHelpRequest helpRequest, Guid sittingKey);
         List<ServerHelpRequest> GetHelpRequests();
         ServerHelpRequest? GetHelpRequest(Guid handoverIdentity);
         bool? SaveHelpRequest(ServerHelpRequest helpRequest);
@@ -28,7 +28,7 @@ namespace ElbeRix.Flow.Server.DataSource.Sources
         /// <summary>Deletes the request; byUser marks a withdrawal by the requesting user.</summary>
         bool? DeleteHelpRequest(ServerHelpRequest helpRequest, bool byUser = false);
         bool? DeleteHelpRequestOnSessionClose(ServerHelpRequest helpRequest);
-        void DeleteHelpRequestsForSitting(string login);
+        void DeleteHelpRequestsForSitting(Guid sittingKey);
         Dictionary<Guid, SharedHelpRequestUpdatedProperties> GetExecutionHelpRequestUpdatedProperties(IEnumerable<Guid> ids);
     }
 }

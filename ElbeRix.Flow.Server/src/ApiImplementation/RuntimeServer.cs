@@ -479,7 +479,7 @@ namespace ElbeRix.Flow.Server.ApiImplementation
 
         public Task<FlowServerResponse<string>> RequestHelp(ServerSitting session, SharedHelpRequest request)
         {
-            return Task.FromResult((FlowServerResponse<string>)_helpService.RequestHelp(request));
+            return Task.FromResult((FlowServerResponse<string>)_helpService.RequestHelp(session, request));
 
         }
 

@@ -130,6 +130,9 @@ namespace ElbeRix.Flow.Server.DataSource
             => Strings("SELECT Json FROM Documents WHERE Kind = @Kind AND Owner = @Owner AND (Archived = 0 OR @WithArchive = 1) ORDER BY Updated",
                 "@Kind", kind, "@Owner", owner, "@WithArchive", withArchive ? 1 : 0).Select(Deserialize<T>).ToList();
 
+        public string? OwnerOf(string kind, string id)
+            => Scalar("SELECT Owner FROM Documents WHERE Kind = @Kind AND Id = @Id", "@Kind", kind, "@Id", id) as string;
+
         public bool IsArchived(string kind, string id)
             => Scalar("SELECT Archived FROM Documents WHERE Kind = @Kind AND Id = @Id", "@Kind", kind, "@Id", id) is object flag && Convert.ToInt32(flag) == 1;
 

@@ -71,6 +71,25 @@ namespace ElbeRix.Tests.Server
         }
 
         [Fact]
+        public async Task LoggingOutOnOneDeviceKeepsTheHelpRequestAskedOnAnother()
+        {
+            async Task<JToken> SignInOn(string device) => server.Ok(await server.Call(
+                $"api/Authentication/LogIn?USER_NAME=ADMIN&DEVICE_ID={device}&OPERATING_SYSTEM=DESIGNER&DEVICE_NAME=tests&SLIM_LOGIN=false", null, new JObject { ["FlowPassword"] = "admin" }))["Result"];
+            var handover = Guid.NewGuid();
+            var first = (await SignInOn("first"))["SittingKey"].ToObject<Guid>().ToShortGuid();
+            server.Ok(await server.Call("api/Runtime/RequestHelp", first, JObject.FromObject(new { HandoverId = handover, Login = "ADMIN", RequestComment = "stuck" })));
+
+            var second = await SignInOn("second");
+            var logOut = new HttpRequestMessage(HttpMethod.Get, server.Address + "/api/Authentication/LogOut");
+            logOut.Headers.Add("SITTING_KEY", second["SittingKey"].ToObject<Guid>().ToShortGuid());
+            logOut.Headers.Add("SESSION_KEY", second["SessionKey"].ToObject<Guid>().ToShortGuid());
+            server.Ok(JObject.Parse(await (await server.Http.SendAsync(logOut)).Content.ReadAsStringAsync()));
+
+            var requests = (JArray)server.Ok(await server.Call("api/BasicAdmin/BasicAdminGetHelpRequests", await server.SignIn()))["Result"];
+            Assert.Contains(requests, r => r["HandoverId"].ToObject<Guid>() == handover);
+        }
+
+        [Fact]
         public async Task RoleTreeIsSavedAndReadBack()
         {
             var sitting = await server.SignIn();

@@ -144,7 +144,7 @@ namespace ElbeRix.Flow.Server.DataSource.Sources.Crud
         }
     }
 
-    /// <summary>Help requests keyed by handover identity and owned by the upper-cased login of the requester.</summary>
+    /// <summary>Help requests keyed by handover identity and owned by the key of the sitting that asked for help.</summary>
     public class CrudHelpRequestSource : IHelpRequestSource
     {
         private const string Kind = "HelpRequest";
@@ -152,12 +152,10 @@ namespace ElbeRix.Flow.Server.DataSource.Sources.Crud
 
         public CrudHelpRequestSource(DocumentStore store) => _store = store;
 
-        private static string Key(string login) => (login ?? "").ToUpperInvariant();
-
-        public string RequestHelp(ServerHelpRequest helpRequest)
+        public string RequestHelp(ServerHelpRequest helpRequest, Guid sittingKey)
         {
             helpRequest.Id = Guid.NewGuid().ToString();
-            SaveHelpRequest(helpRequest);
+            _store.Put(Kind, helpRequest.HandoverId.ToString(), helpRequest, sittingKey.ToString());
             return helpRequest.Id;
         }
 
@@ -166,13 +164,13 @@ namespace ElbeRix.Flow.Server.DataSource.Sources.Crud
 
         public bool? SaveHelpRequest(ServerHelpRequest helpRequest)
         {
-            _store.Put(Kind, helpRequest.HandoverId.ToString(), helpRequest, Key(helpRequest.Login));
+            _store.Put(Kind, helpRequest.HandoverId.ToString(), helpRequest, _store.OwnerOf(Kind, helpRequest.HandoverId.ToString()));
             return true;
         }
 
         public bool? DeleteHelpRequest(ServerHelpRequest helpRequest, bool byUser = false) => _store.Delete(Kind, helpRequest.HandoverId.ToString());
         public bool? DeleteHelpRequestOnSessionClose(ServerHelpRequest helpRequest) => _store.Delete(Kind, helpRequest.HandoverId.ToString());
-        public void DeleteHelpRequestsForSitting(string login) => _store.DeleteByOwner(Kind, Key(login));
+        public void DeleteHelpRequestsForSitting(Guid sittingKey) => _store.DeleteByOwner(Kind, sittingKey.ToString());
 
         /// <summary>The stored state of the requests on these executions (or handovers), by that id.</summary>
         public Dictionary<Guid, SharedHelpRequestUpdatedProperties> GetExecutionHelpRequestUpdatedProperties(IEnumerable<Guid> ids)
