@@ -143,8 +143,8 @@ namespace ElbeRix.Flow.WsRuntime
         {
             var compilerResults = CompileWsAssembly(RuntimeCompilator.CreateAssemblySourceCode(ServiceDefinition, logSettings));
             // Only the first compiler error is reported.
-            if (compilerResults.Errors.Count > 0)
-                throw new NotSupportedException("Compile Error Occurred calling webservice. Error text:" + Environment.NewLine + compilerResults.Errors[0].ErrorText);
+            if (compilerResults.Errors.HasErrors)
+                throw new NotSupportedException("Compile Error Occurred calling webservice. Error text:" + Environment.NewLine + compilerResults.Errors.Cast<CompilerError>().First(e => !e.IsWarning).ErrorText);
             
             // CreateInstance returns null if the service name does not match a type name in the
             // generated code. That case is caught just below.

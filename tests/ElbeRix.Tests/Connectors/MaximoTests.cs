@@ -10,6 +10,7 @@ using ElbeRix.Flow.Connector.Maximo.Maximo;
 using ElbeRix.Flow.Connector.Maximo.Maximo.Wrapper;
 using ElbeRix.Flow.Connector.MaximoGeneric;
 using ElbeRix.Flow.Engine.Runtime.Data;
+using ElbeRix.Flow.WsRuntime;
 using ElbeRix.Framework.Diagnostic;
 using Xunit;
 
@@ -134,6 +135,35 @@ namespace ElbeRix.Tests.Connectors
                 operation.AddInput("DESCRIPTION", null);
                 Assert.Equal("", Assert.Single(operation.SaveInput().Root.Element("parameterCollection").Elements("parameter")).Value);
                 Assert.Equal("", operation.CreateSOAPEnvelope().Descendants().Single(e => e.Name.LocalName == "DESCRIPTION").Value);
+            }
+        }
+
+        /// <summary>A service client that compiles with a warning only (its operation Discover hides the base client's) is built.</summary>
+        [Fact]
+        public void AServiceWhoseClientCompilesWithAWarningIsBuilt()
+        {
+            var wsdl = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".wsdl");
+            File.WriteAllText(wsdl, @"<wsdl:definitions xmlns:wsdl=""http://schemas.xmlsoap.org/wsdl/"" xmlns:soap=""http://schemas.xmlsoap.org/wsdl/soap/"" xmlns:xs=""http://www.w3.org/2001/XMLSchema"" xmlns:tns=""urn:assets"" targetNamespace=""urn:assets"">
+  <wsdl:types><xs:schema elementFormDefault=""qualified"" targetNamespace=""urn:assets"">
+    <xs:element name=""Discover""><xs:complexType><xs:sequence /></xs:complexType></xs:element>
+    <xs:element name=""DiscoverResponse""><xs:complexType><xs:sequence /></xs:complexType></xs:element>
+  </xs:schema></wsdl:types>
+  <wsdl:message name=""DiscoverIn""><wsdl:part name=""parameters"" element=""tns:Discover"" /></wsdl:message>
+  <wsdl:message name=""DiscoverOut""><wsdl:part name=""parameters"" element=""tns:DiscoverResponse"" /></wsdl:message>
+  <wsdl:portType name=""AssetsPortType""><wsdl:operation name=""Discover""><wsdl:input message=""tns:DiscoverIn"" /><wsdl:output message=""tns:DiscoverOut"" /></wsdl:operation></wsdl:portType>
+  <wsdl:binding name=""AssetsBinding"" type=""tns:AssetsPortType""><soap:binding transport=""http://schemas.xmlsoap.org/soap/http"" />
+    <wsdl:operation name=""Discover""><soap:operation soapAction=""urn:assets/Discover"" style=""document"" /><wsdl:input><soap:body use=""literal"" /></wsdl:input><wsdl:output><soap:body use=""literal"" /></wsdl:output></wsdl:operation>
+  </wsdl:binding>
+  <wsdl:service name=""Assets""><wsdl:port name=""AssetsPort"" binding=""tns:AssetsBinding""><soap:address location=""http://localhost/assets"" /></wsdl:port></wsdl:service>
+</wsdl:definitions>");
+            try
+            {
+                var wrapper = new WsWrapper(new WsDefinition { Wsdl = new Uri(wsdl).AbsoluteUri, ServerName = "127.0.0.1", SoapVersion = ElbeRix.Flow.WsRuntime.DataObjects.SoapVersion.Soap });
+                Assert.Equal("Discover", Assert.Single(wrapper.GetWsMethods()).Name);
+            }
+            finally
+            {
+                File.Delete(wsdl);
             }
         }
     }
