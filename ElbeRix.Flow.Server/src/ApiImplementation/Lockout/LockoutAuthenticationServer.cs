@@ -55,10 +55,10 @@ namespace ElbeRix.Flow.Server.ApiImplementation.Lockout
                 return GetAccountLockedOutResponse();
             }
 
-            var result = await base.LogIn(userName, deviceId, deviceName, operatingSystem, flowCredential, slimLogin)
-                .ConfigureAwait(false);
             // Outside an HTTP request there is no caller address, so "N/A" is recorded instead.
             var requestor = System.Web.HttpContext.Current?.Request.UserHostAddress ?? "N/A";
+            var result = await base.LogIn(userName, deviceId, deviceName, operatingSystem, flowCredential, slimLogin)
+                .ConfigureAwait(false);
             if (result.IsSuccess)
             {
                 _referee.RegisterSuccessfulLogin(userName);
