@@ -16,6 +16,7 @@ namespace ElbeRix.Flow.Connector.UI.Dynamics.CRM.EditorControls
         public CrmOperationQueryControl()
         {
             this.InitializeComponent();
+            this.attributeCheckedListBox.ItemChecked += this.attributeCheckedListBox_ItemChecked;
         }
 
         public event EventHandler AcceptableChanged;
@@ -107,7 +108,7 @@ namespace ElbeRix.Flow.Connector.UI.Dynamics.CRM.EditorControls
         /// <summary>
         /// Raised so the owner can re-check acceptability when the checked attributes change.
         /// </summary>
-        private void attributeCheckedListBox_ItemChecked()
+        private void attributeCheckedListBox_ItemChecked(object sender, EventArgs e)
         {
             this.AcceptableChanged?.Invoke(this, EventArgs.Empty);
         }

@@ -2,7 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading.Tasks;
+using System.Windows.Forms;
 using System.Xml.Linq;
 using ElbeRix.Flow.Connector.Dynamics.CRM;
 using ElbeRix.Flow.Connector.Dynamics.CRM.CRM;
@@ -88,5 +90,38 @@ namespace ElbeRix.Tests.Connectors
                 Assert.False(connector.TestCredentials("crmadmin", "wrong"));
             }
         }
+
+        /// <summary>
+        /// A type of the CRM step editor, which is built beside the Studio and not referenced by the tests, with the metadata of
+        /// the server at url loaded into it.
+        /// </summary>
+        private static Type EditorType(string url, string name)
+        {
+            var bin = AppDomain.CurrentDomain.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar);
+            var repo = bin;
+            while (!File.Exists(Path.Combine(repo, "ElbeRix.sln")))
+                repo = Path.GetDirectoryName(repo) ?? throw new InvalidOperationException("ElbeRix.sln not found above the test output.");
+            var editor = Assembly.LoadFrom(Path.Combine(repo, "ElbeRix.Flow.Designer", "bin", Path.GetFileName(bin), "ElbeRix.Flow.Connector.UI.Dynamics.CRM.dll"));
+            var metadata = editor.GetType("ElbeRix.Flow.Connector.UI.Dynamics.CRM.CrmCurrent", true).GetProperty("Metadata").GetValue(null);
+            metadata.GetType().GetMethod("ReLoad").Invoke(metadata, new object[] { new CrmConnectionParameters("ElbeRix", url, "crmadmin", "pw", "") });
+            return editor.GetType("ElbeRix.Flow.Connector.UI.Dynamics.CRM." + name, true);
+        }
+
+        [Fact]
+        public void CheckingAnAttributeInTheQueryEditorRaisesAcceptableChanged()
+        {
+            var url = $"http://127.0.0.1:{ConnectorRun.FreePort()}/mscrmservices/2007/";
+            using (CrmSoapService.CrmSoapService.Start(url, "ElbeRix", "crmadmin", "pw"))
+            using (var control = (UserControl)Activator.CreateInstance(EditorType(url, "EditorControls.CrmOperationQueryControl")))
+            {
+                var raised = 0;
+                control.GetType().GetEvent("AcceptableChanged").AddEventHandler(control, new EventHandler((sender, e) => raised++));
+                control.GetType().GetMethod("Bind").Invoke(control, new object[] { new CrmTaskConfig { Operation = CrmOperation.Query, EntityName = "account" } });
+
+                ((CheckedListBox)control.Controls["attributeCheckedListBox"]).SetItemChecked(0, true);
+                Assert.Equal(1, raised);
+            }
+        }
+
     }
 }
