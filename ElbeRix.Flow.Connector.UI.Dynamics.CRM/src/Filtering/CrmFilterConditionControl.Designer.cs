@@ -31,6 +31,7 @@ namespace ElbeRix.Flow.Connector.UI.Dynamics.CRM.Filtering
 			this.operatorComboBox.Name = "operatorComboBox";
 			this.operatorComboBox.Size = new System.Drawing.Size(121, 21);
 			this.operatorComboBox.TabIndex = 1;
+			this.operatorComboBox.SelectedIndexChanged += new System.EventHandler(this.operatorComboBox_SelectedIndexChanged);
 			// 
 			// valueControl
 			// 

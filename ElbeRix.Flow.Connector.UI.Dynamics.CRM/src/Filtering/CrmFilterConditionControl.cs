@@ -42,8 +42,9 @@ namespace ElbeRix.Flow.Connector.UI.Dynamics.CRM.Filtering
 		public void Bind(string entityName, CrmConditionExpression condition)
 		{
 			EntityName = entityName;
-			// Each Bind starts a new expression. Its fields are filled only by the change handlers
-			// as the controls below are set.
+			// Each Bind starts a new expression. Its fields are filled by the change handlers as the
+			// controls below are set; the value editor takes its value silently, so the value is
+			// copied at the end.
 			conditionExpression = new CrmConditionExpression();
 			attributesComboBox.Bind(entityName);
 
@@ -64,6 +65,7 @@ namespace ElbeRix.Flow.Connector.UI.Dynamics.CRM.Filtering
 					CurrentValue = condition.CurrentValue
 
 				});
+			conditionExpression.CurrentValue = condition.CurrentValue;
 		}
 
 		private void attributesComboBox_SelectedIndexChanged(object sender, EventArgs e)

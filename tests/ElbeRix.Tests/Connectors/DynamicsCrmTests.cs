@@ -123,5 +123,23 @@ namespace ElbeRix.Tests.Connectors
             }
         }
 
+        [Fact]
+        public void AFilterRowKeepsItsSavedConditionAndTakesThePickedOperator()
+        {
+            var url = $"http://127.0.0.1:{ConnectorRun.FreePort()}/mscrmservices/2007/";
+            using (CrmSoapService.CrmSoapService.Start(url, "ElbeRix", "crmadmin", "pw"))
+            using (var row = (UserControl)Activator.CreateInstance(EditorType(url, "Filtering.CrmFilterConditionControl")))
+            {
+                var saved = new CrmConditionExpression { AttributeName = "name", ConditionOperator = ConditionOperator.Like, CurrentValue = Value("Contoso%"), NextConditionOperator = LogicalOperator.Or };
+                row.GetType().GetMethod("Bind").Invoke(row, new object[] { "account", saved });
+                var expression = (CrmConditionExpression)row.GetType().GetProperty("ConditionExpression").GetValue(row);
+                Assert.Equal(ConditionOperator.Like, expression.ConditionOperator);
+                Assert.Equal("Contoso%", expression.CurrentValue?.GetObjectValue());
+
+                ((ComboBox)row.Controls["operatorComboBox"]).SelectedItem = ConditionOperator.Null;
+                Assert.Equal(ConditionOperator.Null, expression.ConditionOperator);
+                Assert.False(row.Controls["valueControl"].Enabled);
+            }
+        }
     }
 }
