@@ -778,7 +778,7 @@ namespace ElbeRix.Flow.Designer.Controls.Admin.Details
                 await sw.WriteAsync(taskMgmtUi.Assembly, 0, taskMgmtUi.Assembly.Length, _cancellationToken);
             }
 
-            foreach (var additionalFile in taskMgmtUi.AdditionalFiles)
+            foreach (var additionalFile in taskMgmtUi.AdditionalFiles ?? Array.Empty<SharedConnectorTaskUI>())
             {
                 if (!storage.Exists(additionalFile.FileName))
                 {
