@@ -351,6 +351,7 @@ namespace ElbeRix.Flow.Designer.Analysis
         {
             foreach (var uv in usedVariables)
             {
+                uv.Distance = distance;
                 // Duplicates are detected by image item, usage type and array index, so the same
                 // usage reached through several paths is stored once and the first distance seen
                 // wins.
