@@ -2,12 +2,14 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using System.Xml.Linq;
 using ElbeRix.Flow.Connector.Dynamics.CRM;
 using ElbeRix.Flow.Connector.Dynamics.CRM.CRM;
+using ElbeRix.Flow.Connector.UI.Dynamics.CRM;
+using ElbeRix.Flow.Connector.UI.Dynamics.CRM.EditorControls;
+using ElbeRix.Flow.Connector.UI.Dynamics.CRM.Filtering;
 using ElbeRix.Flow.Connector.Dynamics.CRM.CrmService;
 using ElbeRix.Flow.Connector.Dynamics.CRM.Execute;
 using ElbeRix.Flow.Connector.Dynamics.CRM.MetadataService;
@@ -91,32 +93,17 @@ namespace ElbeRix.Tests.Connectors
             }
         }
 
-        /// <summary>
-        /// A type of the CRM step editor, which is built beside the Studio and not referenced by the tests, with the metadata of
-        /// the server at url loaded into it.
-        /// </summary>
-        private static Type EditorType(string url, string name)
-        {
-            var bin = AppDomain.CurrentDomain.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar);
-            var repo = bin;
-            while (!File.Exists(Path.Combine(repo, "ElbeRix.sln")))
-                repo = Path.GetDirectoryName(repo) ?? throw new InvalidOperationException("ElbeRix.sln not found above the test output.");
-            var editor = Assembly.LoadFrom(Path.Combine(repo, "ElbeRix.Flow.Designer", "bin", Path.GetFileName(bin), "ElbeRix.Flow.Connector.UI.Dynamics.CRM.dll"));
-            var metadata = editor.GetType("ElbeRix.Flow.Connector.UI.Dynamics.CRM.CrmCurrent", true).GetProperty("Metadata").GetValue(null);
-            metadata.GetType().GetMethod("ReLoad").Invoke(metadata, new object[] { new CrmConnectionParameters("ElbeRix", url, "crmadmin", "pw", "") });
-            return editor.GetType("ElbeRix.Flow.Connector.UI.Dynamics.CRM." + name, true);
-        }
-
         [Fact]
         public void CheckingAnAttributeInTheQueryEditorRaisesAcceptableChanged()
         {
             var url = $"http://127.0.0.1:{ConnectorRun.FreePort()}/mscrmservices/2007/";
             using (CrmSoapService.CrmSoapService.Start(url, "ElbeRix", "crmadmin", "pw"))
-            using (var control = (UserControl)Activator.CreateInstance(EditorType(url, "EditorControls.CrmOperationQueryControl")))
+            using (var control = new CrmOperationQueryControl())
             {
+                CrmCurrent.Metadata.ReLoad(new CrmConnectionParameters("ElbeRix", url, "crmadmin", "pw", ""));
                 var raised = 0;
-                control.GetType().GetEvent("AcceptableChanged").AddEventHandler(control, new EventHandler((sender, e) => raised++));
-                control.GetType().GetMethod("Bind").Invoke(control, new object[] { new CrmTaskConfig { Operation = CrmOperation.Query, EntityName = "account" } });
+                control.AcceptableChanged += (sender, e) => raised++;
+                control.Bind(new CrmTaskConfig { Operation = CrmOperation.Query, EntityName = "account" });
 
                 ((CheckedListBox)control.Controls["attributeCheckedListBox"]).SetItemChecked(0, true);
                 Assert.Equal(1, raised);
@@ -128,16 +115,16 @@ namespace ElbeRix.Tests.Connectors
         {
             var url = $"http://127.0.0.1:{ConnectorRun.FreePort()}/mscrmservices/2007/";
             using (CrmSoapService.CrmSoapService.Start(url, "ElbeRix", "crmadmin", "pw"))
-            using (var row = (UserControl)Activator.CreateInstance(EditorType(url, "Filtering.CrmFilterConditionControl")))
+            using (var row = new CrmFilterConditionControl())
             {
+                CrmCurrent.Metadata.ReLoad(new CrmConnectionParameters("ElbeRix", url, "crmadmin", "pw", ""));
                 var saved = new CrmConditionExpression { AttributeName = "name", ConditionOperator = ConditionOperator.Like, CurrentValue = Value("Contoso%"), NextConditionOperator = LogicalOperator.Or };
-                row.GetType().GetMethod("Bind").Invoke(row, new object[] { "account", saved });
-                var expression = (CrmConditionExpression)row.GetType().GetProperty("ConditionExpression").GetValue(row);
-                Assert.Equal(ConditionOperator.Like, expression.ConditionOperator);
-                Assert.Equal("Contoso%", expression.CurrentValue?.GetObjectValue());
+                row.Bind("account", saved);
+                Assert.Equal(ConditionOperator.Like, row.ConditionExpression.ConditionOperator);
+                Assert.Equal("Contoso%", row.ConditionExpression.CurrentValue?.GetObjectValue());
 
                 ((ComboBox)row.Controls["operatorComboBox"]).SelectedItem = ConditionOperator.Null;
-                Assert.Equal(ConditionOperator.Null, expression.ConditionOperator);
+                Assert.Equal(ConditionOperator.Null, row.ConditionExpression.ConditionOperator);
                 Assert.False(row.Controls["valueControl"].Enabled);
             }
         }
