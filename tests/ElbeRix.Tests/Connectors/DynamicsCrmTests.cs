@@ -3,9 +3,13 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
+using System.Windows.Forms;
 using System.Xml.Linq;
 using ElbeRix.Flow.Connector.Dynamics.CRM;
 using ElbeRix.Flow.Connector.Dynamics.CRM.CRM;
+using ElbeRix.Flow.Connector.UI.Dynamics.CRM;
+using ElbeRix.Flow.Connector.UI.Dynamics.CRM.EditorControls;
+using ElbeRix.Flow.Connector.UI.Dynamics.CRM.Filtering;
 using ElbeRix.Flow.Connector.Dynamics.CRM.CrmService;
 using ElbeRix.Flow.Connector.Dynamics.CRM.Execute;
 using ElbeRix.Flow.Connector.Dynamics.CRM.MetadataService;
@@ -86,6 +90,42 @@ namespace ElbeRix.Tests.Connectors
                 connector.Initialize(new Dictionary<string, string> { { "organizationName", "ElbeRix" }, { "url", url }, { "userName", "" }, { "password", "" }, { "domain", "" } }, null, "test", null);
                 Assert.True(connector.TestCredentials("crmadmin", "pw"));
                 Assert.False(connector.TestCredentials("crmadmin", "wrong"));
+            }
+        }
+
+        [Fact]
+        public void CheckingAnAttributeInTheQueryEditorRaisesAcceptableChanged()
+        {
+            var url = $"http://127.0.0.1:{ConnectorRun.FreePort()}/mscrmservices/2007/";
+            using (CrmSoapService.CrmSoapService.Start(url, "ElbeRix", "crmadmin", "pw"))
+            using (var control = new CrmOperationQueryControl())
+            {
+                CrmCurrent.Metadata.ReLoad(new CrmConnectionParameters("ElbeRix", url, "crmadmin", "pw", ""));
+                var raised = 0;
+                control.AcceptableChanged += (sender, e) => raised++;
+                control.Bind(new CrmTaskConfig { Operation = CrmOperation.Query, EntityName = "account" });
+
+                ((CheckedListBox)control.Controls["attributeCheckedListBox"]).SetItemChecked(0, true);
+                Assert.Equal(1, raised);
+            }
+        }
+
+        [Fact]
+        public void AFilterRowKeepsItsSavedConditionAndTakesThePickedOperator()
+        {
+            var url = $"http://127.0.0.1:{ConnectorRun.FreePort()}/mscrmservices/2007/";
+            using (CrmSoapService.CrmSoapService.Start(url, "ElbeRix", "crmadmin", "pw"))
+            using (var row = new CrmFilterConditionControl())
+            {
+                CrmCurrent.Metadata.ReLoad(new CrmConnectionParameters("ElbeRix", url, "crmadmin", "pw", ""));
+                var saved = new CrmConditionExpression { AttributeName = "name", ConditionOperator = ConditionOperator.Like, CurrentValue = Value("Contoso%"), NextConditionOperator = LogicalOperator.Or };
+                row.Bind("account", saved);
+                Assert.Equal(ConditionOperator.Like, row.ConditionExpression.ConditionOperator);
+                Assert.Equal("Contoso%", row.ConditionExpression.CurrentValue?.GetObjectValue());
+
+                ((ComboBox)row.Controls["operatorComboBox"]).SelectedItem = ConditionOperator.Null;
+                Assert.Equal(ConditionOperator.Null, row.ConditionExpression.ConditionOperator);
+                Assert.False(row.Controls["valueControl"].Enabled);
             }
         }
     }
