@@ -47,8 +47,8 @@ namespace ElbeRix.Tests.Connectors
 
         /// <summary>
         /// Mono's System.DirectoryServices (Novell.Directory.Ldap) races with its own reader thread when it closes a
-        /// connection, from Dispose or from the finalizer, and then throws or takes the process down. So the scenario
-        /// runs in a child process, a second time when the first run broke down that way before finishing.
+        /// connection, from Dispose or from the finalizer, and then throws or takes the process down, in about one run of
+        /// five here. So the scenario runs in a child process, again (up to six runs) while a run breaks down before finishing.
         /// </summary>
         [Fact]
         public void CreatesAUserInAGroupAndReadsItBack()
@@ -62,7 +62,7 @@ namespace ElbeRix.Tests.Connectors
             var output = "";
             try
             {
-                for (var attempt = 0; attempt < 2 && !output.Contains("SCENARIO PASSED"); attempt++)
+                for (var attempt = 0; attempt < 6 && !output.Contains("SCENARIO PASSED"); attempt++)
                 {
                     var mono = Type.GetType("Mono.Runtime") != null;
                     var start = new ProcessStartInfo(mono ? "mono" : exe, mono ? $"\"{exe}\"" : "")
