@@ -23,7 +23,7 @@ namespace ElbeRix.Flow.Connector.WebSubmit
         ValueTask<ITableTrinketReader> ITableTrinketDataProvider.GetReader() =>
             new ValueTask<ITableTrinketReader>(new CookieReader(cookies));
 
-        public IEnumerable<string> FieldNames { get; }
+        public IEnumerable<string> FieldNames => CookieReader.Contract;
 
         public ValueTask<int> GetCardinality()
         {

@@ -106,9 +106,9 @@ namespace ElbeRix.Flow.Connector.WebSubmit
 			if (string.IsNullOrEmpty(credentials.UserName) && string.IsNullOrEmpty(credentials.Password))
 				credentials = null;
 
-			// Unlike the other members, this assumes the inputMappings element exists and throws
-			// NullReferenceException when it is absent.
-			var mappings = from m in commandElement.Element(ns + "inputMappings").Elements(ns + "mapping").Select(Mapping.Create)
+			// Like the other members, a missing inputMappings element means no mappings, so the
+			// request goes out with no fields.
+			var mappings = from m in commandElement.Element(ns + "inputMappings")?.Elements(ns + "mapping").Select(Mapping.Create) ?? Enumerable.Empty<Mapping>()
 						   select m;
 
 			// The command element's own name picks the HTTP method, so only elements named "post"

@@ -5,6 +5,7 @@ using System.Text;
 using System.Threading.Tasks;
 using System.Xml.Linq;
 using ElbeRix.Flow.Connector.WebSubmit;
+using ElbeRix.Flow.Connector.WebSubmit.Extensions;
 using ElbeRix.Flow.Engine.Runtime.Data;
 using Xunit;
 
@@ -83,6 +84,35 @@ namespace ElbeRix.Tests.Connectors
                 await server;
                 Assert.Equal("a=b text/plain", result["Contents"].ToString());
             }
+        }
+
+        [Fact]
+        public async Task ACommandWithoutInputMappingsSubmitsNoFields()
+        {
+            var url = $"http://127.0.0.1:{ConnectorRun.FreePort()}/form/";
+            using (var listener = new HttpListener { Prefixes = { url } })
+            {
+                listener.Start();
+                var server = Task.Run(async () =>
+                {
+                    var context = await listener.GetContextAsync();
+                    var reply = Encoding.UTF8.GetBytes("[" + new StreamReader(context.Request.InputStream).ReadToEnd() + "]");
+                    context.Response.OutputStream.Write(reply, 0, reply.Length);
+                    context.Response.Close();
+                });
+                var task = new XElement(Ns + "post", new XElement(Ns + "url", url));
+                var result = (RecordTrinket)await ConnectorRun.Run(new WebSubmitConnector(), task, Input());
+                await server;
+                Assert.Equal("[]", result["Contents"].ToString());
+            }
+        }
+
+        [Fact]
+        public async Task CookieTableRowsCarryTheCookieFields()
+        {
+            var cookies = new CookieCollection { new Cookie("session", "abc", "/", "example.com") };
+            var rows = await new TableTrinket(cookies.ToTrinketProvider()).ToRecords();
+            Assert.Equal("session=abc", rows[0]["Name"] + "=" + rows[0]["Value"]);
         }
     }
 }
