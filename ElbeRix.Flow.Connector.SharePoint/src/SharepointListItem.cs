@@ -114,8 +114,7 @@ namespace ElbeRix.Flow.Connector.SharePoint
 		}
 
 		/// <summary>
-		/// Reading stops at the first failing field: later properties keep their defaults and no
-		/// error reaches the caller.
+		/// Reading stops at the first failing field, whose error reaches the caller.
 		/// </summary>
 		private SharepointListItem(ListItem item)
 		{
@@ -155,7 +154,7 @@ namespace ElbeRix.Flow.Connector.SharePoint
 			}
 			catch (Exception ex)
 			{
-				string msg = ex.Message;
+				throw ex;
 			}
 		}
 

@@ -109,6 +109,21 @@ namespace ElbeRix.Tests.Connectors
         }
 
         [Fact]
+        public void ReadingATaskWithAnUnparsablePercentCompleteThrows()
+        {
+            var url = $"http://127.0.0.1:{ConnectorRun.FreePort()}";
+            using (var site = InMemorySite.Register(url, "spadmin", "pw"))
+            {
+                var task = site.Web.Lists.Create("Tasks", BaseType.GenericList).AddItem(new ListItemCreationInformation());
+                task["PercentComplete"] = "half";
+                var get = typeof(SharePointConnector).Assembly.GetType("ElbeRix.Flow.Connector.SharePoint.SharepointListItem")
+                    .GetMethod("Get", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic);
+                var thrown = Assert.Throws<System.Reflection.TargetInvocationException>(() => get.Invoke(null, new object[] { task }));
+                Assert.IsType<FormatException>(thrown.InnerException);
+            }
+        }
+
+        [Fact]
         public async Task AddsListItemsAndFindsThemWithCaml()
         {
             var url = $"http://127.0.0.1:{ConnectorRun.FreePort()}";
