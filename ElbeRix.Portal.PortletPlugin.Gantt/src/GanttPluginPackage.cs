@@ -48,8 +48,9 @@ namespace ElbeRix.Portal.PortletPlugin.Gantt
                 JsonSerializer.DeserializeFromString<GanttConfiguration>(
                     this.portletConfigurationService.Get(portletId));
 
-            // Checked in the order double click, drop, create dependency, delete dependency, then
-            // custom flows, which decides the recorded type for a shared id.
+            // Checked in the order double click, drop, create dependency, delete dependency, reorder
+            // tasks (recorded as a drop, as no type of its own exists), then custom flows, which
+            // decides the recorded type for a shared id.
             if (config.FlowConfiguration.DoubleClickTask != null &&
                 !result.ContainsKey(config.FlowConfiguration.DoubleClickTask.Id))
             {
@@ -98,7 +99,18 @@ namespace ElbeRix.Portal.PortletPlugin.Gantt
                     });
             }
 
-            // ReorderTasks is not listed here, although the remapping below does update it.
+            if (config.FlowConfiguration.ReorderTasks != null &&
+                !result.ContainsKey(config.FlowConfiguration.ReorderTasks.Id))
+            {
+                result.Add(config.FlowConfiguration.ReorderTasks.Id,
+                    new Workflow
+                    {
+                        Id = config.FlowConfiguration.ReorderTasks.Id,
+                        Name = config.FlowConfiguration.ReorderTasks.Name,
+                        WorkflowType = WorkflowType.DropTask
+                    });
+            }
+
             if (config.FlowConfiguration.CustomFlows != null && config.FlowConfiguration.CustomFlows.Count > 0)
             {
                 foreach (var customFlow in config.FlowConfiguration.CustomFlows)

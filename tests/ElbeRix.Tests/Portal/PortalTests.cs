@@ -86,6 +86,17 @@ namespace ElbeRix.Tests.Portal
         }
 
         [Fact]
+        public void GanttExportNamesTheWorkflowThatReordersTasks()
+        {
+            var caller = new PortalCaller(portal.Portal);
+            var configuration = new { FlowConfiguration = new { ReorderTasks = new { Id = portal.Workflow, Name = "Planning" } } };
+            var tab = new[] { new { Title = "Reorder", Portlets = new[] { new { Id = 1, PortletType = "Gantt", Title = "Gantt", Configuration = JToken.FromObject(configuration).ToString() } } } };
+            var imported = caller.ImportPortalTabs(portal.Sitting, JToken.FromObject(tab).ToString(), null);
+            var copy = Assert.Single(caller.GetPortalTabsByCodes(imported.NewTabCodes, portal.Sitting));
+            Assert.Equal(new[] { portal.Workflow }, caller.ExportPortalTabs(new[] { copy.Id }, portal.Sitting).Workflows);
+        }
+
+        [Fact]
         public async Task KanbanHasCardsAndMapHasMarkers()
         {
             var cards = await Plugin("kanban", portal.Source("Kanban", "Tasks"));
