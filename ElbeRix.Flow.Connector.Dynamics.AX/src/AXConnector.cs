@@ -165,6 +165,8 @@ namespace ElbeRix.Flow.Connector.Dynamics.AX
             var user = string.Empty;
             var pass = string.Empty;
             var port = string.Empty;
+            var domain = string.Empty;
+            var windowsDomain = string.Empty;
 
             foreach (var key in configuration.Keys)
             {
@@ -183,6 +185,12 @@ namespace ElbeRix.Flow.Connector.Dynamics.AX
                     case Daxat.AXConnectorConfig.CONFIG_OBJECT_SERVER_PORT_TAG:
                         port = paramValue;
                         break;
+                    case Daxat.AXConnectorConfig.CONFIG_AX_USER_DOMAIN_TAG:
+                        domain = paramValue;
+                        break;
+                    case Daxat.AXConnectorConfig.CONFIG_WIN_USER_DOMAIN_TAG:
+                        windowsDomain = paramValue;
+                        break;
                 }
             }
 
@@ -192,6 +200,8 @@ namespace ElbeRix.Flow.Connector.Dynamics.AX
                 DynamicsAXUser = user,
                 DynamicsAXPwd = pass,
                 ServerPort = port,
+                DynamicsAXUserDomain = domain,
+                WindowsUserDomain = windowsDomain,
             };
         }
     }
