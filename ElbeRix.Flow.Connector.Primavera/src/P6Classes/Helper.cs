@@ -105,7 +105,8 @@ namespace ElbeRix.Flow.Connector.Primavera.P6Classes
             int iterationDays = 0;
 
             // The start day counts if it is a weekday, and the result is the day after the last
-            // counted weekday. So Monday + 1 gives Tuesday, and Friday + 1 gives Saturday.
+            // counted weekday, moved on to Monday when that is a Saturday. So Monday + 1 gives
+            // Tuesday, and Friday + 1 gives Monday.
             while (iterationDays < days)
             {
                 if (date.DayOfWeek != DayOfWeek.Saturday && date.DayOfWeek != DayOfWeek.Sunday)
@@ -113,6 +114,9 @@ namespace ElbeRix.Flow.Connector.Primavera.P6Classes
 
                 date = date.AddDays(1);
             }
+
+            if (date.DayOfWeek == DayOfWeek.Saturday)
+                date = date.AddDays(2);
 
             return date;
         }
@@ -134,7 +138,8 @@ namespace ElbeRix.Flow.Connector.Primavera.P6Classes
             date = date.AddHours(17.00);
 
             // Example: Friday 00:00 minus 1 gives Thursday 17:00. The start day counts if it is a
-            // weekday.
+            // weekday, and a result on a Sunday moves back to Friday, so Monday 00:00 minus 1
+            // gives Friday 17:00.
             while (iterationDays < days)
             {
                 if (date.DayOfWeek != DayOfWeek.Saturday && date.DayOfWeek != DayOfWeek.Sunday)
@@ -142,6 +147,9 @@ namespace ElbeRix.Flow.Connector.Primavera.P6Classes
 
                 date = date.AddDays(-1);
             }
+
+            if (date.DayOfWeek == DayOfWeek.Sunday)
+                date = date.AddDays(-2);
 
             return date;
         }

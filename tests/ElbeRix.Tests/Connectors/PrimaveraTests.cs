@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using System.Threading.Tasks;
 using ElbeRix.Flow.Connector.Primavera;
 using ElbeRix.Flow.Engine.Runtime.Data;
@@ -61,6 +62,17 @@ namespace ElbeRix.Tests.Connectors
                 Assert.Equal(new DateTime(2026, 2, 2).ToShortDateString() + " A", activities.Single(a => (string)a["ObjectId"] == "102")["Start"]);
                 Assert.Equal("2026-03-13T17:00:00", p6.Records("Activity").Single(a => a["ObjectId"] == "102")["ActualFinishDate"]);
             }
+        }
+
+        [Fact]
+        public void OneBusinessDayAcrossAWeekendLandsOnTheNextBusinessDay()
+        {
+            var helper = typeof(PrimaveraConnector).Assembly.GetType("ElbeRix.Flow.Connector.Primavera.P6Classes.Helper");
+            var add = helper.GetMethod("AddBusinessDays", BindingFlags.Static | BindingFlags.NonPublic);
+            var subtract = helper.GetMethod("SubstractBusinessDays", BindingFlags.Static | BindingFlags.NonPublic);
+
+            Assert.Equal(new DateTime(2026, 3, 16), add.Invoke(null, new object[] { new DateTime(2026, 3, 13), 1 }));
+            Assert.Equal(new DateTime(2026, 3, 13, 17, 0, 0), subtract.Invoke(null, new object[] { new DateTime(2026, 3, 16), 1 }));
         }
     }
 }
