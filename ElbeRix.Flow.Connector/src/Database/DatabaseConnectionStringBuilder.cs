@@ -389,10 +389,12 @@ namespace ElbeRix.Flow.Connector.Database
                 case DatabaseType.IFS:
                 case DatabaseType.IFS10:
                     {
-                        // Built by plain formatting: quotes in the password are doubled but the
-                        // value is not wrapped in quotes, and a null password throws
-                        // NullReferenceException.
-                        return string.Format("server={0};User Id={1};Password={2};", instance, userId, password.Replace("\"", "\"\""));
+                        // Server and user are written by plain formatting; the password is
+                        // appended by the standard connection string rules, so it is quoted when it
+                        // holds a ';', '=', a quote or white space, and is otherwise written as it is.
+                        var connectionString = new StringBuilder(string.Format("server={0};User Id={1};", instance, userId));
+                        DbConnectionStringBuilder.AppendKeyValuePair(connectionString, "Password", password);
+                        return connectionString.Append(';').ToString();
                     }
                 default:
                     // GetType() on an enum value gives the enum type name, so the message names

@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.Data.Common;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Xml.Linq;
@@ -39,6 +41,18 @@ namespace ElbeRix.Tests.Connectors
             Assert.Equal(new[] { "A1=36", "A2=5" }, (await query.ToRecords()).Select(r => r["order"].ConvertToStringTrinket().Value + "=" + r["total"].ConvertToStringTrinket().Value));
             Assert.True(connector.TestCredentials("ifsapp", "secret"));
             Assert.False(connector.TestCredentials("ifsapp", "wrong"));
+        }
+
+        [Fact]
+        public void APasswordWithASemicolonAndAQuoteReachesTheProviderWhole()
+        {
+            var builder = typeof(DatabaseConnector).Assembly.GetType("ElbeRix.Flow.Connector.Database.DatabaseConnectionStringBuilder");
+            var type = typeof(DatabaseConnector).Assembly.GetType("ElbeRix.Flow.Connector.Database.DatabaseType");
+            var connectionString = (string)builder.GetMethod("CreateConnectionString").Invoke(null, new object[] { Enum.Parse(type, "IFS10"), "ifsapp", "se;cr\"et", "ifs-db", false, null });
+
+            var settings = new DbConnectionStringBuilder { ConnectionString = connectionString };
+            Assert.Equal("se;cr\"et", settings["Password"]);
+            Assert.Equal(3, settings.Count);
         }
     }
 }
