@@ -7,11 +7,18 @@ using System.Runtime.Serialization.Formatters.Binary;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using System.Xml.Linq;
+using ElbeRix.Controls.Forms;
 using ElbeRix.Controls.Variable;
 using ElbeRix.Flow.Communication.DC;
 using ElbeRix.Flow.Communication.DC.Administration;
+using ElbeRix.Flow.Connector;
+using ElbeRix.Flow.Connector.Designer;
+using ElbeRix.Flow.Connector.TableOperations;
+using ElbeRix.Flow.Connector.UI;
 using ElbeRix.Flow.Designer.Canvas.Swimlanes;
+using ElbeRix.Flow.Designer.CanvasItems;
 using ElbeRix.Flow.Designer.Forms;
+using ElbeRix.Flow.Designer.Forms.ConnectorsMapping;
 using ElbeRix.Flow.Designer.StepConfiguration;
 using ElbeRix.Flow.Engine.Model.Variables;
 using ElbeRix.Tests.Server;
@@ -138,6 +145,57 @@ namespace ElbeRix.Tests.Studio
                 var step = (MachineStepConfiguration)editor.GetType().GetProperty("Configuration").GetValue(editor);
                 Assert.Equal("one", step.TargetVariableName);
                 Assert.Equal("select 1 as \"one\"", step.CommandElement.Descendants().Single(d => d.Name.LocalName == "code").Value);
+            }
+        }
+
+        /// <summary>One wrapper connector instance, "wrapped"; the table operations connector answers for its library.</summary>
+        private sealed class OneWrappedConnector : IConnectorProvider
+        {
+            private static readonly SharedDesignerConnector Wrapped = new SharedDesignerConnector
+            {
+                Name = "wrapped", Species = "wrapped", Type = "ElbeRix.Flow.Connector.Wrapper.ConnectorWrapper", AssemblyName = "Wrapped.Connector"
+            };
+
+            public IEnumerable<SharedDesignerConnector> Configurations => new[] { Wrapped };
+            public IEnumerable<SharedDesignerConnector> ApplicationPackageConnectorConfigurations => Enumerable.Empty<SharedDesignerConnector>();
+            public IEnumerable<string> InstanceNames => new[] { Wrapped.Name };
+            public IEnumerable<SharedCustomProperty> CustomProperties => Enumerable.Empty<SharedCustomProperty>();
+            public Guid? TempRevisionId => null;
+            public void ReloadConnectors(bool reloadConfigurations, bool reloadCustomProperties) { }
+            public Task GetMissingConnectorsAsync() => Task.CompletedTask;
+            public Task<SharedConnectorConfiguration> GetConfiguration(string systemIdentifier) => Task.FromResult<SharedConnectorConfiguration>(null);
+            public IFlowConnector GetConnectorByInstanceName(string instanceName) => new TableOperationsConnector();
+            public IFlowConnector GetConnectorByInstanceNameOrNull(string instanceName) => new TableOperationsConnector();
+            public IFlowConnector GetConnectorByIdOrNull(Guid connectorId) => null;
+            public IFlowConnectorUI GetConnectorUIByInstanceNameOrNull(string instanceName) => null;
+            public IFlowConnectorUI GetConnectorUIByIdOrNull(Guid connectorId) => null;
+            public string GetConnectorSpeciesByInstanceName(string instanceName) => Wrapped.Species;
+            public string GetConnectorSpeciesById(Guid connectorId) => null;
+        }
+
+        [Fact]
+        public async Task TheDotNetStepsMappingLoadsTheWrappedConnectorsMetadataWhenTheFormIsMade()
+        {
+            var admin = await server.StudioSignIn("machine-step-tests");
+            // A Flow 5 step that calls a .NET method, as the mapping on the canvas gives it to the factory.
+            var step = new MachineTaskItem { Configuration = new MachineStepConfiguration { ConnectorTypeName = "dotnet", CommandElement = new XElement("command", new XAttribute("connector", "dotnet")) } };
+            var failures = new List<string>();
+            // A load that fails keeps its progress dialog open with the error: noted and closed.
+            var timer = new Timer { Interval = 100 };
+            timer.Tick += (s, e) =>
+            {
+                var progress = Application.OpenForms.OfType<OperationProgressInfoForm>().FirstOrDefault(f => f.HasOperationFailed);
+                if (progress != null)
+                {
+                    failures.AddRange(All(progress).OfType<ListBox>().Single().Items.Cast<string>());
+                    progress.DialogResult = DialogResult.Cancel;
+                }
+            };
+            timer.Start();
+            using (var form = await ConnectorsMappingFormFactory.GetWorkflowConnectorsMappingForm(new List<MachineTaskItem> { step }, new OneWrappedConnector(), admin.WorkflowAdminSession, admin.BasicAdminSession))
+            {
+                timer.Dispose();
+                Assert.Empty(failures);
             }
         }
 

@@ -46,9 +46,9 @@ namespace ElbeRix.Flow.Designer.Forms.ConnectorsMapping {
 					}
 
 					progressForm.AddLog(OperationProgressSourceLevels.Information, $"Mapping Flow 5 dotnet connector '{designerConnector.Name}'");
-					// This needs a session from ProvideSession; it is null before registration or
-					// after the session ends.
-					var metadataClient = new ApiConnectorServiceFactory(_adminSession.FlowSession).GetMetadataService(connector);
+					// The session given to Bind, as the base form's rows use it: the factory binds
+					// before the form is shown and registered.
+					var metadataClient = new ApiConnectorServiceFactory(WorkflowAdminSession.FlowSession).GetMetadataService(connector);
 					var request = new GetRootNodesRequest {
 						Configuration = new Dictionary<string, string>(),
 						ConnectorName = designerConnector.Name,
@@ -95,7 +95,7 @@ namespace ElbeRix.Flow.Designer.Forms.ConnectorsMapping {
 		}
 
 		protected override void OnLoad(EventArgs e) {
-			// Registration before base.OnLoad lets the session arrive before the rows are built.
+			// Registration before base.OnLoad lets the session arrive before the form loads.
 			SessionHandler.Current.RegisterSessionDependentObject(this);
 			base.OnLoad(e);
 		}
