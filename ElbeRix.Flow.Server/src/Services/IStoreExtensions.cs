@@ -6,10 +6,9 @@ namespace ElbeRix.Flow.Server.Services;
 public static class IStoreExtensions
 {
     /// <summary>
-    /// The getter runs and the value is stored even when a value already exists, because the
-    /// argument of Otherwise is evaluated first.
+    /// The getter runs and its value is stored only when the store holds no value yet.
     /// </summary>
-    public static T GetOrPut<T>(this IStore<T> store, Func<T> getter) => store.Get().Otherwise(store.PutAndReturn(getter()));
+    public static T GetOrPut<T>(this IStore<T> store, Func<T> getter) => store.Get().Otherwise(() => store.PutAndReturn(getter()));
     
     public static T PutAndReturn<T>(this IStore<T> store, T value)
     {

@@ -9,6 +9,7 @@ using ElbeRix.Flow.Communication.DC.ApplicationPackageConfiguration;
 using ElbeRix.Flow.Communication.DC.WorkflowAdministration;
 using ElbeRix.Flow.Communication.Failures;
 using ElbeRix.Flow.Engine.Model;
+using ElbeRix.Flow.Server.Services;
 using ElbeRix.Framework.Util;
 using Newtonsoft.Json.Linq;
 using Xunit;
@@ -119,6 +120,15 @@ namespace ElbeRix.Tests.Server
             // The Studio saves an edited theme with the flag it read before the theme was activated.
             Assert.True((bool)server.Ok(await server.Call("api/Branding/BrandingSaveTheme", sitting, Theme(second, "Second renamed", false)))["Result"]);
             Assert.Equal(second, Assert.Single(await Active())["Identifier"].ToObject<Guid>());
+        }
+
+        [Fact]
+        public void GetOrPutKeepsTheValueTheStoreHolds()
+        {
+            var store = new MemoryStore<string>();
+            store.Put("stored");
+            store.GetOrPut(() => "fresh");
+            Assert.Equal("stored", store.GetOrPut(() => "fresh"));
         }
 
         private const string WorkflowAdmin = "api/WorkflowAdmin/WorkflowAdmin";
