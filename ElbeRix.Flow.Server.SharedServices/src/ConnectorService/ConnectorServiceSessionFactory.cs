@@ -122,10 +122,11 @@ namespace ElbeRix.Flow.Server.SharedServices.ConnectorService
                     PollIntegration.AddRequest(this);
                     await SynchronizationSemaphore.WaitAsync(cancellationToken).ConfigureAwait(false);
                 } catch {
-                    // Marks the session so a poller that takes it later skips it;
-                    // RequestPickedUpAt tells apart "never picked up" from "picked up but no
-                    // reply".
+                    // Marks the session so a poller that takes it later skips it, and takes it
+                    // out of the pending sessions; RequestPickedUpAt tells apart "never picked up"
+                    // from "picked up but no reply".
                     Abandoned = true;
+                    PollIntegration.RemovePendingSession(this);
                     if (RequestPickedUpAt != null) {
                         throw new Exception(
                             $"Connector connector service '{SynchronizationService.ConnectorServiceName}' got the request, but did not respond in due time");

@@ -20,6 +20,11 @@ namespace ElbeRix.Flow.Server.SharedServices.ConnectorService
         void AddPendingSession(IMessageSession session);
 
         /// <summary>
+        /// Removes a session from pending sessions list, once its wait has been given up
+        /// </summary>
+        void RemovePendingSession(IMessageSession session);
+
+        /// <summary>
         /// Awaits for a new session, that is, a request that hasn't already been picked up for processing
         /// </summary>
         Task<IMessageSession> GetNewSession(CancellationToken cancellationToken);

@@ -113,6 +113,7 @@ namespace ElbeRix.Flow.Server.SharedServices.ConnectorService {
                 await SynchronizationSemaphore.WaitAsync(cancellationToken).ConfigureAwait(false);
             } catch {
                 Abandoned = true;
+                PollIntegration.RemovePendingSession(this);
                 if (RequestPickedUpAt != null) {
                     throw new Exception($"Connector connector service '{SynchronizationService.ConnectorServiceName}' got the request, but did not respond in due time");
                 }

@@ -52,6 +52,11 @@ namespace ElbeRix.Flow.Server.SharedServices.ConnectorService
             this.activeSessions.TryAdd(session.CorrelationId, session);
         }
 
+        public void RemovePendingSession(IMessageSession session)
+        {
+            this.activeSessions.TryRemove(session.CorrelationId, out _);
+        }
+
         public void Reset() {
             while (true) {
                 if (!this.sessionsBag.TryTake(out var session)) {

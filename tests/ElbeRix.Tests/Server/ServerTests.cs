@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Net.Http;
 using System.Text;
+using System.Threading;
 using System.Threading.Tasks;
 using System.Xml.Linq;
 using ElbeRix.Flow.Communication.DC;
@@ -9,7 +10,9 @@ using ElbeRix.Flow.Communication.DC.ApplicationPackageConfiguration;
 using ElbeRix.Flow.Communication.DC.WorkflowAdministration;
 using ElbeRix.Flow.Communication.Failures;
 using ElbeRix.Flow.Engine.Model;
+using ElbeRix.Flow.Server.DC;
 using ElbeRix.Flow.Server.Services;
+using ElbeRix.Flow.Server.SharedServices.ConnectorService;
 using ElbeRix.Framework.Util;
 using Newtonsoft.Json.Linq;
 using Xunit;
@@ -129,6 +132,23 @@ namespace ElbeRix.Tests.Server
             store.Put("stored");
             store.GetOrPut(() => "fresh");
             Assert.Equal("stored", store.GetOrPut(() => "fresh"));
+        }
+
+        [Fact]
+        public async Task ConnectorRequestThatTimesOutOnThePollQueueLeavesNoPendingSession()
+        {
+            var synchronization = new SynchronizationService(Guid.NewGuid(), "tests");
+            var session = new ExecutionSession(new ServerConnectorService(), synchronization) { CorrelationId = Guid.NewGuid() };
+            using (var timeout = new CancellationTokenSource(100))
+            {
+                await Assert.ThrowsAsync<Exception>(() => session.WaitForResponseOrThrowAsync(timeout.Token));
+            }
+
+            // A reply to the abandoned request finds no session to hand it to.
+            using (var reply = new CancellationTokenSource(500))
+            {
+                await Assert.ThrowsAnyAsync<OperationCanceledException>(() => synchronization.Execute.GetPendingSession(session.CorrelationId, reply.Token));
+            }
         }
 
         private const string WorkflowAdmin = "api/WorkflowAdmin/WorkflowAdmin";
