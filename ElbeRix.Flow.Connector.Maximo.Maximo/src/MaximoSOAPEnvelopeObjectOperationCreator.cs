@@ -128,7 +128,7 @@ namespace ElbeRix.Flow.Connector.Maximo.Maximo
 
         void AddParameterAttributes(XElement parameterElement, MaximoParameter parameter)
         {
-            // Only query value parameters with an operator other than None get an operator
+            // Only query value parameters with an operator other than Default get an operator
             // attribute.
             if (parameter is MaximoValueQueryParameter &&
                 (parameter as MaximoValueQueryParameter).Operator != MaximoParameterOperator.Default)
