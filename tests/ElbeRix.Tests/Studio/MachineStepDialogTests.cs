@@ -10,7 +10,9 @@ using System.Xml.Linq;
 using ElbeRix.Controls.Forms;
 using ElbeRix.Controls.Variable;
 using ElbeRix.Flow.Communication.DC;
+using ElbeRix.Flow.Client.Admin;
 using ElbeRix.Flow.Communication.DC.Administration;
+using ElbeRix.Flow.Communication.DC.Authentication;
 using ElbeRix.Flow.Connector;
 using ElbeRix.Flow.Connector.Designer;
 using ElbeRix.Flow.Connector.TableOperations;
@@ -22,6 +24,7 @@ using ElbeRix.Flow.Designer.Forms.ConnectorsMapping;
 using ElbeRix.Flow.Designer.StepConfiguration;
 using ElbeRix.Flow.Engine.Model.Variables;
 using ElbeRix.Tests.Server;
+using Elberix.Flow.Studio.Common;
 using ScintillaNET;
 using Xunit;
 
@@ -174,28 +177,50 @@ namespace ElbeRix.Tests.Studio
         }
 
         [Fact]
-        public async Task TheDotNetStepsMappingLoadsTheWrappedConnectorsMetadataWhenTheFormIsMade()
+        public void TheDotNetStepsMappingLoadsTheWrappedConnectorsMetadataWhenTheFormIsMade()
         {
-            var admin = await server.StudioSignIn("machine-step-tests");
-            // A Flow 5 step that calls a .NET method, as the mapping on the canvas gives it to the factory.
-            var step = new MachineTaskItem { Configuration = new MachineStepConfiguration { ConnectorTypeName = "dotnet", CommandElement = new XElement("command", new XAttribute("connector", "dotnet")) } };
-            var failures = new List<string>();
-            // A load that fails keeps its progress dialog open with the error: noted and closed.
-            var timer = new Timer { Interval = 100 };
-            timer.Tick += (s, e) =>
+            // A fresh domain on the test config: once a test has used System.Web's HttpUtility, Mono answers appSettings
+            // (the shared secret) from the web configuration in this one.
+            var domain = AppDomain.CreateDomain("mapping", null, AppDomain.CurrentDomain.SetupInformation);
+            try
             {
-                var progress = Application.OpenForms.OfType<OperationProgressInfoForm>().FirstOrDefault(f => f.HasOperationFailed);
-                if (progress != null)
+                var mapping = (DotNetMapping)domain.CreateInstanceAndUnwrap(typeof(DotNetMapping).Assembly.FullName, typeof(DotNetMapping).FullName);
+                Assert.Empty(mapping.Run(server.Address));
+            }
+            finally
+            {
+                AppDomain.Unload(domain);
+            }
+        }
+
+        /// <summary>The failures that the load of the mapping made by the factory for a "dotnet" step shows.</summary>
+        public sealed class DotNetMapping : MarshalByRefObject
+        {
+            public string[] Run(string address)
+            {
+                var login = new LoginService(new DesignerClientProvider("machine-step-tests", "tests", TimeSpan.FromSeconds(60)));
+                var contact = login.ConnectToServer(login.ResolveUrl(address.Substring("http://".Length) + "/")).GetAwaiter().GetResult();
+                var admin = new AdminSession(contact.StartSession("ADMIN", "admin", Enumerable.Empty<SharedExternalCredential>(), "").GetAwaiter().GetResult());
+                // A Flow 5 step that calls a .NET method, as the mapping on the canvas gives it to the factory.
+                var step = new MachineTaskItem { Configuration = new MachineStepConfiguration { ConnectorTypeName = "dotnet", CommandElement = new XElement("command", new XAttribute("connector", "dotnet")) } };
+                var failures = new List<string>();
+                // A load that fails keeps its progress dialog open with the error: noted and closed.
+                var timer = new Timer { Interval = 100 };
+                timer.Tick += (s, e) =>
                 {
-                    failures.AddRange(All(progress).OfType<ListBox>().Single().Items.Cast<string>());
-                    progress.DialogResult = DialogResult.Cancel;
+                    var progress = Application.OpenForms.OfType<OperationProgressInfoForm>().FirstOrDefault(f => f.HasOperationFailed);
+                    if (progress != null)
+                    {
+                        failures.AddRange(All(progress).OfType<ListBox>().Single().Items.Cast<string>());
+                        progress.DialogResult = DialogResult.Cancel;
+                    }
+                };
+                timer.Start();
+                using (ConnectorsMappingFormFactory.GetWorkflowConnectorsMappingForm(new List<MachineTaskItem> { step }, new OneWrappedConnector(), admin.WorkflowAdminSession, admin.BasicAdminSession).GetAwaiter().GetResult())
+                {
+                    timer.Dispose();
+                    return failures.ToArray();
                 }
-            };
-            timer.Start();
-            using (var form = await ConnectorsMappingFormFactory.GetWorkflowConnectorsMappingForm(new List<MachineTaskItem> { step }, new OneWrappedConnector(), admin.WorkflowAdminSession, admin.BasicAdminSession))
-            {
-                timer.Dispose();
-                Assert.Empty(failures);
             }
         }
 
